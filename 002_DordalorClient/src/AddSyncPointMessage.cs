@@ -1,0 +1,26 @@
+using Dordalor.Client.Common;
+using Dordalor.Client.Sync;
+
+namespace Dordalor.Client
+{
+	/// <summary>
+	/// Announces one sync folder to add.
+	/// </summary>
+	public class AddSyncPointMessage
+	{
+		public readonly SyncPoint SyncPoint;
+
+		public AddSyncPointMessage(SyncPoint syncPoint)
+		{
+			this.SyncPoint = syncPoint;
+		}
+
+		/// <summary>
+		/// Reads Id and Name, so SyncPoint must be non-null by the time this is logged.
+		/// </summary>
+		public override string ToString()
+		{
+			return string.Format(Resources.AddSyncPointMessage_ToString, (object)this.SyncPoint.Id, (object)this.SyncPoint.Name);
+		}
+	}
+}

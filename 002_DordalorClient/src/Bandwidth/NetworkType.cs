@@ -1,0 +1,13 @@
+namespace Dordalor.Client.Bandwidth
+{
+    /// <summary>
+    /// Kind of network used to choose a bandwidth profile.
+    /// </summary>
+    public enum NetworkType
+    {
+        Public,
+        Private,
+        Metered,
+        Enterprise
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using System.IO;
+using System.Net;
+using log4net;
+using Dordalor.Client.Hash;
+using Dordalor.Client.Headers;
+using Dordalor.Client.Security;
+using Dordalor.Client.Sync;
+using Dordalor.Client.Websocket;
+
+namespace Dordalor.Client.Download {
+	public interface IDownloadRequestAdapter {
+		/// <summary>
+		/// contentLength and hash come back nullable, so a response may lack either. Check HasValue
+		/// before using them.
+		/// </summary>
+		Stream GetStream(string url, StorageEndpoint storageEndpoint, string storageEndpointToken, long start, long? end, bool keepAlive, out long? contentLength, out HttpStatusCode status, out Sha256Hash? hash, out string storageNodeGuid);
+		TimeSpan Timeout { get; }
+	}
+}

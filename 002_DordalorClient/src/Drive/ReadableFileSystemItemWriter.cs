@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Versioning;
+using System.Text;
+using Dordalor.Client.Drive.Interop;
+using Dordalor.Client.Drive.Interop.NtDll;
+
+namespace Dordalor.Client.Drive
+{
+        /// <summary>
+        /// Packs directory entries back to back into a fixed buffer in the layout of the chosen NT
+        /// file-information class.
+        /// </summary>
+        public class ReadableFileSystemItemWriter<TReadableFileSystemItem> where TReadableFileSystemItem : IReadableFileSystemItem
+    {
+        private readonly byte[] dirBuffer;
+
+        private readonly int sizeofDirEntry;
+
+        private readonly unsafe WriteDirEntry_Delegate writeDirEntry;
+
+        private int? previousEntryOffset;
+
+        private int nextEntryOffset;
+
+        public int Length { get; private set; }
+
+        /// <summary>
+        /// Returns false without writing anything when the entry does not fit, so the caller can
+        /// stop and go on in a later query.
+        /// </summary>
+        public unsafe bool TryAddDirEntry(string filename, TReadableFileSystemItem readableFileSystemItem,
+            IDictionary<long, SharedOpenItem<FileSystemOpenFileHandle>> sharedOpenItemsByFileId)
+        {
+            // The name is stored as UTF-16 without a terminator, so its size is two bytes per
+            // char; for example "a.txt" takes 10 bytes.
+            var fileNameLength = Encoding.Unicode.GetByteCount(filename);
+            var dirEntryLength = sizeofDirEntry + fileNameLength;
+            var freeSpace = dirBuffer.Length - Length;
+            if (dirEntryLength <= freeSpace)
+            {
+                fixed (byte* bytesPtr = dirBuffer)
+                {
+                    // Links the previous entry to this one; the last entry keeps a next offset of
+                    // zero, which ends the list.
+                    if (previousEntryOffset.HasValue)
+                    {
+                        var previousEntryPtr = (FileInformation*)(bytesPtr + previousEntryOffset.Value);
+                        // The offset is relative to the previous entry's start; the entry length
+                        // is used as is, with no padding for alignment.
+                        previousEntryPtr->nextEntryOffset = Convert.ToUInt32(nextEntryOffset);
+                    }
+                    // Length still holds the start of this entry here, before it is advanced.
+                    previousEntryOffset = Length;
+                    var currentEntryPtr = (FileInformation*)(bytesPtr + Length);
+                    Length += dirEntryLength;
+                    fixed (char* namePtr = filename)
+                    {
+                        // The name bytes go directly after the fixed-size header, where the
+                        // information class expects the variable-length name.
+                        Buffer.MemoryCopy(namePtr, ((byte*)currentEntryPtr) + sizeofDirEntry, fileNameLength,
+                            fileNameLength);
+                    }
+                    writeDirEntry.Invoke(currentEntryPtr, Convert.ToUInt32(fileNameLength), readableFileSystemItem,
+                        sharedOpenItemsByFileId);
+                    // Saved so that the next added entry can fill in this entry's forward link.
+                    nextEntryOffset = dirEntryLength;
+                }
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Fills the header fields for FILE_DIRECTORY_INFORMATION; the name is already copied.
+        /// </summary>
+        private unsafe void WriteDirEntry_FILE_DIRECTORY_INFORMATION(FileInformation* currentEntryPtr,
+            uint fileNameLength, TReadableFileSystemItem readableFileSystemItem,
+            IDictionary<long, SharedOpenItem<FileSystemOpenFileHandle>> sharedOpenItemsByFileId)
+        {
+            var asFILE_DIRECTORY_INFORMATION = (FILE_DIRECTORY_INFORMATION*)currentEntryPtr;
+            asFILE_DIRECTORY_INFORMATION->fileNameLength = fileNameLength;
+            asFILE_DIRECTORY_INFORMATION->fileIndex = readableFileSystemItem.FileIndex();
+            asFILE_DIRECTORY_INFORMATION->creationTime = new FILETIME(readableFileSystemItem.CreationTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->lastAccessTime = new FILETIME(readableFileSystemItem.LastAccessTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->lastWriteTime = new FILETIME(readableFileSystemItem.LastWriteTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->changeTime = new FILETIME(readableFileSystemItem.ChangeTimeUtc);
+            // Convert.ToUInt64 throws if the allocation size is negative.
+            asFILE_DIRECTORY_INFORMATION->allocationSize = Convert.ToUInt64(
+                readableFileSystemItem.AllocationSize(sharedOpenItemsByFileId));
+            asFILE_DIRECTORY_INFORMATION->fileAttributes = readableFileSystemItem.FileAttributes;
+            // Open handles can hold a newer size than the cache, which is why the open items map
+            // is passed in.
+            asFILE_DIRECTORY_INFORMATION->endOfFile =
+                readableFileSystemItem.LengthOrLengthFromOpenFile(sharedOpenItemsByFileId);
+        }
+
+        private unsafe void WriteDirEntry_FILE_FULL_DIR_INFORMATION(FileInformation* currentEntryPtr,
+            uint fileNameLength, TReadableFileSystemItem readableFileSystemItem,
+            IDictionary<long, SharedOpenItem<FileSystemOpenFileHandle>> sharedOpenItemsByFileId)
+        {
+            var asFILE_DIRECTORY_INFORMATION = (FILE_FULL_DIR_INFORMATION*)currentEntryPtr;
+            asFILE_DIRECTORY_INFORMATION->fileNameLength = fileNameLength;
+            asFILE_DIRECTORY_INFORMATION->fileIndex = readableFileSystemItem.FileIndex();
+            asFILE_DIRECTORY_INFORMATION->creationTime = new FILETIME(readableFileSystemItem.CreationTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->lastAccessTime = new FILETIME(readableFileSystemItem.LastAccessTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->lastWriteTime = new FILETIME(readableFileSystemItem.LastWriteTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->changeTime = new FILETIME(readableFileSystemItem.ChangeTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->allocationSize = Convert.ToUInt64(
+                readableFileSystemItem.AllocationSize(sharedOpenItemsByFileId));
+            asFILE_DIRECTORY_INFORMATION->fileAttributes = readableFileSystemItem.FileAttributes;
+            asFILE_DIRECTORY_INFORMATION->endOfFile =
+                readableFileSystemItem.LengthOrLengthFromOpenFile(sharedOpenItemsByFileId);
+            asFILE_DIRECTORY_INFORMATION->eaSize = readableFileSystemItem.EaSize();
+        }
+
+        private unsafe void WriteDirEntry_FILE_ID_FULL_DIR_INFORMATION(FileInformation* currentEntryPtr,
+            uint fileNameLength, TReadableFileSystemItem readableFileSystemItem,
+            IDictionary<long, SharedOpenItem<FileSystemOpenFileHandle>> sharedOpenItemsByFileId)
+        {
+            var asFILE_DIRECTORY_INFORMATION = (FILE_ID_FULL_DIR_INFORMATION*)currentEntryPtr;
+            asFILE_DIRECTORY_INFORMATION->fileNameLength = fileNameLength;
+            asFILE_DIRECTORY_INFORMATION->fileIndex = readableFileSystemItem.FileIndex();
+            asFILE_DIRECTORY_INFORMATION->creationTime = new FILETIME(readableFileSystemItem.CreationTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->lastAccessTime = new FILETIME(readableFileSystemItem.LastAccessTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->lastWriteTime = new FILETIME(readableFileSystemItem.LastWriteTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->changeTime = new FILETIME(readableFileSystemItem.ChangeTimeUtc);
+            asFILE_DIRECTORY_INFORMATION->allocationSize = Convert.ToUInt64(
+                readableFileSystemItem.AllocationSize(sharedOpenItemsByFileId));
+            asFILE_DIRECTORY_INFORMATION->fileAttributes = readableFileSystemItem.FileAttributes;
+            asFILE_DIRECTORY_INFORMATION->endOfFile =
+                readableFileSystemItem.LengthOrLengthFromOpenFile(sharedOpenItemsByFileId);
+            asFILE_DIRECTORY_INFORMATION->eaSize = readableFileSystemItem.EaSize();
+            asFILE_DIRECTORY_INFORMATION->fileId = readableFileSystemItem.FileId;
+        }
+
+        /// <summary>
+        /// This class carries only the name and index, so the times and sizes are left unwritten.
+        /// </summary>
+        private unsafe void WriteDirEntry_FILE_NAMES_INFORMATION(FileInformation* currentEntryPtr, uint fileNameLength,
+            TReadableFileSystemItem readableFileSystemItem,
+            IDictionary<long, SharedOpenItem<FileSystemOpenFileHandle>> sharedOpenItemsByFileId)
+        {
+            var asFILE_DIRECTORY_INFORMATION = (FILE_NAMES_INFORMATION*)currentEntryPtr;
+            asFILE_DIRECTORY_INFORMATION->fileNameLength = fileNameLength;
+            asFILE_DIRECTORY_INFORMATION->fileIndex = readableFileSystemItem.FileIndex();
+        }
+
+        private unsafe delegate void WriteDirEntry_Delegate(FileInformation* currentEntryPtr, uint fileNameLength,
+            TReadableFileSystemItem readableFileSystemItem,
+            IDictionary<long, SharedOpenItem<FileSystemOpenFileHandle>> sharedOpenItemsByFileId);
+    }
+}

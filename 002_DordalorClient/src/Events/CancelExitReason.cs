@@ -1,0 +1,9 @@
+namespace Dordalor.Client.Events
+{
+    public enum CancelExitReason
+    {
+        None,
+        SyncDriveFilesOpened,
+        UploadInProgress
+    }
+}

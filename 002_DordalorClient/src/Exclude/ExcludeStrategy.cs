@@ -1,0 +1,34 @@
+using Dordalor.Client.Cache;
+
+namespace Dordalor.Client.Exclude
+{
+    public class ExcludeStrategy : IExcludeStrategy
+    {
+        private ServiceLocator serviceLocator;
+        private IExclusionSet exclusionSet;
+
+        public void Initialize( ServiceLocator serviceLocator )
+        {
+            this.serviceLocator = serviceLocator;
+            exclusionSet = serviceLocator.Exclude.ExclusionSet;
+        }
+        
+        public void Exclude(SyncPath syncPath)
+        {
+            // Decides exclusion now but only publishes a message; folders and files go to separate
+            // channels so subscribers can treat subtrees differently.
+            var excludeIt = exclusionSet.Excludes( syncPath );
+
+            if( serviceLocator.IO.FileSystem.IsDirectory(syncPath.OriginalPath) )
+            {
+                var message = new FolderExclusionMessage(syncPath, excludeIt);
+                serviceLocator.Exclude.FolderExclusionMessage.Publish(message);    
+            }
+            else
+            {
+                var message = new FileExclusionMessage(syncPath, excludeIt);
+                serviceLocator.Exclude.FileExclusionMessage.Publish(message);    
+            }            
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Dordalor.Client.Exclude
+{
+    public enum ExclusionType
+    {
+        Regex,
+        IndividualFile,
+        FilesWithSameName,
+        FilesOfSameType,
+        IndividualFolder
+    }
+}

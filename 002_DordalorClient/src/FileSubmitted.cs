@@ -1,0 +1,35 @@
+namespace Dordalor.Client
+{
+    /// <summary>
+    /// Immutable message pairing a cached file with the sync state it was submitted under; both
+    /// references are fixed at construction.
+    /// </summary>
+    public class FileSubmitted
+    {
+        private readonly IO.CachedFile cachedFile;
+        private readonly IO.SyncState syncState;
+
+        public FileSubmitted(IO.CachedFile cachedFile, IO.SyncState syncState)
+        {
+            this.cachedFile = cachedFile;
+            this.syncState = syncState;
+        }
+
+        public IO.CachedFile CachedFile
+        {
+            get { return cachedFile; }
+        }
+
+        public IO.SyncState SyncState
+        {
+            get { return syncState; }
+        }
+
+        public override string ToString()
+        {
+            // Dereferences CachedFile, so formatting throws if the message was built with a null
+            // file.
+            return string.Format("{0}, {1}", SyncState, CachedFile.SyncPath.OriginalPath);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Dordalor.Client.Hash
+{
+    public enum HashStatus
+    {
+        Succeeded,
+        Failed,
+        FailedNeedRetry
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Dordalor.Client.Hash
+{
+    using Cache;
+
+    public interface IHasher
+    {
+        IEnumerable<TrackedFile> HashQueue { get; }
+    }
+}

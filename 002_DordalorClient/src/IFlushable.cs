@@ -1,0 +1,13 @@
+namespace Dordalor.Client
+{
+    /// <summary>
+    /// Flushes state
+    /// </summary>
+    public interface IFlushable
+    {
+        /// <summary>
+        /// Flushes the state
+        /// </summary>
+        void Flush();
+    }
+}

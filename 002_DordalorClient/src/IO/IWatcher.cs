@@ -1,0 +1,7 @@
+namespace Dordalor.Client.IO
+{
+    public interface IWatcher
+    {
+        void RemoveAllWatchers();
+    }
+}

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using log4net;
+using Dordalor.Client.Interface;
+using Dordalor.Client.Properties;
+using Dordalor.Client.Threading;
+
+namespace Dordalor.Client.InUseNotifications
+{
+    /// <summary>
+    /// Reports the workbooks of one Excel process as files in use, using only the Excel document
+    /// trackers.
+    /// </summary>
+    internal sealed class ExcelApp : OfficeApp
+    {
+        #region Fields
+
+        private static readonly ILog log = LogManager.GetLogger(typeof(ExcelApp));
+
+        #endregion
+
+        #region Constructors
+
+        public ExcelApp(
+            OfficeDocumentStateTrackers officeDocumentStateTrackers,
+            uint processId,
+            string applicationVersion)
+            : base(officeDocumentStateTrackers, processId, OfficeAppType.MicrosoftExcel, applicationVersion)
+        {
+        }
+
+        #endregion
+
+        #region Methods
+
+        protected override IEnumerable<OfficeFileInUse> EnumerateFilesOverride()
+        {
+            // Trackers of other document types are skipped by OfType, so only Excel workbooks are
+            // reported.
+            foreach (var docStateTracker in GetDocumentStateTrackers().OfType<ExcelDocumentStateTracker>())
+            {
+                // A tracker whose name could not be read is skipped rather than reported under an
+                // empty path.
+                if (string.IsNullOrEmpty(docStateTracker.Filename))
+                {
+                    log.DebugFormat(CultureInfo.InvariantCulture, Strings.Debug_CouldNotDetermineTheNameOfTheOpenDocumentFormat, this);
+                    continue;
+                }
+
+                // Saved maps to Saved and anything else maps to Edited; this reads the COM
+                // property directly, not through IsDocumentSaved.
+                var officeFileInUse = CreateOfficeFileInUse(
+                    docStateTracker.Filename,
+                    docStateTracker.Workbook.Saved ? FileInUseStatus.Saved : FileInUseStatus.Edited);
+
+                yield return officeFileInUse;
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Dordalor.Client.OS
+{
+    public interface INetworkController
+    {
+        IEnumerable<NetworkInfo> Networks { get; }
+    
+        bool IsConnected();
+    }
+}

@@ -1,0 +1,28 @@
+using System.Runtime.Serialization;
+
+namespace Dordalor.Client.Rest
+{
+	/// <summary>
+	/// Wire representation for SilentOnboardDefaultLocation enum.
+	/// </summary>
+	public enum SilentOnboardWinDefaultLocationPolicy
+	{
+		/// <summary>
+		/// Unknown
+		/// </summary>
+		[EnumMember]
+		Unknown = 0,
+
+		/// <summary>
+		/// Disabled
+		/// </summary>
+		[EnumMember]
+		Disabled,
+
+		/// <summary>
+		/// Enabled
+		/// </summary>
+		[EnumMember]
+		Enabled,
+	}
+}

@@ -1,0 +1,9 @@
+namespace Dordalor.Client.WOPI
+{
+  public enum WopiOpenFileAction
+  {
+    OpenAppTab,
+    OpenRightClickTopLevel,
+    OpenRightClickSubMenu
+  }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using Dordalor.Client.Rest;
+using Dordalor.Client.UI.WPF.Framework;
+
+namespace Dordalor.Client.UI.WPF.Converters
+{
+    /// <summary>
+    /// Gives the permissions description for a sharing role; null or an unlisted role yields null.
+    /// </summary>
+    [ValueConversion(typeof(SharingPermission?), typeof(string))]
+    internal sealed class SharingPermissionToPermissionsStringConverter : ValueConverter<SharingPermission?, string>
+    {
+        public override string Convert(SharingPermission? value, object parameter, CultureInfo culture)
+        {
+            // A missing role is passed through as null rather than defaulting to a label.
+            if (!value.HasValue)
+            {
+                return null;
+            }
+
+            switch (value.Value)
+            {
+                case SharingPermission.Edit:
+                    return Resources.Messages.RolePicker_EditorPermissions;
+                case SharingPermission.View:
+                    return Resources.Messages.RolePicker_ReaderPermissions;
+            }
+            // Roles other than Edit and View fall through to here.
+            return null;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace Dordalor.Client.UI.WPF.ViewModel.InUse
+{
+    /// <summary>
+    /// Generalized badge colors.
+    /// </summary>
+    public enum InUseBadgeColor
+    {
+        /// <summary>
+        /// Inactive
+        /// </summary>
+        Inactive,
+
+        /// <summary>
+        /// Normal at distance
+        /// </summary>
+        Normal,
+
+        /// <summary>
+        /// Caution at distance
+        /// </summary>
+        Caution,
+
+        /// <summary>
+        /// Alert
+        /// </summary>
+        Alert
+    }
+}
