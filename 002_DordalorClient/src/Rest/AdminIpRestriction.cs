@@ -6,7 +6,7 @@ namespace Dordalor.Client.Rest
     /// An empty namespace leaves the elements unqualified.
     /// </summary>
     [DataContract(Namespace = "")]
-    public class AdminIpRestriction
+    public partial class AdminIpRestriction
     {
         /// <summary>
         /// Null values are omitted; AllowedIPs is written before Message.

@@ -11,7 +11,7 @@ namespace Dordalor.Client.Rest
 {
     [XmlRoot(Namespace = "")]
     [DataContract(Namespace = "")]
-    public class SyncpointExtendedMetadataSettings : RestEntity
+    public partial class SyncpointExtendedMetadataSettings : RestEntity
     {
         /// <summary>
         /// DataMember Order fixes the element order for DataContractSerializer, so renumbering
@@ -77,7 +77,7 @@ namespace Dordalor.Client.Rest
 
     [XmlRoot(Namespace = "")]
     [DataContract(Namespace = "")]
-    public class SyncPointTagSettings : RestEntity
+    public partial class SyncPointTagSettings : RestEntity
     {
         [DataMember(Order = 1, EmitDefaultValue = true)]
         public Boolean CanView { get; set; }
@@ -118,7 +118,7 @@ namespace Dordalor.Client.Rest
     }
 
     [DataContract(Namespace = "")]
-    public class FileLock : RestEntity
+    public partial class FileLock : RestEntity
     {
         [DataMember(Order = 0)]
         public DateTime StartDateUtc; // UTC
@@ -199,7 +199,7 @@ namespace Dordalor.Client.Rest
     }
 
     [DataContract(Namespace = "")]
-    public class FileLockDeleteRequest : RestEntity
+    public partial class FileLockDeleteRequest : RestEntity
     {
         [DataMember(Order = 0)]
         public FileLockTriggeringAction TriggeringAction { get; set; }
@@ -247,7 +247,7 @@ namespace Dordalor.Client.Rest
         }
     }
 
-    public class FileLockOwnerApp : RestEntity
+    public partial class FileLockOwnerApp : RestEntity
     {
         /// <summary>
         /// EmitDefaultValue = false makes DataContractSerializer omit Guid.Empty.

@@ -124,6 +124,12 @@ namespace Dordalor.Client.Serializers
 
   public class XmlRestEntitySerializer
   {
+    /// <summary>
+    /// Items of an array are written under this name; empty, so each entity writes its own default
+    /// element name, the one its reader looks for.
+    /// </summary>
+    public const string ITEM_ELEMENT_NAME = "";
+
     private static readonly XmlWriterSettings XML_WRITER_SETTINGS = new XmlWriterSettings
     {
       OmitXmlDeclaration = true,

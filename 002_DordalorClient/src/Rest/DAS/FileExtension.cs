@@ -10,7 +10,7 @@ namespace Dordalor.Client.Rest.DAS
     /// REST entity that carries a single file extension string.
     /// </summary>
     [DataContract(Namespace = "")]
-    public class FileExtension : RestEntity
+    public partial class FileExtension : RestEntity
     {
         #region Fields
 

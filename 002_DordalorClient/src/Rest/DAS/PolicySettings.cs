@@ -53,5 +53,18 @@ namespace Dordalor.Client.Rest.DAS
                     {StringTable.MaxFileSizeElement(), () => MaxFileSize = reader.ReadElementContentAsLong()}
                 });
         }
+
+        public override void WriteTo(XmlWriter xmlWriter, string elementName = "")
+        {
+            using (XmlObjectWriter.WriteElementBody(xmlWriter, string.IsNullOrEmpty(elementName) ? "PolicySettings" : elementName))
+            {
+                XmlObjectWriter.WriteElement(xmlWriter, StringTable.EnabledElement(), Enabled);
+                XmlObjectWriter.WriteElement(xmlWriter, StringTable.ScanAllFileExtensionsElement(), ScanAllFileExtensions);
+                if (FileExtensions != null)
+                    xmlWriter.WriteElementsArray(FileExtensions, StringTable.FileExtensionsElement());
+                XmlObjectWriter.WriteElement(xmlWriter, StringTable.ScanAllFileSizesElement(), ScanAllFileSizes);
+                XmlObjectWriter.WriteElement(xmlWriter, StringTable.MaxFileSizeElement(), MaxFileSize);
+            }
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace Dordalor.Client.Rest.DAS
     /// element names used for each field.
     /// </summary>
     [DataContract(Namespace = "")]
-    public class SyncScanResult : RestEntity
+    public partial class SyncScanResult : RestEntity
     {
         #region Fields
 
