@@ -6,6 +6,8 @@ namespace Dordalor.Client.Events
 
     using Dordalor.Client.Message;
     using Dordalor.Client.Rest;
+    using Machine = Dordalor.Client.Message.Machine;
+    using User = Dordalor.Client.Message.User;
 
     /// <summary>
     ///     News feed Info.

@@ -1,7 +1,7 @@
 namespace Dordalor.Client.Events
 {
     using IO;
-    using Message;
+    using Dordalor.Client.Message;
     using Startup;
 
     /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Security;
 using System.Xml;
+using Dordalor.Client.Rest.DAS;
 using Dordalor.Client.Serializers;
 
 namespace Dordalor.Client.Rest
@@ -59,6 +60,9 @@ namespace Dordalor.Client.Rest
         [DataMember(Order = 15)]
         public string DateAddedUtc;
 
+        [DataMember(Order = 16)]
+        public SyncScanResult[] DasScanResults;
+
         public File()
             : base(null)
         {
@@ -85,6 +89,7 @@ namespace Dordalor.Client.Rest
                 {"FolderId", () => FolderId = xmlReader.ReadElementContentAsLong()},
                 {"ClientVersionId", () => ClientVersionId = xmlReader.ReadElementContentAsInt()},
                 {"DateAddedUtc", () => DateAddedUtc = xmlReader.ReadElementContentAsString()},
+                {"DasScanResults", () => DasScanResults = ReadEntities(xmlReader, "SyncScanResult", r => new SyncScanResult(r))},
             });
         }
 
@@ -113,6 +118,7 @@ namespace Dordalor.Client.Rest
                 XmlObjectWriter.WriteElement(xmlWriter, "FolderId", FolderId);
                 XmlObjectWriter.WriteElement(xmlWriter, "ClientVersionId", ClientVersionId);
                 XmlObjectWriter.WriteElement(xmlWriter, "DateAddedUtc", DateAddedUtc);
+                if (DasScanResults != null) xmlWriter.WriteElementsArray(DasScanResults, "DasScanResults");
             }
         }
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Security;
 using System.Xml;
+using Dordalor.Client.Rest.DAS;
 using Dordalor.Client.Serializers;
 
 namespace Dordalor.Client.Rest

@@ -1,11 +1,32 @@
 // Namespaces that first-commit files name in using directives but whose types stand elsewhere:
 // the web services client's interface names Tagging (the tag types stand in Dordalor.Client, where
 // the engine and the Thrift converter look them up) and Machine names Helpers (its SecureString
-// helpers stand in Dordalor.Client).
+// helpers stand in Dordalor.Client); Core is named by the stored sync point and the WOPI extensions.
 namespace Dordalor.Client.Tagging
 {
 }
 
 namespace Dordalor.Client.Helpers
+{
+}
+
+namespace Dordalor.Client.Core
+{
+}
+
+// The event connection names these in using directives; no type it uses stands in them.
+namespace Dordalor.Client.NewsFeed
+{
+}
+
+namespace Dordalor.Client.EntryPoint
+{
+}
+
+namespace Dordalor.Client.Storage
+{
+}
+
+namespace Dordalor.Client.Network
 {
 }

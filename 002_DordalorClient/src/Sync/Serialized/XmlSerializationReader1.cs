@@ -679,14 +679,14 @@ namespace Dordalor.Client.Sync.Serialized {
         /// The match is exact and case-sensitive. Values outside these five throw rather than
         /// mapping to None.
         /// </summary>
-        private Dordalor.Client.Rest.AuthenticationMethod Read17_AuthenticationMethod(string s) {
+        private Dordalor.Client.AuthenticationMethod Read17_AuthenticationMethod(string s) {
             switch (s) {
-                case @"None": return Dordalor.Client.Rest.AuthenticationMethod.None;
-                case @"SSO": return Dordalor.Client.Rest.AuthenticationMethod.SSO;
-                case @"RequiresConfirmationCode": return Dordalor.Client.Rest.AuthenticationMethod.RequiresConfirmationCode;
-                case @"HasConfirmationCode": return Dordalor.Client.Rest.AuthenticationMethod.HasConfirmationCode;
-                case @"Password": return Dordalor.Client.Rest.AuthenticationMethod.Password;
-                default: throw base.CreateUnknownConstantException(s, typeof(Dordalor.Client.Rest.AuthenticationMethod));
+                case @"None": return Dordalor.Client.AuthenticationMethod.None;
+                case @"SSO": return Dordalor.Client.AuthenticationMethod.SSO;
+                case @"RequiresConfirmationCode": return Dordalor.Client.AuthenticationMethod.RequiresConfirmationCode;
+                case @"HasConfirmationCode": return Dordalor.Client.AuthenticationMethod.HasConfirmationCode;
+                case @"Password": return Dordalor.Client.AuthenticationMethod.Password;
+                default: throw base.CreateUnknownConstantException(s, typeof(Dordalor.Client.AuthenticationMethod));
             }
         }
         
@@ -694,14 +694,14 @@ namespace Dordalor.Client.Sync.Serialized {
         /// Only these protocol names are accepted. Any other value, including one that differs only
         /// in case, throws.
         /// </summary>
-        private Dordalor.Client.Rest.TransferHttpProtocolVersion Read16_TransferHttpProtocolVersion(string s) {
+        private Dordalor.Client.TransferHttpProtocolVersion Read16_TransferHttpProtocolVersion(string s) {
             switch (s) {
-                case @"v1_0": return Dordalor.Client.Rest.TransferHttpProtocolVersion.v1_0;
-                case @"v1_1": return Dordalor.Client.Rest.TransferHttpProtocolVersion.v1_1;
-                case @"v1_2": return Dordalor.Client.Rest.TransferHttpProtocolVersion.v1_2;
-                case @"v1_5": return Dordalor.Client.Rest.TransferHttpProtocolVersion.v1_5;
-                case @"v1_6": return Dordalor.Client.Rest.TransferHttpProtocolVersion.v1_6;
-                default: throw base.CreateUnknownConstantException(s, typeof(Dordalor.Client.Rest.TransferHttpProtocolVersion));
+                case @"v1_0": return Dordalor.Client.TransferHttpProtocolVersion.v1_0;
+                case @"v1_1": return Dordalor.Client.TransferHttpProtocolVersion.v1_1;
+                case @"v1_2": return Dordalor.Client.TransferHttpProtocolVersion.v1_2;
+                case @"v1_5": return Dordalor.Client.TransferHttpProtocolVersion.v1_5;
+                case @"v1_6": return Dordalor.Client.TransferHttpProtocolVersion.v1_6;
+                default: throw base.CreateUnknownConstantException(s, typeof(Dordalor.Client.TransferHttpProtocolVersion));
             }
         }
         

@@ -138,11 +138,11 @@ namespace Dordalor.Client.Sync.Serialized {
             // as 1073741824 has no group separators whatever the machine culture is.
             WriteElementStringRaw(@"ActiveBytes", @"", System.Xml.XmlConvert.ToString(((long)(o.ActiveBytes))));
             WriteElementStringRaw(@"AvailableBytes", @"", System.Xml.XmlConvert.ToString(((long)(o.AvailableBytes))));
-            WriteElementStringRaw(@"StorageEndpointId", @"", System.Xml.XmlConvert.ToString(((long)(o.StorageEndpointId))));
+            WriteElementStringRaw(@"StorageEndpointId", @"", System.Xml.XmlConvert.ToString(((System.Guid)(o.StorageEndpointId))));
             WriteElementStringRaw(@"RegionalOrchestrationLayerId", @"", System.Xml.XmlConvert.ToString(((long)(o.RegionalOrchestrationLayerId))));
             WriteElementStringRaw(@"PreviousVersionBytes", @"", System.Xml.XmlConvert.ToString(((long)(o.PreviousVersionBytes))));
             WriteElementStringRaw(@"DeletedBytes", @"", System.Xml.XmlConvert.ToString(((long)(o.DeletedBytes))));
-            WriteElementStringRaw(@"UserId", @"", System.Xml.XmlConvert.ToString(((long)(o.UserId))));
+            WriteElementStringRaw(@"UserId", @"", System.Xml.XmlConvert.ToString(((System.Guid)(o.UserId))));
             // Each enum field is turned into its member name. A value with no case throws, which
             // stops the document partway through.
             WriteElementString(@"QuotaOwnership", @"", Write18_QuotaOwnership(((global::Dordalor.Client.Rest.QuotaOwnership)(o.QuotaOwnership))));
@@ -218,7 +218,7 @@ namespace Dordalor.Client.Sync.Serialized {
             }
             WriteStartElement(n, ns, o, false, null);
             if ((needType == true)) WriteXsiType(@"StorageEndpoint", @"");
-            WriteElementStringRaw(@"Id", @"", System.Xml.XmlConvert.ToString(((long)(o.Id))));
+            WriteElementStringRaw(@"Id", @"", System.Xml.XmlConvert.ToString(((System.Guid)(o.Id))));
             WriteElementString(@"Name", @"", ((string)(o.Name)));
             WriteElementString(@"TransferHttpProtocolVersion", @"", Write14_TransferHttpProtocolVersion(((global::Dordalor.Client.TransferHttpProtocolVersion)(o.TransferHttpProtocolVersion))));
             string[] a = ((string[])(o.Urls));
@@ -302,8 +302,8 @@ namespace Dordalor.Client.Sync.Serialized {
             // four names. A value outside them throws for either field.
             WriteElementString(@"EffectivePermission", @"", Write2_SharingPermission(((global::Dordalor.Client.Rest.SharingPermission)(o.EffectivePermission))));
             WriteElementString(@"Name", @"", ((string)(o.Name)));
-            WriteElementStringRaw(@"StorageEndpointId", @"", System.Xml.XmlConvert.ToString(((long)(o.StorageEndpointId))));
-            WriteElementStringRaw(@"EventServerId", @"", System.Xml.XmlConvert.ToString(((long)(o.EventServerId))));
+            WriteElementStringRaw(@"StorageEndpointId", @"", System.Xml.XmlConvert.ToString(((System.Guid)(o.StorageEndpointId))));
+            WriteElementStringRaw(@"EventServerId", @"", System.Xml.XmlConvert.ToString(((System.Guid)(o.EventServerId))));
             WriteElementString(@"Path", @"", ((string)(o.Path)));
             WriteElementStringRaw(@"Mapped", @"", System.Xml.XmlConvert.ToString(((bool)(o.Mapped))));
             WriteElementStringRaw(@"DownloadEnabled", @"", System.Xml.XmlConvert.ToString(((bool)(o.DownloadEnabled))));
@@ -331,8 +331,8 @@ namespace Dordalor.Client.Sync.Serialized {
             WriteElementString(@"OwnerEmailAddress", @"", ((string)(o.OwnerEmailAddress)));
             WriteElementString(@"OwnerFirstName", @"", ((string)(o.OwnerFirstName)));
             WriteElementString(@"OwnerLastName", @"", ((string)(o.OwnerLastName)));
-            WriteElementStringRaw(@"OwnerId", @"", System.Xml.XmlConvert.ToString(((long)(o.OwnerId))));
-            WriteElementStringRaw(@"OwnerCompanyId", @"", System.Xml.XmlConvert.ToString(((long)(o.OwnerCompanyId))));
+            WriteElementStringRaw(@"OwnerId", @"", System.Xml.XmlConvert.ToString(((System.Guid)(o.OwnerId))));
+            WriteElementStringRaw(@"OwnerCompanyId", @"", System.Xml.XmlConvert.ToString(((System.Guid)(o.OwnerCompanyId))));
             WriteElementString(@"OwnerCompanyName", @"", ((string)(o.OwnerCompanyName)));
             WriteElementString(@"StoragePasswordPolicy", @"", Write10_StoragePasswordPolicy(((global::Dordalor.Client.Rest.StoragePasswordPolicy)(o.StoragePasswordPolicy))));
             WriteElementString(@"ShareLinkExpirationPolicy", @"", Write11_ShareLinkExpirationPolicy(((global::Dordalor.Client.Rest.ShareLinkExpirationPolicy)(o.ShareLinkExpirationPolicy))));

@@ -1,0 +1,30 @@
+using System;
+using Newtonsoft.Json;
+
+// The user and device named in event server messages (who opened, edited or locked a file).
+namespace Dordalor.Client.Message
+{
+    [JsonObject(MemberSerialization.OptIn)]
+    public sealed class User
+    {
+        [JsonProperty("id")]
+        public Guid Id { get; set; }
+
+        public override string ToString()
+        {
+            return Id.ToString();
+        }
+    }
+
+    [JsonObject(MemberSerialization.OptIn)]
+    public sealed class Machine
+    {
+        [JsonProperty("id")]
+        public Guid Id { get; set; }
+
+        public override string ToString()
+        {
+            return Id.ToString();
+        }
+    }
+}
