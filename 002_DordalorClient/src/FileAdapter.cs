@@ -4,7 +4,7 @@ namespace Dordalor.Client
 
     using Dordalor.Client.Cache;
     using Dordalor.Client.Drive.Interop;
-    using Dordalor.Client.Drive.Interop.NtDll;
+    using static Dordalor.Client.Drive.Interop.NtDll;
     using Dordalor.Client.IO;
 
     /// <summary>

@@ -9,7 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dordalor.Client.Drive.Driver;
 using Dordalor.Client.Drive.Interop;
-using Dordalor.Client.Drive.Interop.NtDll;
+using static Dordalor.Client.Drive.Interop.NtDll;
 
 namespace Dordalor.Client.Drive
 {

@@ -4,7 +4,7 @@ using System.IO;
 using System.Runtime.Versioning;
 using System.Text;
 using Dordalor.Client.Drive.Interop;
-using Dordalor.Client.Drive.Interop.NtDll;
+using static Dordalor.Client.Drive.Interop.NtDll;
 
 namespace Dordalor.Client.Drive
 {

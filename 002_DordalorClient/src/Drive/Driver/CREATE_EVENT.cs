@@ -2,7 +2,7 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Dordalor.Client.Drive.Interop;
-using Dordalor.Client.Drive.Interop.NtDll;
+using static Dordalor.Client.Drive.Interop.NtDll;
 
 namespace Dordalor.Client.Drive.Driver
 {

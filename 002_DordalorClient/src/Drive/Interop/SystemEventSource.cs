@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.InteropServices;
-using Guard = Dordalor.Client.Extensions.Guard;
 
 namespace Dordalor.Client.Drive.Interop
 {

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using log4net;
-using Dordalor.Client.Extensions;
 
 namespace Dordalor.Client.Drive.Interop.Shell
 {
