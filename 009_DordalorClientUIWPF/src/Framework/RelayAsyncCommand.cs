@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Dordalor.Client.UI.WPF.Helpers;
 
 namespace Dordalor.Client.UI.WPF.Framework
 {

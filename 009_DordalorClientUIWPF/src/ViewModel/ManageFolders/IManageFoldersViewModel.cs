@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Dordalor.Client.UI.WPF.Framework;
+using Dordalor.Client.UI.WPF.Helpers;
 using Dordalor.Client.UI.WPF.ViewModel.Common;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.ManageFolders

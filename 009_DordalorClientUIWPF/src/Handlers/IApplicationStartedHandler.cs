@@ -1,0 +1,9 @@
+using Dordalor.Client.Events;
+
+namespace Dordalor.Client.UI.WPF.Handlers
+{
+    public interface IApplicationStartedHandler
+    {
+        void HandleApplicationStarted(ClientStartedMessage clientStartedMessage);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dordalor.Client.UI.WPF
+{
+    public interface ILogFilesManager
+    {
+        void ArchiveAndSend();
+    }
+}

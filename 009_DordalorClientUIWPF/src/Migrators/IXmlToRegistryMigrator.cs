@@ -1,0 +1,7 @@
+namespace Dordalor.Client.UI.WPF.Migrators
+{
+    public interface IXmlToRegistryMigrator
+    {
+        void MigrateUserSettings();
+    }
+}
