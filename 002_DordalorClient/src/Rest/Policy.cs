@@ -141,6 +141,39 @@ namespace Dordalor.Client.Rest
         [DataMember(Order = 42)]
         public DesktopShareLinkFlowPolicy DesktopShareLinkFlowPolicy;
 
+        [DataMember(Order = 43)]
+        public string EmailAddressToSendLogs;
+
+        [DataMember(Order = 44)]
+        public SyncHealthStatus SyncHealthStatus;
+
+        [DataMember(Order = 45)]
+        public MetadataStreamingPolicy MetadataStreamingPolicy;
+
+        [DataMember(Order = 46)]
+        public DesktopFolderVisibilityPolicy DesktopFolderVisibility;
+
+        [DataMember(Order = 47)]
+        public string HelpUrl;
+
+        [DataMember(Order = 48)]
+        public string FeedbackUrl;
+
+        [DataMember(Order = 49)]
+        public WopiPolicy WopiPolicy;
+
+        [DataMember(Order = 50)]
+        public BandwidthPolicy BandwidthPolicy;
+
+        [DataMember(Order = 51)]
+        public DesktopOpenInOfficeOnlinePolicy DesktopOpenInOfficeOnlinePolicy;
+
+        [DataMember(Order = 52)]
+        public FileExclusionType[] WopiSupportedFileTypes;
+
+        [DataMember(Order = 53)]
+        public bool IsFolderResharingAllowedByDefault;
+
         public Policy()
             : base(null)
         {
@@ -194,6 +227,17 @@ namespace Dordalor.Client.Rest
                 {"SilentOnboardMacDefaultLocationPolicy", () => SilentOnboardMacDefaultLocationPolicy = xmlReader.ReadElementContentAsEnum<SilentOnboardMacDefaultLocationPolicy>()},
                 {"SilentOnboardMacDefaultLocationValue", () => SilentOnboardMacDefaultLocationValue = xmlReader.ReadElementContentAsString()},
                 {"DesktopShareLinkFlowPolicy", () => DesktopShareLinkFlowPolicy = xmlReader.ReadElementContentAsEnum<DesktopShareLinkFlowPolicy>()},
+                {"EmailAddressToSendLogs", () => EmailAddressToSendLogs = xmlReader.ReadElementContentAsString()},
+                {"SyncHealthStatus", () => SyncHealthStatus = xmlReader.ReadElementContentAsEnum<SyncHealthStatus>()},
+                {"MetadataStreamingPolicy", () => MetadataStreamingPolicy = xmlReader.ReadElementContentAsEnum<MetadataStreamingPolicy>()},
+                {"DesktopFolderVisibility", () => DesktopFolderVisibility = xmlReader.ReadElementContentAsEnum<DesktopFolderVisibilityPolicy>()},
+                {"HelpUrl", () => HelpUrl = xmlReader.ReadElementContentAsString()},
+                {"FeedbackUrl", () => FeedbackUrl = xmlReader.ReadElementContentAsString()},
+                {"WopiPolicy", () => WopiPolicy = xmlReader.ReadElementContentAsEnum<WopiPolicy>()},
+                {"BandwidthPolicy", () => BandwidthPolicy = new BandwidthPolicy(xmlReader)},
+                {"DesktopOpenInOfficeOnlinePolicy", () => DesktopOpenInOfficeOnlinePolicy = xmlReader.ReadElementContentAsEnum<DesktopOpenInOfficeOnlinePolicy>()},
+                {"WopiSupportedFileTypes", () => WopiSupportedFileTypes = ReadEntities(xmlReader, "FileExclusionType", r => new FileExclusionType(r))},
+                {"IsFolderResharingAllowedByDefault", () => IsFolderResharingAllowedByDefault = xmlReader.ReadElementContentAsBoolean()},
             });
         }
 
@@ -249,6 +293,17 @@ namespace Dordalor.Client.Rest
                 XmlObjectWriter.WriteElement(xmlWriter, "SilentOnboardMacDefaultLocationPolicy", SilentOnboardMacDefaultLocationPolicy.ToString());
                 XmlObjectWriter.WriteElement(xmlWriter, "SilentOnboardMacDefaultLocationValue", SilentOnboardMacDefaultLocationValue);
                 XmlObjectWriter.WriteElement(xmlWriter, "DesktopShareLinkFlowPolicy", DesktopShareLinkFlowPolicy.ToString());
+                XmlObjectWriter.WriteElement(xmlWriter, "EmailAddressToSendLogs", EmailAddressToSendLogs);
+                XmlObjectWriter.WriteElement(xmlWriter, "SyncHealthStatus", SyncHealthStatus.ToString());
+                XmlObjectWriter.WriteElement(xmlWriter, "MetadataStreamingPolicy", MetadataStreamingPolicy.ToString());
+                XmlObjectWriter.WriteElement(xmlWriter, "DesktopFolderVisibility", DesktopFolderVisibility.ToString());
+                XmlObjectWriter.WriteElement(xmlWriter, "HelpUrl", HelpUrl);
+                XmlObjectWriter.WriteElement(xmlWriter, "FeedbackUrl", FeedbackUrl);
+                XmlObjectWriter.WriteElement(xmlWriter, "WopiPolicy", WopiPolicy.ToString());
+                BandwidthPolicy?.WriteTo(xmlWriter, "BandwidthPolicy");
+                XmlObjectWriter.WriteElement(xmlWriter, "DesktopOpenInOfficeOnlinePolicy", DesktopOpenInOfficeOnlinePolicy.ToString());
+                if (WopiSupportedFileTypes != null) xmlWriter.WriteElementsArray(WopiSupportedFileTypes, "WopiSupportedFileTypes");
+                XmlObjectWriter.WriteElement(xmlWriter, "IsFolderResharingAllowedByDefault", IsFolderResharingAllowedByDefault);
             }
         }
     }

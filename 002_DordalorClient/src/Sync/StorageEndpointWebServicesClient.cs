@@ -7,7 +7,7 @@ using System.Linq;
 using System.Net;
 using System.Security;
 using System.Security.Cryptography.X509Certificates;
-using Client.Core;
+using Dordalor.Client.Core;
 using log4net;
 using Newtonsoft.Json;
 using Retlang.Channels;

@@ -18,6 +18,7 @@ using Dordalor.Client.Rest.Storage;
 using Dordalor.Client.Serializers;
 using Dordalor.Client.Startup;
 using UserSuggestResult = Dordalor.Client.Rest.UserSuggestResult;
+using File = Dordalor.Client.Rest.File;
 
 namespace Dordalor.Client.Sync
 {
@@ -270,13 +271,13 @@ namespace Dordalor.Client.Sync
 
         #region Storage Requests
 
-        public StorageEndpoint[] GetStorageEndpoints(string token, int regionalOrchestrationLayerId)
+        public Rest.Storage.StorageEndpoint[] GetStorageEndpoints(string token, int regionalOrchestrationLayerId)
         {
             var request = CreateRequest(HttpMethods.GET, GetDordalorUrl(regionalOrchestrationLayerId).StorageEndpoints, token);
 
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), StorageEndpoint.ReadStorageEndpoints);
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Rest.Storage.StorageEndpoint.ReadStorageEndpoints);
             }
         }
 
@@ -1166,14 +1167,14 @@ namespace Dordalor.Client.Sync
         /// The caller supplies the full URL. The body is JSON, not XML, and is read in full before
         /// it is parsed. The token is sent without a scheme prefix.
         /// </summary>
-        public IEnumerable<Rest.Tag> GetFolderTags(string url, string token)
+        public IEnumerable<Tag> GetFolderTags(string url, string token)
         {
             var request = CreateRequestWithSecureSessionToken(HttpMethods.GET, url, token);
 
             using (var response = request.GetResponseSafeException())
             using (var sr = new StreamReader(response.GetResponseStream()))
             {
-                return Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<Rest.Tag>>(sr.ReadToEnd());
+                return Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<Tag>>(sr.ReadToEnd());
             }
         }
 
