@@ -1,5 +1,6 @@
 using System.Windows.Input;
-using Dordalor.Client.Windows.Interop;
+using Dordalor.Client.Drive.Interop;
+using Dordalor.Client.Input;
 
 namespace Dordalor.Client.Windows.Input
 {

@@ -1,5 +1,5 @@
 using System.Windows;
-using Dordalor.Client.Windows.Interop;
+using Dordalor.Client.Drive.Interop;
 
 namespace Dordalor.Client.Windows.Input
 {
