@@ -1,4 +1,5 @@
 using System;
+using System.Security;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -26,17 +27,17 @@ namespace Dordalor.Client.Windows
 		/// <summary>
 		/// Returns the input unchanged when DPAPI rejects it.
 		/// </summary>
-		public static string DecryptString(string ciphertext)
+		public static SecureString DecryptString(string ciphertext)
 		{
 			try
 			{
 				byte[] encbytes = Convert.FromBase64String(ciphertext);
 				byte[] bytes = ProtectedData.Unprotect(encbytes, null, DataProtectionScope.CurrentUser);
-				return new string(Encoding.Unicode.GetChars(bytes));
+				return bytes.ConvertBytesToSecureString();
 			}
 			catch (CryptographicException) {}
 
-			return ciphertext;
+			return ciphertext.ConvertStringToSecureString();
 		}
 	}
 }
