@@ -1,8 +1,8 @@
-namespace Dordalor.Client.Drive.Interop.Shell
+namespace Dordalor.Client.Drive.Interop
 {
     /// <summary>
-    /// Names and texts the shell wrapper uses: the Quick Access folder's class id, the shell
-    /// namespace path format and its log texts.
+    /// Names and texts of the interop wrappers: the Quick Access folder's class id, the shell
+    /// namespace path format, and the texts of their log lines and exceptions.
     /// </summary>
     internal static class Strings
     {
@@ -14,6 +14,10 @@ namespace Dordalor.Client.Drive.Interop.Shell
         public const string paramName_path = "path";
         public const string shell_folderNotFound = "Shell folder not found: ";
         public const string onDotSuffix = ".";
+        public const string se_acquireNativeResource = "The native event source could not be created.";
+        public const string se_acquireInvalidNativeResource = "The native event source returned an invalid handle.";
+        public const string se_pinDelegate = "The event callback could not be pinned.";
+        public const string se_onEventRaised = "e";
     }
 
     internal static class GuardExtensions
