@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Input;
 using Dordalor.Client.Resources;
 using Dordalor.Client.SyncStatus;
+using Dordalor.Client.UI.Data;
 using Dordalor.Client.UI.WPF.Data;
 using Dordalor.Client.UI.WPF.Framework;
 using Xceed.Wpf.Toolkit;
@@ -40,7 +41,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         /// Issues with these reasons get an exclusion row instead of an error row. They are also
         /// requested separately whenever an exclusion type is selected.
         /// </summary>
-        private static readonly IImmutableSet<SyncIssueReason> EXCLUDED_REASONS = ImmutableHashSet.Create(SyncIssueReason.OutlookFileCacheBlocked);
+        private static readonly IImmutableSet<SyncIssueReason> EXCLUDED_REASONS = ImmutableHashSet.Create(SyncIssueReason.Excluded);
 
         public SyncStatusViewModel(UILocator uiLocator, ISyncStatusManager syncStatusManager, ISettings settings, SyncStatusOptions options)
         {
@@ -397,8 +398,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 if (this.SelectedTypeFilters.Any(x => x.IsAny(SyncStatusItemTypeFilter.AdminExclusions, SyncStatusItemTypeFilter.UserExclusions)))
                 {
                     // add this now as it's not part of the selection
-                    downloadSyncIssueReasons.Add(SyncIssueReason.OutlookFileCacheBlocked);
-                    uploadSyncIssueReasons.Add(SyncIssueReason.OutlookFileCacheBlocked);
+                    downloadSyncIssueReasons.Add(SyncIssueReason.Excluded);
+                    uploadSyncIssueReasons.Add(SyncIssueReason.Excluded);
                 }
 
                 // Old rows are uninitialized before the list is cleared, so none stay initialized
@@ -418,7 +419,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                         if (item is IExclusionSyncIssueItem exclusionSyncIssueItem)
                         {
                             if (this.SelectedTypeFilters.Contains(SyncStatusItemTypeFilter.AdminExclusions)
-                                && exclusionSyncIssueItem.ExclusionPolicyType == SyncStatusExclusionPolicyType.Admin)
+                                && exclusionSyncIssueItem.ExclusionPolicyType == SyncStatusExclusionPolicyType.Administrator)
                             {
                                 this.AddItemToSource(item, SyncStatusItemOperation.Download);
                             }
@@ -442,7 +443,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                         if (item is IExclusionSyncIssueItem exclusionSyncIssueItem)
                         {
                             if (this.SelectedTypeFilters.Contains(SyncStatusItemTypeFilter.AdminExclusions)
-                                && exclusionSyncIssueItem.ExclusionPolicyType == SyncStatusExclusionPolicyType.Admin)
+                                && exclusionSyncIssueItem.ExclusionPolicyType == SyncStatusExclusionPolicyType.Administrator)
                             {
                                 this.AddItemToSource(item, SyncStatusItemOperation.Upload);
                             }

@@ -1,0 +1,7 @@
+namespace Dordalor.Client.UI.WPF.Presenters
+{
+    public interface IManageFoldersPresenter
+    {
+        void ShowWindow();
+    }
+}

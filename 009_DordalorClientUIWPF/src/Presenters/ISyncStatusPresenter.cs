@@ -1,0 +1,9 @@
+namespace Dordalor.Client.UI.WPF.Presenters
+{
+    public interface ISyncStatusPresenter
+    {
+        void Initialize();
+
+        void ShowWindow();
+    }
+}
