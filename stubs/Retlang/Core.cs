@@ -58,6 +58,11 @@ namespace Retlang.Core
         void Cancel();
     }
 
+    /// <summary>An executor as 002's Hash/Hasher.cs names it in a using alias; nothing calls it.</summary>
+    public interface IExecutor : IBatchAndSingleExecutor
+    {
+    }
+
     /// <summary>A subscription; Dispose ends it.</summary>
     public interface IUnsubscriber : IDisposable
     {
