@@ -1,10 +1,7 @@
 namespace Dordalor.Client.Cache
 {
 using log4net;
-using Dordalor.Client.Api;
-using Dordalor.Client.Cache.Files;
 using Dordalor.Client.Collections;
-using Dordalor.Client.Diagnostics;
 using Dordalor.Client.Hash;
 using Dordalor.Client.IO;
 using Dordalor.Client.Sync;

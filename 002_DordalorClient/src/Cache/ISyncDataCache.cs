@@ -5,17 +5,11 @@ using System.Collections.Immutable;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using log4net;
-using Dordalor.Client.Agent;
 using Dordalor.Client.Collections;
-using Dordalor.Client.Communication.Status;
 using Dordalor.Client.Hash;
-using Dordalor.Client.InternalFileTypes;
 using Dordalor.Client.IO;
-using Dordalor.Client.LockedFiles;
 using Dordalor.Client.Rest;
-using Dordalor.Client.Security.Exceptions;
 using Dordalor.Client.Sync;
-using Dordalor.Client.VirtualFiles;
 using Retlang.Channels;
 
 namespace Dordalor.Client.Cache {

@@ -6,7 +6,6 @@ using System.Threading;
 using log4net;
 using Retlang.Core;
 using Dordalor.Client.Hash;
-using Dordalor.Client.IO.DataStore;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 

@@ -7,7 +7,6 @@ using Retlang.Channels;
 using Dordalor.Client.Collections;
 using Dordalor.Client.Hash;
 using Dordalor.Client.IO;
-using Dordalor.Client.IO.DataStore;
 using Dordalor.Client.Sync;
 using static Dordalor.Client.Cache.SyncDataCache;
 

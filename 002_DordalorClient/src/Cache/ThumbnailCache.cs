@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
-using Dordalor.Client.Extensions;
 
 namespace Dordalor.Client.Cache
 {

@@ -15,7 +15,6 @@ namespace Dordalor.Client.Exclude
     using Hash;
     using Log;
     using IO;
-    using IO.DataStore;
     using Scan;
     using Startup;
     using Sync;

@@ -1,21 +1,10 @@
 using log4net;
 using Newtonsoft.Json;
 using Retlang.Channels;
-using Dordalor.Client.Api;
-using Dordalor.Client.Api.CloudFileSystem;
-using Dordalor.Client.Api.FileSystem;
-using Dordalor.Client.Api.LocalFileSystem;
-using Dordalor.Client.Api.NationalFileSystem;
 using Dordalor.Client.Cache;
-using Dordalor.Client.Labels;
-using Dordalor.Client.Local;
-using Dordalor.Client.Labels.Service;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Upgrade;
-using Dordalor.Client.DefaultSettings;
-using Dordalor.Client.LogSupport;
 using Dordalor.Client.Startup;
-using Dordalor.Client.ThreadUI;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -24,10 +13,6 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using Dordalor.Client.Delete;
-using Dordalor.Client.Internationalization;
-using Dordalor.Client.Locker.Service;
-using Dordalor.Client.Misc;
-using Dordalor.Client.MissingEvents;
 
 namespace Dordalor.Client.IO
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Security;
 using log4net;
 using Dordalor.Client.Cache;
-using Dordalor.Client.Content;
 using Dordalor.Client.Events;
-using Dordalor.Client.Exceptions;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.Rest;
 

@@ -9,7 +9,6 @@ using System.Linq;
 using Dordalor.Client.Serializers;
 using Dordalor.Client.Sync.Serialized;
 using Dordalor.Client.Startup;
-using Dordalor.Client.Sync.Storage;
 using System.Threading;
 
 namespace Dordalor.Client.Sync

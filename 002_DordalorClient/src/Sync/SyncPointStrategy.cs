@@ -13,7 +13,6 @@ namespace Dordalor.Client.Sync
     using Dordalor.Client.RestExtensions;
     using Dordalor.Client.Startup;
     using Dordalor.Client.Upgrade;
-    using Dordalor.Foundation.Platform;
 
     using System;
     using System.Collections;

@@ -6,7 +6,6 @@ using System.Net;
 using log4net;
 using Dordalor.Client.Properties;
 using Dordalor.Client.Startup;
-using Dordalor.Client.Tools;
 
 #endregion
 

@@ -7,7 +7,6 @@ using Dordalor.Client.Collections;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
-using Dordalor.Common.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;

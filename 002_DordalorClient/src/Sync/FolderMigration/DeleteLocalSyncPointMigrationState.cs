@@ -3,7 +3,6 @@ using log4net;
 using Dordalor.Client;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Utility;
 
 
 namespace Dordalor.Client.Sync.FolderMigration

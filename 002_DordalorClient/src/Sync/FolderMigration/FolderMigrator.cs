@@ -7,10 +7,7 @@ using log4net;
 using Retlang.Core;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Startup;
-using Dordalor.Client.Storage;
-using Dordalor.Client.Storage.CommandQueue;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Utility;
 using WebException = System.Net.WebException;
 using WebExceptionStatus = System.Net.WebExceptionStatus;
 

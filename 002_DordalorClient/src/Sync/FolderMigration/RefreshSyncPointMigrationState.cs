@@ -1,8 +1,6 @@
 using System;
 using log4net;
 using Dordalor.Client.Cache;
-using Dordalor.Client.Storage;
-using Dordalor.Client.Storage.CommandQueue;
 using Dordalor.Client.Sync;
 
 namespace Dordalor.Client.Sync.FolderMigration

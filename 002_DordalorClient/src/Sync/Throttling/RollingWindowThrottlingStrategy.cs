@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dordalor.Client.Core;
 
 namespace Dordalor.Client.Sync.Throttling
 {

@@ -1,7 +1,6 @@
 using System;
 using log4net;
 using Newtonsoft.Json;
-using Dordalor.Client.Core;
 using Dordalor.Client.Startup;
 
 namespace Dordalor.Client.Sync.Throttling
