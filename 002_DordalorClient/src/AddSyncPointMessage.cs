@@ -1,4 +1,3 @@
-using Dordalor.Client.Common;
 using Dordalor.Client.Sync;
 
 namespace Dordalor.Client

@@ -1,4 +1,3 @@
-using Dordalor.Client.Common;
 using Dordalor.Client.Exclude;
 using System;
 using System.Collections.Generic;

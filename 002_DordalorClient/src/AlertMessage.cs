@@ -2,12 +2,8 @@ namespace Dordalor.Client
 {
     using System;
 
-    using Common;
     using Dordalor.Client;
     using Dordalor.Client.Cache;
-    using Dordalor.Client.Info;
-    using Dordalor.Client.Network;
-    using Dordalor.Client.Network.Retry;
 
     using Resources;
 

@@ -10,8 +10,6 @@ using Dordalor.Client.Exclude;
 using Dordalor.Client.IO;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Model;
-using Dordalor.Logging;
 
 namespace Dordalor.Client
 {

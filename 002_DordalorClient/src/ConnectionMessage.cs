@@ -1,4 +1,3 @@
-using Dordalor.Client.Common;
 
 namespace Dordalor.Client
 {

@@ -1,5 +1,4 @@
 using Dordalor.Client.Cache;
-using Dordalor.Client.Common;
 using Dordalor.Client.Hash;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using Dordalor.Client.Communication.Messages;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Database;
 using Dordalor.Client.Util;
-using Dordalor.Common;
 using Dordalor.Common.Api.V1.Dto;
 
 namespace Dordalor.Client

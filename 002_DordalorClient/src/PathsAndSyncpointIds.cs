@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Dordalor.Client.Logger;
 using Dordalor.Client.Sync;
 
 namespace Dordalor.Client

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Dordalor.Client.Linq;
 using Dordalor.Client.Rest;
 
 namespace Dordalor.Client

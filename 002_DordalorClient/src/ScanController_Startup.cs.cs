@@ -1,6 +1,5 @@
 namespace Dordalor.Client
 {
-    using Dordalor.Common;
     using Retlang.Core;
     using Retlang.Fibers;
     using System;

@@ -12,7 +12,6 @@ using System.Reflection;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using Dordalor.Client.Cache;
-using Dordalor.Client.EventBroker;
 using Dordalor.Client.Drive.Interop.Shell;
 using Dordalor.Client.Drive.Interop;
 

@@ -1,4 +1,3 @@
-using Dordalor.Client.Common;
 using System.Collections.Generic;
 using System.Linq;
 

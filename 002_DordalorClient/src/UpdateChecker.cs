@@ -7,7 +7,6 @@ using log4net;
 
 using Retlang.Fibers;
 
-using Dordalor.Client.Build;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
 

@@ -1,7 +1,6 @@
 namespace Dordalor.Client.Threading
 {
     using System;
-    using Dordalor.Client.Utilities;
 
     /// <summary>
     /// <see cref="System.Threading.Timer"/> extensions

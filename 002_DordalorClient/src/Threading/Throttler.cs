@@ -1,5 +1,4 @@
 using System;
-using Dordalor.Api.Streaming;
 
 namespace Dordalor.Client.Threading
 {
