@@ -1,0 +1,28 @@
+namespace Dordalor.Client.UI.WPF.ViewModel
+{
+    /// <summary>
+    /// What a message window shows: the message, its title, an optional header above it, the text
+    /// of its button and a help link.
+    /// </summary>
+    public class MessageWindowOptions
+    {
+        public MessageWindowOptions(string userFriendlyMessage, string title = null, string header = null, string okButtonText = null, string helpUrl = null)
+        {
+            UserFriendlyMessage = userFriendlyMessage;
+            Title = title;
+            Header = header;
+            OkButtonText = okButtonText;
+            HelpUrl = helpUrl;
+        }
+
+        public string UserFriendlyMessage { get; }
+
+        public string Title { get; }
+
+        public string Header { get; }
+
+        public string OkButtonText { get; }
+
+        public string HelpUrl { get; }
+    }
+}
