@@ -36,6 +36,42 @@ namespace Dordalor.Client.Service.Thrift
         public event Action<ThriftIncomingConnection, Thread> IncomingConnectionStarted;
 
         /// <summary>
+        /// Both listeners take a free loopback port when Listen starts them. The token is a fresh
+        /// random code each run, published in settings so that only processes of this user that
+        /// can read them are accepted.
+        /// </summary>
+        public ThriftServiceListener(ServiceLocator serviceLocator, ISyncService syncService, Events events)
+        {
+            this.serviceLocator = serviceLocator;
+            this.settings = serviceLocator.Settings.RegistrySettings;
+            this.syncService = syncService;
+            this.events = events;
+            this.timeout = DEFAULT_TIMEOUT;
+            sync = new object();
+            objectsToDispose = new HashSet<IDisposable>();
+            serviceTcpListener = new TcpListener(IPAddress.Loopback, 0);
+            eventTcpListener = new TcpListener(IPAddress.Loopback, 0);
+            wrapper = action =>
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    log.Error("Error accepting a connection", ex);
+                }
+            };
+            var code = new byte[CODE_LENGTH];
+            using (var random = System.Security.Cryptography.RandomNumberGenerator.Create())
+            {
+                random.GetBytes(code);
+            }
+            token = Convert.ToBase64String(code);
+            settings.ServerToken = token;
+        }
+
+        /// <summary>
         /// Copies the UTF-16 code units as they are, two bytes per char: "ab" gives 4 bytes.
         /// </summary>
         public static byte[] getBytes(string str)

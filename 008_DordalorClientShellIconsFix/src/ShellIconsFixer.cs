@@ -27,11 +27,11 @@ namespace Dordalor.Client.ShellIconsFix
 
             switch (fixRequired)
             {
-                case ShellIconFixRequiredResult.ALREADY_FIXED:
+                case ShellIconFixRequiredResult.False:
                     log.Info("Dordalor overlay icons don't need to be fixed.");
                     return true;
 
-                case ShellIconFixRequiredResult.CANNOT_FIX:
+                case ShellIconFixRequiredResult.Error:
                     log.Warn(whyFixIsNotRequired);
                     return false;
 

@@ -1,0 +1,21 @@
+/**
+ * Generated from idl/Client.Service.thrift by idl/gen.py; edit the .thrift file, not this one.
+ */
+using System;
+using System.Collections.Generic;
+using Thrift.Collections;
+using Thrift.Protocol;
+
+namespace Dordalor.Client.Service.Thrift.Generated
+{
+  public enum AccountStatus
+  {
+    Unknown = 0,
+    Disabled = 1,
+    Enabled = 2,
+    Delinquent = 3,
+    PendingActivation = 4,
+    Unverified = 5,
+    Suspended = 6,
+  }
+}

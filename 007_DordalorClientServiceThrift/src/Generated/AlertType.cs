@@ -1,0 +1,76 @@
+/**
+ * Generated from idl/Client.Service.thrift by idl/gen.py; edit the .thrift file, not this one.
+ */
+using System;
+using System.Collections.Generic;
+using Thrift.Collections;
+using Thrift.Protocol;
+
+namespace Dordalor.Client.Service.Thrift.Generated
+{
+  public enum AlertType
+  {
+    CreateSyncPointFailed = 1,
+    SyncPointCreated = 2,
+    CouldNotMap = 3,
+    UnmapDueToNotFound = 4,
+    PathAlreadyMapped = 5,
+    UserAccountDisabled = 6,
+    UserAccountExpired = 7,
+    NetworkConnectivityError = 8,
+    ShareExcludedFolder = 9,
+    ShellIntegrationDisabled = 10,
+    CantSyncLocation = 11,
+    FileDownloaded = 12,
+    DownloadingCompleted = 13,
+    SyncPointMapped = 14,
+    SyncPointUnmapped = 15,
+    SyncPointDeleted = 16,
+    GenericError = 17,
+    ErrorLaunchingUrl = 18,
+    BadMachineName = 19,
+    CantRestristSyncpointDirPermissions = 20,
+    PermissionChangeEditor = 21,
+    PermissionChangeReader = 22,
+    SyncPointImplicitlyMappedExcluded = 23,
+    MaxNonPurgeableItemsInDbReached = 24,
+    FilenameTooLong = 25,
+    FilenameNotSupported = 26,
+    DiskFull = 27,
+    DiskSpaceLow = 28,
+    FileTooLargeForDrive = 29,
+    CantOverwriteReadOnlyFile = 30,
+    CantOverwriteTempFile = 31,
+    FileOpenInApplication = 32,
+    CantOverwriteModifiedFileInReadOnlySyncPoint = 33,
+    UnanticipatedDownloadFailure = 34,
+    CantReplaceOldFileVersion = 35,
+    CannotUpdateFileUnknownError = 36,
+    CantUploadBecauseOverQuota = 37,
+    FileTooLargeForQuota = 38,
+    CantUploadHiddenFile = 39,
+    CantUploadUnsupportedFileAttribute = 40,
+    UnanticipatedUploadFailure = 41,
+    FileModifiedInReadOnlySyncPoint = 42,
+    CantUploadBecauseFilenameContainsSlash = 43,
+    DriveInstallationProblem = 44,
+    DrivePathConflict = 45,
+    DriveUnexpectedError = 46,
+    DriveCantCreateSyncPointDueToOffline = 47,
+    DriveCantRenameSyncPointDueToOffline = 48,
+    DriveCantListDirectoryContentsDueToOffline = 49,
+    DriveCantListDirectoryContentsDueToServerError = 50,
+    ExcludedFileCopiedToDrive = 51,
+    FileExcludedByPolicyChange = 52,
+    FolderHasItemsWithInvalidPath = 53,
+    UpdateSyncIconsSuccess = 54,
+    UpdateSyncIconsFailure = 55,
+    FolderSuccessfullyShared = 56,
+    FileSuccessfullyUnlocked = 57,
+    FileSuccessfullyLocked = 58,
+    FileLockSuccessfullyUpdated = 59,
+    FolderModifiedInReadOnlySyncPoint = 60,
+    FolderSuccessfullyMigratedToSyncDrive = 61,
+    SyncPointMigrationToSyncDriveCancelled = 62,
+  }
+}

@@ -1,0 +1,18 @@
+/**
+ * Generated from idl/Client.Service.thrift by idl/gen.py; edit the .thrift file, not this one.
+ */
+using System;
+using System.Collections.Generic;
+using Thrift.Collections;
+using Thrift.Protocol;
+
+namespace Dordalor.Client.Service.Thrift.Generated
+{
+  public enum ClientPreconfiguredPolicy
+  {
+    Unknown = 0,
+    AllMachinesArePreconfigured = 1,
+    NoMachinesArePreconfigured = 2,
+    SomeMachinesArePreconfigured = 3,
+  }
+}

@@ -1,0 +1,17 @@
+/**
+ * Generated from idl/Client.Service.thrift by idl/gen.py; edit the .thrift file, not this one.
+ */
+using System;
+using System.Collections.Generic;
+using Thrift.Collections;
+using Thrift.Protocol;
+
+namespace Dordalor.Client.Service.Thrift.Generated
+{
+  public enum DesktopFolderVisibilityPolicy
+  {
+    Undefined = 0,
+    ShowOnlyMapped = 1,
+    ShowAll = 2,
+  }
+}

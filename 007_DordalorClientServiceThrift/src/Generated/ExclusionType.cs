@@ -1,0 +1,19 @@
+/**
+ * Generated from idl/Client.Service.thrift by idl/gen.py; edit the .thrift file, not this one.
+ */
+using System;
+using System.Collections.Generic;
+using Thrift.Collections;
+using Thrift.Protocol;
+
+namespace Dordalor.Client.Service.Thrift.Generated
+{
+  public enum ExclusionType
+  {
+    Regex = 0,
+    IndividualFile = 1,
+    FilesWithSameName = 2,
+    FilesOfSameType = 3,
+    IndividualFolder = 4,
+  }
+}

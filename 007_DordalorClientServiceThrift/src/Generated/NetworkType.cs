@@ -1,0 +1,18 @@
+/**
+ * Generated from idl/Client.Service.thrift by idl/gen.py; edit the .thrift file, not this one.
+ */
+using System;
+using System.Collections.Generic;
+using Thrift.Collections;
+using Thrift.Protocol;
+
+namespace Dordalor.Client.Service.Thrift.Generated
+{
+  public enum NetworkType
+  {
+    Public = 0,
+    Private = 1,
+    Metered = 2,
+    Enterprise = 3,
+  }
+}

@@ -1,0 +1,19 @@
+/**
+ * Generated from idl/Client.Service.thrift by idl/gen.py; edit the .thrift file, not this one.
+ */
+using System;
+using System.Collections.Generic;
+using Thrift.Collections;
+using Thrift.Protocol;
+
+namespace Dordalor.Client.Service.Thrift.Generated
+{
+  public enum ShareLinkPolicy
+  {
+    Unknown = 0,
+    DisallowAll = 1,
+    InternalOnly = 2,
+    AllowAll = 3,
+    IntendedOnly = 4,
+  }
+}
