@@ -76,6 +76,7 @@ namespace Dordalor.Client {
         bool DisableOSIntegration { get; }
         int ServicePort { get; set; }
         int EventPort { get; set; }
+        string ServerToken { get; set; }
         string EventUrlPrefix { get; }
 
         bool IsBusinessAccount { get; set; }

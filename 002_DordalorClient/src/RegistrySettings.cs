@@ -90,6 +90,7 @@ namespace Dordalor.Client
         public const string DATABASE_CACHE_SIZE_REGISTRY_NAME = "DatabaseCacheSize";
         public const string SERVICE_PORT_REGISTRY_NAME = "ServicePort";
         public const string EVENT_PORT_REGISTRY_NAME = "EventPort";
+        public const string SERVER_TOKEN_REGISTRY_NAME = "ServerToken";
         public const string EVENT_URL_PREFIX_NAME = "EventUrlPrefix";
         public const string INSTALL_TYPE_NAME = "InstallationType";
         public const string PROGRAM_DIRECTORY_LOCATION_NAME = "ProgramDir";
@@ -1029,6 +1030,21 @@ namespace Dordalor.Client
                 {
                     SetRegistryValue(EVENT_PORT_REGISTRY_NAME, value, RegistryValueKind.DWord, null, BASE_REGISTRY_USER_PATH);
                 }
+            }
+        }
+        /// <summary>
+        /// The code the Thrift listener makes at each start; a process connecting to its ports
+        /// sends it first.
+        /// </summary>
+        public string ServerToken
+        {
+            get
+            {
+                return (string)GetRegistryValue(SERVER_TOKEN_REGISTRY_NAME, () => null);
+            }
+            set
+            {
+                SetRegistryValue(SERVER_TOKEN_REGISTRY_NAME, value, RegistryValueKind.String, null, BASE_REGISTRY_USER_PATH);
             }
         }
 
