@@ -8,14 +8,9 @@ using Retlang.Core;
 using Retlang.Fibers;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Collections;
-using Dordalor.Client.Extensions;
-using Dordalor.Client.Hash.Interfaces;
 using Dordalor.Client.IO;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Utility;
-using Dordalor.Client.Utilities;
-using Dordalor.Client.Utilities.Enumerable.Extensions;
 using IExecutor = Retlang.Core.IExecutor;
 using Resources = Dordalor.Client.Properties.Resources;
 

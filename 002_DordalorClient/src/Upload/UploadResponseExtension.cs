@@ -8,16 +8,7 @@ namespace Dordalor.Client.Upload
     using System.IO;
     using System.Net;
     using Dordalor.Client.Cache;
-    using Dordalor.Client.Configuration;
-    using Dordalor.Client.Edgar.BlockList;
-    using Dordalor.Client.Edgar.CompressData;
-    using Dordalor.Client.Edgar.Signature;
-    using Dordalor.Client.Exceptions;
-    using Dordalor.Client.Extensions;
-    using Dordalor.Client.Naming;
-    using Dordalor.Client.Utilities;
     using global::Newtonsoft.Json;
-    using Dordalor.Client.Edgar.ChecksumAndHash;
 
     public static class UploadResponseExtension
     {
