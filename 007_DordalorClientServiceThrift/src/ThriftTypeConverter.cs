@@ -27,6 +27,7 @@ using StoragePasswordPolicy = Dordalor.Client.Rest.StoragePasswordPolicy;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 using SyncPointId = Dordalor.Client.Sync.SyncPointId;
 using SyncPointState = Dordalor.Client.Sync.SyncPointState;
+using SyncpointMappingType = Dordalor.Client.Rest.SyncpointMappingType;
 using TransferItem = Dordalor.Client.Service.Thrift.Generated.TransferItem;
 using WopiPolicy = Dordalor.Client.Rest.WopiPolicy;
 

@@ -171,8 +171,7 @@ namespace Thrift.Transport
                 throw new TTransportException(TTransportException.ExceptionType.AlreadyOpen, "Socket already connected");
             if (string.IsNullOrEmpty(host))
                 throw new TTransportException(TTransportException.ExceptionType.NotOpen, "Cannot open null host");
-            client = new TcpClient { NoDelay = true };
-            client.Connect(host, port);
+            client = new TcpClient(host, port) { NoDelay = true };
             inputStream = outputStream = client.GetStream();
         }
 
