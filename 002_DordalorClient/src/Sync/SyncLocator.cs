@@ -57,13 +57,13 @@ namespace Dordalor.Client.Sync {
         /// QuotaState subscribes here once during Initialize to start its polling. If this channel
         /// is replaced later, that first message is never seen.
         /// </summary>
-        public IChannel<IEnumerable<StorageEndpoint.StorageEndpoint>> StorageEndpointsRecieved { get; set; } = new NamedChannel<IEnumerable<StorageEndpoint.StorageEndpoint>>(g.kbd());
-        public IChannel<IEnumerable<StorageEndpoint.StorageEndpoint>> UpdateStorageEndpointsState { get; set; } = new NamedChannel<IEnumerable<StorageEndpoint.StorageEndpoint>>(g.kbe());
-        public IChannel<StorageEndpoint.StorageEndpoint> StorageEndpointTokenChanged { get; set; } = new NamedChannel<StorageEndpoint.StorageEndpoint>(g.kbf());
-        public IChannel<StorageEndpoint.StorageEndpoint> StorageEndpointCertificateChanged { get; set; } = new NamedChannel<StorageEndpoint.StorageEndpoint>(g.kbg());
+        public IChannel<IEnumerable<StorageEndpoint>> StorageEndpointsRecieved { get; set; } = new NamedChannel<IEnumerable<StorageEndpoint>>(g.kbd());
+        public IChannel<IEnumerable<StorageEndpoint>> UpdateStorageEndpointsState { get; set; } = new NamedChannel<IEnumerable<StorageEndpoint>>(g.kbe());
+        public IChannel<StorageEndpoint> StorageEndpointTokenChanged { get; set; } = new NamedChannel<StorageEndpoint>(g.kbf());
+        public IChannel<StorageEndpoint> StorageEndpointCertificateChanged { get; set; } = new NamedChannel<StorageEndpoint>(g.kbg());
         public IChannel<StorageEndpointTokenRequiredMessage> StorageEndpointTokenRequired { get; set; } = new NamedChannel<StorageEndpointTokenRequiredMessage>(g.kbh());
-        public IChannel<StorageEndpoint.StorageEndpoint> SecureSessionTokenUpdateRequired { get; set; } = new NamedChannel<StorageEndpoint.StorageEndpoint>(g.kbi());
-        public IChannel<StorageEndpoint.StorageEndpoint> StorageAccessTokenUpdateRequired { get; set; } = new NamedChannel<StorageEndpoint.StorageEndpoint>(g.kbj());
+        public IChannel<StorageEndpoint> SecureSessionTokenUpdateRequired { get; set; } = new NamedChannel<StorageEndpoint>(g.kbi());
+        public IChannel<StorageEndpoint> StorageAccessTokenUpdateRequired { get; set; } = new NamedChannel<StorageEndpoint>(g.kbj());
         public IChannel<SyncPoint> SyncPointImplicitlyMapped { get; set; } = new NamedChannel<SyncPoint>(g.kbk());
         public IChannel<SyncPoint> SyncPointImplicitlyUnmapped { get; set; } = new NamedChannel<SyncPoint>(g.kbl());
         public IChannel<Quota> QuotaChanged { get; set; } = new NamedChannel<Quota>(g.kbm());
