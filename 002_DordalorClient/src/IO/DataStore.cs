@@ -253,6 +253,7 @@ namespace Dordalor.Client.IO
                     );
                     CREATE TABLE SyncPoints (Id INTEGER NOT NULL, UserId INTEGER NOT NULL, IsCurrent TINYINT NOT NULL, LastSyncTimeUtc BIGINT, LastAttemptedSyncTimeUtc BIGINT, Quota BIGINT NULL, QuotaUsed BIGINT NULL, OverallEvents BIGINT NULL, CurrentEvent BIGINT NULL, UserImageHash VARCHAR NULL, PRIMARY KEY (Id, UserId));
                     CREATE TABLE UpgradesNeeded (TaskId INTEGER NOT NULL PRIMARY KEY);
+                    CREATE TABLE EventIdHolder (SyncPointId INTEGER NOT NULL, RegionalOrchestrationId INTEGER NOT NULL, Version INTEGER NOT NULL);
 
                     CREATE INDEX idxItemFilerId ON Items (FilerId ASC);
 					CREATE INDEX idxCloudId ON Items (CloudId ASC);

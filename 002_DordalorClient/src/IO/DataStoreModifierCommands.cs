@@ -59,14 +59,14 @@ namespace Dordalor.Client.IO
 				{
 					var command = connection.CreateCommand();
 					command.CommandText = @"
-						INSERT INTO SyncDirs (
+						INSERT INTO DirectoryTrees (
 							CloudFolderId,
 							ParentId,
 							Name,
 							Active,
                             SyncPointId,
                             RegionalOrchestrationId,
-                            SyncDirState,
+                            SyncDirectoryState,
                             CantChangeDirReason,
                             MetaDataRecoveryReason,
 
@@ -82,7 +82,7 @@ namespace Dordalor.Client.IO
                             Attributes,
 
                             LastSyncErrorTimeUtc,
-                            LastAccessTimeUtc,
+                            LastAccessUtc,
                             ChangeTimeUtc
 						)
 						VALUES(
@@ -144,7 +144,7 @@ namespace Dordalor.Client.IO
 					// The ID constant is used here both as the column name and as the parameter
 					// name. Renaming it therefore changes the WHERE column too.
 					command.CommandText = $@"
-UPDATE SyncDirs
+UPDATE DirectoryTrees
 SET
 	CloudFolderId = #{ModifierParameter.CloudFolderId},
 	ParentId = #{ModifierParameter.ParentId},
@@ -152,7 +152,7 @@ SET
 	Active = #{ModifierParameter.Active},
 	SyncPointId = #{ModifierParameter.SyncPointId},
     RegionalOrchestrationId = #{ModifierParameter.RegionalOrchestrationId},
-    SyncDirState = #{ModifierParameter.SyncState},
+    SyncDirectoryState = #{ModifierParameter.SyncState},
     CantChangeDirReason = #{ModifierParameter.CantChangeReason},
     MetaDataRecoveryReason = #{ModifierParameter.MetaDataRecoveryReason},
 
@@ -168,7 +168,7 @@ SET
     Attributes = #{ModifierParameter.Attributes},
 
     LastSyncErrorTimeUtc = #{ModifierParameter.LastSyncErrorTimeUtc},
-    LastAccessTimeUtc = #{ModifierParameter.LastAccessTimeUtc},
+    LastAccessUtc = #{ModifierParameter.LastAccessTimeUtc},
     ChangeTimeUtc = #{ModifierParameter.ChangeTimeUtc}
 WHERE 
 	{ModifierParameter.ID}=#{ModifierParameter.ID}
@@ -199,7 +199,7 @@ WHERE
 					var command = connection.CreateCommand();
 					// As in the directory update, the ID constant is both the column and the
 					// parameter name.
-					command.CommandText = $"DELETE FROM SyncDirs WHERE {ModifierParameter.ID}=#{ModifierParameter.ID}";
+					command.CommandText = $"DELETE FROM DirectoryTrees WHERE {ModifierParameter.ID}=#{ModifierParameter.ID}";
 
 					deleteDirectoryCommand = command;
 				}
@@ -225,9 +225,10 @@ WHERE
 				{
 					var command = connection.CreateCommand();
 					command.CommandText = @"
-								INSERT INTO SyncFiles (
-									ParentId,
-									CloudFileId,
+								INSERT INTO Items (
+									Type,
+									FilerId,
+									CloudId,
 									VersionId,
 									CloudVersionId,
 									Name,
@@ -239,24 +240,24 @@ WHERE
 
 									CreationTimeUtc,
 									LastWriteTimeUtc,
-									LastAccessTimeUtc,
+									LastAccessUtc,
 									LastSyncErrorTimeUtc,
 									CloudLastWriteTimeUtc,
 
-									Active,
+									State,
 									ETag,
-									SyncState,
+									ExtraInfo,
                                     CantChangeReason,
 									DateAddedUtc,
 									CloudDateAddedUtc,
 
 									OldName,
-									OldParentId,
+									OldFilerId,
 									Favorite,
-                                    ReplacedFileId,
+                                    ReplacedItemId,
 
-                                    CloudMovedParentId,
-                                    CloudMovedName,
+                                    CloudFilerId,
+                                    CloudName,
 
 									Attributes,
 									ChangeTimeUtc,
@@ -264,10 +265,11 @@ WHERE
                                     LockExpiresAtUtc,
                                     LockOwnerUserId,
                                     LockOwnerDeviceId,
-                                    LockOwnerAppId,
-                                    LockOwnerAppName
+                                    LockOwnerApplicationId,
+                                    LockOwnerApplicationName
 								)
 								VALUES(
+									0,
 									#parentId,
 									#cloudFileId,
 									#versionId,
@@ -344,9 +346,9 @@ WHERE
 					// SetParameters(SyncFile, ...). A parameter that is never set gets no
 					// parameter object from the map.
 					command.CommandText = $@"
-						UPDATE SyncFiles SET
-							ParentId=#{ModifierParameter.ParentId},
-							CloudFileId=#{ModifierParameter.CloudFileId},
+						UPDATE Items SET
+							FilerId=#{ModifierParameter.ParentId},
+							CloudId=#{ModifierParameter.CloudFileId},
 							VersionId=#{ModifierParameter.VersionId},
 							CloudVersionId=#{ModifierParameter.CloudVersionId},
 							Name=#{ModifierParameter.Name},
@@ -358,24 +360,24 @@ WHERE
 								
 							CreationTimeUtc=#{ModifierParameter.CreationTimeUtc},
 							LastWriteTimeUtc=#{ModifierParameter.LastWriteTimeUtc},
-							LastAccessTimeUtc=#{ModifierParameter.LastAccessTimeUtc},
+							LastAccessUtc=#{ModifierParameter.LastAccessTimeUtc},
 							LastSyncErrorTimeUtc=#{ModifierParameter.LastSyncErrorTimeUtc},
 							CloudLastWriteTimeUtc=#{ModifierParameter.CloudLastWriteTimeUtc},
 								
-							Active=#{ModifierParameter.Active},
+							State=#{ModifierParameter.Active},
 							ETag=#{ModifierParameter.ETag},
-							SyncState=#{ModifierParameter.SyncState},
+							ExtraInfo=#{ModifierParameter.SyncState},
                             CantChangeReason=#{ModifierParameter.CantChangeReason},
 							DateAddedUtc=#{ModifierParameter.DateAddedUtc},
 							CloudDateAddedUtc=#{ModifierParameter.CloudDateAddedUtc},
 
                             OldName=#{ModifierParameter.OldName},
-                            OldParentId=#{ModifierParameter.OldParentId},
+                            OldFilerId=#{ModifierParameter.OldParentId},
                             Favorite=#{ModifierParameter.Favorite},
-                            ReplacedFileId=#{ModifierParameter.ReplacedFileId},
+                            ReplacedItemId=#{ModifierParameter.ReplacedFileId},
 
-                            CloudMovedParentId = #{ModifierParameter.CloudMovedParentId},
-                            CloudMovedName = #{ModifierParameter.CloudMovedName},
+                            CloudFilerId = #{ModifierParameter.CloudMovedParentId},
+                            CloudName = #{ModifierParameter.CloudMovedName},
 
                             Attributes = #{ModifierParameter.Attributes},
                             ChangeTimeUtc = #{ModifierParameter.ChangeTimeUtc},
@@ -384,8 +386,8 @@ WHERE
                             LockExpiresAtUtc = #{ModifierParameter.LockExpiresAtUtc},
                             LockOwnerUserId = #{ModifierParameter.LockOwnerUserId},
                             LockOwnerDeviceId = #{ModifierParameter.LockOwnerDeviceId},
-                            LockOwnerAppId = #{ModifierParameter.LockOwnerAppId},
-                            LockOwnerAppName = #{ModifierParameter.LockOwnerAppName}
+                            LockOwnerApplicationId = #{ModifierParameter.LockOwnerAppId},
+                            LockOwnerApplicationName = #{ModifierParameter.LockOwnerAppName}
 						WHERE ID=#{ModifierParameter.ID}
 			";
 
@@ -414,7 +416,7 @@ WHERE
 				if (deleteFileCommand == null)
 				{
 					var command = connection.CreateCommand();
-					command.CommandText = $"DELETE FROM SyncFiles WHERE {ModifierParameter.ID}=#{ModifierParameter.ID}";
+					command.CommandText = $"DELETE FROM Items WHERE {ModifierParameter.ID}=#{ModifierParameter.ID}";
 
 					deleteFileCommand = command;
 				}
