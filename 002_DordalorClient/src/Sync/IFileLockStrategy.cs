@@ -2,6 +2,7 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Service;
 using System;
+using FileLock = Dordalor.Client.Cache.FileLock;
 
 namespace Dordalor.Client.Sync
 {
