@@ -1,6 +1,7 @@
 using System;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client
 {

@@ -1,6 +1,7 @@
 using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync.Serialized;
+using SyncPoint = Dordalor.Client.Sync.Serialized.SyncPoint;
 
 namespace Dordalor.Client.Delete
 {

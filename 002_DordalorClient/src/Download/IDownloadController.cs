@@ -5,9 +5,7 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.Hash;
 using Dordalor.Client.IO;
 using Dordalor.Client.Rest;
-using Dordalor.Client.Security;
 using Dordalor.Client.Sync;
-using Dordalor.Client.VirtualFiles;
 
 namespace Dordalor.Client.Download {
 	public interface IDownloadController {

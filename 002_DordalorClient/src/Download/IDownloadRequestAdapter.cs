@@ -3,10 +3,7 @@ using System.IO;
 using System.Net;
 using log4net;
 using Dordalor.Client.Hash;
-using Dordalor.Client.Headers;
-using Dordalor.Client.Security;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Websocket;
 
 namespace Dordalor.Client.Download {
 	public interface IDownloadRequestAdapter {

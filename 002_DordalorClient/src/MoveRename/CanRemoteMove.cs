@@ -1,16 +1,7 @@
 using Dordalor.Client.IO;
-using Dordalor.Client.MoveRename.FileSystemItemStateController;
 
 namespace Dordalor.Client.MoveRename
 {
-  public enum CanRemoteMove
-  {
-    Unsupported,
-    RestoreRequired,
-    CannotMoveDueToLock,
-    CannotMoveDueToConflictAtDestination
-  }
-
   public struct CanRemoteMoveResult
   {
     public CanRemoteMove CanRemoteMove { get; }
@@ -23,9 +14,9 @@ namespace Dordalor.Client.MoveRename
     public bool DestinationItemExists { get; }
 
     /// <summary>
-    /// True when either side has a state other than None, whatever the CanRemoteMove value is.
+    /// True when either side has a state other than Synced, whatever the CanRemoteMove value is.
     /// </summary>
-    public bool IsExcluded => (SourceState != RemoteMoveItemState.None || DestinationState != RemoteMoveItemState.None);
+    public bool IsExcluded => (SourceState != RemoteMoveItemState.Synced || DestinationState != RemoteMoveItemState.Synced);
 
     public CanRemoteMoveResult(CanRemoteMove canRemoteMove, RemoteMoveItemState sourceState, IFileSystemItemAdapter sourceFileSystemItem, RemoteMoveItemState destinationState, IFileSystemItemAdapter destinationFileSystemItem, SyncPath destinationSyncPath)
     {

@@ -6,6 +6,7 @@ namespace Dordalor.Client.MoveRename {
 	using Dordalor.Client.IO;
 	using Dordalor.Client.Rest;
 	using Dordalor.Client.Sync;
+	using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 	/// <summary>
 	/// Resolves a local move or rename of a tracked file onto a path that is already occupied; the

@@ -6,6 +6,7 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.IO;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.MoveRename
 {

@@ -12,6 +12,7 @@ using Dordalor.Client.IO;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 using System.Text;
 using System.Threading;
 
