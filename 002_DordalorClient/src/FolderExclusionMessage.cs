@@ -1,9 +1,5 @@
 using Newtonsoft.Json;
-using Dordalor.Client.Communication.Messages;
 using Dordalor.Client.Cache;
-using Dordalor.Client.Database;
-using Dordalor.Client.Util;
-using Dordalor.Common.Api.V1.Dto;
 
 namespace Dordalor.Client
 {

@@ -1318,6 +1318,45 @@ namespace Dordalor.Client
             set { SetRegistryValueBool(HIDE_DOWNLOAD_NOTIFICATIONS_NAME, value, BASE_REGISTRY_USER_PATH); }
         }
 
+        public bool DisableFileDownloadedNotifications
+        {
+            get { return GetRegistryValueBool("DisableFileDownloadedNotifications", false); }
+            set { SetRegistryValueBool("DisableFileDownloadedNotifications", value, BASE_REGISTRY_USER_PATH); }
+        }
+
+        /// <summary>
+        /// Stored like MachineTokenValidUntilUtc: a QWORD from DateTime.ToBinary, deleted when null.
+        /// </summary>
+        public DateTime? DriveCreatedDate
+        {
+            get { return GetRegistryDate("DriveCreatedDate"); }
+            set { SetRegistryDate("DriveCreatedDate", value); }
+        }
+
+        public DateTime? DriveLastModifiedDate
+        {
+            get { return GetRegistryDate("DriveLastModifiedDate"); }
+            set { SetRegistryDate("DriveLastModifiedDate", value); }
+        }
+
+        private DateTime? GetRegistryDate(string name)
+        {
+            var value = GetRegistryValue(name) as long?;
+            return value.HasValue ? DateTime.FromBinary(value.Value) : default(DateTime?);
+        }
+
+        private void SetRegistryDate(string name, DateTime? value)
+        {
+            if (value != null)
+            {
+                SetRegistryValue(name, value.Value.ToBinary(), RegistryValueKind.QWord, null, BASE_REGISTRY_USER_PATH);
+            }
+            else
+            {
+                this.Registry_DeleteValue(RELATIVE_REGISTRY_PATH, name);
+            }
+        }
+
         public bool HideInUseBadge
         {
             get

@@ -1,4 +1,5 @@
 using Dordalor.Client.IO;
+using Dordalor.Client.Cache;
 
 namespace Dordalor.Client.MoveRename
 {

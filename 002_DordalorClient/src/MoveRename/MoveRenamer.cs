@@ -7,8 +7,6 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.Hash;
 using Dordalor.Client.IO;
-using Dordalor.Client.IO.DataStore;
-using Dordalor.Client.RestAPI.Model;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 
