@@ -15,19 +15,11 @@ namespace Dordalor.Client.App
     using log4net;
 
     using Dordalor.Client.Cache;
-    using Dordalor.Client.Common;
-    using Dordalor.Client.DataTransfer;
     using Dordalor.Client.Drive;
     using Dordalor.Client.Events;
     using Dordalor.Client.InUseNotifications;
-    using Dordalor.Client.Instrumentation;
-    using Dordalor.Client.Migration;
-    using Dordalor.Client.Model;
-    using Dordalor.Client.Retlang.AppFiber;
     using Dordalor.Client.Rest;
     using Dordalor.Client.Rest.Error;
-    using Dordalor.Client.Crypto;
-    using Dordalor.Client.UnifiedLogging;
     using Dordalor.Client.Upgrade;
     using Dordalor.Client.UI.WPF;
     using Dordalor.Client.UI.WPF.Data;
