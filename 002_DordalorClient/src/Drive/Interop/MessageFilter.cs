@@ -1,4 +1,5 @@
 using System;
+using Dordalor.Client.Windows.Interop;
 
 namespace Dordalor.Client.Drive.Interop
 {

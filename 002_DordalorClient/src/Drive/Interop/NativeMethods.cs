@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
+using Dordalor.Client.Windows.Interop;
 
 namespace Dordalor.Client.Drive.Interop
 {

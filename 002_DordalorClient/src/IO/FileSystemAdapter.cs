@@ -1,0 +1,76 @@
+using log4net;
+using Dordalor.Client.Cache;
+using Dordalor.Client.Startup;
+
+namespace Dordalor.Client.IO
+{
+    /// <summary>
+    /// Chooses between the drive's adapters and the local disk's adapters by whether a path lies
+    /// on the mounted drive; subclasses build the adapters.
+    /// </summary>
+    public abstract class FileSystemAdapter : IFileSystemAdapter, IInitializable
+    {
+        protected static readonly ILog log = LogManager.GetLogger(typeof(FileSystemAdapter));
+
+        protected ServiceLocator serviceLocator;
+
+        public virtual void Initialize(ServiceLocator serviceLocator)
+        {
+            this.serviceLocator = serviceLocator;
+        }
+
+        public IFileAdapter GetFile(SyncPath syncPath)
+        {
+            return IsOnDrive(syncPath) ? GetFile_DriveFileSystem(syncPath) : GetFile_LocalFileSystem(syncPath);
+        }
+
+        public IDirectoryAdapter GetDirectory(SyncPath syncPath)
+        {
+            return IsOnDrive(syncPath) ? GetDirectory_DriveFileSystem(syncPath) : GetDirectory_LocalFileSystem(syncPath);
+        }
+
+        public bool TryGetFileSystemItemAdapter(SyncPath syncPath, out IFileSystemItemAdapter fileSystemItemAdapter)
+        {
+            return IsOnDrive(syncPath)
+                ? TryGetFileSystemItemAdapter_DriveFileSystem(syncPath, out fileSystemItemAdapter)
+                : TryGetFileSystemItemAdapter_LocalFileSystem(syncPath, out fileSystemItemAdapter);
+        }
+
+        public virtual void RestrictDirectoryPermissions(SyncPath syncPath)
+        {
+        }
+
+        public virtual bool FixSyncpointFolderPermissions(SyncPath syncPath)
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// A path is on the drive when the drive is enabled and the path lies under its root.
+        /// </summary>
+        protected bool IsOnDrive(SyncPath syncPath)
+        {
+            var driveHandler = serviceLocator?.Drive?.DriveHandler;
+            return driveHandler != null && driveHandler.IsEnabled && driveHandler.SyncPath != null
+                && syncPath.IsContainedWithin(driveHandler.SyncPath);
+        }
+
+        protected abstract IFileAdapter GetFile_LocalFileSystem(SyncPath syncPath);
+
+        protected abstract IFileAdapter GetFile_DriveFileSystem(SyncPath syncPath);
+
+        protected abstract IDirectoryAdapter GetDirectory_LocalFileSystem(SyncPath syncPath);
+
+        protected abstract IDirectoryAdapter GetDirectory_DriveFileSystem(SyncPath syncPath);
+
+        protected abstract bool TryGetFileSystemItemAdapter_LocalFileSystem(SyncPath syncPath, out IFileSystemItemAdapter fileSystemItemAdapter);
+
+        /// <summary>
+        /// Without a drive-aware subclass, drive paths are looked up on disk like any other.
+        /// </summary>
+        protected virtual bool TryGetFileSystemItemAdapter_DriveFileSystem(SyncPath syncPath, out IFileSystemItemAdapter fileSystemItemAdapter)
+        {
+            return TryGetFileSystemItemAdapter_LocalFileSystem(syncPath, out fileSystemItemAdapter);
+        }
+    }
+}

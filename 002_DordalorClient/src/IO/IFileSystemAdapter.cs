@@ -1,0 +1,24 @@
+using Dordalor.Client.Cache;
+
+namespace Dordalor.Client.IO
+{
+    /// <summary>
+    /// Hands out file and folder adapters for sync paths: drive adapters for paths on the drive,
+    /// disk adapters for the rest.
+    /// </summary>
+    public interface IFileSystemAdapter
+    {
+        IFileAdapter GetFile(SyncPath syncPath);
+
+        IDirectoryAdapter GetDirectory(SyncPath syncPath);
+
+        /// <summary>
+        /// Gives the file or folder at syncPath, or false when there is none.
+        /// </summary>
+        bool TryGetFileSystemItemAdapter(SyncPath syncPath, out IFileSystemItemAdapter fileSystemItemAdapter);
+
+        void RestrictDirectoryPermissions(SyncPath syncPath);
+
+        bool FixSyncpointFolderPermissions(SyncPath syncPath);
+    }
+}
