@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Dordalor.Client.Cache;
 
 namespace Dordalor.Client.IO
 {
@@ -25,7 +24,7 @@ namespace Dordalor.Client.IO
         /// </summary>
         void Refresh();
 
-        void MoveWithReplace(SyncPath destSyncPath);
+        void MoveWithReplace(Cache.SyncPath destSyncPath);
 
         string GetFullPath();
     }

@@ -1,4 +1,3 @@
-using Dordalor.Client.Cache;
 
 namespace Dordalor.Client.IO
 {
@@ -8,17 +7,17 @@ namespace Dordalor.Client.IO
     /// </summary>
     public interface IFileSystemAdapter
     {
-        IFileAdapter GetFile(SyncPath syncPath);
+        IFileAdapter GetFile(Cache.SyncPath syncPath);
 
-        IDirectoryAdapter GetDirectory(SyncPath syncPath);
+        IDirectoryAdapter GetDirectory(Cache.SyncPath syncPath);
 
         /// <summary>
         /// Gives the file or folder at syncPath, or false when there is none.
         /// </summary>
-        bool TryGetFileSystemItemAdapter(SyncPath syncPath, out IFileSystemItemAdapter fileSystemItemAdapter);
+        bool TryGetFileSystemItemAdapter(Cache.SyncPath syncPath, out IFileSystemItemAdapter fileSystemItemAdapter);
 
-        void RestrictDirectoryPermissions(SyncPath syncPath);
+        void RestrictDirectoryPermissions(Cache.SyncPath syncPath);
 
-        bool FixSyncpointFolderPermissions(SyncPath syncPath);
+        bool FixSyncpointFolderPermissions(Cache.SyncPath syncPath);
     }
 }

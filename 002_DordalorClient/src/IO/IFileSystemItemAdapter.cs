@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Dordalor.Client.Cache;
 
 namespace Dordalor.Client.IO
 {
@@ -9,7 +8,7 @@ namespace Dordalor.Client.IO
     /// </summary>
     public interface IFileSystemItemAdapter
     {
-        SyncPath SyncPath { get; }
+        Cache.SyncPath SyncPath { get; }
 
         bool Exists { get; }
 
@@ -31,6 +30,6 @@ namespace Dordalor.Client.IO
 
         void SoftDelete();
 
-        void Move(SyncPath destSyncPath);
+        void Move(Cache.SyncPath destSyncPath);
     }
 }
