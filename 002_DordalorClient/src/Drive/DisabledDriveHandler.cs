@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Dordalor.Client.Cache;
-using Dordalor.Client.Services;
 using Dordalor.Client.IO;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;

@@ -13,8 +13,6 @@ using Dordalor.Client.Events;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.IO;
 using Dordalor.Client.IO.DataStore;
-using Dordalor.Client.IO.Local;
-using Dordalor.Client.IO.Local.Serialization;
 using Dordalor.Client.MetaData;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
@@ -23,8 +21,6 @@ using Dordalor.Client.Hash;
 using System.Collections.Immutable;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Certificates;
-using Dordalor.Client.Stats;
-using Dordalor.Client.Security;
 using Dordalor.Client.Threading;
 
 namespace Dordalor.Client.Drive

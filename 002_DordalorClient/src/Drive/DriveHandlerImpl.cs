@@ -1,8 +1,6 @@
 using log4net;
 using Dordalor.Client.Cache;
-using Dordalor.Client.Drive.BufferManagement;
 using Dordalor.Client.Drive.Interop;
-using Dordalor.Client.Integration;
 using Dordalor.Client.Sync;
 using System;
 using System.Collections.Generic;

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Retlang.Channels;
 using Dordalor.Client.Cache;
-using Dordalor.Client.FileTransfer.Download;
-using Dordalor.Client.Shell.ShellExtensions;
 using Dordalor.Client.Threading;
 
 namespace Dordalor.Client.Drive {

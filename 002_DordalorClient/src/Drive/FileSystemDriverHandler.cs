@@ -13,8 +13,6 @@ using Microsoft.Win32.SafeHandles;
 using Dordalor.Client.Drive.Driver;
 using Dordalor.Client.Drive.Interop;
 using static Dordalor.Client.Drive.Interop.Mpr;
-using Dordalor.Diagnostics;
-using Log4NetAdapter = Dordalor.Client.Drive.Diagnostics.Log4NetAdapter;
 
 namespace Dordalor.Client.Drive
 {

@@ -2,7 +2,6 @@ using log4net;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Drive.Interop;
 using Dordalor.Client.Hash;
-using Dordalor.Client.Logging;
 using Dordalor.Client.Sync;
 using System;
 using System.Collections.Generic;

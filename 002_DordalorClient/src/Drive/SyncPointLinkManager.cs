@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Dordalor.Client.Cache;
-using Dordalor.Client.Config;
 using Dordalor.Client.OS;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Shell;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
-using Dordalor.Common;
 
 namespace Dordalor.Client.Drive
 {

@@ -1,11 +1,5 @@
 using System.Linq;
-using Dordalor.Client.Data.TransferQueue;
-using Dordalor.Client.Process;
 using Dordalor.Client.Resources;
-using Dordalor.Client.UI.WPF.MVVM.Window;
-using Dordalor.Common.Extensions;
-using Dordalor.Common.Helpers;
-using Dordalor.Common.Messages;
 
 namespace Dordalor.Client.Drive
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using log4net;
-using Dordalor.Client.Interface;
 using Dordalor.Client.Properties;
 using Dordalor.Client.Threading;
 

@@ -5,7 +5,6 @@ using Dordalor.Client.Input;
 using Dordalor.Client.Properties;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Threading;
-using Dordalor.Client.TimerScheduling;
 
 namespace Dordalor.Client.InUseNotifications
 {

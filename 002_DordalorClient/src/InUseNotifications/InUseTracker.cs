@@ -23,7 +23,6 @@ using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF;
-using Dordalor.Client.Utils;
 
 namespace Dordalor.Client.InUseNotifications
 {

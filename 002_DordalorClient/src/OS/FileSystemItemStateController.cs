@@ -7,6 +7,7 @@ using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Events;
+using Retlang.Channels;
 using log4net;
 using System;
 using System.Collections.Concurrent;

@@ -1,8 +1,6 @@
 using Retlang.Channels;
 using Dordalor.Client.Cache;
-using Dordalor.Client.IngestionQueue.FileSystemEventQueue;
 using Dordalor.Client.IO;
-using Dordalor.Client.IO.RecentChanges;
 using Dordalor.Client.Threading;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Dordalor.Common;
 
 namespace Dordalor.Client.Scan
 {

@@ -7,12 +7,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Dordalor.Client.Cache;
-using Dordalor.Client.Drive.API;
-using Dordalor.Client.Drive.Events;
 using Dordalor.Client.IO;
 using Dordalor.Client.Sync;
 using static Dordalor.Client.Cache.ActiveState;
-using static Dordalor.Client.LongPath.RelativePath;
 
 namespace Dordalor.Client.Shell
 {

@@ -6,7 +6,6 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.OS;
 using Dordalor.Client.Sync;
 using static Dordalor.Client.Drive.Interop.NativeMethods;
-using static Dordalor.Client.LongPath.RelativePath;
 
 namespace Dordalor.Client.Shell
 {

@@ -2,7 +2,6 @@ using log4net;
 using System;
 using System.Linq;
 using Dordalor.Client.Bandwidth;
-using Dordalor.Client.Bootstrap;
 using Dordalor.Client.Startup;
 
 namespace Dordalor.Client.Upgrade

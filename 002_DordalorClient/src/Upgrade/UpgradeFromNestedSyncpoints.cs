@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using log4net;
-using Dordalor.Api;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;

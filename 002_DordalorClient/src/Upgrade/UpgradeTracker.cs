@@ -1,5 +1,4 @@
 using System.Collections.Immutable;
-using Dordalor.Client.Common;
 using Dordalor.Client.IO;
 using Dordalor.Client.Startup;
 

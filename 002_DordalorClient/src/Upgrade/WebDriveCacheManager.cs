@@ -1,11 +1,8 @@
 using log4net;
-using Dordalor.Client.Boot.Core;
-using Dordalor.Client.Bootstrap;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
-using Dordalor.Client.Drives.Handlers;
 
 namespace Dordalor.Client.Upgrade
 {

@@ -9,7 +9,7 @@ namespace Dordalor.Client.Drive.Interop
 	/// <summary>
 	/// COMInterop provides extensions for working with COM objects.
 	/// </summary>
-	public static class COMInterop
+	public static partial class COMInterop
 	{
 		/// <summary>
 		/// These definitions are from winerror.h.
