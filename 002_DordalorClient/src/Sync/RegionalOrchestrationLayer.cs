@@ -18,6 +18,12 @@ namespace Dordalor.Client.Sync
             HasData = hasData;
         }
 
+        public RegionalOrchestrationLayer(Serialized.RegionalOrchestrationLayer layer)
+            : this(layer.Id, layer.Name, layer.ExtendedMetadataUrl, layer.ServiceBaseUrl, layer.MyWebsiteBaseUrl,
+                layer.IsHome, layer.HasData)
+        {
+        }
+
         public int Id { get; }
         public string Name { get; }
         public string ExtendedMetadataUrl { get; }
@@ -25,6 +31,20 @@ namespace Dordalor.Client.Sync
         public string MyWebsiteBaseUrl { get; }
         public bool IsHome { get; }
         public bool HasData { get; }
+
+        public Serialized.RegionalOrchestrationLayer ToSerialized()
+        {
+            return new Serialized.RegionalOrchestrationLayer
+            {
+                Id = Id,
+                Name = Name,
+                ExtendedMetadataUrl = ExtendedMetadataUrl,
+                ServiceBaseUrl = ServiceBaseUrl,
+                MyWebsiteBaseUrl = MyWebsiteBaseUrl,
+                IsHome = IsHome,
+                HasData = HasData
+            };
+        }
 
         public override string ToString()
         {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Rest;
@@ -34,6 +36,7 @@ namespace Dordalor.Client.Sync
             string ownerLastName,
             Guid ownerCompanyId,
             string ownerCompanyName,
+            IEnumerable<Tag> tags,
             bool isCurrentUserOwner,
             bool requiresStorageAuthentication,
             bool isAuthenticated,
@@ -46,6 +49,7 @@ namespace Dordalor.Client.Sync
             ShareLinkPasswordComplexity shareLinkPasswordComplexity,
             int shareLinkPasswordLength,
             StoragePasswordComplexityPolicy storagePasswordComplexityPolicy,
+            PasswordComplexityOptions passwordComplexityOptions,
             int passwordComplexityOptionsMinimumLength,
             int? passwordComplexityOptionsMaximumLength,
             StoragePasswordPolicy storagePasswordPolicy,
@@ -56,6 +60,8 @@ namespace Dordalor.Client.Sync
             SyncPointId? parentId,
             string virtualPath,
             SyncPointCapabilities capabilities,
+            SyncPointPolicySettings dlpSettings,
+            SyncPointPolicySettings avsSettings,
             SyncPointResharingPermission resharingPermission,
             bool? notifyAboutResharing,
             WopiPolicy ownerWopiPolicy)
@@ -80,6 +86,7 @@ namespace Dordalor.Client.Sync
             OwnerLastName = ownerLastName;
             OwnerCompanyId = ownerCompanyId;
             OwnerCompanyName = ownerCompanyName;
+            Tags = tags == null ? new Tag[0] : tags.ToArray();
             IsCurrentUserOwner = isCurrentUserOwner;
             RequiresStorageAuthentication = requiresStorageAuthentication;
             IsAuthenticated = isAuthenticated;
@@ -92,6 +99,7 @@ namespace Dordalor.Client.Sync
             ShareLinkPasswordComplexity = shareLinkPasswordComplexity;
             ShareLinkPasswordLength = shareLinkPasswordLength;
             StoragePasswordComplexityPolicy = storagePasswordComplexityPolicy;
+            PasswordComplexityOptions = passwordComplexityOptions;
             PasswordComplexityOptionsMinimumLength = passwordComplexityOptionsMinimumLength;
             PasswordComplexityOptionsMaximumLength = passwordComplexityOptionsMaximumLength;
             StoragePasswordPolicy = storagePasswordPolicy;
@@ -102,9 +110,62 @@ namespace Dordalor.Client.Sync
             ParentId = parentId;
             VirtualPath = virtualPath;
             Capabilities = capabilities;
+            DlpSettings = dlpSettings;
+            AvsSettings = avsSettings;
             ResharingPermission = resharingPermission;
             NotifyAboutResharing = notifyAboutResharing;
             OwnerWopiPolicy = ownerWopiPolicy;
+        }
+
+        /// <summary>
+        /// From the server's form. The server does not know where this machine maps the sync
+        /// point, so a new one starts unmapped; the sync point set keeps the local state and path
+        /// of the ones it already holds.
+        /// </summary>
+        public SyncPoint(Rest.SyncPoint r, Guid? currentUserId = null)
+            : this(new SyncPointId(r.Id, r.RegionalOrchestrationLayerId), r.Type, r.Name, r.Name, r.RootFolderId,
+                r.StorageEndpointId, r.EventServerId, null, SyncPointState.Unmapped, r.Permission,
+                r.EffectivePermission, r.DownloadEnabled, r.Shared, r.RemoteWipeSyncpointPolicy, r.OwnerId,
+                r.OwnerEmailAddress, r.OwnerFirstName, r.OwnerLastName, r.OwnerCompanyId, r.OwnerCompanyName, null, currentUserId == r.OwnerId,
+                r.RequiresStorageAuthentication, r.IsAuthenticated, false, false, r.IsIrmEnabled, r.ResharingPolicy,
+                r.ShareLinkPolicy, default(ShareLinkPasswordProtectedPolicy), default(ShareLinkPasswordComplexity), 0,
+                r.StoragePasswordComplexityPolicy,
+                r.StoragePasswordComplexity == null ? default(PasswordComplexityOptions) : r.StoragePasswordComplexity.Options,
+                r.StoragePasswordComplexity == null ? 0 : r.StoragePasswordComplexity.MinimumLength,
+                r.StoragePasswordComplexity == null ? null : r.StoragePasswordComplexity.MaximumLength,
+                r.StoragePasswordPolicy, r.ShareLinkExpirationPolicy,
+                r.ShareLinkExpireInDays, r.SFSCreationPolicy, r.SyncpointSize,
+                r.ParentId.HasValue ? new SyncPointId(r.ParentId.Value, r.RegionalOrchestrationLayerId) : (SyncPointId?)null,
+                r.VirtualPath,
+                new SyncPointCapabilities(SyncpointMappingType.Local | SyncpointMappingType.DordalorDrive, false, true, true, false, false),
+                new SyncPointPolicySettings((Serialized.SyncPointPolicySetting)null), new SyncPointPolicySettings((Serialized.SyncPointPolicySetting)null),
+                default(SyncPointResharingPermission), null, default(WopiPolicy))
+        {
+        }
+
+        /// <summary>
+        /// Restores a sync point from its stored form. A null stored path gives a null SyncPath.
+        /// </summary>
+        public SyncPoint(Serialized.SyncPoint sp, bool isCurrentUserOwner = false)
+            : this(new SyncPointId(sp.Id, sp.RegionalOrchestrationLayerId), sp.Type, sp.Name, sp.DisplayName,
+                sp.RootFolderId, sp.StorageEndpointId, sp.EventServerId,
+                sp.Path == null ? null : new SyncPath(sp.Path), sp.State, sp.Permission, sp.EffectivePermission,
+                sp.DownloadEnabled, sp.Shared, sp.RemoteWipeSyncpointPolicy, sp.OwnerId, sp.OwnerEmailAddress,
+                sp.OwnerFirstName, sp.OwnerLastName, sp.OwnerCompanyId, sp.OwnerCompanyName, null, isCurrentUserOwner,
+                sp.RequiresStorageAuthentication, sp.IsAuthenticated, sp.RequiresCertificate,
+                sp.IsCertificateProvided, sp.IsIrmEnabled, sp.ResharingPolicy, sp.ShareLinkPolicy,
+                sp.ShareLinkPasswordProtectedPolicy, sp.ShareLinkPasswordComplexity, sp.ShareLinkPasswordLength,
+                sp.StoragePasswordComplexityPolicy,
+                sp.StoragePasswordComplexity == null ? default(PasswordComplexityOptions) : sp.StoragePasswordComplexity.Options,
+                sp.StoragePasswordComplexity == null ? 0 : sp.StoragePasswordComplexity.MinimumLength,
+                sp.StoragePasswordComplexity == null ? null : sp.StoragePasswordComplexity.MaximumLength,
+                sp.StoragePasswordPolicy, sp.ShareLinkExpirationPolicy,
+                sp.ShareLinkExpireInDays, sp.SFSCreationPolicy, sp.SyncpointSize,
+                sp.ParentId.HasValue ? new SyncPointId(sp.ParentId.Value, sp.RegionalOrchestrationLayerId) : (SyncPointId?)null,
+                sp.VirtualPath, new SyncPointCapabilities(sp.Capabilities), new SyncPointPolicySettings(sp.DlpSettings),
+                new SyncPointPolicySettings(sp.AvsSettings), sp.ResharingPermission, sp.NotifyAboutResharing,
+                sp.OwnerWopiPolicy)
+        {
         }
 
         public SyncPointId Id { get; }
@@ -140,6 +201,7 @@ namespace Dordalor.Client.Sync
         public string OwnerLastName { get; }
         public Guid OwnerCompanyId { get; }
         public string OwnerCompanyName { get; }
+        public IReadOnlyCollection<Tag> Tags { get; }
         public bool IsCurrentUserOwner { get; }
         public bool RequiresStorageAuthentication { get; }
         public bool IsAuthenticated { get; }
@@ -152,6 +214,7 @@ namespace Dordalor.Client.Sync
         public ShareLinkPasswordComplexity ShareLinkPasswordComplexity { get; }
         public int ShareLinkPasswordLength { get; }
         public StoragePasswordComplexityPolicy StoragePasswordComplexityPolicy { get; }
+        public PasswordComplexityOptions PasswordComplexityOptions { get; }
         public int PasswordComplexityOptionsMinimumLength { get; }
         public int? PasswordComplexityOptionsMaximumLength { get; }
         public StoragePasswordPolicy StoragePasswordPolicy { get; }
@@ -162,6 +225,8 @@ namespace Dordalor.Client.Sync
         public SyncPointId? ParentId { get; }
         public string VirtualPath { get; }
         public SyncPointCapabilities Capabilities { get; }
+        public SyncPointPolicySettings DlpSettings { get; }
+        public SyncPointPolicySettings AvsSettings { get; }
         public SyncPointResharingPermission ResharingPermission { get; private set; }
         public bool? NotifyAboutResharing { get; private set; }
         public WopiPolicy OwnerWopiPolicy { get; }
@@ -258,6 +323,64 @@ namespace Dordalor.Client.Sync
         private SyncPoint Copy()
         {
             return (SyncPoint)MemberwiseClone();
+        }
+
+        public Serialized.SyncPoint ToSerialized()
+        {
+            return new Serialized.SyncPoint
+            {
+                Id = Id.Id,
+                RegionalOrchestrationLayerId = Id.RegionalOrchestrationLayerId,
+                ParentId = ParentId.HasValue ? ParentId.Value.Id : (long?)null,
+                Type = Type,
+                Permission = Permission,
+                EffectivePermission = EffectivePermission,
+                Name = Name,
+                DisplayName = DisplayName,
+                StorageEndpointId = StorageEndpointId,
+                EventServerId = EventServerId,
+                Path = Path,
+                State = State,
+                DownloadEnabled = DownloadEnabled,
+                RootFolderId = RootFolderId,
+                Shared = Shared,
+                RequiresStorageAuthentication = RequiresStorageAuthentication,
+                IsAuthenticated = IsAuthenticated,
+                RemoteWipeSyncpointPolicy = RemoteWipeSyncpointPolicy,
+                ResharingPolicy = ResharingPolicy,
+                ShareLinkPolicy = ShareLinkPolicy,
+                ShareLinkPasswordProtectedPolicy = ShareLinkPasswordProtectedPolicy,
+                ShareLinkPasswordComplexity = ShareLinkPasswordComplexity,
+                ShareLinkPasswordLength = ShareLinkPasswordLength,
+                StoragePasswordComplexityPolicy = StoragePasswordComplexityPolicy,
+                StoragePasswordComplexity = new StoragePasswordComplexity
+                {
+                    Options = PasswordComplexityOptions,
+                    MinimumLength = PasswordComplexityOptionsMinimumLength,
+                    MaximumLength = PasswordComplexityOptionsMaximumLength
+                },
+                OwnerEmailAddress = OwnerEmailAddress,
+                OwnerFirstName = OwnerFirstName,
+                OwnerLastName = OwnerLastName,
+                OwnerId = OwnerId,
+                OwnerCompanyId = OwnerCompanyId,
+                OwnerCompanyName = OwnerCompanyName,
+                StoragePasswordPolicy = StoragePasswordPolicy,
+                ShareLinkExpirationPolicy = ShareLinkExpirationPolicy,
+                ShareLinkExpireInDays = ShareLinkExpireInDays,
+                SFSCreationPolicy = SFSCreationPolicy,
+                IsIrmEnabled = IsIrmEnabled,
+                SyncpointSize = SyncPointSize,
+                VirtualPath = VirtualPath,
+                Capabilities = Capabilities == null ? null : Capabilities.ToSerialized(),
+                DlpSettings = DlpSettings == null ? null : DlpSettings.ToSerialized(),
+                AvsSettings = AvsSettings == null ? null : AvsSettings.ToSerialized(),
+                RequiresCertificate = RequiresCertificate,
+                IsCertificateProvided = IsCertificateProvided,
+                ResharingPermission = ResharingPermission,
+                NotifyAboutResharing = NotifyAboutResharing,
+                OwnerWopiPolicy = OwnerWopiPolicy
+            };
         }
 
         public override string ToString()

@@ -19,11 +19,40 @@ namespace Dordalor.Client.Sync
             IsESLEnabled = isESLEnabled;
         }
 
+        /// <summary>
+        /// A missing stored element reads back with every flag false.
+        /// </summary>
+        public SyncPointCapabilities(Serialized.SyncPointCapabilities capabilities)
+        {
+            if (capabilities != null)
+            {
+                MappingType = capabilities.MappingType;
+                ConfirmDownload = capabilities.ConfirmDownload;
+                MovesEnabled = capabilities.MovesEnabled;
+                RenamesEnabled = capabilities.RenamesEnabled;
+                FileLockingEnabled = capabilities.FileLockingEnabled;
+                IsESLEnabled = capabilities.IsESLEnabled;
+            }
+        }
+
         public SyncpointMappingType MappingType { get; }
         public bool ConfirmDownload { get; }
         public bool MovesEnabled { get; }
         public bool RenamesEnabled { get; }
         public bool FileLockingEnabled { get; }
         public bool IsESLEnabled { get; }
+
+        public Serialized.SyncPointCapabilities ToSerialized()
+        {
+            return new Serialized.SyncPointCapabilities
+            {
+                MappingType = MappingType,
+                ConfirmDownload = ConfirmDownload,
+                MovesEnabled = MovesEnabled,
+                RenamesEnabled = RenamesEnabled,
+                FileLockingEnabled = FileLockingEnabled,
+                IsESLEnabled = IsESLEnabled
+            };
+        }
     }
 }
