@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.CloudEvents
 {

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Retlang.Channels;
+using Dordalor.Client.Cache;
 using Dordalor.Client.Sync;
 
 namespace Dordalor.Client.Events

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 using log4net;
 
 namespace Dordalor.Client.MetaData

@@ -3,6 +3,7 @@ using log4net;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.MetaData
 {

@@ -53,3 +53,33 @@ namespace Dordalor.Client.Rest.DAS
         private const string WcfDasTypeIdName = "DasTypeId";
     }
 }
+
+namespace Dordalor.Client.Rest
+{
+    /// <summary>
+    /// What a sync point request asks the service to include in its reply (the include list of
+    /// the request's query).
+    /// </summary>
+    public partial class SyncPoint
+    {
+        public const string MOUNTED_FILE_PATH_INCLUDE_KEY = "mountedfilepath";
+        public const string OWNER_INCLUDE_KEY = "owner";
+        public const string PARTICIPANTS_INCLUDE_KEY = "participants";
+        public const string REMOTEWIPE_INCLUDE_KEY = "remotewipe";
+        public const string CHILDREN_INCLUDE_KEY = "children";
+        public const string LAST_NEWSFEED_EVENT_INCLUDE_KEY = "lastnewsfeedevent";
+        public const string ACTIVE_INCLUDE_KEY = "active";
+    }
+
+    /// <summary>
+    /// Query values of a folder restore: whether the folder takes its parent's participants and
+    /// whether its files are restored with it.
+    /// </summary>
+    public partial class RegionalOrchestrationLayer
+    {
+        public const string USE_PARENT_PARTICIPANTS_TRUE = "true";
+        public const string USE_PARENT_PARTICIPANTS_FALSE = "false";
+        public const string RESTORE_FILES_TRUE = "true";
+        public const string RESTORE_FILES_FALSE = "false";
+    }
+}

@@ -5,6 +5,7 @@ using System.Security;
 using System.Threading.Tasks;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Rest;
+using FileLock = Dordalor.Client.Rest.FileLock;
 using Dordalor.Client.Tagging;
 
 namespace Dordalor.Client.Sync
@@ -191,14 +192,14 @@ namespace Dordalor.Client.Sync
         void PostRemoteWipeEndpointConfirmation(int regionalOrchestrationLayerId, RemoteWipeEndpointConfirmation confirmation);
         User[] GetCompanyUsers(Guid companyId, string token, int regionalOrchestrationLayerId);
         UserSuggestResult[] GetCompanyUserSuggestions(Guid companyId, string keyword, int pageSize, string token, int regionalOrchestrationLayerId);
-        Group[] GetCompanyGroups(Guid companyId, string token, int regionalOrchestrationLayerId);
+        Rest.Group[] GetCompanyGroups(Guid companyId, string token, int regionalOrchestrationLayerId);
         GroupSearchResult GetCompanyGroupSearchResult(
             Guid companyId,
             string keyword,
             int pageSize,
             string token,
             int regionalOrchestrationLayerI);
-        Quota[] GetQuotas(string token, int regionalOrchestrationLayerId);
+        Rest.Quota[] GetQuotas(string token, int regionalOrchestrationLayerId);
 
         PII GetPIIUsers(IEnumerable<Guid> userIds, string token, int regionalOrchestrationLayerId);
         byte[] GetAvatar(string avatarUrl);
@@ -226,14 +227,14 @@ namespace Dordalor.Client.Sync
         /// This is the only asynchronous member of the interface.
         /// </summary>
         Task<Stream> GetThumbnailAsync(SyncPointId syncPointId, long fileVersionId, StorageEndpoint storageEndpoint);
-        Participant[] GetSyncPointParticipants(string token, SyncPointId syncPointId);
+        Rest.Participant[] GetSyncPointParticipants(string token, SyncPointId syncPointId);
         /// <summary>
         /// The tag calls take a full URL and their own token rather than a session token and
         /// regional id.
         /// </summary>
         IEnumerable<SyncPointTagsInfo> GetSyncpointsTags(string url, string metadataToken);
         IEnumerable<Tag> GetFolderTags(string url, string jwtToken);
-        Participant[] PostSyncPointParticipants(string token, SyncPointId syncPointId, Participant[] participants);
+        Rest.Participant[] PostSyncPointParticipants(string token, SyncPointId syncPointId, Rest.Participant[] participants);
         /// <summary>
         /// Creating a lock needs the latest known file version id. Patch only sends a new duration.
         /// Every lock call carries the action that triggered it.

@@ -5,6 +5,7 @@ using log4net;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Events;
 using Dordalor.Client.Rest;
+using FileLock = Dordalor.Client.Rest.FileLock;
 using Dordalor.Client.Rest.Storage;
 
 namespace Dordalor.Client.Sync
@@ -116,7 +117,7 @@ namespace Dordalor.Client.Sync
 
         User[] GetCompanyUsers(bool autoRetry = true);
 
-        Group[] GetCompanyGroups(bool autoRetry = true);
+        Rest.Group[] GetCompanyGroups(bool autoRetry = true);
 
         UserSuggestResult[] GetCompanyUserSuggestions(string keyword, int count, bool autoRetry = true);
 
@@ -137,7 +138,7 @@ namespace Dordalor.Client.Sync
 
         void BlockWhileDisconnected(ILog log, string activityToLog, TimeSpan? until = null);
 
-        Quota[] GetQuotas(int regionalOrchestrationLayerId, bool autoRetry = true);
+        Rest.Quota[] GetQuotas(int regionalOrchestrationLayerId, bool autoRetry = true);
 
         PII GetPIIUsers(int regionalOrchestrationLayerId, IEnumerable<Guid> userIds, string bearer = null, bool autoRetry = true);
 

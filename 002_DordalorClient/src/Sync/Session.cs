@@ -7,6 +7,7 @@ using log4net;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Events;
 using Dordalor.Client.Rest;
+using FileLock = Dordalor.Client.Rest.FileLock;
 using Dordalor.Client.Startup;
 
 namespace Dordalor.Client.Sync
@@ -211,7 +212,7 @@ namespace Dordalor.Client.Sync
 
         public void UpdatePolicy(bool autoRetry = true)
         {
-            var policy = Call(t => client.GetPolicy(t, HomeRolId), autoRetry);
+            var policy = new Policy(Call(t => client.GetPolicy(t, HomeRolId), autoRetry), serviceLocator);
             lock (sync)
                 companyPolicy = policy;
             serviceLocator.Events.CompanyPolicyUpdated.Publish(policy);
@@ -495,7 +496,7 @@ namespace Dordalor.Client.Sync
             return Call(t => client.GetCompanyUsers(RequireCompanyId(), t, HomeRolId), autoRetry);
         }
 
-        public Group[] GetCompanyGroups(bool autoRetry = true)
+        public Rest.Group[] GetCompanyGroups(bool autoRetry = true)
         {
             return Call(t => client.GetCompanyGroups(RequireCompanyId(), t, HomeRolId), autoRetry);
         }
@@ -521,7 +522,7 @@ namespace Dordalor.Client.Sync
             return oneTime == null ? url : url + (url.Contains("?") ? "&" : "?") + "token=" + Uri.EscapeDataString(oneTime.Id);
         }
 
-        public Quota[] GetQuotas(int regionalOrchestrationLayerId, bool autoRetry = true)
+        public Rest.Quota[] GetQuotas(int regionalOrchestrationLayerId, bool autoRetry = true)
         {
             return Call(t => client.GetQuotas(t, regionalOrchestrationLayerId), autoRetry);
         }
@@ -557,12 +558,12 @@ namespace Dordalor.Client.Sync
             return Call(t => client.GetSharingRights(t, syncPointId?.RegionalOrchestrationLayerId ?? HomeRolId, owner, inviter, recipientGroupId, syncPointId), autoRetry);
         }
 
-        public Participant[] GetSyncPointParticipants(SyncPointId syncPointId, bool autoRetry = false)
+        public Rest.Participant[] GetSyncPointParticipants(SyncPointId syncPointId, bool autoRetry = false)
         {
             return Call(t => client.GetSyncPointParticipants(t, syncPointId), autoRetry);
         }
 
-        public Participant[] PostSyncPointParticipants(SyncPointId syncPointId, Participant[] participants, bool autoRetry = false)
+        public Rest.Participant[] PostSyncPointParticipants(SyncPointId syncPointId, Rest.Participant[] participants, bool autoRetry = false)
         {
             return Call(t => client.PostSyncPointParticipants(t, syncPointId, participants), autoRetry);
         }

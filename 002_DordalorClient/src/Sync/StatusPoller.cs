@@ -6,7 +6,6 @@ namespace Dordalor.Client.Sync
 	using System.Threading;
 	using Retlang.Channels;
 	using Events;
-	using Extensions;
 	using Rest;
 	using log4net;
 

@@ -19,6 +19,7 @@ using Dordalor.Client.Serializers;
 using Dordalor.Client.Startup;
 using UserSuggestResult = Dordalor.Client.Rest.UserSuggestResult;
 using File = Dordalor.Client.Rest.File;
+using FileLock = Dordalor.Client.Rest.FileLock;
 
 namespace Dordalor.Client.Sync
 {
@@ -290,27 +291,27 @@ namespace Dordalor.Client.Sync
             // Mounted path and owner are always requested. The flags only add further includes.
             var includes = new List<string>
                            {
-                               SyncPoint.MOUNTED_FILE_PATH_INCLUDE_KEY,
-                               SyncPoint.OWNER_INCLUDE_KEY
+                               Rest.SyncPoint.MOUNTED_FILE_PATH_INCLUDE_KEY,
+                               Rest.SyncPoint.OWNER_INCLUDE_KEY
                            };
             if (participants)
             {
-                includes.Add(SyncPoint.PARTICIPANTS_INCLUDE_KEY);
+                includes.Add(Rest.SyncPoint.PARTICIPANTS_INCLUDE_KEY);
             }
 
             if (remoteWipe)
             {
-                includes.Add(SyncPoint.REMOTEWIPE_INCLUDE_KEY);
+                includes.Add(Rest.SyncPoint.REMOTEWIPE_INCLUDE_KEY);
             }
 
             if (children)
             {
-                includes.Add(SyncPoint.CHILDREN_INCLUDE_KEY);
+                includes.Add(Rest.SyncPoint.CHILDREN_INCLUDE_KEY);
             }
 
             if (lastnewsfeedevent)
             {
-                includes.Add(SyncPoint.LAST_NEWSFEED_EVENT_INCLUDE_KEY);
+                includes.Add(Rest.SyncPoint.LAST_NEWSFEED_EVENT_INCLUDE_KEY);
             }
 
             // Each type is sent as its underlying byte value, not its enum name.
@@ -322,41 +323,41 @@ namespace Dordalor.Client.Sync
                 // This header is returned exactly as received, possibly null. Unlike
                 // ContinueRequest it is not joined to the service base here.
                 var continuationUrl = httpWebResponse.GetResponseHeader(Constants.X_DORDALOR_CONTINUATION_URL);
-                return new SyncPointsResult(xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), SyncPoint.ReadSyncPoints), continuationUrl);
+                return new SyncPointsResult(xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Rest.SyncPoint.ReadSyncPoints), continuationUrl);
             }
         }
 
-        public SyncPoint GetSyncPoint(string token, SyncPointId syncPointId, bool remoteWipe, bool children, bool lastnewsfeedevent)
+        public Rest.SyncPoint GetSyncPoint(string token, SyncPointId syncPointId, bool remoteWipe, bool children, bool lastnewsfeedevent)
         {
             // Unlike GetSyncPoints, neither owner nor participants are requested here.
             var includes = new List<string>
                            {
-                               SyncPoint.MOUNTED_FILE_PATH_INCLUDE_KEY
+                               Rest.SyncPoint.MOUNTED_FILE_PATH_INCLUDE_KEY
                            };
             if (remoteWipe)
             {
-                includes.Add(SyncPoint.REMOTEWIPE_INCLUDE_KEY);
+                includes.Add(Rest.SyncPoint.REMOTEWIPE_INCLUDE_KEY);
             }
 
             if (lastnewsfeedevent)
             {
-                includes.Add(SyncPoint.LAST_NEWSFEED_EVENT_INCLUDE_KEY);
+                includes.Add(Rest.SyncPoint.LAST_NEWSFEED_EVENT_INCLUDE_KEY);
             }
 
             if (children)
             {
-                includes.Add(SyncPoint.CHILDREN_INCLUDE_KEY);
+                includes.Add(Rest.SyncPoint.CHILDREN_INCLUDE_KEY);
             }
 
             var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).SyncPointWithIncludes, syncPointId.Id, includes.Join());
             var request = CreateRequest(HttpMethods.GET, url, token);
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), r => new SyncPoint(r));
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), r => new Rest.SyncPoint(r));
             }
         }
 
-        public SyncPoint PutSyncPoint(string token, int regionalOrchestrationLayerId, long id, SyncPoint syncPoint)
+        public Rest.SyncPoint PutSyncPoint(string token, int regionalOrchestrationLayerId, long id, Rest.SyncPoint syncPoint)
         {
             var url = string.Format(GetDordalorUrl(regionalOrchestrationLayerId).SyncPoint, id);
             var request = CreateRequest(HttpMethods.PUT, url, token);
@@ -368,11 +369,11 @@ namespace Dordalor.Client.Sync
 
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), r => new SyncPoint(r));
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), r => new Rest.SyncPoint(r));
             }
         }
 
-        public SyncPoint[] PostSyncPoints(string token, int regionalOrchestrationLayerId, SyncPoint[] syncPoints)
+        public Rest.SyncPoint[] PostSyncPoints(string token, int regionalOrchestrationLayerId, Rest.SyncPoint[] syncPoints)
         {
             var request = CreateRequest(HttpMethods.POST, GetDordalorUrl(regionalOrchestrationLayerId).SyncPoints, token);
             using (var requestStream = request.GetRequestStream())
@@ -382,7 +383,7 @@ namespace Dordalor.Client.Sync
 
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), SyncPoint.ReadSyncPoints);
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Rest.SyncPoint.ReadSyncPoints);
             }
         }
 
@@ -548,8 +549,8 @@ namespace Dordalor.Client.Sync
             var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).Folder_Put,
                                     syncPointId.Id,
                                     cloudFolderId,
-                                    restoreParticipants ? RegionalOrchestrationLayer.USE_PARENT_PARTICIPANTS_TRUE : RegionalOrchestrationLayer.USE_PARENT_PARTICIPANTS_FALSE,
-                                    restoreContents ? RegionalOrchestrationLayer.RESTORE_FILES_TRUE : RegionalOrchestrationLayer.RESTORE_FILES_FALSE);
+                                    restoreParticipants ? Rest.RegionalOrchestrationLayer.USE_PARENT_PARTICIPANTS_TRUE : Rest.RegionalOrchestrationLayer.USE_PARENT_PARTICIPANTS_FALSE,
+                                    restoreContents ? Rest.RegionalOrchestrationLayer.RESTORE_FILES_TRUE : Rest.RegionalOrchestrationLayer.RESTORE_FILES_FALSE);
             var request = CreateRequest(HttpMethods.PUT, url, token);
 
             using (var requestStream = request.GetRequestStream())
@@ -684,7 +685,7 @@ namespace Dordalor.Client.Sync
             var includes = new List<string>();
             if (active)
             {
-                includes.Add(SyncPoint.ACTIVE_INCLUDE_KEY);
+                includes.Add(Rest.SyncPoint.ACTIVE_INCLUDE_KEY);
             }
 
             if (scanResult)
@@ -709,7 +710,7 @@ namespace Dordalor.Client.Sync
             var includes = new List<string>();
             if (active)
             {
-                includes.Add(SyncPoint.ACTIVE_INCLUDE_KEY);
+                includes.Add(Rest.SyncPoint.ACTIVE_INCLUDE_KEY);
             }
 
             if (deleted)
@@ -756,7 +757,7 @@ namespace Dordalor.Client.Sync
             var includes = new List<string>();
             if (active)
             {
-                includes.Add(SyncPoint.ACTIVE_INCLUDE_KEY);
+                includes.Add(Rest.SyncPoint.ACTIVE_INCLUDE_KEY);
             }
 
             if (deleted)
@@ -878,12 +879,12 @@ namespace Dordalor.Client.Sync
 
         #region Policy Requests
 
-        public Policy GetPolicy(string token, int regionalOrchestrationLayerId)
+        public Rest.Policy GetPolicy(string token, int regionalOrchestrationLayerId)
         {
             var request = CreateRequest(HttpMethods.GET, GetDordalorUrl(regionalOrchestrationLayerId).Policy, token);
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), r => new Policy(r));
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), r => new Rest.Policy(r));
             }
         }
 
@@ -928,13 +929,13 @@ namespace Dordalor.Client.Sync
             }
         }
 
-        public Group[] GetCompanyGroups(Guid companyId, string token, int regionalOrchestrationLayerId)
+        public Rest.Group[] GetCompanyGroups(Guid companyId, string token, int regionalOrchestrationLayerId)
         {
             var url = string.Format(GetDordalorUrl(regionalOrchestrationLayerId).CompanyGroups, companyId);
             var request = CreateRequest(HttpMethods.GET, url, token);
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Group.ReadGroups);
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Rest.Group.ReadGroups);
             }
         }
 
@@ -980,12 +981,12 @@ namespace Dordalor.Client.Sync
 
         #region Quota Requests
 
-        public Quota[] GetQuotas(string token, int regionalOrchestrationLayerId)
+        public Rest.Quota[] GetQuotas(string token, int regionalOrchestrationLayerId)
         {
             var request = CreateRequest(HttpMethods.GET, GetDordalorUrl(regionalOrchestrationLayerId).Quotas, token);
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Quota.ReadQuotas);
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Rest.Quota.ReadQuotas);
             }
         }
 
@@ -1178,17 +1179,17 @@ namespace Dordalor.Client.Sync
             }
         }
 
-        public Participant[] GetSyncPointParticipants(string token, SyncPointId syncPointId)
+        public Rest.Participant[] GetSyncPointParticipants(string token, SyncPointId syncPointId)
         {
             var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).SyncPointParticipants, syncPointId.Id);
             var request = CreateRequest(HttpMethods.GET, url, token);
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Participant.ReadParticipants);
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Rest.Participant.ReadParticipants);
             }
         }
 
-        public Participant[] PostSyncPointParticipants(string token, SyncPointId syncPointId, Participant[] participants)
+        public Rest.Participant[] PostSyncPointParticipants(string token, SyncPointId syncPointId, Rest.Participant[] participants)
         {
             var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).SyncPointParticipants, syncPointId.Id);
             var request = CreateRequest(HttpMethods.POST, url, token);
@@ -1199,7 +1200,7 @@ namespace Dordalor.Client.Sync
 
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Participant.ReadParticipants);
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Rest.Participant.ReadParticipants);
             }
         }
 

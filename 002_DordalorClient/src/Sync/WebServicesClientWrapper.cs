@@ -5,6 +5,7 @@ using System.Security;
 using System.Threading.Tasks;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Rest;
+using FileLock = Dordalor.Client.Rest.FileLock;
 using Dordalor.Client.Startup;
 
 namespace Dordalor.Client.Sync
@@ -244,7 +245,7 @@ namespace Dordalor.Client.Sync
             return WrapCall(() => wrapped.GetCompanyUserSuggestions(companyId, keyword, pageSize, token, regionalOrchestrationLayerId));
         }
 
-        public Group[] GetCompanyGroups(Guid companyId, string token, int regionalOrchestrationLayerId)
+        public Rest.Group[] GetCompanyGroups(Guid companyId, string token, int regionalOrchestrationLayerId)
         {
             return WrapCall(() => wrapped.GetCompanyGroups(companyId, token, regionalOrchestrationLayerId));
         }
@@ -254,7 +255,7 @@ namespace Dordalor.Client.Sync
             return WrapCall(() => wrapped.GetCompanyGroupSearchResult(companyId, keyword, pageSize, token, regionalOrchestrationLayerI));
         }
 
-        public Quota[] GetQuotas(string token, int regionalOrchestrationLayerId)
+        public Rest.Quota[] GetQuotas(string token, int regionalOrchestrationLayerId)
         {
             return WrapCall(() => wrapped.GetQuotas(token, regionalOrchestrationLayerId));
         }
@@ -304,7 +305,7 @@ namespace Dordalor.Client.Sync
             return WrapCall(() => wrapped.GetThumbnailAsync(syncPointId, fileVersionId, storageEndpoint));
         }
 
-        public Participant[] GetSyncPointParticipants(string token, SyncPointId syncPointId)
+        public Rest.Participant[] GetSyncPointParticipants(string token, SyncPointId syncPointId)
         {
             return WrapCall(() => wrapped.GetSyncPointParticipants(token, syncPointId));
         }
@@ -319,7 +320,7 @@ namespace Dordalor.Client.Sync
             return WrapCall(() => wrapped.GetFolderTags(url, jwtToken));
         }
 
-        public Participant[] PostSyncPointParticipants(string token, SyncPointId syncPointId, Participant[] participants)
+        public Rest.Participant[] PostSyncPointParticipants(string token, SyncPointId syncPointId, Rest.Participant[] participants)
         {
             return WrapCall(() => wrapped.PostSyncPointParticipants(token, syncPointId, participants));
         }

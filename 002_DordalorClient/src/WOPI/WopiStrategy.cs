@@ -10,6 +10,7 @@ using Dordalor.Client.InUseNotifications;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 using Dordalor.LinkScheme.Properties;
 using Dordalor.Utilities;
 
