@@ -7,7 +7,6 @@ using Dordalor.Client.Upload;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Events;
 using Dordalor.Client.InUseNotifications;
-using Dordalor.Client.Exclusions;
 using Dordalor.Client.Hash;
 using System.IO;
 

@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using log4net;
+using Dordalor.Client.Cache;
+using Dordalor.Client.IO;
+using Dordalor.Client.Startup;
+using Dordalor.Client.Sync;
+
+namespace Dordalor.Client
+{
+    /// <summary>
+    /// Base of the strategies that change local files for the cloud (the download strategy): the
+    /// checks that a file's sync point may be changed, and the guarded change itself, which leaves
+    /// a file with unsynchronized local changes alone.
+    /// </summary>
+    public abstract class ModifyStrategy : IModifyStrategy, IInitializable
+    {
+        private static readonly ILog log = LogManager.GetLogger(typeof(ModifyStrategy));
+
+        /// <summary>
+        /// A placed file whose write time is further than this from the cloud's is logged as skewed.
+        /// </summary>
+        protected static readonly TimeSpan PrecisionWarning = TimeSpan.FromSeconds(2);
+
+        protected ServiceLocator serviceLocator;
+
+        protected IFileSystemAdapter fileSystem;
+
+        public virtual void Initialize(ServiceLocator serviceLocator)
+        {
+            this.serviceLocator = serviceLocator;
+            this.fileSystem = serviceLocator.IO.FileSystemAdapter;
+        }
+
+        /// <summary>
+        /// False when the sync point is unknown or not mapped, or when the additional checks say no.
+        /// </summary>
+        public bool CanModifySyncPoint(SyncPointId syncPointId, string fileSyncPath,
+            Func<SyncPoint, bool> additionalSyncPointChecks, out SyncPoint syncPoint)
+        {
+            if (!this.serviceLocator.Sync.SyncPointSet.TryGetById(syncPointId, out syncPoint))
+            {
+                log.WarnFormat("No sync point {0} for {1}.", syncPointId, fileSyncPath);
+                return false;
+            }
+
+            if (!syncPoint.Mapped)
+            {
+                log.WarnFormat("Sync point {0} of {1} is not mapped.", syncPoint.Name, fileSyncPath);
+                return false;
+            }
+
+            return additionalSyncPointChecks == null || additionalSyncPointChecks(syncPoint);
+        }
+
+        /// <summary>
+        /// Runs modify and returns null, or returns why it did not: the file has local changes not
+        /// yet synchronized (when checkSynchronized), or modify failed on the file system.
+        /// </summary>
+        public string TryModify(IFileAdapter file, bool checkSynchronized, Action modify, ILog errorLog)
+        {
+            if (checkSynchronized
+                && file.Exists
+                && this.serviceLocator.Cache.SyncDataCache.TryGetFile(file.SyncPath, out TrackedFile trackedFile)
+                && trackedFile.SyncState != SyncState.Synchronized)
+            {
+                var message = string.Format("{0} has local changes that are not synchronized ({1}); it is left as it is.", file.SyncPath, trackedFile.SyncState);
+                errorLog.Warn(message);
+                return message;
+            }
+
+            try
+            {
+                modify();
+                return null;
+            }
+            catch (IOException ex)
+            {
+                errorLog.Warn(string.Format("Could not change {0}.", file.SyncPath), ex);
+                return ex.Message;
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                errorLog.Warn(string.Format("Could not change {0}.", file.SyncPath), ex);
+                return ex.Message;
+            }
+        }
+    }
+}
