@@ -17,11 +17,6 @@ namespace Dordalor.Client
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(ModifyStrategy));
 
-        /// <summary>
-        /// A placed file whose write time is further than this from the cloud's is logged as skewed.
-        /// </summary>
-        protected static readonly TimeSpan PrecisionWarning = TimeSpan.FromSeconds(2);
-
         protected ServiceLocator serviceLocator;
 
         protected IFileSystemAdapter fileSystem;
@@ -51,6 +46,69 @@ namespace Dordalor.Client
             }
 
             return additionalSyncPointChecks == null || additionalSyncPointChecks(syncPoint);
+        }
+
+        /// <summary>
+        /// True when the file is missing or can be opened for writing now. A file held open
+        /// elsewhere gives false with no reason (a passing lock); a lasting access problem gives
+        /// the reason.
+        /// </summary>
+        protected bool CanModifyFile(SyncPath syncPath, out CantChangeReason? cantChangeReason, out Exception exception)
+        {
+            cantChangeReason = null;
+            exception = null;
+            var file = this.fileSystem.GetFile(syncPath);
+            if (!file.Exists)
+            {
+                return true;
+            }
+
+            try
+            {
+                using (file.GetStream(FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                }
+
+                return true;
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                exception = ex;
+                cantChangeReason = CantChangeReason.CanNotModify;
+                return false;
+            }
+            catch (IOException ex)
+            {
+                exception = ex;
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// On the drive a file open there cannot be replaced.
+        /// </summary>
+        public virtual bool CanModifyFileOnDrive(TrackedFile trackedFile, out CantChangeReason? cantChangeReason)
+        {
+            cantChangeReason = null;
+            if (this.serviceLocator.Drive.DriveHandler.CanModifyFile(trackedFile.SyncPath))
+            {
+                return true;
+            }
+
+            cantChangeReason = CantChangeReason.FileInUse;
+            return false;
+        }
+
+        public virtual bool CanModifyDirectoryOnDrive(TrackedFolder trackedFolder, out CantChangeDirReason? cantChangeDirReason)
+        {
+            cantChangeDirReason = null;
+            if (this.serviceLocator.Drive.DriveHandler.CanModifyDirectory(trackedFolder.SyncPath))
+            {
+                return true;
+            }
+
+            cantChangeDirReason = CantChangeDirReason.Unanticipated;
+            return false;
         }
 
         /// <summary>
