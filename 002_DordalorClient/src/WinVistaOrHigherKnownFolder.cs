@@ -1,5 +1,4 @@
 using System;
-using GuidString;
 
 namespace Dordalor.Client
 {
