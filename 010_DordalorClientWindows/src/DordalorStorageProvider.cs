@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
-using Dordalor.Client.Windows.Shell;
+using Dordalor.Client.Shell;
 
 namespace Dordalor.Client.Windows
 {
