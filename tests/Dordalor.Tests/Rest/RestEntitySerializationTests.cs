@@ -110,6 +110,30 @@ namespace Dordalor.Tests.Rest
         }
 
         [Fact]
+        public void StoredSyncPointsRoundTripThroughTheGeneratedSerializer()
+        {
+            var syncPoints = new[]
+            {
+                new SyncPoint
+                {
+                    Id = 5, ParentId = 4, Name = "Shared", Type = SyncPointType.Custom, Permission = SharingPermission.ReadOnly,
+                    StorageEndpointId = Guid.NewGuid(), OwnerId = Guid.NewGuid(), RegionalOrchestrationLayerId = 2,
+                    StoragePasswordComplexity = new StoragePasswordComplexity { Options = PasswordComplexityOptions.Number, MinimumLength = 6, MaximumLength = 20 },
+                },
+            };
+            var generated = new SerializedSync.ArrayOfSyncPointSerializer();
+            var stream = new MemoryStream();
+            generated.Serialize(stream, syncPoints);
+            stream.Position = 0;
+            var readSyncPoint = ((SyncPoint[])generated.Deserialize(stream)).Single();
+            Assert.Equal(4L, readSyncPoint.ParentId);
+            Assert.Equal(syncPoints[0].StorageEndpointId, readSyncPoint.StorageEndpointId);
+            Assert.Equal(syncPoints[0].OwnerId, readSyncPoint.OwnerId);
+            Assert.Equal(SharingPermission.ReadOnly, readSyncPoint.Permission);
+            Assert.Equal(20, readSyncPoint.StoragePasswordComplexity.MaximumLength);
+        }
+
+        [Fact]
         public void StoredQuotasRoundTripThroughTheReflectionSerializer()
         {
             var quotas = new[] { new SerializedSync.Quota { ActiveBytes = 10, StorageEndpointId = Guid.NewGuid(), QuotaOwnership = QuotaOwnership.Shared } };
