@@ -373,8 +373,8 @@ namespace Dordalor.Client.Events
                         states.Add(new SubscriptionFileStatus
                             {
                                 FileStatus = FileInUseEvent.Close,
-                                Machine = new Client.Message.Machine { Id = serviceLocator.Settings.RegistrySettings.MachineId},
-                                User = new Client.Message.User {Id = serviceLocator.Settings.RegistrySettings.UserId},
+                                Machine = new Message.Machine { Id = serviceLocator.Settings.RegistrySettings.MachineId},
+                                User = new Message.User {Id = serviceLocator.Settings.RegistrySettings.UserId},
                                 Sequence = 0,
                                 TimestampUtc = timestamp
                             });

@@ -1,6 +1,8 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Dordalor.Client.Message;
+using Machine = Dordalor.Client.Events.Message.Machine;
+using User = Dordalor.Client.Events.Message.User;
 using Dordalor.Client.Sync;
 using System;
 using System.Collections.Generic;

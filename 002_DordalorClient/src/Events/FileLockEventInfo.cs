@@ -5,6 +5,8 @@ namespace Dordalor.Client.Events
     using Newtonsoft.Json;
 
     using Dordalor.Client.Message;
+    using Machine = Dordalor.Client.Events.Message.Machine;
+    using User = Dordalor.Client.Events.Message.User;
 
     /// <summary>
     ///     Json encapsulated event info for file lock events

@@ -42,7 +42,7 @@ namespace Dordalor.Client.Events
     /// depends on the kind.
     /// </summary>
     [JsonObject(MemberSerialization.OptIn)]
-    public sealed class Message
+    public sealed partial class Message
     {
         [JsonProperty("uuid")]
         public string Uuid { get; set; }

@@ -1,30 +1,35 @@
 using System;
 using Newtonsoft.Json;
 
-// The user and device named in event server messages (who opened, edited or locked a file).
-namespace Dordalor.Client.Message
+namespace Dordalor.Client.Events
 {
-    [JsonObject(MemberSerialization.OptIn)]
-    public sealed class User
+    /// <summary>
+    /// The user and device named in event server messages (who opened, edited or locked a file).
+    /// </summary>
+    public sealed partial class Message
     {
-        [JsonProperty("id")]
-        public Guid Id { get; set; }
-
-        public override string ToString()
+        [JsonObject(MemberSerialization.OptIn)]
+        public sealed class User
         {
-            return Id.ToString();
+            [JsonProperty("id")]
+            public Guid Id { get; set; }
+
+            public override string ToString()
+            {
+                return Id.ToString();
+            }
         }
-    }
 
-    [JsonObject(MemberSerialization.OptIn)]
-    public sealed class Machine
-    {
-        [JsonProperty("id")]
-        public Guid Id { get; set; }
-
-        public override string ToString()
+        [JsonObject(MemberSerialization.OptIn)]
+        public sealed class Machine
         {
-            return Id.ToString();
+            [JsonProperty("id")]
+            public Guid Id { get; set; }
+
+            public override string ToString()
+            {
+                return Id.ToString();
+            }
         }
     }
 }

@@ -6,8 +6,8 @@ namespace Dordalor.Client.Events
 
     using Dordalor.Client.Message;
     using Dordalor.Client.Rest;
-    using Machine = Dordalor.Client.Message.Machine;
-    using User = Dordalor.Client.Message.User;
+    using Machine = Dordalor.Client.Events.Message.Machine;
+    using User = Dordalor.Client.Events.Message.User;
 
     /// <summary>
     ///     News feed Info.

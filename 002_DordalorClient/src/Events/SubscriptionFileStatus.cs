@@ -18,10 +18,10 @@ namespace Dordalor.Client.Events
         /// Deserialization fails when "user" or "device" is absent.
         /// </summary>
         [JsonProperty("user", Required = Required.Always)]
-        public Client.Message.User User { get; set; }
+        public Message.User User { get; set; }
 
         [JsonProperty("device", Required = Required.Always)]
-        public Client.Message.Machine Machine { get; set; }
+        public Message.Machine Machine { get; set; }
 
         [JsonProperty("sequence")]
         public long Sequence { get; set; }

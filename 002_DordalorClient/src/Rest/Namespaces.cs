@@ -30,3 +30,9 @@ namespace Dordalor.Client.Storage
 namespace Dordalor.Client.Network
 {
 }
+
+// The event messages name this in using directives (their user and device types are nested in
+// Events.Message); no type stands in it.
+namespace Dordalor.Client.Message
+{
+}
