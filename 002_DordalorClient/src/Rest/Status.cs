@@ -13,22 +13,25 @@ namespace Dordalor.Client.Rest
     public partial class Status : RestEntity
     {
         [DataMember(Order = 0)]
-        public int Syncpoint;
+        public bool Syncpoint;
 
         [DataMember(Order = 1)]
-        public int Download;
+        public bool Download;
 
         [DataMember(Order = 2)]
-        public bool Interval;
+        public int Interval;
 
         [DataMember(Order = 3)]
-        public int Policy;
+        public bool Policy;
 
         [DataMember(Order = 4)]
-        public int RemoteWipeSyncpoints;
+        public bool RemoteWipeSyncpoints;
 
         [DataMember(Order = 5)]
         public string MappedSyncpointStatus;
+
+        [DataMember(Order = 6)]
+        public int? MaxBatchSize;
 
         public Status()
             : base(null)
@@ -40,12 +43,13 @@ namespace Dordalor.Client.Rest
         {
             XmlObjectReader.ReadObject(xmlReader, new Dictionary<string, Action>
             {
-                {"Syncpoint", () => Syncpoint = xmlReader.ReadElementContentAsInt()},
-                {"Download", () => Download = xmlReader.ReadElementContentAsInt()},
-                {"Interval", () => Interval = xmlReader.ReadElementContentAsBoolean()},
-                {"Policy", () => Policy = xmlReader.ReadElementContentAsInt()},
-                {"RemoteWipeSyncpoints", () => RemoteWipeSyncpoints = xmlReader.ReadElementContentAsInt()},
+                {"Syncpoint", () => Syncpoint = xmlReader.ReadElementContentAsBoolean()},
+                {"Download", () => Download = xmlReader.ReadElementContentAsBoolean()},
+                {"Interval", () => Interval = xmlReader.ReadElementContentAsInt()},
+                {"Policy", () => Policy = xmlReader.ReadElementContentAsBoolean()},
+                {"RemoteWipeSyncpoints", () => RemoteWipeSyncpoints = xmlReader.ReadElementContentAsBoolean()},
                 {"MappedSyncpointStatus", () => MappedSyncpointStatus = xmlReader.ReadElementContentAsString()},
+                {"MaxBatchSize", () => MaxBatchSize = xmlReader.ReadElementContentAsNullableInt()},
             });
         }
 
@@ -64,6 +68,7 @@ namespace Dordalor.Client.Rest
                 XmlObjectWriter.WriteElement(xmlWriter, "Policy", Policy);
                 XmlObjectWriter.WriteElement(xmlWriter, "RemoteWipeSyncpoints", RemoteWipeSyncpoints);
                 XmlObjectWriter.WriteElement(xmlWriter, "MappedSyncpointStatus", MappedSyncpointStatus);
+                if (MaxBatchSize.HasValue) XmlObjectWriter.WriteElement(xmlWriter, "MaxBatchSize", MaxBatchSize.Value);
             }
         }
     }

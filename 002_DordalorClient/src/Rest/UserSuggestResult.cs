@@ -22,7 +22,7 @@ namespace Dordalor.Client.Rest
         public string Email;
 
         [DataMember(Order = 3)]
-        public Guid ID;
+        public string ID;
 
         public UserSuggestResult()
             : base(null)
@@ -37,7 +37,7 @@ namespace Dordalor.Client.Rest
                 {"FirstName", () => FirstName = xmlReader.ReadElementContentAsString()},
                 {"LastName", () => LastName = xmlReader.ReadElementContentAsString()},
                 {"Email", () => Email = xmlReader.ReadElementContentAsString()},
-                {"ID", () => ID = xmlReader.ReadElementContentAsGuid()},
+                {"ID", () => ID = xmlReader.ReadElementContentAsString()},
             });
         }
 
