@@ -36,3 +36,9 @@ namespace Dordalor.Client.Network
 namespace Dordalor.Client.Message
 {
 }
+
+// The storage endpoint client names this in a using directive; the storage token it reads is
+// Sync.StorageToken.
+namespace Dordalor.Client.Rest.Json.StorageEndpoint
+{
+}

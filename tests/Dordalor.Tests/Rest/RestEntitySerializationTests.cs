@@ -79,6 +79,22 @@ namespace Dordalor.Tests.Rest
         }
 
         [Fact]
+        public void AGroupSearchReplyIsReadWithItsTotalsAndGroups()
+        {
+            var result = serializer.Deserialize(Xml(
+                "<GroupSearchResult><UnfiteredTotal>12</UnfiteredTotal><FilteredTotal>2</FilteredTotal><Entities>" +
+                "<GroupResult><Id>1</Id><Name>Sales</Name><MembersCount>4</MembersCount></GroupResult>" +
+                "<GroupResult><Id>2</Id><Name>Legal</Name><MembersCount></MembersCount></GroupResult>" +
+                "</Entities></GroupSearchResult>"), r => new GroupSearchResult(r));
+
+            Assert.Equal(12, result.UnfiteredTotal);
+            Assert.Equal(2, result.FilteredTotal);
+            Assert.Equal(new[] { "Sales", "Legal" }, result.Entities.Select(g => g.Name));
+            Assert.Equal(4, result.Entities[0].MembersCount);
+            Assert.Null(result.Entities[1].MembersCount);
+        }
+
+        [Fact]
         public void EnumListsAreCombinedAndUnknownNamesFallBackToTheDefault()
         {
             var complexity = serializer.Deserialize(Xml(
