@@ -17,7 +17,8 @@ namespace Dordalor.Client.Sync
     /// orchestration layer, keeps the session token and the company policy, and makes every REST
     /// call with the current token. A call that finds the service unreachable marks the session
     /// disconnected; with autoRetry it waits for the session to reconnect and tries again, and a
-    /// call refused because the token expired logs in again first.
+    /// call refused because the token expired logs in again first (WebServicesClient turns a reply
+    /// with an error status into WebErrorException; no reply at all stays a WebException).
     /// </summary>
     public class Session : ISession, IInitializable
     {
@@ -192,7 +193,7 @@ namespace Dordalor.Client.Sync
                     if (e.StatusDescription == ResponseTextConstants.InvalidMachineCredentials
                         || e.StatusDescription == ResponseTextConstants.DEVICE_TOKEN_REVOKED)
                     {
-                        serviceLocator.Events.InvalidMachineMessage.Publish(new InvalidMachineMessage());
+                        serviceLocator.Events.InvalidMachineMessage.Publish(new InvalidMachineMessage(Settings.MachineId));
                         return true;
                     }
                     if (e.StatusDescription == ResponseTextConstants.DEVICE_TOKEN_EXPIRED)
@@ -264,8 +265,10 @@ namespace Dordalor.Client.Sync
                     log.Info("Session token refused, logging in again");
                     ReLogin();
                 }
-                catch (WebErrorException e) when (e.StatusCode == 0)
+                catch (WebException e) when (e.Response == null)
                 {
+                    // The service could not be reached: offline until a login succeeds again.
+                    log.Info("The service is unreachable: " + e.Message);
                     SetConnected(false);
                     StartSession();
                     if (!autoRetry)
