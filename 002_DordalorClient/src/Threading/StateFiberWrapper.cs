@@ -304,7 +304,7 @@ namespace Dordalor.Client.Threading
             }
             finally
             {
-                this.doNotBlockThreads.Remove(Thread.CurrentThread.ManagedThreadId);
+                this.doNotBlockThreads.TryRemove(Thread.CurrentThread.ManagedThreadId, out _);
             }
         }
 

@@ -1,0 +1,56 @@
+namespace Dordalor.Client
+{
+    /// <summary>
+    /// Texts and names the engine uses in more than one place: log and exception texts, channel
+    /// names, and the keys of the storage endpoint's upload answer. A name ending in _ArgN is
+    /// followed by its N-th piece of text or format argument.
+    /// </summary>
+    public static class Constants
+    {
+        public static class Threading
+        {
+            public const string YouAreNotAllowedToPerformThisActionHere = "This action may not block this thread.";
+            public const string WaitedTooLongForFiberExecution_Arg1 = "Waited too long for the fiber to run: ";
+            public const string PreviousBlockingOperation_Arg2 = "; the operation holding it: ";
+            public const string ExceptionDuringFiberExecution_Args1 = "Exception while the fiber ran an action.";
+            public const string FiberInvocationIsTakingTooLong_Arg1 = "The fiber action {0} is taking too long.";
+            public const string TimerIntervalMessage = "The interval must be -1 (infinite) or between 0 and 4294967294 milliseconds.";
+        }
+
+        public static class Channel
+        {
+            public const string UploadFailed = "Upload.UploadFailed";
+            public const string UploadError = "Upload.UploadError";
+            public const string FilesForUpload = "Upload.FilesForUpload";
+            public const string UploadingFile = "Upload.UploadingFile";
+            public const string UploaderQueueChanged = "Upload.UploaderQueueChanged";
+        }
+
+        public static class Diagnostics
+        {
+            public const string UnableToPausePausedAlreadyExist = "Unable to pause: already paused for this reason.";
+            public const string Resuming = "Resuming.";
+            public const string UnableToResumeIsNotPaused = "Unable to resume: not paused for this reason.";
+            public const string CouldNotParseFileSizeIInTheUploadResponse_Args2 = "Could not parse the file size {0} in the upload response for {1}.";
+            public const string CouldNotParseFileIdInTheUploadResponse_Args2 = "Could not parse the file id {0} in the upload response for {1}.";
+            public const string CouldNotParseServerModifiedDateInTheUploadResponse_Args3 = "Could not parse the server modified date {0} in the upload response for {1}; it is set to {2}.";
+            public const string ServerModifiedDateIsEmptyInUploadResponseSetTo_Arg1 = "The server modified date is empty in the upload response; it is set to {0}.";
+            public const string UploadReturnedInvalidUploadResponse_Arg1 = "The upload of {0} returned an invalid upload response.";
+        }
+
+        public static class API
+        {
+            public static class UploadResponseReference
+            {
+                public const string FILE_SIZE = "file_size";
+                public const string FILE_ID = "file_id";
+                public const string SERVER_MODIFIED_DATE = "server_modified_date";
+            }
+
+            public static class UploadSignatureUrl
+            {
+                public const string SERVER_MODIFIED_DATE_FORMAT = "yyyy-MM-ddTHH:mm:ss.FFFFFFFK";
+            }
+        }
+    }
+}
