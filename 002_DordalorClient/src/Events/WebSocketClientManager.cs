@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using Retlang.Channels;
+using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
 
 namespace Dordalor.Client.Events
