@@ -11,6 +11,7 @@ using Dordalor.Client.IO;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
 using Retlang.Channels;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.Cache {
 	/// <summary>

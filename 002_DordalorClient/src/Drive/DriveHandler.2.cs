@@ -22,6 +22,8 @@ using System.Collections.Immutable;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Certificates;
 using Dordalor.Client.Threading;
+using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.Drive
 {

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using Path = System.IO.Path;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.Drive
 {

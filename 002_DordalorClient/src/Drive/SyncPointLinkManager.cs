@@ -8,6 +8,7 @@ using Dordalor.Client.Rest;
 using Dordalor.Client.Shell;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.Drive
 {

@@ -23,6 +23,7 @@ using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.InUseNotifications
 {

@@ -14,6 +14,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.OS
 {

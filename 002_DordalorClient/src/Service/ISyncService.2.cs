@@ -12,6 +12,12 @@ using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
 using Dordalor.Client.WOPI;
+using FileLock = Dordalor.Client.Cache.FileLock;
+using Group = Dordalor.Client.Sync.Group;
+using Participant = Dordalor.Client.Sync.Participant;
+using RegionalOrchestrationLayer = Dordalor.Client.Sync.RegionalOrchestrationLayer;
+using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.Service
 {

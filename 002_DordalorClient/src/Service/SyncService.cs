@@ -28,6 +28,12 @@ using Dordalor.Client.UI.Dialogs;
 using Dordalor.Client.WOPI;
 using SpecialFolder = Dordalor.SpecialFolder;
 using Dordalor.Client.Win32.Settings;
+using FileLock = Dordalor.Client.Cache.FileLock;
+using Group = Dordalor.Client.Sync.Group;
+using Participant = Dordalor.Client.Sync.Participant;
+using RegionalOrchestrationLayer = Dordalor.Client.Sync.RegionalOrchestrationLayer;
+using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.Service
 {
