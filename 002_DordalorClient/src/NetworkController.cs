@@ -89,8 +89,15 @@ namespace Dordalor.Client
             networkInfoChangedChannel.Publish(null);
         }
 
+        public void Start()
+        {
+            NetworkChange.NetworkAddressChanged += NetworkAddressChanged;
+            networkInfoChangedChannel.Publish(null);
+        }
+
         public void Dispose()
         {
+            NetworkChange.NetworkAddressChanged -= NetworkAddressChanged;
             fiber?.Dispose();
             COMInterop.SafeReleaseComObject(networkListManager);
         }

@@ -6,21 +6,14 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.Events;
 using Dordalor.Client.IO;
-using Dordalor.Client.Logging;
 using Dordalor.Client.Network;
 using Dordalor.Client.OS;
-using Dordalor.Client.Serialization;
-using Dordalor.Client.Serialization.Json;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Sync.Transaction;
 using Dordalor.Client.Upload;
-using Dordalor.Client.Util;
 using Retlang.Channels;
 using Retlang.Fibers;
 using Dordalor.Client.Bandwidth;
-using Dordalor.Client.Cache.Operations;
 using Dordalor.Client.InUseNotifications;
-using Dordalor.Client.Net;
 
 namespace Dordalor.Client.Service
 {

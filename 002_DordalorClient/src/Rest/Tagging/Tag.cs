@@ -2,11 +2,6 @@ using Newtonsoft.Json;
 
 namespace Dordalor.Client
 {
-    public enum TagType
-    {
-        UserTag = 1,
-    }
-
     /// <summary>
     /// A tag on a folder or sync point, as the extended metadata service sends it in JSON.
     /// </summary>
