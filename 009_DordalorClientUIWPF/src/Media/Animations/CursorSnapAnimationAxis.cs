@@ -1,0 +1,8 @@
+namespace Dordalor.Client.UI.WPF.Media.Animations
+{
+    public enum CursorSnapAnimationAxis
+    {
+        Horizontal,
+        Vertical
+    }
+}
