@@ -91,12 +91,9 @@ namespace Thrift.Protocol
     [Serializable]
     public class TProtocolException : TException
     {
-        public const int UNKNOWN = 0;
         public const int INVALID_DATA = 1;
         public const int NEGATIVE_SIZE = 2;
-        public const int SIZE_LIMIT = 3;
         public const int BAD_VERSION = 4;
-        public const int NOT_IMPLEMENTED = 5;
         public const int DEPTH_LIMIT = 6;
 
         public int Type { get; private set; }
@@ -105,25 +102,22 @@ namespace Thrift.Protocol
     }
 
     /// <summary>Reads and writes Thrift values on a transport.</summary>
-    public abstract class TProtocol : IDisposable
+    public abstract class TProtocol
     {
-        private const int DEFAULT_RECURSION_DEPTH = 64;
+        private const int RECURSION_LIMIT = 64;
         private int recursionDepth;
 
         protected TProtocol(TTransport transport)
         {
             Transport = transport;
-            RecursionLimit = DEFAULT_RECURSION_DEPTH;
         }
 
         public TTransport Transport { get; private set; }
 
-        public int RecursionLimit { get; set; }
-
         /// <summary>Counts one more nested struct; refuses input nested beyond the limit.</summary>
         public void IncrementRecursionDepth()
         {
-            if (recursionDepth >= RecursionLimit)
+            if (recursionDepth >= RECURSION_LIMIT)
                 throw new TProtocolException(TProtocolException.DEPTH_LIMIT, "Depth limit exceeded: " + recursionDepth);
             ++recursionDepth;
         }
@@ -133,11 +127,6 @@ namespace Thrift.Protocol
             --recursionDepth;
         }
 
-        public void Dispose()
-        {
-            Transport.Close();
-        }
-
         public abstract void WriteMessageBegin(TMessage message);
         public abstract void WriteMessageEnd();
         public abstract void WriteStructBegin(TStruct struc);
@@ -145,12 +134,8 @@ namespace Thrift.Protocol
         public abstract void WriteFieldBegin(TField field);
         public abstract void WriteFieldEnd();
         public abstract void WriteFieldStop();
-        public abstract void WriteMapBegin(TMap map);
-        public abstract void WriteMapEnd();
         public abstract void WriteListBegin(TList list);
         public abstract void WriteListEnd();
-        public abstract void WriteSetBegin(TSet set);
-        public abstract void WriteSetEnd();
         public abstract void WriteBool(bool b);
         public abstract void WriteByte(sbyte b);
         public abstract void WriteI16(short i16);
@@ -195,32 +180,16 @@ namespace Thrift.Protocol
         private const uint VERSION_MASK = 0xffff0000;
         private const uint VERSION_1 = 0x80010000;
 
-        private readonly bool strictRead;
-        private readonly bool strictWrite;
         private readonly byte[] buffer = new byte[8];
 
-        public TBinaryProtocol(TTransport transport) : this(transport, false, true) { }
+        public TBinaryProtocol(TTransport transport) : base(transport) { }
 
-        public TBinaryProtocol(TTransport transport, bool strictRead, bool strictWrite) : base(transport)
-        {
-            this.strictRead = strictRead;
-            this.strictWrite = strictWrite;
-        }
-
+        /// <summary>Messages are written with the version header; both forms are read.</summary>
         public override void WriteMessageBegin(TMessage message)
         {
-            if (strictWrite)
-            {
-                WriteI32((int)(VERSION_1 | (uint)message.Type));
-                WriteString(message.Name);
-                WriteI32(message.SeqID);
-            }
-            else
-            {
-                WriteString(message.Name);
-                WriteByte((sbyte)message.Type);
-                WriteI32(message.SeqID);
-            }
+            WriteI32((int)(VERSION_1 | (uint)message.Type));
+            WriteString(message.Name);
+            WriteI32(message.SeqID);
         }
 
         public override void WriteMessageEnd() { }
@@ -242,15 +211,6 @@ namespace Thrift.Protocol
             WriteByte((sbyte)TType.Stop);
         }
 
-        public override void WriteMapBegin(TMap map)
-        {
-            WriteByte((sbyte)map.KeyType);
-            WriteByte((sbyte)map.ValueType);
-            WriteI32(map.Count);
-        }
-
-        public override void WriteMapEnd() { }
-
         public override void WriteListBegin(TList list)
         {
             WriteByte((sbyte)list.ElementType);
@@ -258,14 +218,6 @@ namespace Thrift.Protocol
         }
 
         public override void WriteListEnd() { }
-
-        public override void WriteSetBegin(TSet set)
-        {
-            WriteByte((sbyte)set.ElementType);
-            WriteI32(set.Count);
-        }
-
-        public override void WriteSetEnd() { }
 
         public override void WriteBool(bool b)
         {
@@ -321,8 +273,6 @@ namespace Thrift.Protocol
                 var name = ReadString();
                 return new TMessage(name, (TMessageType)(size & 0x000000ff), ReadI32());
             }
-            if (strictRead)
-                throw new TProtocolException(TProtocolException.BAD_VERSION, "Missing version in ReadMessageBegin, old client?");
             var oldName = Encoding.UTF8.GetString(ReadBytes(size));
             var type = (TMessageType)ReadByte();
             return new TMessage(oldName, type, ReadI32());

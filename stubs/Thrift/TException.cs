@@ -35,8 +35,6 @@ namespace Thrift
 
         public ExceptionType Type { get; private set; }
 
-        public TApplicationException() { }
-
         public TApplicationException(ExceptionType type) { Type = type; }
 
         public TApplicationException(ExceptionType type, string message) : base(message) { Type = type; }

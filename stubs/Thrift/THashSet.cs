@@ -9,7 +9,5 @@ namespace Thrift.Collections
     public class THashSet<T> : HashSet<T>
     {
         public THashSet() { }
-
-        public THashSet(IEnumerable<T> items) : base(items) { }
     }
 }

@@ -161,8 +161,6 @@ namespace Thrift.Transport
             this.port = port;
         }
 
-        public TcpClient TcpClient { get { return client; } }
-
         public override bool IsOpen { get { return client != null && client.Connected && inputStream != null; } }
 
         public override void Open()
@@ -204,8 +202,6 @@ namespace Thrift.Transport
             this.bufSize = bufSize;
             readBuffer = new byte[bufSize];
         }
-
-        public TTransport UnderlyingTransport { get { return transport; } }
 
         public override bool IsOpen { get { return transport.IsOpen; } }
 
