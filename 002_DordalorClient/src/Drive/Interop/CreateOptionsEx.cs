@@ -59,10 +59,10 @@ namespace Dordalor.Client.Drive.Interop
 			
 			if (knownComponent == 0)
 			{
-				return CultureInfo.InvariantCulture.Kernel32_Unknown() + unknownComponent.ToString("b");
+				return CultureInfo.InvariantCulture.Kernel32_Unknown() + Convert.ToString(unknownComponent, 2);
 			}
 			
-			return string.Format(CultureInfo.InvariantCulture.Kernel32_KnownAndUnknownFlags(), knownComponent, unknownComponent.ToString("b"));
+			return string.Format(CultureInfo.InvariantCulture.Kernel32_KnownAndUnknownFlags(), knownComponent, Convert.ToString(unknownComponent, 2));
 		}
 	}
 }
