@@ -214,6 +214,22 @@ namespace Dordalor.Client.Cache
             private set;
         }
 
+        /// <summary>
+        /// The full path, as CalculateOriginalPath gives it.
+        /// </summary>
+        public string OriginalPath
+        {
+            get { return CalculateOriginalPath(); }
+        }
+
+        /// <summary>
+        /// The name as compared: equal for two names that NAME_COMPARER finds equal.
+        /// </summary>
+        public string ComparisonName
+        {
+            get { return OriginalName.ToUpperInvariant(); }
+        }
+
         /// <summary>No. of levels excluding the root (C:)</summary>
         public int DepthLevel
         {
