@@ -1,0 +1,12 @@
+namespace Dordalor.Client.UI.WPF.Data
+{
+    /// <summary>
+    /// The pair of buttons a confirmation dialog offers.
+    /// </summary>
+    public enum DialogButtonsType
+    {
+        OKCancel,
+        YesNo,
+        NextCancel
+    }
+}
