@@ -13,7 +13,7 @@ namespace Dordalor.Client.Drive.Driver
     [StructLayout(LayoutKind.Sequential)]
     public unsafe struct CREATE_EVENT : IFileSystemRequestInfo
     {
-        public static readonly int DATA_OFFSET;
+        public static readonly int DATA_OFFSET = (int)Marshal.OffsetOf(typeof(CREATE_EVENT), nameof(data));
 
         public EventHeader eventHeader;
         public uint uiStructSize;

@@ -21,7 +21,7 @@ namespace Dordalor.Client.Drive.Driver
 
         public uint offsetSecondString;
 
-        public static readonly int DATA_OFFSET;
+        public static readonly int DATA_OFFSET = (int)Marshal.OffsetOf(typeof(DIR_CONTROL_EVENT), nameof(data));
 
         /// <summary>
         /// Start of the variable-length payload; its declared size of one byte is only a marker.

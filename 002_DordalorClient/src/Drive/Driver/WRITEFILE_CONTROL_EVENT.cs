@@ -11,7 +11,7 @@ namespace Dordalor.Client.Drive.Driver
     [StructLayout(LayoutKind.Sequential)]
     public unsafe struct WRITEFILE_CONTROL_EVENT : IFileSystemRequestInfo
     {
-        public static readonly int DATA_OFFSET;
+        public static readonly int DATA_OFFSET = (int)Marshal.OffsetOf(typeof(WRITEFILE_CONTROL_EVENT), nameof(data));
 
         public EventHeader eventHeader;
         public uint length;
