@@ -5,6 +5,7 @@ using Retlang.Channels;
 using Retlang.Fibers;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Sync;
+using Dordalor.Client.Threading;
 
 namespace Dordalor.Client.IO
 {
@@ -31,7 +32,7 @@ namespace Dordalor.Client.IO
         /// <summary>
         /// The fiber every change of the sync data runs on.
         /// </summary>
-        public IFiber Fiber { get; set; }
+        public IStateFiberWrapper Fiber { get; set; }
 
         /// <summary>
         /// The thread of the IO fiber.
@@ -61,7 +62,7 @@ namespace Dordalor.Client.IO
             Exception error = null;
             using (var done = new ManualResetEventSlim())
             {
-                Fiber.Enqueue(() =>
+                Fiber.Enqueue(nameof(Execute), () =>
                 {
                     try
                     {

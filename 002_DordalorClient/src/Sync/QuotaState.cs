@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 using Dordalor.Client.Startup;
-using g = g.awv;
 
 namespace Dordalor.Client.Sync {
+    using g = global::g.awv;
     using Retlang.Core;
 
     /// <summary>

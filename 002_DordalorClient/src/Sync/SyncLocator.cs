@@ -6,9 +6,9 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.Sync.FolderMigration;
 using Dordalor.Client.Sync.Throttling;
 using Dordalor.Client.Threading;
-using g = g.awv;
 
 namespace Dordalor.Client.Sync {
+    using g = global::g.awv;
     /// <summary>
     /// Carries the sync point involved in the mapping conflict, so a catcher can act on it without
     /// looking it up again.

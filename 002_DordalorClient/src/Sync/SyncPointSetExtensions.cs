@@ -1,8 +1,8 @@
 using System;
 using Dordalor.Client.Cache;
-using g = g.awv;
 
 namespace Dordalor.Client.Sync {
+    using g = global::g.awv;
     public static class SyncPointSetExtensions {
         /// <summary>
         /// Uses the display name and both id parts when the sync point is in the set. Otherwise it
