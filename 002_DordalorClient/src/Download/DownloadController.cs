@@ -16,6 +16,7 @@ using Dordalor.Client.Exclude;
 using Dordalor.Client.Hash;
 using Dordalor.Client.InUseNotifications;
 using Dordalor.Client.IO;
+using SyncState = Dordalor.Client.Cache.SyncState;
 using Dordalor.Client.OS;
 using Dordalor.Client.Properties;
 using Dordalor.Client.Resources;

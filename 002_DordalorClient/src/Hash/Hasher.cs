@@ -9,6 +9,7 @@ using Retlang.Fibers;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Collections;
 using Dordalor.Client.IO;
+using SyncState = Dordalor.Client.Cache.SyncState;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 using IExecutor = Retlang.Core.IExecutor;
