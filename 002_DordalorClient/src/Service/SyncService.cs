@@ -5,29 +5,28 @@ using System.Linq;
 using System.Management;
 using System.Threading;
 using Dordalor.Client.Bandwidth;
-using Dordalor.Client.Browsers;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Drive;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.Hash;
 using Dordalor.Client.InUseNotifications;
 using Dordalor.Client.OS;
-using Dordalor.Client.OS.Windows;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Rest.DAS;
 using Dordalor.Client.RestExtensions;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Win32;
-using Dordalor.Client.Win32.MyGuard;
 using log4net;
 using Microsoft.Win32;
 using Retlang.Core;
 using Dordalor.Client.Events;
 using Dordalor.Client.Threading;
-using Dordalor.Client.UI.Dialogs;
 using Dordalor.Client.WOPI;
-using SpecialFolder = Dordalor.SpecialFolder;
-using Dordalor.Client.Win32.Settings;
+using FileLock = Dordalor.Client.Cache.FileLock;
+using Group = Dordalor.Client.Sync.Group;
+using Participant = Dordalor.Client.Sync.Participant;
+using RegionalOrchestrationLayer = Dordalor.Client.Sync.RegionalOrchestrationLayer;
+using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.Service
 {
