@@ -105,3 +105,15 @@ namespace Dordalor.Client.Sync
         }
     }
 }
+
+namespace Dordalor.Client.Rest
+{
+    public partial class Participant
+    {
+        /// <summary>
+        /// The sync point the participant takes part in (its id within its layer); Sync.Participant
+        /// joins it with the layer id.
+        /// </summary>
+        public long SyncPointId;
+    }
+}
