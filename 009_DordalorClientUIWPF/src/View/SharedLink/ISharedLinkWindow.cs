@@ -14,7 +14,7 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink
     }
 
     /// <summary>
-    /// Routed event handler whose arguments carry a payload of type T; contravariant in T.
+    /// Routed event handler whose arguments carry a payload of type T.
     /// </summary>
-    public delegate void RoutedEventHandler<in T>(object sender, RoutedEventArgs<T> e);
+    public delegate void RoutedEventHandler<T>(object sender, RoutedEventArgs<T> e);
 }
