@@ -7,6 +7,27 @@ namespace Dordalor.Client
     /// </summary>
     public static class Constants
     {
+        // The web services client's names (REST-REPORT): UTF8 is handed to the serializers as the
+        // root element name, so it is empty; the header names and auth schemes go on each request.
+        public const string UTF8 = "";
+        public const string GUIDDBFORMAT = "D";
+        public const string BEARER = "Bearer ";
+        public const string MACHINE = "Machine ";
+        public const string X_SESSIONTOKEN = "X-SessionToken";
+        public const string X_OLD_TOKEN = "X-Old-Token";
+        public const string X_WWW_FORM_URLENCODED = "application/x-www-form-urlencoded";
+        public const string X_DORDALOR_CONTINUATION_URL = "X-Dordalor-Continuation-Url";
+        public const string X_DORDALOR_AFFINITY = "X-Dordalor-Affinity";
+        public const string X_DORDALOR_DOMAIN = "X-Dordalor-Domain";
+        public const string X_DORDALOR_ACCOUNT_MODIFIER = "X-Dordalor-Account-Modifier";
+        public const string WEBSOCKETCLOSE_PATTERN = "/devices/{0}/websocket/{1}";
+        public const string KEEP = "keep";
+        public const string REMOVE = "remove";
+        public const string LIMIT_QUERY_PARAM = "&limit={0}";
+        public const string DELIMITER = ", ";
+        public const string DELETED = "deleted";
+        public const string ARCHIVE_DRIVE_ONLY = "ArchiveDriveOnly";
+
         public static class Threading
         {
             public const string YouAreNotAllowedToPerformThisActionHere = "This action may not block this thread.";

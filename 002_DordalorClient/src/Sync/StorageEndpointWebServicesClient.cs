@@ -17,6 +17,7 @@ using Dordalor.Client.Rest.Error;
 using Dordalor.Client.Rest.Json;
 using Dordalor.Client.Rest.Json.StorageEndpoint;
 using Dordalor.Client.Startup;
+using HttpMethodType = Dordalor.Client.Sync.HttpMethods;
 
 #endregion
 
