@@ -5,6 +5,7 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.IO;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
+using SyncState = Dordalor.Client.Cache.SyncState;
 
 namespace Dordalor.Client
 {

@@ -767,7 +767,7 @@ namespace Dordalor.Client.Download
                                     trackedFile.CloudLength ?? 0,
                                     () => true, out hashOfFile);
 
-                                if (hashStatus == HashStatus.Success &&
+                                if (hashStatus == HashStatus.Succeeded &&
                                     hashOfFile == trackedFile.CloudHash)
                                 {
                                     // The downloaded copy is complete, so hand it over to be placed

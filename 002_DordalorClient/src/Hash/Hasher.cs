@@ -13,10 +13,11 @@ using SyncState = Dordalor.Client.Cache.SyncState;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 using IExecutor = Retlang.Core.IExecutor;
-using Resources = Dordalor.Client.Properties.Resources;
 
 namespace Dordalor.Client.Hash
 {
+    using Resources = Dordalor.Client.Properties.Resources;
+
     public class Hasher : IHasher, IInitializable
     {
         private readonly object sync = new object();
@@ -349,7 +350,7 @@ namespace Dordalor.Client.Hash
                             trackedFile.SyncState == currentState.SyncState;
                     }, out sha256Hash);
 
-                    if (tryHashStatus != HashStatus.Success)
+                    if (tryHashStatus != HashStatus.Succeeded)
                     {
                         // Any non-success status other than FailedNeedRetry counts as handled, so
                         // no retry is scheduled.
