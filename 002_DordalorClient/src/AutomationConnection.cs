@@ -17,6 +17,8 @@ namespace Dordalor.Client {
 using Dordalor.Client.WOPI;
 using Drive.Interop;
 using Drive.Interop.Shell;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+using FileLock = Dordalor.Client.Cache.FileLock;
 
     // Every operation is started when first byte of buffer is received
     // After operation type is determined, the code will do necessary read/sync operations

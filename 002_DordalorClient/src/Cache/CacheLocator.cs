@@ -1,5 +1,6 @@
 using System.Collections;
 using Retlang.Channels;
+using Dordalor.Client.Threading;
 
 namespace Dordalor.Client.Cache
 {

@@ -8,6 +8,7 @@ using Retlang.Core;
 using Dordalor.Client.Hash;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
+using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.Cache
 {

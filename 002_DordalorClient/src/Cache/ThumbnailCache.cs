@@ -4,6 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
+using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.Cache
 {

@@ -1,3 +1,4 @@
+using Dordalor.Client.Resources;
 namespace Dordalor.Client.Drive
 {
     using Dordalor.Client.Cache;

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Retlang.Channels;
 using Dordalor.Client.Cache;
+using Dordalor.Client.Threading;
 
 namespace Dordalor.Client.Exclude
 {

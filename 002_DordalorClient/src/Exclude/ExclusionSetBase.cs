@@ -1,3 +1,4 @@
+using Dordalor.Client.Resources;
 namespace Dordalor.Client.Exclude
 {
     using log = log4net.ILog;

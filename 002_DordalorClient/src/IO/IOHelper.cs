@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Dordalor.Client.Cache;
 using System.IO;
+using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.IO
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using log4net;
 using Dordalor.Client.Properties;
 using Dordalor.Client.Threading;
+using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.InUseNotifications
 {

@@ -7,6 +7,7 @@ using Dordalor.Client.IO;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.MoveRename
 {

@@ -48,5 +48,869 @@ namespace Dordalor.Client.Resources {
                 return ResourceManager.GetString("PARTIALLY_DOWNLOADED_FILE_SUFIX", resourceCulture);
             }
         }
+        
+        internal static string AssertTrackedFolder {
+            get {
+                return ResourceManager.GetString("AssertTrackedFolder", resourceCulture);
+            }
+        }
+        
+        internal static string BatchModifySyncDataFailed {
+            get {
+                return ResourceManager.GetString("BatchModifySyncDataFailed", resourceCulture);
+            }
+        }
+        
+        internal static string BatchModifySyncDataFiberMessage {
+            get {
+                return ResourceManager.GetString("BatchModifySyncDataFiberMessage", resourceCulture);
+            }
+        }
+        
+        internal static string CantGetFileLockException_Format {
+            get {
+                return ResourceManager.GetString("CantGetFileLockException_Format", resourceCulture);
+            }
+        }
+        
+        internal static string CantLockFileException_Format {
+            get {
+                return ResourceManager.GetString("CantLockFileException_Format", resourceCulture);
+            }
+        }
+        
+        internal static string CantUnlockFileException_Format {
+            get {
+                return ResourceManager.GetString("CantUnlockFileException_Format", resourceCulture);
+            }
+        }
+        
+        internal static string CantUpdateFileLockException_Format {
+            get {
+                return ResourceManager.GetString("CantUpdateFileLockException_Format", resourceCulture);
+            }
+        }
+        
+        internal static string Check_the_log_for_prior_errors_ {
+            get {
+                return ResourceManager.GetString("Check_the_log_for_prior_errors_", resourceCulture);
+            }
+        }
+        
+        internal static string ClearingStorageEndpointToken {
+            get {
+                return ResourceManager.GetString("ClearingStorageEndpointToken", resourceCulture);
+            }
+        }
+        
+        internal static string CommaAndSpace {
+            get {
+                return ResourceManager.GetString("CommaAndSpace", resourceCulture);
+            }
+        }
+        
+        internal static string CommaSeparator {
+            get {
+                return ResourceManager.GetString("CommaSeparator", resourceCulture);
+            }
+        }
+        
+        internal static string ConfirmationCodeValidationThrew {
+            get {
+                return ResourceManager.GetString("ConfirmationCodeValidationThrew", resourceCulture);
+            }
+        }
+        
+        internal static string Could_not_find_sync_point_for_folder__0 {
+            get {
+                return ResourceManager.GetString("Could_not_find_sync_point_for_folder__0", resourceCulture);
+            }
+        }
+        
+        internal static string CreateFileRecord_SyncPath___found_new_file_to_create_that_has_inconsistencies_in_the_lock_data___ {
+            get {
+                return ResourceManager.GetString("CreateFileRecord_SyncPath___found_new_file_to_create_that_has_inconsistencies_in_the_lock_data___", resourceCulture);
+            }
+        }
+        
+        internal static string Debug_CouldNotDetermineTheNameOfTheOpenDocumentFormat {
+            get {
+                return ResourceManager.GetString("Debug_CouldNotDetermineTheNameOfTheOpenDocumentFormat", resourceCulture);
+            }
+        }
+        
+        internal static string DefaultFolderName {
+            get {
+                return ResourceManager.GetString("DefaultFolderName", resourceCulture);
+            }
+        }
+        
+        internal static string DeletedRetainingToken {
+            get {
+                return ResourceManager.GetString("DeletedRetainingToken", resourceCulture);
+            }
+        }
+        
+        internal static string DirectoryDoesNotExist {
+            get {
+                return ResourceManager.GetString("DirectoryDoesNotExist", resourceCulture);
+            }
+        }
+        
+        internal static string DirectoryExcludedFormat {
+            get {
+                return ResourceManager.GetString("DirectoryExcludedFormat", resourceCulture);
+            }
+        }
+        
+        internal static string DirectoryIsDefaultSyncPointLocation {
+            get {
+                return ResourceManager.GetString("DirectoryIsDefaultSyncPointLocation", resourceCulture);
+            }
+        }
+        
+        internal static string DirectoryIsReparsePoint {
+            get {
+                return ResourceManager.GetString("DirectoryIsReparsePoint", resourceCulture);
+            }
+        }
+        
+        internal static string DirectoryIsSyncPoint {
+            get {
+                return ResourceManager.GetString("DirectoryIsSyncPoint", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadAbortedDueToDriveUnmountException {
+            get {
+                return ResourceManager.GetString("DownloadAbortedDueToDriveUnmountException", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadAbortedInDriveExceptionMessage {
+            get {
+                return ResourceManager.GetString("DownloadAbortedInDriveExceptionMessage", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_DestinationFileIsLocked {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_DestinationFileIsLocked", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_DestinationFileIsLocked_With_Exception {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_DestinationFileIsLocked_With_Exception", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_ProcessDrownloadedFile_DestinationFileIsLocked {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_ProcessDrownloadedFile_DestinationFileIsLocked", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_ProcessDrownloadedFile_DestinationPathTooLong {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_ProcessDrownloadedFile_DestinationPathTooLong", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_ProcessUnauthorizedError {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_ProcessUnauthorizedError", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_ProcessUnknownError {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_ProcessUnknownError", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_RejectReason_Failure {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_RejectReason_Failure", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_RejectReason_FileLock {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_RejectReason_FileLock", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_RejectReason_PathTooLong {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_RejectReason_PathTooLong", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_RejectReason_Unauthorized {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_RejectReason_Unauthorized", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadQueueItem_RejectReason_Unknown {
+            get {
+                return ResourceManager.GetString("DownloadQueueItem_RejectReason_Unknown", resourceCulture);
+            }
+        }
+        
+        internal static string DuplicatePathException {
+            get {
+                return ResourceManager.GetString("DuplicatePathException", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorUpdatingExclusionsDictionary {
+            get {
+                return ResourceManager.GetString("ErrorUpdatingExclusionsDictionary", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorWhileDownloading {
+            get {
+                return ResourceManager.GetString("ErrorWhileDownloading", resourceCulture);
+            }
+        }
+        
+        internal static string ExceptionCanNotExcludeDefaultSyncpointLocation {
+            get {
+                return ResourceManager.GetString("ExceptionCanNotExcludeDefaultSyncpointLocation", resourceCulture);
+            }
+        }
+        
+        internal static string ExceptionCanNotExcludeInFoldersToMapLocation {
+            get {
+                return ResourceManager.GetString("ExceptionCanNotExcludeInFoldersToMapLocation", resourceCulture);
+            }
+        }
+        
+        internal static string ExceptionPathExcluded {
+            get {
+                return ResourceManager.GetString("ExceptionPathExcluded", resourceCulture);
+            }
+        }
+        
+        internal static string ExceptionUnknownXmlExclusionType {
+            get {
+                return ResourceManager.GetString("ExceptionUnknownXmlExclusionType", resourceCulture);
+            }
+        }
+        
+        internal static string ExclusionSeparator {
+            get {
+                return ResourceManager.GetString("ExclusionSeparator", resourceCulture);
+            }
+        }
+        
+        internal static string FailedToCheckWhetherAccessDeniedFile {
+            get {
+                return ResourceManager.GetString("FailedToCheckWhetherAccessDeniedFile", resourceCulture);
+            }
+        }
+        
+        internal static string FileDoesNotExist {
+            get {
+                return ResourceManager.GetString("FileDoesNotExist", resourceCulture);
+            }
+        }
+        
+        internal static string FileExcluded {
+            get {
+                return ResourceManager.GetString("FileExcluded", resourceCulture);
+            }
+        }
+        
+        internal static string FileIsDirectory {
+            get {
+                return ResourceManager.GetString("FileIsDirectory", resourceCulture);
+            }
+        }
+        
+        internal static string FileIsReparsePoint {
+            get {
+                return ResourceManager.GetString("FileIsReparsePoint", resourceCulture);
+            }
+        }
+        
+        internal static string FileLockOperation {
+            get {
+                return ResourceManager.GetString("FileLockOperation", resourceCulture);
+            }
+        }
+        
+        internal static string FileTooLargeForDriveExceptionMessage {
+            get {
+                return ResourceManager.GetString("FileTooLargeForDriveExceptionMessage", resourceCulture);
+            }
+        }
+        
+        internal static string FolderCannotBeMigrated {
+            get {
+                return ResourceManager.GetString("FolderCannotBeMigrated", resourceCulture);
+            }
+        }
+        
+        internal static string FolderFailedToMigrate {
+            get {
+                return ResourceManager.GetString("FolderFailedToMigrate", resourceCulture);
+            }
+        }
+        
+        internal static string Folder_cant_move_file_to_unknown_location {
+            get {
+                return ResourceManager.GetString("Folder_cant_move_file_to_unknown_location", resourceCulture);
+            }
+        }
+        
+        internal static string IncompleteMigration {
+            get {
+                return ResourceManager.GetString("IncompleteMigration", resourceCulture);
+            }
+        }
+        
+        internal static string InfoExclusionSetBase_SessionLog_GlobalExclusionFileBeingUsed {
+            get {
+                return ResourceManager.GetString("InfoExclusionSetBase_SessionLog_GlobalExclusionFileBeingUsed", resourceCulture);
+            }
+        }
+        
+        internal static string InfoExclusionSetBase_SessionLog_GlobalExclusionFileIsRemoved {
+            get {
+                return ResourceManager.GetString("InfoExclusionSetBase_SessionLog_GlobalExclusionFileIsRemoved", resourceCulture);
+            }
+        }
+        
+        internal static string Invalid {
+            get {
+                return ResourceManager.GetString("Invalid", resourceCulture);
+            }
+        }
+        
+        internal static string LOCAL_CONFLICT__FILENAME_RECORD_DELETED {
+            get {
+                return ResourceManager.GetString("LOCAL_CONFLICT__FILENAME_RECORD_DELETED", resourceCulture);
+            }
+        }
+        
+        internal static string LOCAL_CONFLICT__FILENAME_RECORD_DELETED_ON_DISK {
+            get {
+                return ResourceManager.GetString("LOCAL_CONFLICT__FILENAME_RECORD_DELETED_ON_DISK", resourceCulture);
+            }
+        }
+        
+        internal static string LOCAL_CONFLICT__FOLDER_DELETED {
+            get {
+                return ResourceManager.GetString("LOCAL_CONFLICT__FOLDER_DELETED", resourceCulture);
+            }
+        }
+        
+        internal static string LOCAL_CONFLICT__LOCAL_MODIFICATIONS_DISCARDED {
+            get {
+                return ResourceManager.GetString("LOCAL_CONFLICT__LOCAL_MODIFICATIONS_DISCARDED", resourceCulture);
+            }
+        }
+        
+        internal static string LOCAL_READ_ONLY__CHANGED_LOCALLY {
+            get {
+                return ResourceManager.GetString("LOCAL_READ_ONLY__CHANGED_LOCALLY", resourceCulture);
+            }
+        }
+        
+        internal static string LOCAL_READ_ONLY__CONFLICTING {
+            get {
+                return ResourceManager.GetString("LOCAL_READ_ONLY__CONFLICTING", resourceCulture);
+            }
+        }
+        
+        internal static string LoadingStorageEndpointsThrew {
+            get {
+                return ResourceManager.GetString("LoadingStorageEndpointsThrew", resourceCulture);
+            }
+        }
+        
+        internal static string LockOwnerDeviceId_lockOwnerAppId__both_are_assigned {
+            get {
+                return ResourceManager.GetString("LockOwnerDeviceId_lockOwnerAppId__both_are_assigned", resourceCulture);
+            }
+        }
+        
+        internal static string LockOwnerDeviceId_lockOwnerAppId__both_are_not_assigned {
+            get {
+                return ResourceManager.GetString("LockOwnerDeviceId_lockOwnerAppId__both_are_not_assigned", resourceCulture);
+            }
+        }
+        
+        internal static string LongTransactionsDetected {
+            get {
+                return ResourceManager.GetString("LongTransactionsDetected", resourceCulture);
+            }
+        }
+        
+        internal static string MapInSyncDrive_Migrated {
+            get {
+                return ResourceManager.GetString("MapInSyncDrive_Migrated", resourceCulture);
+            }
+        }
+        
+        internal static string MigrateFolder_Cancelled {
+            get {
+                return ResourceManager.GetString("MigrateFolder_Cancelled", resourceCulture);
+            }
+        }
+        
+        internal static string MigrateFolder_SyncpointIds {
+            get {
+                return ResourceManager.GetString("MigrateFolder_SyncpointIds", resourceCulture);
+            }
+        }
+        
+        internal static string MigrationError {
+            get {
+                return ResourceManager.GetString("MigrationError", resourceCulture);
+            }
+        }
+        
+        internal static string MigrationIdFailedWithoutConnection {
+            get {
+                return ResourceManager.GetString("MigrationIdFailedWithoutConnection", resourceCulture);
+            }
+        }
+        
+        internal static string ModifiedHashDifferentThanDatabase {
+            get {
+                return ResourceManager.GetString("ModifiedHashDifferentThanDatabase", resourceCulture);
+            }
+        }
+        
+        internal static string ModifiedIsDifferentThanDatabase {
+            get {
+                return ResourceManager.GetString("ModifiedIsDifferentThanDatabase", resourceCulture);
+            }
+        }
+        
+        internal static string ModifiedLastWriteTimeUtcDifferentThanDatabase {
+            get {
+                return ResourceManager.GetString("ModifiedLastWriteTimeUtcDifferentThanDatabase", resourceCulture);
+            }
+        }
+        
+        internal static string ModifiedLengthDifferentThanDatabase {
+            get {
+                return ResourceManager.GetString("ModifiedLengthDifferentThanDatabase", resourceCulture);
+            }
+        }
+        
+        internal static string ModifiedNotFoundInDatabase {
+            get {
+                return ResourceManager.GetString("ModifiedNotFoundInDatabase", resourceCulture);
+            }
+        }
+        
+        internal static string ModifiedSyncStateDifferentThanDatabase {
+            get {
+                return ResourceManager.GetString("ModifiedSyncStateDifferentThanDatabase", resourceCulture);
+            }
+        }
+        
+        internal static string NoDefaultStorageEndpoint {
+            get {
+                return ResourceManager.GetString("NoDefaultStorageEndpoint", resourceCulture);
+            }
+        }
+        
+        internal static string NotADirectory {
+            get {
+                return ResourceManager.GetString("NotADirectory", resourceCulture);
+            }
+        }
+        
+        internal static string NotInDrivePointExceptionMessage {
+            get {
+                return ResourceManager.GetString("NotInDrivePointExceptionMessage", resourceCulture);
+            }
+        }
+        
+        internal static string NotInSyncPointException {
+            get {
+                return ResourceManager.GetString("NotInSyncPointException", resourceCulture);
+            }
+        }
+        
+        internal static string ObtainAndSetTokenViaConfirmationCodeStorageEndpointNotFound {
+            get {
+                return ResourceManager.GetString("ObtainAndSetTokenViaConfirmationCodeStorageEndpointNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string ObtainAndSetTokenViaPasswordStorageEndpointNotFound {
+            get {
+                return ResourceManager.GetString("ObtainAndSetTokenViaPasswordStorageEndpointNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string ObtainingAndSettingTokenViaConfirmationCode {
+            get {
+                return ResourceManager.GetString("ObtainingAndSettingTokenViaConfirmationCode", resourceCulture);
+            }
+        }
+        
+        internal static string ObtainingAndSettingTokenViaPassword {
+            get {
+                return ResourceManager.GetString("ObtainingAndSettingTokenViaPassword", resourceCulture);
+            }
+        }
+        
+        internal static string ObtainingStorageEndpointTokenThrew {
+            get {
+                return ResourceManager.GetString("ObtainingStorageEndpointTokenThrew", resourceCulture);
+            }
+        }
+        
+        internal static string ObtainingStorageEndpointTokenViaConfirmationCodeThrew {
+            get {
+                return ResourceManager.GetString("ObtainingStorageEndpointTokenViaConfirmationCodeThrew", resourceCulture);
+            }
+        }
+        
+        internal static string PassedStorageEndpointListIsNull {
+            get {
+                return ResourceManager.GetString("PassedStorageEndpointListIsNull", resourceCulture);
+            }
+        }
+        
+        internal static string PathTooLong {
+            get {
+                return ResourceManager.GetString("PathTooLong", resourceCulture);
+            }
+        }
+        
+        internal static string RefreshSyncPoint_Migrated {
+            get {
+                return ResourceManager.GetString("RefreshSyncPoint_Migrated", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveFromMigrationsInProgress {
+            get {
+                return ResourceManager.GetString("RemoveFromMigrationsInProgress", resourceCulture);
+            }
+        }
+        
+        internal static string RequestStorageEndpointCookie {
+            get {
+                return ResourceManager.GetString("RequestStorageEndpointCookie", resourceCulture);
+            }
+        }
+        
+        internal static string RequestStorageEndpointCookieStorageEndpointNotFound {
+            get {
+                return ResourceManager.GetString("RequestStorageEndpointCookieStorageEndpointNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string RootFoldersMayNotBeDeletedException {
+            get {
+                return ResourceManager.GetString("RootFoldersMayNotBeDeletedException", resourceCulture);
+            }
+        }
+        
+        internal static string RunAfterCommit {
+            get {
+                return ResourceManager.GetString("RunAfterCommit", resourceCulture);
+            }
+        }
+        
+        internal static string SendConfirmationCodeEmailStorageEndpointNotFound {
+            get {
+                return ResourceManager.GetString("SendConfirmationCodeEmailStorageEndpointNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string SendingEmailWithConfirmationCodeThrew {
+            get {
+                return ResourceManager.GetString("SendingEmailWithConfirmationCodeThrew", resourceCulture);
+            }
+        }
+        
+        internal static string SendingExternalUserConfirmationCodeEmail {
+            get {
+                return ResourceManager.GetString("SendingExternalUserConfirmationCodeEmail", resourceCulture);
+            }
+        }
+        
+        internal static string SetStorageEndpointTokenStorageEndpointNotFound {
+            get {
+                return ResourceManager.GetString("SetStorageEndpointTokenStorageEndpointNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string SettingStorageEndpointToken {
+            get {
+                return ResourceManager.GetString("SettingStorageEndpointToken", resourceCulture);
+            }
+        }
+        
+        internal static string Space {
+            get {
+                return ResourceManager.GetString("Space", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpointCertificateValidationThrew {
+            get {
+                return ResourceManager.GetString("StorageEndpointCertificateValidationThrew", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpointCookieRequestThrew {
+            get {
+                return ResourceManager.GetString("StorageEndpointCookieRequestThrew", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpoint_GetRandomUrl_No_URLs_in_StorageEndpoint {
+            get {
+                return ResourceManager.GetString("StorageEndpoint_GetRandomUrl_No_URLs_in_StorageEndpoint", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpoint_GetThumbnailUrl_FormatString {
+            get {
+                return ResourceManager.GetString("StorageEndpoint_GetThumbnailUrl_FormatString", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpoint_NotSupportedStorageAccessToken {
+            get {
+                return ResourceManager.GetString("StorageEndpoint_NotSupportedStorageAccessToken", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpoint_SsoParamsAzureHeader {
+            get {
+                return ResourceManager.GetString("StorageEndpoint_SsoParamsAzureHeader", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpoint_SsoParamsAzurePath {
+            get {
+                return ResourceManager.GetString("StorageEndpoint_SsoParamsAzurePath", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpoint_SsoParamsOtherPath {
+            get {
+                return ResourceManager.GetString("StorageEndpoint_SsoParamsOtherPath", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpoint_SsoParamsOtherQueryParameters {
+            get {
+                return ResourceManager.GetString("StorageEndpoint_SsoParamsOtherQueryParameters", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpoint_SsoParamsSharepointPath {
+            get {
+                return ResourceManager.GetString("StorageEndpoint_SsoParamsSharepointPath", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpoint_ToString {
+            get {
+                return ResourceManager.GetString("StorageEndpoint_ToString", resourceCulture);
+            }
+        }
+        
+        internal static string StorageEndpointsIsNull {
+            get {
+                return ResourceManager.GetString("StorageEndpointsIsNull", resourceCulture);
+            }
+        }
+        
+        internal static string SyncDataCacheModificationRolledbackFromMemory {
+            get {
+                return ResourceManager.GetString("SyncDataCacheModificationRolledbackFromMemory", resourceCulture);
+            }
+        }
+        
+        internal static string SyncDataCacheModifier_AfterDataStoreCommitException_Cant_apply_in_memory_modifications_because_data_store_was_already_committed_ {
+            get {
+                return ResourceManager.GetString("SyncDataCacheModifier_AfterDataStoreCommitException_Cant_apply_in_memory_modifications_because_data_store_was_already_committed_", resourceCulture);
+            }
+        }
+        
+        internal static string SyncDataCacheModifier_Commit_Data_store_was_committed__in_memory_changes_cannot_be_applied_as_the_service_is_about_to_crash {
+            get {
+                return ResourceManager.GetString("SyncDataCacheModifier_Commit_Data_store_was_committed__in_memory_changes_cannot_be_applied_as_the_service_is_about_to_crash", resourceCulture);
+            }
+        }
+        
+        internal static string SyncDataCacheRestoredFromDatabase {
+            get {
+                return ResourceManager.GetString("SyncDataCacheRestoredFromDatabase", resourceCulture);
+            }
+        }
+        
+        internal static string SyncPath {
+            get {
+                return ResourceManager.GetString("SyncPath", resourceCulture);
+            }
+        }
+        
+        internal static string SyncPointDeletedFiberMessage {
+            get {
+                return ResourceManager.GetString("SyncPointDeletedFiberMessage", resourceCulture);
+            }
+        }
+        
+        internal static string SyncPointNotFound {
+            get {
+                return ResourceManager.GetString("SyncPointNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string SyncPointNotMapped {
+            get {
+                return ResourceManager.GetString("SyncPointNotMapped", resourceCulture);
+            }
+        }
+        
+        internal static string SyncPointUnMappedFiberMessage {
+            get {
+                return ResourceManager.GetString("SyncPointUnMappedFiberMessage", resourceCulture);
+            }
+        }
+        
+        internal static string SyncpointFolderAtMovedToBin {
+            get {
+                return ResourceManager.GetString("SyncpointFolderAtMovedToBin", resourceCulture);
+            }
+        }
+        
+        internal static string TrackedItemCantBeNull {
+            get {
+                return ResourceManager.GetString("TrackedItemCantBeNull", resourceCulture);
+            }
+        }
+        
+        internal static string Tracked__0____1_ {
+            get {
+                return ResourceManager.GetString("Tracked__0____1_", resourceCulture);
+            }
+        }
+        
+        internal static string UnableToAddSyncpointForMigration {
+            get {
+                return ResourceManager.GetString("UnableToAddSyncpointForMigration", resourceCulture);
+            }
+        }
+        
+        internal static string UnmapLocalSyncpoint_Migrated {
+            get {
+                return ResourceManager.GetString("UnmapLocalSyncpoint_Migrated", resourceCulture);
+            }
+        }
+        
+        internal static string UpdateStorageEndpointCertificateStorageEndpointNotFound {
+            get {
+                return ResourceManager.GetString("UpdateStorageEndpointCertificateStorageEndpointNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string UpdateSyncPoint_Migrated {
+            get {
+                return ResourceManager.GetString("UpdateSyncPoint_Migrated", resourceCulture);
+            }
+        }
+        
+        internal static string UserClosedFileWhileDownloading {
+            get {
+                return ResourceManager.GetString("UserClosedFileWhileDownloading", resourceCulture);
+            }
+        }
+        
+        internal static string Usually_this_means_that_one_or_more_a_SyncDataModified_channel_subscribers_has_thrown_an_uncaught_exception {
+            get {
+                return ResourceManager.GetString("Usually_this_means_that_one_or_more_a_SyncDataModified_channel_subscribers_has_thrown_an_uncaught_exception", resourceCulture);
+            }
+        }
+        
+        internal static string ValidateConfirmationCodeStorageEndpointNotFound {
+            get {
+                return ResourceManager.GetString("ValidateConfirmationCodeStorageEndpointNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string ValidateStorageEndpointCertificateStorageEndpointNotFound {
+            get {
+                return ResourceManager.GetString("ValidateStorageEndpointCertificateStorageEndpointNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string ValidatingConfirmationCode {
+            get {
+                return ResourceManager.GetString("ValidatingConfirmationCode", resourceCulture);
+            }
+        }
+        
+        internal static string ValidatingStorageEndpointCertificate {
+            get {
+                return ResourceManager.GetString("ValidatingStorageEndpointCertificate", resourceCulture);
+            }
+        }
+        
+        internal static string ValidatingStorageEndpointCertificateCertNotFound {
+            get {
+                return ResourceManager.GetString("ValidatingStorageEndpointCertificateCertNotFound", resourceCulture);
+            }
+        }
+        
+        internal static string WarnExcludedSyncPointLocation {
+            get {
+                return ResourceManager.GetString("WarnExcludedSyncPointLocation", resourceCulture);
+            }
+        }
+        
+        internal static string ___ {
+            get {
+                return ResourceManager.GetString("___", resourceCulture);
+            }
+        }
+        
+        internal static string fc_formatEndLengthIsLast {
+            get {
+                return ResourceManager.GetString("fc_formatEndLengthIsLast", resourceCulture);
+            }
+        }
+        
+        internal static string file {
+            get {
+                return ResourceManager.GetString("file", resourceCulture);
+            }
+        }
+        
+        internal static string folder {
+            get {
+                return ResourceManager.GetString("folder", resourceCulture);
+            }
+        }
+        
+        internal static string lockOwnerAppName_is_not_assigned_but_lockOwnerAppId_is {
+            get {
+                return ResourceManager.GetString("lockOwnerAppName_is_not_assigned_but_lockOwnerAppId_is", resourceCulture);
+            }
+        }
+        
+        internal static string lockOwnerUserId_is_not_assigned_but_lockOwnerDeviceId_is {
+            get {
+                return ResourceManager.GetString("lockOwnerUserId_is_not_assigned_but_lockOwnerDeviceId_is", resourceCulture);
+            }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using Dordalor.Client.Resources;
 namespace Dordalor.Client.Scan {
     public class ScanStrategy : IScanStrategy, Dordalor.Client.Startup.IInitializable {
         private Dordalor.Client.Exclude.IExclusionSet exclusionSet;

@@ -1,5 +1,6 @@
 using System;
 using Dordalor.Client.Cache;
+using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.Sync
 {

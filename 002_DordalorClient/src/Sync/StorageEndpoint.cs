@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.Sync
 {

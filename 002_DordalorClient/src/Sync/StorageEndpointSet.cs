@@ -10,6 +10,7 @@ using Dordalor.Client.Serializers;
 using Dordalor.Client.Sync.Serialized;
 using Dordalor.Client.Startup;
 using System.Threading;
+using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.Sync
 {

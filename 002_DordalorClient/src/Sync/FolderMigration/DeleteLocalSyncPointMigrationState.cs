@@ -3,6 +3,7 @@ using log4net;
 using Dordalor.Client;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Sync;
+using Dordalor.Client.Resources;
 
 
 namespace Dordalor.Client.Sync.FolderMigration

@@ -10,6 +10,7 @@ using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 using WebException = System.Net.WebException;
 using WebExceptionStatus = System.Net.WebExceptionStatus;
+using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.Sync.FolderMigration
 {

@@ -2,6 +2,7 @@ using System;
 using log4net;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
+using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.Sync.FolderMigration
 {
