@@ -716,6 +716,230 @@ namespace g
         {
             return ipx[4649] ?? ipy(4649, 0, 0);
         }
+
+        public static string kal()
+        {
+            return ipx[929] ?? ipy(929, 0, 0);
+        }
+
+        public static string kam()
+        {
+            return ipx[930] ?? ipy(930, 0, 0);
+        }
+
+        public static string kan()
+        {
+            return ipx[931] ?? ipy(931, 0, 0);
+        }
+
+        public static string kao()
+        {
+            return ipx[932] ?? ipy(932, 0, 0);
+        }
+
+        public static string kap()
+        {
+            return ipx[933] ?? ipy(933, 0, 0);
+        }
+
+        public static string kaq()
+        {
+            return ipx[934] ?? ipy(934, 0, 0);
+        }
+
+        public static string kar()
+        {
+            return ipx[935] ?? ipy(935, 0, 0);
+        }
+
+        public static string kas()
+        {
+            return ipx[936] ?? ipy(936, 0, 0);
+        }
+
+        public static string kat()
+        {
+            return ipx[937] ?? ipy(937, 0, 0);
+        }
+
+        public static string kau()
+        {
+            return ipx[938] ?? ipy(938, 0, 0);
+        }
+
+        public static string kav()
+        {
+            return ipx[939] ?? ipy(939, 0, 0);
+        }
+
+        public static string kaw()
+        {
+            return ipx[940] ?? ipy(940, 0, 0);
+        }
+
+        public static string kax()
+        {
+            return ipx[941] ?? ipy(941, 0, 0);
+        }
+
+        public static string kay()
+        {
+            return ipx[942] ?? ipy(942, 0, 0);
+        }
+
+        public static string kaz()
+        {
+            return ipx[943] ?? ipy(943, 0, 0);
+        }
+
+        public static string kba()
+        {
+            return ipx[944] ?? ipy(944, 0, 0);
+        }
+
+        public static string kbb()
+        {
+            return ipx[945] ?? ipy(945, 0, 0);
+        }
+
+        public static string kbc()
+        {
+            return ipx[946] ?? ipy(946, 0, 0);
+        }
+
+        public static string kbd()
+        {
+            return ipx[947] ?? ipy(947, 0, 0);
+        }
+
+        public static string kbe()
+        {
+            return ipx[948] ?? ipy(948, 0, 0);
+        }
+
+        public static string kbf()
+        {
+            return ipx[949] ?? ipy(949, 0, 0);
+        }
+
+        public static string kbg()
+        {
+            return ipx[950] ?? ipy(950, 0, 0);
+        }
+
+        public static string kbh()
+        {
+            return ipx[951] ?? ipy(951, 0, 0);
+        }
+
+        public static string kbi()
+        {
+            return ipx[952] ?? ipy(952, 0, 0);
+        }
+
+        public static string kbj()
+        {
+            return ipx[953] ?? ipy(953, 0, 0);
+        }
+
+        public static string kbk()
+        {
+            return ipx[954] ?? ipy(954, 0, 0);
+        }
+
+        public static string kbl()
+        {
+            return ipx[955] ?? ipy(955, 0, 0);
+        }
+
+        public static string kbm()
+        {
+            return ipx[956] ?? ipy(956, 0, 0);
+        }
+
+        public static string kbn()
+        {
+            return ipx[957] ?? ipy(957, 0, 0);
+        }
+
+        public static string kbo()
+        {
+            return ipx[958] ?? ipy(958, 0, 0);
+        }
+
+        public static string kbp()
+        {
+            return ipx[959] ?? ipy(959, 0, 0);
+        }
+
+        public static string kbq()
+        {
+            return ipx[960] ?? ipy(960, 0, 0);
+        }
+
+        public static string kbr()
+        {
+            return ipx[961] ?? ipy(961, 0, 0);
+        }
+
+        public static string kbs()
+        {
+            return ipx[962] ?? ipy(962, 0, 0);
+        }
+
+        public static string kbt()
+        {
+            return ipx[963] ?? ipy(963, 0, 0);
+        }
+
+        public static string kbu()
+        {
+            return ipx[964] ?? ipy(964, 0, 0);
+        }
+
+        public static string kbv()
+        {
+            return ipx[965] ?? ipy(965, 0, 0);
+        }
+
+        public static string kbw()
+        {
+            return ipx[966] ?? ipy(966, 0, 0);
+        }
+
+        public static string kbx()
+        {
+            return ipx[967] ?? ipy(967, 0, 0);
+        }
+
+        public static string kby()
+        {
+            return ipx[968] ?? ipy(968, 0, 0);
+        }
+
+        public static string kbz()
+        {
+            return ipx[969] ?? ipy(969, 0, 0);
+        }
+
+        public static string kca()
+        {
+            return ipx[970] ?? ipy(970, 0, 0);
+        }
+
+        public static string kcb()
+        {
+            return ipx[971] ?? ipy(971, 0, 0);
+        }
+
+        public static string nkd()
+        {
+            return ipx[3209] ?? ipy(3209, 0, 0);
+        }
+
+        public static string nke()
+        {
+            return ipx[3210] ?? ipy(3210, 0, 0);
+        }
     }
 }
-#pragma warning restore 1591
