@@ -9,6 +9,7 @@ using Dordalor.Client.Hash;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Resources;
+using static Dordalor.Client.IO.DataStore;
 
 namespace Dordalor.Client.Cache
 {

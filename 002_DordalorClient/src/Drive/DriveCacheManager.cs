@@ -10,7 +10,7 @@ using Retlang.Fibers;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Hash;
 using Dordalor.Client.IO;
-using Dordalor.Client.IO.DataStore;
+using static Dordalor.Client.IO.DataStore;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;

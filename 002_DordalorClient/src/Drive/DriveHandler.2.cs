@@ -12,7 +12,7 @@ using Dordalor.Client.Download;
 using Dordalor.Client.Events;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.IO;
-using Dordalor.Client.IO.DataStore;
+using static Dordalor.Client.IO.DataStore;
 using Dordalor.Client.MetaData;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;

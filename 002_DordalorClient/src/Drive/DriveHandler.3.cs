@@ -14,7 +14,7 @@ using Dordalor.Client.Exclude;
 using Dordalor.Client.Hash;
 using Dordalor.Client.Rest;
 using Dordalor.Client.IO;
-using Dordalor.Client.IO.DataStore;
+using static Dordalor.Client.IO.DataStore;
 using Dordalor.Client.MetaData;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;

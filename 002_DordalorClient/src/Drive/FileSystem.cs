@@ -1,7 +1,7 @@
 using log4net;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Drive.Interop;
-using Dordalor.Client.IO.DataStore;
+using static Dordalor.Client.IO.DataStore;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
 using System;

@@ -14,7 +14,7 @@ namespace Dordalor.Client.Drive
     using Dordalor.Client.Certificates;
     using Dordalor.Client.Events;
     using Dordalor.Client.IO;
-    using Dordalor.Client.IO.DataStore;
+    using static Dordalor.Client.IO.DataStore;
     using Dordalor.Client.Sync;
     using Dordalor.Client.Threading;
 
