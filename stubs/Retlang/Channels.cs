@@ -23,6 +23,9 @@ namespace Retlang.Channels
 
     public interface ISubscriber<T>
     {
+        /// <summary>Delivers each message on the given fiber.</summary>
+        IUnsubscriber Subscribe(IDisposingExecutor fiber, Action<T> receive);
+
         IUnsubscriber SubscribeOnProducerThreads(IProducerThreadSubscriber<T> subscriber);
     }
 
@@ -57,6 +60,11 @@ namespace Retlang.Channels
             // A subscription that delivers on a fiber ends when that fiber is disposed.
             (subscriber as BaseSubscription<T>)?.Registry?.Add(unsubscriber);
             return unsubscriber;
+        }
+
+        public IUnsubscriber Subscribe(IDisposingExecutor fiber, Action<T> receive)
+        {
+            return SubscribeOnProducerThreads(new ChannelSubscription<T>(fiber, receive));
         }
 
         public void ClearSubscribers()
@@ -266,11 +274,6 @@ namespace Retlang.Channels
     /// <summary>The ways to subscribe, each built on SubscribeOnProducerThreads.</summary>
     public static class SubscriberExtensions
     {
-        public static IUnsubscriber Subscribe<T>(this ISubscriber<T> channel, IDisposingExecutor fiber, Action<T> receive)
-        {
-            return channel.SubscribeOnProducerThreads(new ChannelSubscription<T>(fiber, receive));
-        }
-
         public static IUnsubscriber SubscribeOnProducerThreads<T>(this ISubscriber<T> channel, Action<T> receive)
         {
             return channel.SubscribeOnProducerThreads(new ActionSubscription<T>(receive));

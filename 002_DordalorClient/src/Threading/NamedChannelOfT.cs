@@ -24,6 +24,10 @@ namespace Dordalor.Client.Threading {
             return this.channel.SubscribeOnProducerThreads(subscriber);
         }
 
+        public IUnsubscriber Subscribe(IDisposingExecutor fiber, System.Action<T> receive) {
+            return this.channel.Subscribe(fiber, receive);
+        }
+
         public void ClearSubscribers() {
             this.channel.ClearSubscribers();
         }
