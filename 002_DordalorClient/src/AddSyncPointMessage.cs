@@ -2,6 +2,7 @@ using Dordalor.Client.Sync;
 
 namespace Dordalor.Client
 {
+    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Announces one sync folder to add.
 	/// </summary>

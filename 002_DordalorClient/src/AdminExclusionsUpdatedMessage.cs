@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 namespace Dordalor.Client
 {
+    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Carries the admin exclusions added and removed in one update.
 	/// </summary>

@@ -1,6 +1,7 @@
 
 namespace Dordalor.Client
 {
+    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Compared by value, so two messages with the same state are equal.
 	/// </summary>

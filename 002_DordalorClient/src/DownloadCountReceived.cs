@@ -1,6 +1,7 @@
 
 namespace Dordalor.Client
 {
+    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Progress counts for a download pass. NumBytesDownloaded is carried along but left out of
 	/// equality and text.

@@ -6,6 +6,7 @@ using System.Linq;
 
 namespace Dordalor.Client
 {
+    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Groups tracked files that share one content hash and length, so one upload for an endpoint
 	/// can serve all of them.

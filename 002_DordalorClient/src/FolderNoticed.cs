@@ -4,6 +4,7 @@ using Dordalor.Client.Rest;
 
 namespace Dordalor.Client
 {
+    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Always submitted with FolderStatus.Added; scanType only decides Recurse.
 	/// </summary>

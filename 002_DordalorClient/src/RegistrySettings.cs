@@ -22,6 +22,7 @@ using System.Collections.Immutable;
 
 namespace Dordalor.Client
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     /// <summary>
     /// Settings live as values under the current-user and local-machine Dordalor keys. Reads go
     /// through a per-path cache whose entries expire after CACHE_MAXIMUM_AGE. Writes go to the

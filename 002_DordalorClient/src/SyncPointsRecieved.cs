@@ -3,6 +3,7 @@ using System.Linq;
 
 namespace Dordalor.Client
 {
+    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Holds the sync folders received in one batch.
 	/// </summary>

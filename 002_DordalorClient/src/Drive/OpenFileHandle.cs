@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 
 namespace Dordalor.Client.Drive
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     /// <summary>
     /// Pairs the user-mode status with the opened handle so a caller gets both from one open call;
     /// the handle may be unset when the status is a failure.

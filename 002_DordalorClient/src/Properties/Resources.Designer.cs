@@ -492,5 +492,341 @@ namespace Dordalor.Client.Properties {
                 return ResourceManager.GetString("WrongThreadExceptionClass", resourceCulture);
             }
         }
+
+        internal static string AddSyncPointMessage_ToString {
+            get {
+                return ResourceManager.GetString("AddSyncPointMessage_ToString", resourceCulture);
+            }
+        }
+
+        internal static string AdminExclusionsUpdatedMessage_newExclusion_cannot_have_null_value {
+            get {
+                return ResourceManager.GetString("AdminExclusionsUpdatedMessage_newExclusion_cannot_have_null_value", resourceCulture);
+            }
+        }
+
+        internal static string AdminExclusionsUpdatedMessage_removedExclusions_connot_have_null_value {
+            get {
+                return ResourceManager.GetString("AdminExclusionsUpdatedMessage_removedExclusions_connot_have_null_value", resourceCulture);
+            }
+        }
+
+        internal static string CannotSetParentSyncPathAsActualUsedDrivePath {
+            get {
+                return ResourceManager.GetString("CannotSetParentSyncPathAsActualUsedDrivePath", resourceCulture);
+            }
+        }
+
+        internal static string CompanyIdIsNotAValidGuid {
+            get {
+                return ResourceManager.GetString("CompanyIdIsNotAValidGuid", resourceCulture);
+            }
+        }
+
+        internal static string ConnectionMessage_ToString_Offline {
+            get {
+                return ResourceManager.GetString("ConnectionMessage_ToString_Offline", resourceCulture);
+            }
+        }
+
+        internal static string ConnectionMessage_ToString_Online {
+            get {
+                return ResourceManager.GetString("ConnectionMessage_ToString_Online", resourceCulture);
+            }
+        }
+
+        internal static string DownloadCountReceived_ToString {
+            get {
+                return ResourceManager.GetString("DownloadCountReceived_ToString", resourceCulture);
+            }
+        }
+
+        internal static string EMPTY_STRING {
+            get {
+                return ResourceManager.GetString("EMPTY_STRING", resourceCulture);
+            }
+        }
+
+        internal static string FailedToDecodeToken {
+            get {
+                return ResourceManager.GetString("FailedToDecodeToken", resourceCulture);
+            }
+        }
+
+        internal static string FileUploadingException {
+            get {
+                return ResourceManager.GetString("FileUploadingException", resourceCulture);
+            }
+        }
+
+        internal static string FilesForUploadByHash_File_Hash_cannot_be_null_ {
+            get {
+                return ResourceManager.GetString("FilesForUploadByHash_File_Hash_cannot_be_null_", resourceCulture);
+            }
+        }
+
+        internal static string FilesForUploadByHash_TrackedFiles_passed_in_to_this_method_must_have_the_same_hash_and_length_ {
+            get {
+                return ResourceManager.GetString("FilesForUploadByHash_TrackedFiles_passed_in_to_this_method_must_have_the_same_hash_and_length_", resourceCulture);
+            }
+        }
+
+        internal static string FolderNoticed_to_String {
+            get {
+                return ResourceManager.GetString("FolderNoticed_to_String", resourceCulture);
+            }
+        }
+
+        internal static string HELP_PAGE_URL_PART {
+            get {
+                return ResourceManager.GetString("HELP_PAGE_URL_PART", resourceCulture);
+            }
+        }
+
+        internal static string IsNotAValidGuid {
+            get {
+                return ResourceManager.GetString("IsNotAValidGuid", resourceCulture);
+            }
+        }
+
+        internal static string MYDORDALOR_OVERQUOTA_PAGE_URL_PART {
+            get {
+                return ResourceManager.GetString("MYDORDALOR_OVERQUOTA_PAGE_URL_PART", resourceCulture);
+            }
+        }
+
+        internal static string MYDORDALOR_PAGE_URL_PART {
+            get {
+                return ResourceManager.GetString("MYDORDALOR_PAGE_URL_PART", resourceCulture);
+            }
+        }
+
+        internal static string NewLine {
+            get {
+                return ResourceManager.GetString("NewLine", resourceCulture);
+            }
+        }
+
+        internal static string NotPartOfASyncPointException {
+            get {
+                return ResourceManager.GetString("NotPartOfASyncPointException", resourceCulture);
+            }
+        }
+
+        internal static string ONLINE_FILE_BROWSER_PAGE_URL_PART {
+            get {
+                return ResourceManager.GetString("ONLINE_FILE_BROWSER_PAGE_URL_PART", resourceCulture);
+            }
+        }
+
+        internal static string OpenFileHandle_RunRequest_LongRunningRequest {
+            get {
+                return ResourceManager.GetString("OpenFileHandle_RunRequest_LongRunningRequest", resourceCulture);
+            }
+        }
+
+        internal static string OpenFileHandle_RunRequest_There_is_no_available_space_for_the_operation__0___on_the_drive_ {
+            get {
+                return ResourceManager.GetString("OpenFileHandle_RunRequest_There_is_no_available_space_for_the_operation__0___on_the_drive_", resourceCulture);
+            }
+        }
+
+        internal static string OpenFileHandle_RunRequest__0___Exception_of_type__1___was_thrown__with_the_message____2_ {
+            get {
+                return ResourceManager.GetString("OpenFileHandle_RunRequest__0___Exception_of_type__1___was_thrown__with_the_message____2_", resourceCulture);
+            }
+        }
+
+        internal static string OpenFileHandle_RunRequest__0___Unexpected_exception_during_operation_ {
+            get {
+                return ResourceManager.GetString("OpenFileHandle_RunRequest__0___Unexpected_exception_during_operation_", resourceCulture);
+            }
+        }
+
+        internal static string OpenFileHandle_RunRequest____0____ {
+            get {
+                return ResourceManager.GetString("OpenFileHandle_RunRequest____0____", resourceCulture);
+            }
+        }
+
+        internal static string OpenFileHandle_RunRequest_file_is_open_for_a_long_time__pid___0___process_name___1___file_path___2_ {
+            get {
+                return ResourceManager.GetString("OpenFileHandle_RunRequest_file_is_open_for_a_long_time__pid___0___process_name___1___file_path___2_", resourceCulture);
+            }
+        }
+
+        internal static string PNG_JPG {
+            get {
+                return ResourceManager.GetString("PNG_JPG", resourceCulture);
+            }
+        }
+
+        internal static string SELECT_IN_ONLINE_BROWSER_URL_PART {
+            get {
+                return ResourceManager.GetString("SELECT_IN_ONLINE_BROWSER_URL_PART", resourceCulture);
+            }
+        }
+
+        internal static string Space {
+            get {
+                return ResourceManager.GetString("Space", resourceCulture);
+            }
+        }
+
+        internal static string StatusPoller_GetSyncpointEvents_For_SyncPoint__0__received_no_event {
+            get {
+                return ResourceManager.GetString("StatusPoller_GetSyncpointEvents_For_SyncPoint__0__received_no_event", resourceCulture);
+            }
+        }
+
+        internal static string StatusPoller_RefreshStatus_Will_not_refresh_status_while_computer_being_unlinked__waiting_for_SelfWipe {
+            get {
+                return ResourceManager.GetString("StatusPoller_RefreshStatus_Will_not_refresh_status_while_computer_being_unlinked__waiting_for_SelfWipe", resourceCulture);
+            }
+        }
+
+        internal static string Svc_ClientRegistrationService_QuotasFilePath {
+            get {
+                return ResourceManager.GetString("Svc_ClientRegistrationService_QuotasFilePath", resourceCulture);
+            }
+        }
+
+        internal static string SyncPointsRecieved_ToString_Comma {
+            get {
+                return ResourceManager.GetString("SyncPointsRecieved_ToString_Comma", resourceCulture);
+            }
+        }
+
+        internal static string Sync_QuotaSet_DefaultQuota {
+            get {
+                return ResourceManager.GetString("Sync_QuotaSet_DefaultQuota", resourceCulture);
+            }
+        }
+
+        internal static string Sync_QuotaSet_DefaultStorageVaultQuotaNotFoundState {
+            get {
+                return ResourceManager.GetString("Sync_QuotaSet_DefaultStorageVaultQuotaNotFoundState", resourceCulture);
+            }
+        }
+
+        internal static string Sync_QuotaSet_NewQuota {
+            get {
+                return ResourceManager.GetString("Sync_QuotaSet_NewQuota", resourceCulture);
+            }
+        }
+
+        internal static string Sync_QuotaSet_ThisComputer {
+            get {
+                return ResourceManager.GetString("Sync_QuotaSet_ThisComputer", resourceCulture);
+            }
+        }
+
+        internal static string Sync_QuotaSet_UserFreedUpStorage {
+            get {
+                return ResourceManager.GetString("Sync_QuotaSet_UserFreedUpStorage", resourceCulture);
+            }
+        }
+
+        internal static string Unknown {
+            get {
+                return ResourceManager.GetString("Unknown", resourceCulture);
+            }
+        }
+
+        internal static string Words_You {
+            get {
+                return ResourceManager.GetString("Words_You", resourceCulture);
+            }
+        }
+
+        internal static string attempt_to_get_syncpoints_failed {
+            get {
+                return ResourceManager.GetString("attempt_to_get_syncpoints_failed", resourceCulture);
+            }
+        }
+
+        internal static string attempt_to_manage_participants_on_a_non_syncpoint_path {
+            get {
+                return ResourceManager.GetString("attempt_to_manage_participants_on_a_non_syncpoint_path", resourceCulture);
+            }
+        }
+
+        internal static string bad_confirmation_code_provided_for_endpoint {
+            get {
+                return ResourceManager.GetString("bad_confirmation_code_provided_for_endpoint", resourceCulture);
+            }
+        }
+
+        internal static string bad_password_provided_for_endpoint {
+            get {
+                return ResourceManager.GetString("bad_password_provided_for_endpoint", resourceCulture);
+            }
+        }
+
+        internal static string exclusion_set_change_is_conflicting_with_another_caller {
+            get {
+                return ResourceManager.GetString("exclusion_set_change_is_conflicting_with_another_caller", resourceCulture);
+            }
+        }
+
+        internal static string file_not_supported_for_favorite {
+            get {
+                return ResourceManager.GetString("file_not_supported_for_favorite", resourceCulture);
+            }
+        }
+
+        internal static string invalid_syncpoint_id {
+            get {
+                return ResourceManager.GetString("invalid_syncpoint_id", resourceCulture);
+            }
+        }
+
+        internal static string no_connection_to_the_server {
+            get {
+                return ResourceManager.GetString("no_connection_to_the_server", resourceCulture);
+            }
+        }
+
+        internal static string path_seperator_string {
+            get {
+                return ResourceManager.GetString("path_seperator_string", resourceCulture);
+            }
+        }
+
+        internal static string s_ShellLinkLocationTooLong {
+            get {
+                return ResourceManager.GetString("s_ShellLinkLocationTooLong", resourceCulture);
+            }
+        }
+
+        internal static string unable_to_find_user_with_id {
+            get {
+                return ResourceManager.GetString("unable_to_find_user_with_id", resourceCulture);
+            }
+        }
+
+        internal static string unable_to_find_user_with_id_with_exception_message {
+            get {
+                return ResourceManager.GetString("unable_to_find_user_with_id_with_exception_message", resourceCulture);
+            }
+        }
+
+        internal static string unknown_syncpoint_id {
+            get {
+                return ResourceManager.GetString("unknown_syncpoint_id", resourceCulture);
+            }
+        }
+
+        internal static string unknown_syncpoint_path {
+            get {
+                return ResourceManager.GetString("unknown_syncpoint_path", resourceCulture);
+            }
+        }
+
+        internal static string unrecognized_CanExcludePathEnum {
+            get {
+                return ResourceManager.GetString("unrecognized_CanExcludePathEnum", resourceCulture);
+            }
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 
 namespace Dordalor.Client.Service
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     /// <summary>
     /// Raised when uploading a file fails; the message is formatted from a resource with the path.
     /// </summary>

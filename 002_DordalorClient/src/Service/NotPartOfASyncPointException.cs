@@ -2,6 +2,7 @@ using System;
 
 namespace Dordalor.Client.Service
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     /// <summary>
     /// Raised when a path lies outside every sync point; the message is formatted from a resource
     /// with the path.

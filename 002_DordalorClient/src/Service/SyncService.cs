@@ -30,6 +30,7 @@ using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.Service
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     /// <summary>
     /// Implementation of the service facade; holds no state of its own beyond cached references
     /// from the service locator and a wait handle used during first installation.

@@ -11,6 +11,7 @@ using Dordalor.Client.Shell.Properties;
 
 namespace Dordalor.Client.Shell
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     /// <summary>
     /// Wrapper for a Shell link (.lnk) object.
     /// </summary>

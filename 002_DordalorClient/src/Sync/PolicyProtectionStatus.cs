@@ -4,6 +4,7 @@ using Dordalor.Client.Rest.DAS;
 
 namespace Dordalor.Client.Sync
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     public class PolicyProtectionStatus
     {
         /// <summary>

@@ -13,6 +13,7 @@ using log4net;
 
 namespace Dordalor.Client.Sync
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     public class QuotaSet : IQuotaSet
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(QuotaSet));

@@ -1,5 +1,6 @@
 namespace Dordalor.Client.Sync
 {
+    using Resources = Dordalor.Client.Properties.Resources;
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;

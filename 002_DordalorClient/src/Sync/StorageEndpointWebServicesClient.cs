@@ -23,6 +23,7 @@ using HttpMethodType = Dordalor.Client.Sync.HttpMethods;
 
 namespace Dordalor.Client.Sync
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     /// <summary>
     /// Client for a storage endpoint's REST API. Most calls wait until the session is online, take
     /// the storage-scoped access token, build the request through the adapter factory, attach the

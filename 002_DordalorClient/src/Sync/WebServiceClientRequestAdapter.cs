@@ -11,6 +11,7 @@ using Dordalor.Client.Startup;
 
 namespace Dordalor.Client.Sync
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     /// <summary>
     /// Base for request adapters. Builds an HttpWebRequest with the content type, keep-alive, user
     /// agent, decompression and meta headers shared by all calls.

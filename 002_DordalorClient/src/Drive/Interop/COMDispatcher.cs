@@ -8,6 +8,7 @@ using Dordalor.Client.Properties;
 
 namespace Dordalor.Client.Drive.Interop
 {
+    using Resources = Dordalor.Client.Properties.Resources;
     /// <summary>
     /// Runs delegates on one dedicated STA thread with a COM message filter and rethrows their
     /// exceptions on the calling thread.
