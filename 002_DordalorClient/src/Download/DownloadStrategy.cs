@@ -237,7 +237,7 @@ namespace Dordalor.Client.Download
         /// <summary>
         /// Same checks without opening the work-in-progress file.
         /// </summary>
-        public CanDownload CanDownload(TrackedFile trackedFile, bool isForegroundOrFavoriteDownload, out CantChangeReason? cantChangeReason)
+        public global::Dordalor.Client.Download.CanDownload CanDownload(TrackedFile trackedFile, bool isForegroundOrFavoriteDownload, out CantChangeReason? cantChangeReason)
         {
             return CanDownloadInt(trackedFile, isForegroundOrFavoriteDownload, () => { }, out cantChangeReason);
         }
@@ -246,7 +246,7 @@ namespace Dordalor.Client.Download
         /// fileArg is set whenever the checks before the callback pass. It can still be non-null
         /// when the later parent folder checks return False.
         /// </summary>
-        public CanDownload CanDownload(TrackedFile trackedFile, bool isForegroundOrFavoriteDownload, out IFileAdapter fileArg, out CantChangeReason? cantChangeReason)
+        public global::Dordalor.Client.Download.CanDownload CanDownload(TrackedFile trackedFile, bool isForegroundOrFavoriteDownload, out IFileAdapter fileArg, out CantChangeReason? cantChangeReason)
         {
             IFileAdapter file = null;
 
@@ -292,14 +292,14 @@ namespace Dordalor.Client.Download
         /// <summary>
         /// Runs the queue checks first, then the checks that only matter right before transfer.
         /// </summary>
-        protected virtual CanDownload CanDownloadInt(TrackedFile trackedFile, bool isForegroundOrFavoriteDownload, Action getFileCallback, out CantChangeReason? cantChangeReason)
+        protected virtual global::Dordalor.Client.Download.CanDownload CanDownloadInt(TrackedFile trackedFile, bool isForegroundOrFavoriteDownload, Action getFileCallback, out CantChangeReason? cantChangeReason)
         {
             SyncPoint syncPoint;
             cantChangeReason = CanAddToDownloadQueue(trackedFile, out syncPoint);
 
             if (cantChangeReason != null)
             {
-                return CanDownload.False;
+                return global::Dordalor.Client.Download.CanDownload.False;
             }
 
             var immediateSyncPoint = serviceLocator.Sync.SyncPointSet.GetImmediateSyncPointForPath(trackedFile.SyncPath);
@@ -310,21 +310,21 @@ namespace Dordalor.Client.Download
                 // check the cloud file since it might be a write enabled change in progress
                 serviceLocator.Download.ErrorLog.Warn($"A new file has been detected at {trackedFile.SyncPath} but the immediate Sync Point ({syncPoint.Name}) is in a read-only state. Waiting for server update.");
 
-                return CanDownload.RetryLater;
+                return global::Dordalor.Client.Download.CanDownload.RetryLater;
             }
 
             if (!serviceLocator.Platform.FileNameValid(trackedFile.SyncPath.OriginalName))
             {
                 serviceLocator.Download.ErrorLog.WarnFormat("Invalid file name detected for {0} (TBD where the check is made)", trackedFile.SyncPath);
                 cantChangeReason = CantChangeReason.InvalidPath;
-                return CanDownload.False;
+                return global::Dordalor.Client.Download.CanDownload.False;
             }
 
             // A file held back by a local change is retried later instead of being overwritten.
             if (trackedFile.SyncState == SyncState.CantUpload)
             {
                 serviceLocator.Download.ErrorLog.Warn($"File [{trackedFile.SyncPath}] will not be downloaded. CantChangeReason = [{trackedFile.CantChangeReason}]");
-                return CanDownload.RetryLater;
+                return global::Dordalor.Client.Download.CanDownload.RetryLater;
             }
 
             try
@@ -351,7 +351,7 @@ namespace Dordalor.Client.Download
                                 serviceLocator.Download.ErrorLog.WarnFormat("Unable to access file {0:S}. File temporarily locked. If this happens repeatedly with the same file there may be a problem accessing the destination drive.", trackedFile.SyncPath);
                             }
 
-                            return CanDownload.False;
+                            return global::Dordalor.Client.Download.CanDownload.False;
                         }
 
                     }
@@ -359,7 +359,7 @@ namespace Dordalor.Client.Download
                 else if (!CanModifyFileOnDrive(trackedFile, out cantChangeReason))
                 {
 
-                    return CanDownload.False;
+                    return global::Dordalor.Client.Download.CanDownload.False;
                 }
 
                 getFileCallback();
@@ -376,7 +376,7 @@ namespace Dordalor.Client.Download
                     throw;
                 }
 
-                return CanDownload.False;
+                return global::Dordalor.Client.Download.CanDownload.False;
             }
 
             //
@@ -391,17 +391,17 @@ namespace Dordalor.Client.Download
                     serviceLocator.Download.ErrorLog.WarnFormat("The {0} file was not downloaded because the parent directory has been removed since the initial cut but the remove has not yet been applied to the local file system.", trackedFile.SyncPath);
 
                     cantChangeReason = CantChangeReason.DirectoryNameMismatch;
-                    return CanDownload.False;
+                    return global::Dordalor.Client.Download.CanDownload.False;
                 }
             }
             else
             {
                 serviceLocator.Download.ErrorLog.WarnFormat("Unable to access path {0:S}. Reason: Illegal name. (ParentSyncPath)", trackedFile.SyncPath.ParentSyncPath);
                 cantChangeReason = CantChangeReason.InvalidPath;
-                return CanDownload.False;
+                return global::Dordalor.Client.Download.CanDownload.False;
                 
             }
-            return CanDownload.True;
+            return global::Dordalor.Client.Download.CanDownload.True;
         }
 
         /// <summary>

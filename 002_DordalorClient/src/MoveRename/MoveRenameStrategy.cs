@@ -124,7 +124,7 @@ namespace Dordalor.Client.MoveRename
             }
 
             var result = new CanRemoteMoveResult(
-                CanMove.True,
+                global::Dordalor.Client.MoveRename.CanMove.True,
                 oldSyncPathState,
                 currentFileSystemItemAdapter,
                 newSyncPathState,
@@ -191,7 +191,7 @@ namespace Dordalor.Client.MoveRename
         /// Checks a local move or rename and returns the first failing rule. Every exit assigns all
         /// out parameters.
         /// </summary>
-        public CanMove CanMove_Int(
+        public global::Dordalor.Client.MoveRename.CanMove CanMove_Int(
             TrackedItem trackedItem,
             SyncPath newSyncPath,
             out SyncPoint syncPoint,
@@ -206,7 +206,7 @@ namespace Dordalor.Client.MoveRename
                 itemToReplace = null;
                 canMoveFlags = CanMoveFlags.None;
                 cannotMoveReason = $"Unknown sync point {trackedItem.SyncPointId}";
-                return CanMove.NotInSyncPoint;
+                return global::Dordalor.Client.MoveRename.CanMove.NotInSyncPoint;
             }
 
             // Identical source and destination are rejected before exclusion or capabilities are
@@ -217,7 +217,7 @@ namespace Dordalor.Client.MoveRename
                 itemToReplace = null;
                 canMoveFlags = CanMoveFlags.None;
                 cannotMoveReason = "Source and destination are identicals";
-                return CanMove.Unsupported;
+                return global::Dordalor.Client.MoveRename.CanMove.Unsupported;
             }
 
             canMoveFlags = CanMoveFlags.None;
@@ -239,7 +239,7 @@ namespace Dordalor.Client.MoveRename
                         newParentTrackedFolder = null;
                         itemToReplace = null;
                         cannotMoveReason = "Locally excluded files cannot be moved into cloud-excluded folders";
-                        return CanMove.Unsupported;
+                        return global::Dordalor.Client.MoveRename.CanMove.Unsupported;
                     // Applies only when the source folder is not itself excluded and still holds
                     // cloud-only files.
                     case TrackedFolder sourceFolder when
@@ -248,7 +248,7 @@ namespace Dordalor.Client.MoveRename
                         newParentTrackedFolder = null;
                         itemToReplace = null;
                         cannotMoveReason = "Locally excluded folders containing cloud-only files cannot be moved into a cloud-excluded folders";
-                        return CanMove.Unsupported;
+                        return global::Dordalor.Client.MoveRename.CanMove.Unsupported;
                 }
             }
 
@@ -260,7 +260,7 @@ namespace Dordalor.Client.MoveRename
                 newParentTrackedFolder = null;
                 itemToReplace = null;
                 cannotMoveReason = $"Cannot move item into read-only sync point {sourceSyncPoint}";
-                return CanMove.ReadOnly;
+                return global::Dordalor.Client.MoveRename.CanMove.ReadOnly;
             }
 
             // A sync point's own root folder cannot be moved or renamed.
@@ -269,7 +269,7 @@ namespace Dordalor.Client.MoveRename
                 newParentTrackedFolder = null;
                 itemToReplace = null;
                 cannotMoveReason = $"Cannot move sync point {syncPoint}";
-                return CanMove.Unsupported;
+                return global::Dordalor.Client.MoveRename.CanMove.Unsupported;
             }
 
             var newSyncPoint = this.serviceLocator.Sync.SyncPointSet.GetSyncPointForPath(newSyncPath);
@@ -278,7 +278,7 @@ namespace Dordalor.Client.MoveRename
                 newParentTrackedFolder = null;
                 itemToReplace = null;
                 cannotMoveReason = "Tried to move to a non-existent sync point";
-                return CanMove.NotInSyncPoint;
+                return global::Dordalor.Client.MoveRename.CanMove.NotInSyncPoint;
             }
 
             var flags = CanMoveFlags.SourceExcluded | CanMoveFlags.DestinationExcluded;
@@ -293,7 +293,7 @@ namespace Dordalor.Client.MoveRename
                         newParentTrackedFolder = null;
                         itemToReplace = null;
                         cannotMoveReason = $"Cannot move item inside sync point '{syncPoint}', since sync point does not support move";
-                        return CanMove.Unsupported;
+                        return global::Dordalor.Client.MoveRename.CanMove.Unsupported;
                     }
                 }
                 else if (!syncPoint.Capabilities.RenamesEnabled)
@@ -301,7 +301,7 @@ namespace Dordalor.Client.MoveRename
                     newParentTrackedFolder = null;
                     itemToReplace = null;
                     cannotMoveReason = $"Cannot rename item inside sync point '{syncPoint}', since sync point does not support rename";
-                    return CanMove.Unsupported;
+                    return global::Dordalor.Client.MoveRename.CanMove.Unsupported;
                 }
             }
 
@@ -311,7 +311,7 @@ namespace Dordalor.Client.MoveRename
                 newParentTrackedFolder = null;
                 itemToReplace = null;
                 cannotMoveReason = $"Cannot move item between sync points {syncPoint} and {newSyncPoint}";
-                return CanMove.Unsupported;
+                return global::Dordalor.Client.MoveRename.CanMove.Unsupported;
             }
 
             // newSyncPoint was found for this very path, so equality means the destination is that
@@ -321,7 +321,7 @@ namespace Dordalor.Client.MoveRename
                 newParentTrackedFolder = null;
                 itemToReplace = null;
                 cannotMoveReason = "Destination path is already a sync point";
-                return CanMove.ConflictAtDestination;
+                return global::Dordalor.Client.MoveRename.CanMove.ConflictAtDestination;
             }
 
             // From here on newParentTrackedFolder keeps the value found by this lookup, on every
@@ -332,7 +332,7 @@ namespace Dordalor.Client.MoveRename
             {
                 itemToReplace = null;
                 cannotMoveReason = "Tried to move item into a non-existent folder";
-                return CanMove.MissingDestinationParentFolder;
+                return global::Dordalor.Client.MoveRename.CanMove.MissingDestinationParentFolder;
             }
 
             this.serviceLocator.Cache.SyncDataCache.TryGetFile(syncPoint, newSyncPath, out var newPathFile);
@@ -348,7 +348,7 @@ namespace Dordalor.Client.MoveRename
                     {
                         itemToReplace = null;
                         cannotMoveReason = "Destination already exists";
-                        return CanMove.ConflictAtDestination;
+                        return global::Dordalor.Client.MoveRename.CanMove.ConflictAtDestination;
                     }
 
                     log.DebugFormat("UI provided 2 calls: moving {0} to {1} and deleting {1}", trackedItem.SyncPath, newSyncPath);
@@ -369,7 +369,7 @@ namespace Dordalor.Client.MoveRename
                         {
                             itemToReplace = null;
                             cannotMoveReason = $"Cannot move folder with a descendent mapped sync point {descendSyncPoint}";
-                            return CanMove.Unsupported;
+                            return global::Dordalor.Client.MoveRename.CanMove.Unsupported;
                         }
                     }
                 }
@@ -386,7 +386,7 @@ namespace Dordalor.Client.MoveRename
                     {
                         itemToReplace = null;
                         cannotMoveReason = "Destination already exists";
-                        return CanMove.ConflictAtDestination;
+                        return global::Dordalor.Client.MoveRename.CanMove.ConflictAtDestination;
                     }
 
                     log.DebugFormat("UI provided 2 calls: moving {0} to {1} and deleting {1}", trackedItem.SyncPath, newSyncPath);
@@ -396,7 +396,7 @@ namespace Dordalor.Client.MoveRename
             }
 
             cannotMoveReason = null;
-            return CanMove.True;
+            return global::Dordalor.Client.MoveRename.CanMove.True;
         }
     }
 }
