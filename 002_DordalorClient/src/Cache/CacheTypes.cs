@@ -65,5 +65,6 @@ namespace Dordalor.Client.Cache {
 		AVSProhibited,                // this is a file that was is currently in the download queue but AVS now dictates it should not be downloaded.
 		ProhibitedByAVSAndDLP,        // this is a file that was is currently in the download queue but AVS and DLP now dictates it should not be downloaded.
 		InAvsAndDlpScanQueue,         // this file or directory is in the last stage of downloading, but the AVS (antivirus scanning service) and DLP EMM backup hasn't completed yet.
+		DirectoryNameMismatch,        // the parent folder of a file to download is missing or in a state that can't hold it.
 	}
 }

@@ -49,6 +49,21 @@ namespace Dordalor.Client.Cache
         /// <summary>
         /// Metadata files have been loaded at shorter depth and require a load of deeper level files.
         /// </summary>
-        MetadataPartiallyLoaded
+        MetadataPartiallyLoaded,
+
+        /// <summary>
+        /// The sync point's metadata has not been loaded, or the sync point is empty; forces an initial sync.
+        /// </summary>
+        SyncPointNotLoadedOrEmpty,
+
+        /// <summary>
+        /// Part of the sync point's metadata has not been loaded (its subfolders were).
+        /// </summary>
+        SyncPointPartiallyNotLoadedOrEmpty,
+
+        /// <summary>
+        /// A streamed drive sync point: its root is marked and its metadata is loaded when accessed.
+        /// </summary>
+        NativeSDKAccessRequired
     }
 }
