@@ -34,6 +34,7 @@ namespace Dordalor.Client.Cache {
 		Moved,               // this file or folder has been moved on disk, and thus needs to be moved in the cloud
 		CantSyncWithCloud,   // this folder is synced with the cloud, but it's not sync capable
 		Unscanned,           // this folder or file was discovered by a HEAD on disk
+		ExcludedOnCloud,     // this folder is excluded locally but kept in the cloud (set by the MoveRenamer's folder operations)
 	}
 
 	/// <summary>
