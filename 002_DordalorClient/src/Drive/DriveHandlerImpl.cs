@@ -2,6 +2,7 @@ using log4net;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Drive.Interop;
 using Dordalor.Client.Sync;
+using Dordalor.Client.Windows.Drive;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
