@@ -37,28 +37,6 @@ namespace Dordalor.Client.Drive
     }
 
     /// <summary>
-    /// When Status is FilesOpened, OpenFiles lists the files that blocked the unmount. Otherwise
-    /// OpenFiles may be null.
-    /// </summary>
-    public class UnmountResult
-    {
-        public UnmountResult(UnmountStatus status)
-        {
-            Status = status;
-        }
-
-        public UnmountResult(UnmountStatus status, IEnumerable<PathAndProcess> openFiles)
-        {
-            Status = status;
-            OpenFiles = openFiles;
-        }
-
-        public UnmountStatus Status { get; private set; }
-
-        public IEnumerable<PathAndProcess> OpenFiles { get; private set; }
-    }
-
-    /// <summary>
     /// Base for a platform drive. It keeps per-file reader/writers, the foreground and background
     /// downloads, favorites, and watcher notifications.
     /// </summary>

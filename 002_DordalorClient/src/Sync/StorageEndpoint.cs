@@ -178,7 +178,7 @@ namespace Dordalor.Client.Sync
           // V3 and later use the query-string pattern under the versioned base. Anything lower
           // uses the legacy script path without a version segment. A null cloudVersionId is
           // formatted as an empty string, so the URL ends with an empty id value.
-          if (TransferHttpProtocolVersion >= TransferHttpProtocolVersion.V3)
+          if (TransferHttpProtocolVersion >= TransferHttpProtocolVersion.v1_2)
           {
             return string.Format(CultureInfo.InvariantCulture, DOWNLOAD_URL_V2_V3_PATTERN, 
                 GetRandomUrlWithApiVersion(), syncPointId.Id, cloudVersionId);
@@ -247,7 +247,7 @@ namespace Dordalor.Client.Sync
         /// <summary>
         /// Version of API generated depending on handshake.
         /// </summary>
-        public string ApiVersion => TransferHttpProtocolVersion >= TransferHttpProtocolVersion.V5 ? 
+        public string ApiVersion => TransferHttpProtocolVersion >= TransferHttpProtocolVersion.v1_6 ? 
             StringConstants.API_VERSION5 : StringConstants.API_VERSION3;
 
 	    /// <summary>
@@ -337,6 +337,6 @@ namespace Dordalor.Client.Sync
         /// <summary>
         /// If <code>true</code> storage access tokens are supported.
         /// </summary>
-        public bool IsStorageAccessTokenSupported => TransferHttpProtocolVersion >= TransferHttpProtocolVersion.V5;
+        public bool IsStorageAccessTokenSupported => TransferHttpProtocolVersion >= TransferHttpProtocolVersion.v1_6;
     }
 }
