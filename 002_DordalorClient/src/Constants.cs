@@ -28,6 +28,22 @@ namespace Dordalor.Client
         public const string DELETED = "deleted";
         public const string ARCHIVE_DRIVE_ONLY = "ArchiveDriveOnly";
 
+        // The older tools settings key the bandwidth upgrade reads (full path) and then clears
+        // (path under HKEY_CURRENT_USER), beside RegistrySettings' own Software\Dordalor\1.0 key.
+        public const string TOOLS_REGISTRY_FOLDER_NAME = @"HKEY_CURRENT_USER\Software\Dordalor\1.0\Tools";
+        public const string TOOLS_REGISTRY_KEY_INTERNAL = @"Software\Dordalor\1.0\Tools";
+
+        // The settings XML files the upgrades rewrite: their elements are in no namespace (the
+        // upgrades select them by plain names), and a null element carries xsi:nil="true".
+        public const string XML_NAMESPACE_INTERNAL = "";
+        public const string XML_NIL_ATTR = "xsi:nil";
+        public const string XML_ATTR_TRUE = "true";
+        public const string WINDOWS_PATH_SEPARATOR = @"\";
+
+        // The item kinds named in the conflict handlers' log lines.
+        public const string FileCapitalized = "File";
+        public const string Folder = "Folder";
+
         public static class Threading
         {
             public const string YouAreNotAllowedToPerformThisActionHere = "This action may not block this thread.";

@@ -2001,5 +2001,161 @@ namespace Dordalor.Client.Resources {
                 return ResourceManager.GetString(ResourceKeys.WindowTitle_SharedLinkWithFile(), resourceCulture);
             }
         }
+        
+        public static string WindowsVersionDetectedVistaOrHigherNoteText {
+            get {
+                return ResourceManager.GetString(ResourceKeys.WindowsVersionDetectedVistaOrHigherNoteText(), resourceCulture);
+            }
+        }
+        
+        public static string WindowsVistaOrHigherDetectedButNoLinksFolderNoteText {
+            get {
+                return ResourceManager.GetString(ResourceKeys.WindowsVistaOrHigherDetectedButNoLinksFolderNoteText(), resourceCulture);
+            }
+        }
+        
+        public static string WindowsVersionOthersNoteText {
+            get {
+                return ResourceManager.GetString(ResourceKeys.WindowsVersionOthersNoteText(), resourceCulture);
+            }
+        }
+        
+        public static string FailedToCreateOrUpdateShortcutLink {
+            get {
+                return ResourceManager.GetString(ResourceKeys.FailedToCreateOrUpdateShortcutLink(), resourceCulture);
+            }
+        }
+        
+        public static string FailedToCreateLinkParamNullError {
+            get {
+                return ResourceManager.GetString(ResourceKeys.FailedToCreateLinkParamNullError(), resourceCulture);
+            }
+        }
+        
+        public static string FailedToCreateLinkLinkPathParamNullError {
+            get {
+                return ResourceManager.GetString(ResourceKeys.FailedToCreateLinkLinkPathParamNullError(), resourceCulture);
+            }
+        }
+        
+        public static string FailedToCreateLinkLinkTargetPathParamNullError {
+            get {
+                return ResourceManager.GetString(ResourceKeys.FailedToCreateLinkLinkTargetPathParamNullError(), resourceCulture);
+            }
+        }
+        
+        public static string FailedToCreateLinkLinkIconPathParamNullError {
+            get {
+                return ResourceManager.GetString(ResourceKeys.FailedToCreateLinkLinkIconPathParamNullError(), resourceCulture);
+            }
+        }
+        
+        public static string FailedToCreateOrUpdateDesktopIniFileParamNullError {
+            get {
+                return ResourceManager.GetString(ResourceKeys.FailedToCreateOrUpdateDesktopIniFileParamNullError(), resourceCulture);
+            }
+        }
+        
+        public static string WindowsVersionDetectedWin10OrHigherNoteText {
+            get {
+                return ResourceManager.GetString(ResourceKeys.WindowsVersionDetectedWin10OrHigherNoteText(), resourceCulture);
+            }
+        }
+        
+        public static string FailedToDeleteShurcutLinkMessageText {
+            get {
+                return ResourceManager.GetString(ResourceKeys.FailedToDeleteShurcutLinkMessageText(), resourceCulture);
+            }
+        }
+        
+        public static string IconNotFoundForDesktopIniNoteText {
+            get {
+                return ResourceManager.GetString(ResourceKeys.IconNotFoundForDesktopIniNoteText(), resourceCulture);
+            }
+        }
+        
+        public static string UnableToCreateDesktopIniFileMessageText {
+            get {
+                return ResourceManager.GetString(ResourceKeys.UnableToCreateDesktopIniFileMessageText(), resourceCulture);
+            }
+        }
+        
+        public static string FolderIconTooltipMessageText {
+            get {
+                return ResourceManager.GetString(ResourceKeys.FolderIconTooltipMessageText(), resourceCulture);
+            }
+        }
+        
+        public static string DoPreExitCleanup {
+            get {
+                return ResourceManager.GetString(ResourceKeys.DoPreExitCleanup(), resourceCulture);
+            }
+        }
+        
+        public static string ShutdownDblockReasonSetHwnd {
+            get {
+                return ResourceManager.GetString(ResourceKeys.ShutdownDblockReasonSetHwnd(), resourceCulture);
+            }
+        }
+        
+        public static string ShutdownReasonCreateFailed {
+            get {
+                return ResourceManager.GetString(ResourceKeys.ShutdownReasonCreateFailed(), resourceCulture);
+            }
+        }
+        
+        public static string ShutdownReasonDestroyFailed {
+            get {
+                return ResourceManager.GetString(ResourceKeys.ShutdownReasonDestroyFailed(), resourceCulture);
+            }
+        }
+        
+        public static string SpaceInDriveError {
+            get {
+                return ResourceManager.GetString(ResourceKeys.SpaceInDriveError(), resourceCulture);
+            }
+        }
+        
+        public static string InvalidRegionalOrchestrationNumber_Exception {
+            get {
+                return ResourceManager.GetString(ResourceKeys.InvalidRegionalOrchestrationNumber_Exception(), resourceCulture);
+            }
+        }
+        
+        public static string SyncStatus_Export_Yes {
+            get {
+                return ResourceManager.GetString(ResourceKeys.SyncStatus_Export_Yes(), resourceCulture);
+            }
+        }
+        
+        public static string SyncStatus_Export_No {
+            get {
+                return ResourceManager.GetString(ResourceKeys.SyncStatus_Export_No(), resourceCulture);
+            }
+        }
+        
+        public static string SyncStatus_Export_AccountEmail {
+            get {
+                return ResourceManager.GetString(ResourceKeys.SyncStatus_Export_AccountEmail(), resourceCulture);
+            }
+        }
+        
+        public static string SyncStatus_Export_AccountComputer {
+            get {
+                return ResourceManager.GetString(ResourceKeys.SyncStatus_Export_AccountComputer(), resourceCulture);
+            }
+        }
+        
+        public static string SyncStatus_Export_Version {
+            get {
+                return ResourceManager.GetString(ResourceKeys.SyncStatus_Export_Version(), resourceCulture);
+            }
+        }
+        
+        public static string SyncStatus_Error_RowAndColumnLengthsDontMatch {
+            get {
+                return ResourceManager.GetString(ResourceKeys.SyncStatus_Error_RowAndColumnLengthsDontMatch(), resourceCulture);
+            }
+        }
     }
 }

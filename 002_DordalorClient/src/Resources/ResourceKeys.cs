@@ -1635,5 +1635,135 @@ namespace Dordalor.Client.Resources
         {
             return nameof(WindowTitle_SharedLinkWithFile);
         }
+
+        public static string WindowsVersionDetectedVistaOrHigherNoteText()
+        {
+            return nameof(WindowsVersionDetectedVistaOrHigherNoteText);
+        }
+
+        public static string WindowsVistaOrHigherDetectedButNoLinksFolderNoteText()
+        {
+            return nameof(WindowsVistaOrHigherDetectedButNoLinksFolderNoteText);
+        }
+
+        public static string WindowsVersionOthersNoteText()
+        {
+            return nameof(WindowsVersionOthersNoteText);
+        }
+
+        public static string FailedToCreateOrUpdateShortcutLink()
+        {
+            return nameof(FailedToCreateOrUpdateShortcutLink);
+        }
+
+        public static string FailedToCreateLinkParamNullError()
+        {
+            return nameof(FailedToCreateLinkParamNullError);
+        }
+
+        public static string FailedToCreateLinkLinkPathParamNullError()
+        {
+            return nameof(FailedToCreateLinkLinkPathParamNullError);
+        }
+
+        public static string FailedToCreateLinkLinkTargetPathParamNullError()
+        {
+            return nameof(FailedToCreateLinkLinkTargetPathParamNullError);
+        }
+
+        public static string FailedToCreateLinkLinkIconPathParamNullError()
+        {
+            return nameof(FailedToCreateLinkLinkIconPathParamNullError);
+        }
+
+        public static string FailedToCreateOrUpdateDesktopIniFileParamNullError()
+        {
+            return nameof(FailedToCreateOrUpdateDesktopIniFileParamNullError);
+        }
+
+        public static string WindowsVersionDetectedWin10OrHigherNoteText()
+        {
+            return nameof(WindowsVersionDetectedWin10OrHigherNoteText);
+        }
+
+        public static string FailedToDeleteShurcutLinkMessageText()
+        {
+            return nameof(FailedToDeleteShurcutLinkMessageText);
+        }
+
+        public static string IconNotFoundForDesktopIniNoteText()
+        {
+            return nameof(IconNotFoundForDesktopIniNoteText);
+        }
+
+        public static string UnableToCreateDesktopIniFileMessageText()
+        {
+            return nameof(UnableToCreateDesktopIniFileMessageText);
+        }
+
+        public static string FolderIconTooltipMessageText()
+        {
+            return nameof(FolderIconTooltipMessageText);
+        }
+
+        public static string DoPreExitCleanup()
+        {
+            return nameof(DoPreExitCleanup);
+        }
+
+        public static string ShutdownDblockReasonSetHwnd()
+        {
+            return nameof(ShutdownDblockReasonSetHwnd);
+        }
+
+        public static string ShutdownReasonCreateFailed()
+        {
+            return nameof(ShutdownReasonCreateFailed);
+        }
+
+        public static string ShutdownReasonDestroyFailed()
+        {
+            return nameof(ShutdownReasonDestroyFailed);
+        }
+
+        public static string SpaceInDriveError()
+        {
+            return nameof(SpaceInDriveError);
+        }
+
+        public static string InvalidRegionalOrchestrationNumber_Exception()
+        {
+            return nameof(InvalidRegionalOrchestrationNumber_Exception);
+        }
+
+        public static string SyncStatus_Export_Yes()
+        {
+            return nameof(SyncStatus_Export_Yes);
+        }
+
+        public static string SyncStatus_Export_No()
+        {
+            return nameof(SyncStatus_Export_No);
+        }
+
+        public static string SyncStatus_Export_AccountEmail()
+        {
+            return nameof(SyncStatus_Export_AccountEmail);
+        }
+
+        public static string SyncStatus_Export_AccountComputer()
+        {
+            return nameof(SyncStatus_Export_AccountComputer);
+        }
+
+        public static string SyncStatus_Export_Version()
+        {
+            return nameof(SyncStatus_Export_Version);
+        }
+
+        public static string SyncStatus_Error_RowAndColumnLengthsDontMatch()
+        {
+            return nameof(SyncStatus_Error_RowAndColumnLengthsDontMatch);
+        }
     }
 }

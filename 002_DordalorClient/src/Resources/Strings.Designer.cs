@@ -912,5 +912,137 @@ namespace Dordalor.Client.Resources {
                 return ResourceManager.GetString("lockOwnerUserId_is_not_assigned_but_lockOwnerDeviceId_is", resourceCulture);
             }
         }
+        
+        internal static string CANT_DOWNLOAD_ON_DRIVE__ERROR_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("CANT_DOWNLOAD_ON_DRIVE__ERROR_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string DOWNLOAD_CONTROLLER_WAS_INTERRUPTED_TO_BRING_GUI_IO_THREAD_RESPONSIVE_RETRYING_DOWNLOAD_TRACKED_FILES_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("DOWNLOAD_CONTROLLER_WAS_INTERRUPTED_TO_BRING_GUI_IO_THREAD_RESPONSIVE_RETRYING_DOWNLOAD_TRACKED_FILES_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string DOWNLOAD_CONTROLLER_CLEARING_TRACKED_FILE {
+            get {
+                return ResourceManager.GetString("DOWNLOAD_CONTROLLER_CLEARING_TRACKED_FILE", resourceCulture);
+            }
+        }
+        
+        internal static string COULD_NOT_QUERY_AVAILABLE_DISK_SPACE__PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("COULD_NOT_QUERY_AVAILABLE_DISK_SPACE__PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string FILE_IS_TOO_LARGE_FOR_PLACEHOLDER__AVAILABLE_FREE_SPACE_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("FILE_IS_TOO_LARGE_FOR_PLACEHOLDER__AVAILABLE_FREE_SPACE_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string ADDING_FILE_TO_DOWNLOADS__PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("ADDING_FILE_TO_DOWNLOADS__PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string REMOVING_FILE_FROM_DOWNLOADS__PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("REMOVING_FILE_FROM_DOWNLOADS__PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string NO_STORAGE_ENDPOINT_AVAILABLE__PAUSING_DOWNLOADS {
+            get {
+                return ResourceManager.GetString("NO_STORAGE_ENDPOINT_AVAILABLE__PAUSING_DOWNLOADS", resourceCulture);
+            }
+        }
+        
+        internal static string LOG_CANT_BE_NULL_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("LOG_CANT_BE_NULL_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string FILE_IS_TOO_LARGE_FOR_DRIVE__FOREGROUND_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("FILE_IS_TOO_LARGE_FOR_DRIVE__FOREGROUND_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string DOWNLOAD_STATUS_INCONSISTENT_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("DOWNLOAD_STATUS_INCONSISTENT_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string FileNotInUseButNeverDownloadedDueToExclusionPlaceholder {
+            get {
+                return ResourceManager.GetString("FileNotInUseButNeverDownloadedDueToExclusionPlaceholder", resourceCulture);
+            }
+        }
+        
+        internal static string Tracked_item_object_of_type__0__has_been_found_but_it_is_neither_a_tracked_file_nor_a_tracked_folder {
+            get {
+                return ResourceManager.GetString("Tracked_item_object_of_type__0__has_been_found_but_it_is_neither_a_tracked_file_nor_a_tracked_folder", resourceCulture);
+            }
+        }
+        
+        internal static string Unknown {
+            get {
+                return ResourceManager.GetString("Unknown", resourceCulture);
+            }
+        }
+        
+        internal static string Error_constructing_tracked_item_data__trackedItem____Continuing_processing_other_items_ {
+            get {
+                return ResourceManager.GetString("Error_constructing_tracked_item_data__trackedItem____Continuing_processing_other_items_", resourceCulture);
+            }
+        }
+        
+        internal static string Error_constructing_tracked_item_data__syncPointLink___ {
+            get {
+                return ResourceManager.GetString("Error_constructing_tracked_item_data__syncPointLink___", resourceCulture);
+            }
+        }
+        
+        internal static string Directory_listing_stopped_due_to_server_error {
+            get {
+                return ResourceManager.GetString("Directory_listing_stopped_due_to_server_error", resourceCulture);
+            }
+        }
+        
+        internal static string Failed_to_delete_file__0_it_is_read_only_ {
+            get {
+                return ResourceManager.GetString("Failed_to_delete_file__0_it_is_read_only_", resourceCulture);
+            }
+        }
+        
+        internal static string Failed_to_delete_directory__0__it_is_not_empty_ {
+            get {
+                return ResourceManager.GetString("Failed_to_delete_directory__0__it_is_not_empty_", resourceCulture);
+            }
+        }
+        
+        internal static string Renaming_directory__trackedFolder__trackedFolder_SyncPath__to__destinationSyncPath__destinationSyncPath_ {
+            get {
+                return ResourceManager.GetString("Renaming_directory__trackedFolder__trackedFolder_SyncPath__to__destinationSyncPath__destinationSyncPath_", resourceCulture);
+            }
+        }
+        
+        internal static string Cannot_get_file_info__sync_point_not_found_for_folder_ {
+            get {
+                return ResourceManager.GetString("Cannot_get_file_info__sync_point_not_found_for_folder_", resourceCulture);
+            }
+        }
+        
+        internal static string Cannot_refresh_folder {
+            get {
+                return ResourceManager.GetString("Cannot_refresh_folder", resourceCulture);
+            }
+        }
     }
 }

@@ -10,6 +10,8 @@ namespace Dordalor.Client.Drive.Interop
         public const string s_virtualFolderFormat = "shell:::{0}";
         public const string s_guidFormat = "B";
         public const string s_shell = "Shell.Application";
+        // The window name of the Office ribbon control (ExcelHelper looks for it under the command bar dock).
+        public const string RibbonControlName = "Ribbon";
         public const string s_expectingQuickAccessFolder = "Expected the Quick Access folder, but the shell returned none.";
         public const string paramName_path = "path";
         public const string shell_folderNotFound = "Shell folder not found: ";
