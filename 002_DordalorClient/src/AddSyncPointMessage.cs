@@ -2,7 +2,6 @@ using Dordalor.Client.Sync;
 
 namespace Dordalor.Client
 {
-    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Announces one sync folder to add.
 	/// </summary>
@@ -20,7 +19,7 @@ namespace Dordalor.Client
 		/// </summary>
 		public override string ToString()
 		{
-			return string.Format(Resources.AddSyncPointMessage_ToString, (object)this.SyncPoint.Id, (object)this.SyncPoint.Name);
+			return string.Format(Properties.Resources.AddSyncPointMessage_ToString, (object)this.SyncPoint.Id, (object)this.SyncPoint.Name);
 		}
 	}
 }

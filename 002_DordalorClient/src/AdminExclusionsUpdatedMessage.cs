@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace Dordalor.Client
 {
-    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Carries the admin exclusions added and removed in one update.
 	/// </summary>
@@ -15,9 +14,9 @@ namespace Dordalor.Client
 			// Null lists are rejected here so Equals and consumers can enumerate both without
 			// checks.
 			if (newExclusion == null)
-				throw new ArgumentNullException(Resources.AdminExclusionsUpdatedMessage_newExclusion_cannot_have_null_value);
+				throw new ArgumentNullException(Properties.Resources.AdminExclusionsUpdatedMessage_newExclusion_cannot_have_null_value);
 			if (removedExclusions == null)
-				throw new ArgumentNullException(Resources.AdminExclusionsUpdatedMessage_removedExclusions_connot_have_null_value);
+				throw new ArgumentNullException(Properties.Resources.AdminExclusionsUpdatedMessage_removedExclusions_connot_have_null_value);
 			// The sequences are kept as passed, so a lazy sequence is evaluated again each time it
 			// is enumerated.
 			this.NewExclusions = newExclusion;

@@ -1,7 +1,6 @@
 
 namespace Dordalor.Client
 {
-    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Progress counts for a download pass. NumBytesDownloaded is carried along but left out of
 	/// equality and text.
@@ -23,7 +22,7 @@ namespace Dordalor.Client
 
 		public override string ToString()
 		{
-			return string.Format(Resources.DownloadCountReceived_ToString, (object) this.FileCount, (object) this.NumBytesToDownload);
+			return string.Format(Properties.Resources.DownloadCountReceived_ToString, (object) this.FileCount, (object) this.NumBytesToDownload);
 		}
 
 		/// <summary>

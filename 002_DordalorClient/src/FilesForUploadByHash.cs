@@ -6,7 +6,6 @@ using System.Linq;
 
 namespace Dordalor.Client
 {
-    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Groups tracked files that share one content hash and length, so one upload for an endpoint
 	/// can serve all of them.
@@ -26,7 +25,7 @@ namespace Dordalor.Client
 			// First throws on an empty sequence, so at least one file is required.
 			TrackedFile trackedFile = this.trackedFiles.First<TrackedFile>();
 			if (!trackedFile.Hash.HasValue)
-				throw new ArgumentNullException(Resources.FilesForUploadByHash_File_Hash_cannot_be_null_);
+				throw new ArgumentNullException(Properties.Resources.FilesForUploadByHash_File_Hash_cannot_be_null_);
 			// The first file fixes the hash and length that every other file must match.
 			this.hashAndLength = new HashAndLength(trackedFile.Hash.Value, trackedFile.Length.Value);
 			// Rejects any file whose hash is missing or differs, or whose length differs, from the
@@ -39,7 +38,7 @@ namespace Dordalor.Client
 						return (long?)cf.Length != this.hashAndLength.Length;
 					return true;
 				})))
-				throw new ArgumentException(Resources.FilesForUploadByHash_TrackedFiles_passed_in_to_this_method_must_have_the_same_hash_and_length_);
+				throw new ArgumentException(Properties.Resources.FilesForUploadByHash_TrackedFiles_passed_in_to_this_method_must_have_the_same_hash_and_length_);
 		}
 
 		/// <summary>

@@ -4,7 +4,6 @@ using Dordalor.Client.Rest;
 
 namespace Dordalor.Client
 {
-    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Always submitted with FolderStatus.Added; scanType only decides Recurse.
 	/// </summary>
@@ -54,7 +53,7 @@ namespace Dordalor.Client
 
 		public override string ToString()
 		{
-			return string.Format(Resources.FolderNoticed_to_String, (object)this.SyncPath, (object)this.Recurse);
+			return string.Format(Properties.Resources.FolderNoticed_to_String, (object)this.SyncPath, (object)this.Recurse);
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace Dordalor.Client
 	public class PausedException : Exception
 	{
 		public PausedException()
-			: base(Resource.PausedException_PausedException)
+			: base(Properties.Resources.PausedException_PausedException)
 		{
 		}
 	}

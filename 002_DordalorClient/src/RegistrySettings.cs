@@ -22,7 +22,6 @@ using System.Collections.Immutable;
 
 namespace Dordalor.Client
 {
-    using Resources = Dordalor.Client.Properties.Resources;
     /// <summary>
     /// Settings live as values under the current-user and local-machine Dordalor keys. Reads go
     /// through a per-path cache whose entries expire after CACHE_MAXIMUM_AGE. Writes go to the
@@ -598,7 +597,7 @@ namespace Dordalor.Client
                 }
                 catch (Exception ex)
                 {
-                    log.Warn(string.Format(Resources.FailedToDecodeToken, storageEndpoint), ex);
+                    log.Warn(string.Format(Properties.Resources.FailedToDecodeToken, storageEndpoint), ex);
                     return null;
                 }
             }
@@ -700,7 +699,7 @@ namespace Dordalor.Client
                         }
                         else
                         {
-                            log.Warn(v + Resources.IsNotAValidGuid);
+                            log.Warn(v + Properties.Resources.IsNotAValidGuid);
                         }
                     }
                 }
@@ -772,7 +771,7 @@ namespace Dordalor.Client
                         return g;
                     }
 
-                    log.Warn(Resources.CompanyIdIsNotAValidGuid + companyId);
+                    log.Warn(Properties.Resources.CompanyIdIsNotAValidGuid + companyId);
                 }
                 return Guid.Empty;
             }
@@ -1622,12 +1621,12 @@ namespace Dordalor.Client
                     {
                         if (syncPath.ParentSyncPath != null)
                         {
-                            throw new InvalidOperationException(Resources.CannotSetParentSyncPathAsActualUsedDrivePath);
+                            throw new InvalidOperationException(Properties.Resources.CannotSetParentSyncPathAsActualUsedDrivePath);
                         }
 
                         if (syncPath.OriginalName.Length != 2)
                         {
-                            throw new InvalidOperationException(Resources.CannotSetParentSyncPathAsActualUsedDrivePath);
+                            throw new InvalidOperationException(Properties.Resources.CannotSetParentSyncPathAsActualUsedDrivePath);
                         }
 
                         // remove the : suffix
@@ -1769,7 +1768,7 @@ namespace Dordalor.Client
         /// </summary>
         public IEnumerable<string> SupportedImageFilesFromThumbnailApi
         {
-            get { return (GetRegistryValue(SUPPORTED_IMAGE_FILES_FROM_THUMBNAIL_API_NAME, () => Resources.PNG_JPG).ToString()).Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).Distinct().ToList(); }
+            get { return (GetRegistryValue(SUPPORTED_IMAGE_FILES_FROM_THUMBNAIL_API_NAME, () => Properties.Resources.PNG_JPG).ToString()).Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).Distinct().ToList(); }
         }
 
         /// <summary>

@@ -828,5 +828,23 @@ namespace Dordalor.Client.Properties {
                 return ResourceManager.GetString("unrecognized_CanExcludePathEnum", resourceCulture);
             }
         }
+        
+        internal static string PausedException_PausedException {
+            get {
+                return ResourceManager.GetString("PausedException_PausedException", resourceCulture);
+            }
+        }
+        
+        internal static string ServerUrls__UrlCombine_BasePathArgumentNull {
+            get {
+                return ResourceManager.GetString("ServerUrls__UrlCombine_BasePathArgumentNull", resourceCulture);
+            }
+        }
+        
+        internal static string ArgumentNull_path {
+            get {
+                return ResourceManager.GetString("ArgumentNull_path", resourceCulture);
+            }
+        }
     }
 }
