@@ -17,6 +17,7 @@ using Dordalor.Client.IO;
 using Dordalor.Client.Drive;
 using Dordalor.Client.SyncStatus;
 using Dordalor.Client.Cache;
+using Dordalor.Client.Windows;
 using Newtonsoft.Json;
 using System.Collections.Immutable;
 
@@ -1203,7 +1204,7 @@ namespace Dordalor.Client
         {
             get
             {
-                return (InstallType)GetRegistryValue(INSTALL_TYPE_NAME, () => InstallType.InstallMellenix);
+                return (InstallType)GetRegistryValue(INSTALL_TYPE_NAME, () => InstallType.InstallSyncp);
             }
             set
             {
