@@ -19,7 +19,7 @@ namespace Dordalor.Client
 
         private readonly string[] arguments;
 
-        public AlertMessage(AlertType type, SyncPath syncPath, string[] arguments)
+        public AlertMessage(AlertType type, SyncPath syncPath, params string[] arguments)
         {
             this.type = type;
             this.syncPath = syncPath;
@@ -28,7 +28,7 @@ namespace Dordalor.Client
             this.arguments = arguments;
         }
 
-        public AlertMessage(AlertType type, string[] arguments)
+        public AlertMessage(AlertType type, params string[] arguments)
             : this(type, null, arguments)
         {
         }

@@ -73,7 +73,7 @@ namespace Dordalor.Client
             {
                 cantChangeReason = null;
                 log.Error("For some reason the file is null. There's no reason to download anything. Nothing happens.");
-                return CanDownload.False;
+                return global::Dordalor.Client.Download.CanDownload.False;
             }
 
             // Names made only of whitespace are refused before the base checks. The user is
@@ -87,7 +87,7 @@ namespace Dordalor.Client
                     AlertType.FilenameNotSupported,
                     fileToBeDownloaded.SyncPath);
                 serviceLocator.Events.AlertMessage.Publish(message);
-                return CanDownload.False;
+                return global::Dordalor.Client.Download.CanDownload.False;
             }
 
             return base.CanDownloadInt(fileToBeDownloaded, isForegroundOrFavoriteDownload, getFileCallback, out cantChangeReason);

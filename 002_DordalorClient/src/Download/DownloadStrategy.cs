@@ -82,7 +82,7 @@ namespace Dordalor.Client.Download
                 return CantChangeReason.Unanticipated;
             }
 
-            if (exclusionSet.Excludes(trackedFile.SyncPath, false))
+            if (serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, false))
             {
                 serviceLocator.Download.ErrorLog.WarnFormat("The file {0} was not downloaded due to File Name Exclusions.", trackedFile.SyncPath);
                 return CantChangeReason.ExcludedFromSync;
@@ -252,7 +252,7 @@ namespace Dordalor.Client.Download
 
             var ret = CanDownloadInt(trackedFile, isForegroundOrFavoriteDownload, () =>
             {
-                file = fileSystem.GetFile(trackedFile.SyncPath.AppendToName(WORK_IN_PROGRESS));
+                file = fileSystem.GetFile(trackedFile.SyncPath.AppendToName(PART_FILE_EXTENSION));
             }, out cantChangeReason);
 
             fileArg = file;

@@ -124,7 +124,7 @@ namespace Dordalor.Client.MoveRename
             }
 
             var result = new CanRemoteMoveResult(
-                global::Dordalor.Client.MoveRename.CanMove.True,
+                global::Dordalor.Client.MoveRename.CanRemoteMove.True,
                 oldSyncPathState,
                 currentFileSystemItemAdapter,
                 newSyncPathState,

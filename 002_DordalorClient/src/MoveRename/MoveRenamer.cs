@@ -1552,7 +1552,7 @@ namespace Dordalor.Client.MoveRename
             // Unsupported, NotInSyncPoint, ConflictAtDestination, ReadOnly and
             // MissingDestinationParentFolder each throw. Any other refusal falls out of the
             // switch, and the result is returned as it is.
-            if(canMoveResult.CanMove != CanMove.CanMove)
+            if(canMoveResult.CanMove != CanMove.True)
             {
                 string message = string.Format("Cannot move file {0} to destination {1}: {2}", trackedFile, newSyncPath, canMoveResult.CannotMoveReason);
                 log.WarnFormat(message);

@@ -201,7 +201,7 @@ namespace Dordalor.Client.Service
 
         IEnumerable<PathAndSize> GetDownloadQueue();
 
-        Quota GetQuota();
+        Sync.Quota GetQuota();
 
         void UnlinkAccount(bool isFromProcessClose = false);
 
@@ -247,11 +247,11 @@ namespace Dordalor.Client.Service
 
         string ObtainStorageEndpointCookie(Guid storageEndpointId);
 
-        Quota GetDefaultStorageEndpointQuota();
+        Sync.Quota GetDefaultStorageEndpointQuota();
 
-        IEnumerable<Quota> GetOwnedStorageEndpointsQuota();
+        IEnumerable<Sync.Quota> GetOwnedStorageEndpointsQuota();
 
-        IEnumerable<Quota> GetSharedStorageEndpointsQuota();
+        IEnumerable<Sync.Quota> GetSharedStorageEndpointsQuota();
 
         void DisplayExcludedByAdminPolicy();
 

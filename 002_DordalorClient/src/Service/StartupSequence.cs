@@ -1,6 +1,7 @@
 using System;
 
 using log4net;
+using Retlang.Channels;
 
 namespace Dordalor.Client.Service
 {

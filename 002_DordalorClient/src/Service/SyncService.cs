@@ -18,6 +18,7 @@ using Dordalor.Client.Sync;
 using log4net;
 using Microsoft.Win32;
 using Retlang.Core;
+using Retlang.Channels;
 using Dordalor.Client.Events;
 using Dordalor.Client.Threading;
 using Dordalor.Client.WOPI;
@@ -1108,7 +1109,7 @@ namespace Dordalor.Client.Service
         /// <summary>
         ///     Retrieves the quota for the primary SyncPoint.
         /// </summary>
-        public Quota GetQuota()
+        public Sync.Quota GetQuota()
         {
             return this.GetDefaultStorageEndpointQuota();
         }
@@ -1352,7 +1353,7 @@ namespace Dordalor.Client.Service
         /// <summary>
         ///     Retrieves the default storage endpoint quota for the primary SyncPoint.
         /// </summary>
-        public Quota GetDefaultStorageEndpointQuota()
+        public Sync.Quota GetDefaultStorageEndpointQuota()
         {
             return this.quotaSet.GetDefaultStorageEndpointQuota();
         }
@@ -1360,7 +1361,7 @@ namespace Dordalor.Client.Service
         /// <summary>
         ///     Retrieves the quotas of all owned storage endpoints for the account.
         /// </summary>
-        public IEnumerable<Quota> GetOwnedStorageEndpointsQuota()
+        public IEnumerable<Sync.Quota> GetOwnedStorageEndpointsQuota()
         {
             // Lazy iterator: the quota set is read only when the caller enumerates.
             foreach (var quota in this.serviceLocator.Sync.QuotaSet.GetOwnedStorageEndpointsQuota())
@@ -1372,7 +1373,7 @@ namespace Dordalor.Client.Service
         /// <summary>
         ///     Gets the collection of quotas of all shared storage endpoints for the account.
         /// </summary>
-        public IEnumerable<Quota> GetSharedStorageEndpointsQuota()
+        public IEnumerable<Sync.Quota> GetSharedStorageEndpointsQuota()
         {
             foreach (var quota in this.serviceLocator.Sync.QuotaSet.GetSharedStorageEndpointsQuota())
             {
@@ -1623,7 +1624,7 @@ namespace Dordalor.Client.Service
             // A file not yet cached is still syncing unless it is excluded.
             if (!serviceLocator.Cache.SyncDataCache.TryGetFile(syncPoint, syncPath, out TrackedFile trackedFile))
             {
-                return serviceLocator.Exclude.ExclusionSet.Excludes(syncPath) ? InUseState.NotInDordalor : InUseState.Syncing;
+                return serviceLocator.Exclude.ExclusionSet.Excludes(syncPath, false) ? InUseState.NotInDordalor : InUseState.Syncing;
             }
 
             // Order matters: upload or delete problems, then download problems, then any non-final
@@ -1917,7 +1918,7 @@ namespace Dordalor.Client.Service
                     }
                     // Favorites are counted before cache, so a favorite file is never counted
                     // twice.
-                    if (trackedFile.Favorite != TriState.None && !this.serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath))
+                    if (trackedFile.Favorite != Favorite.None && !this.serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, false))
                     {
                         favoriteFileCount++;
                         favoriteAccumulatedFilesLength += trackedFile.Length ?? 0;
@@ -1932,7 +1933,7 @@ namespace Dordalor.Client.Service
                     long fileLength;
                     // Remaining files count only if they are actually in the drive cache, using
                     // the size found on disk.
-                    if (!this.serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath) && this.serviceLocator.Drive.DriveHandler.IsFileInCache(trackedFile, out fileLength))
+                    if (!this.serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, false) && this.serviceLocator.Drive.DriveHandler.IsFileInCache(trackedFile, out fileLength))
                     {
                         cacheFileCount++;
                         cacheAccumulatedFilesLength += fileLength;
@@ -1940,7 +1941,7 @@ namespace Dordalor.Client.Service
                 }
                 foreach (var trackedFolder in this.serviceLocator.Cache.SyncDataCache.AllTrackedFoldersInSyncPoint(syncPoint.Id).ToArray())
                 {
-                    if (trackedFolder.Favorite != TriState.None)
+                    if (trackedFolder.Favorite != Favorite.None)
                     {
                         favoriteFolderCount++;
                         continue;
@@ -2004,7 +2005,7 @@ namespace Dordalor.Client.Service
                 // Sums every non-excluded file in the folder and all its subfolders.
                 size = trackedFolder.Flatten(tf => serviceLocator.Cache.SyncDataCache.GetSubDirectoriesInFolder(tf.Id))
                     .SelectMany(tf => serviceLocator.Cache.SyncDataCache.GetFilesInFolder(tf.Id))
-                    .Where(tf => !this.serviceLocator.Exclude.ExclusionSet.Excludes(tf.SyncPath))
+                    .Where(tf => !this.serviceLocator.Exclude.ExclusionSet.Excludes(tf.SyncPath, false))
                     .Sum(tf => tf.CloudLength ?? tf.Length ?? 0);
             }
             return size;
