@@ -52,9 +52,9 @@ namespace Dordalor.Client.Upload
         /// </param>
         public static void WriteFormPair(this IUploadRequestAdapter uploadRequestAdapter, Stream stream, byte[] boundary, string name, System.DateTime value)
         {
-            // Uses Util.InvariantCulture rather than the current culture, so the date text sent
+            // Uses the invariant culture rather than the current culture, so the date text sent
             // does not change with the machine's regional settings.
-            uploadRequestAdapter.WriteFormPair(stream, boundary, name, value.ToString(Util.InvariantCulture));
+            uploadRequestAdapter.WriteFormPair(stream, boundary, name, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }
