@@ -1044,5 +1044,443 @@ namespace Dordalor.Client.Resources {
                 return ResourceManager.GetString("Cannot_refresh_folder", resourceCulture);
             }
         }
+        
+        internal static string Background {
+            get {
+                return ResourceManager.GetString("Background", resourceCulture);
+            }
+        }
+        
+        internal static string CanNotDeleteDriveFile {
+            get {
+                return ResourceManager.GetString("CanNotDeleteDriveFile", resourceCulture);
+            }
+        }
+        
+        internal static string CanNotDeleteDriveFolder {
+            get {
+                return ResourceManager.GetString("CanNotDeleteDriveFolder", resourceCulture);
+            }
+        }
+        
+        internal static string CanNotDeleteSyncPoint {
+            get {
+                return ResourceManager.GetString("CanNotDeleteSyncPoint", resourceCulture);
+            }
+        }
+        
+        internal static string CancelAt_ApplicationExitingFilesOpened {
+            get {
+                return ResourceManager.GetString("CancelAt_ApplicationExitingFilesOpened", resourceCulture);
+            }
+        }
+        
+        internal static string CannotBeginDownloadDueToDisconnected {
+            get {
+                return ResourceManager.GetString("CannotBeginDownloadDueToDisconnected", resourceCulture);
+            }
+        }
+        
+        internal static string CannotBeginDownloadDueToStateChange {
+            get {
+                return ResourceManager.GetString("CannotBeginDownloadDueToStateChange", resourceCulture);
+            }
+        }
+        
+        internal static string CannotDeleteFolderWithContents {
+            get {
+                return ResourceManager.GetString("CannotDeleteFolderWithContents", resourceCulture);
+            }
+        }
+        
+        internal static string CannotDownloadDueToFileIsSensitive {
+            get {
+                return ResourceManager.GetString("CannotDownloadDueToFileIsSensitive", resourceCulture);
+            }
+        }
+        
+        internal static string CannotFilePerformActionDueToExcluded {
+            get {
+                return ResourceManager.GetString("CannotFilePerformActionDueToExcluded", resourceCulture);
+            }
+        }
+        
+        internal static string CantChangeDriveSizeOnVdi {
+            get {
+                return ResourceManager.GetString("CantChangeDriveSizeOnVdi", resourceCulture);
+            }
+        }
+        
+        internal static string CantCommunicateWithDrive {
+            get {
+                return ResourceManager.GetString("CantCommunicateWithDrive", resourceCulture);
+            }
+        }
+        
+        internal static string CantCreateFileReadWriterSyncpointConsideredForUnmap {
+            get {
+                return ResourceManager.GetString("CantCreateFileReadWriterSyncpointConsideredForUnmap", resourceCulture);
+            }
+        }
+        
+        internal static string ChangeDriveSize {
+            get {
+                return ResourceManager.GetString("ChangeDriveSize", resourceCulture);
+            }
+        }
+        
+        internal static string ClearFileFavoriteFailture {
+            get {
+                return ResourceManager.GetString("ClearFileFavoriteFailture", resourceCulture);
+            }
+        }
+        
+        internal static string CloudDriveVolumeName {
+            get {
+                return ResourceManager.GetString("CloudDriveVolumeName", resourceCulture);
+            }
+        }
+        
+        internal static string CommandOfflineDownloadAlreadyStarted {
+            get {
+                return ResourceManager.GetString("CommandOfflineDownloadAlreadyStarted", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteBlockedFolder {
+            get {
+                return ResourceManager.GetString("DeleteBlockedFolder", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalFileWithRemote {
+            get {
+                return ResourceManager.GetString("DeleteLocalFileWithRemote", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalFolderWithRemote {
+            get {
+                return ResourceManager.GetString("DeleteLocalFolderWithRemote", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalOnlyFile {
+            get {
+                return ResourceManager.GetString("DeleteLocalOnlyFile", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalOnlyFolder {
+            get {
+                return ResourceManager.GetString("DeleteLocalOnlyFolder", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadDataReadyDriveError {
+            get {
+                return ResourceManager.GetString("DownloadDataReadyDriveError", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadThreadStillActive {
+            get {
+                return ResourceManager.GetString("DownloadThreadStillActive", resourceCulture);
+            }
+        }
+        
+        internal static string DriveCacheSizePolicyChanged {
+            get {
+                return ResourceManager.GetString("DriveCacheSizePolicyChanged", resourceCulture);
+            }
+        }
+        
+        internal static string DriveCauseToRetryUpload {
+            get {
+                return ResourceManager.GetString("DriveCauseToRetryUpload", resourceCulture);
+            }
+        }
+        
+        internal static string DriveCheckModificationFailedOnSyncPointRoot {
+            get {
+                return ResourceManager.GetString("DriveCheckModificationFailedOnSyncPointRoot", resourceCulture);
+            }
+        }
+        
+        internal static string DriveCheckModificationFailedWithNoSyncPoint {
+            get {
+                return ResourceManager.GetString("DriveCheckModificationFailedWithNoSyncPoint", resourceCulture);
+            }
+        }
+        
+        internal static string DriveCheckModificationFailedWithReadOnly {
+            get {
+                return ResourceManager.GetString("DriveCheckModificationFailedWithReadOnly", resourceCulture);
+            }
+        }
+        
+        internal static string DriveDownloadOperation {
+            get {
+                return ResourceManager.GetString("DriveDownloadOperation", resourceCulture);
+            }
+        }
+        
+        internal static string DriveDownloadQuarantined {
+            get {
+                return ResourceManager.GetString("DriveDownloadQuarantined", resourceCulture);
+            }
+        }
+        
+        internal static string DriveDownloadThread {
+            get {
+                return ResourceManager.GetString("DriveDownloadThread", resourceCulture);
+            }
+        }
+        
+        internal static string DriveDownloadThreadFormat {
+            get {
+                return ResourceManager.GetString("DriveDownloadThreadFormat", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerApplicationExitingThread {
+            get {
+                return ResourceManager.GetString("DriveHandlerApplicationExitingThread", resourceCulture);
+            }
+        }
+        
+        internal static string DriveKextBlocked {
+            get {
+                return ResourceManager.GetString("DriveKextBlocked", resourceCulture);
+            }
+        }
+        
+        internal static string EArrorWhileUnmounting {
+            get {
+                return ResourceManager.GetString("EArrorWhileUnmounting", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorClearingFolderFavorite {
+            get {
+                return ResourceManager.GetString("ErrorClearingFolderFavorite", resourceCulture);
+            }
+        }
+        
+        internal static string FailedToDownloadFavorite {
+            get {
+                return ResourceManager.GetString("FailedToDownloadFavorite", resourceCulture);
+            }
+        }
+        
+        internal static string FailedToProcessFilesForFavoritedFolder {
+            get {
+                return ResourceManager.GetString("FailedToProcessFilesForFavoritedFolder", resourceCulture);
+            }
+        }
+        
+        internal static string FailedToResetDrive {
+            get {
+                return ResourceManager.GetString("FailedToResetDrive", resourceCulture);
+            }
+        }
+        
+        internal static string File {
+            get {
+                return ResourceManager.GetString("File", resourceCulture);
+            }
+        }
+        
+        internal static string FileClosedDuringDownload {
+            get {
+                return ResourceManager.GetString("FileClosedDuringDownload", resourceCulture);
+            }
+        }
+        
+        internal static string FileMissingDuringDownload {
+            get {
+                return ResourceManager.GetString("FileMissingDuringDownload", resourceCulture);
+            }
+        }
+        
+        internal static string FileNotReadyForOfflineDownload {
+            get {
+                return ResourceManager.GetString("FileNotReadyForOfflineDownload", resourceCulture);
+            }
+        }
+        
+        internal static string Folder {
+            get {
+                return ResourceManager.GetString("Folder", resourceCulture);
+            }
+        }
+        
+        internal static string Foreground {
+            get {
+                return ResourceManager.GetString("Foreground", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFileDeleted {
+            get {
+                return ResourceManager.GetString("InformWatchersFileDeleted", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFileMoved {
+            get {
+                return ResourceManager.GetString("InformWatchersFileMoved", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFileUpdated {
+            get {
+                return ResourceManager.GetString("InformWatchersFileUpdated", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFolderCreated {
+            get {
+                return ResourceManager.GetString("InformWatchersFolderCreated", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFolderDeleted {
+            get {
+                return ResourceManager.GetString("InformWatchersFolderDeleted", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFolderMoved {
+            get {
+                return ResourceManager.GetString("InformWatchersFolderMoved", resourceCulture);
+            }
+        }
+        
+        internal static string InfromWatchersFileCreated {
+            get {
+                return ResourceManager.GetString("InfromWatchersFileCreated", resourceCulture);
+            }
+        }
+        
+        internal static string MarkRemovedFileAsExcludedExternally {
+            get {
+                return ResourceManager.GetString("MarkRemovedFileAsExcludedExternally", resourceCulture);
+            }
+        }
+        
+        internal static string OutOfForegroundDownloadThreadNames {
+            get {
+                return ResourceManager.GetString("OutOfForegroundDownloadThreadNames", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveFavoritedFileError {
+            get {
+                return ResourceManager.GetString("RemoveFavoritedFileError", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveFavoritedFileTask {
+            get {
+                return ResourceManager.GetString("RemoveFavoritedFileTask", resourceCulture);
+            }
+        }
+        
+        internal static string SkippingZeroByteDownload {
+            get {
+                return ResourceManager.GetString("SkippingZeroByteDownload", resourceCulture);
+            }
+        }
+        
+        internal static string StartFavoriteFileDownload {
+            get {
+                return ResourceManager.GetString("StartFavoriteFileDownload", resourceCulture);
+            }
+        }
+        
+        internal static string SwitchingCurrentlyDownloadingFile {
+            get {
+                return ResourceManager.GetString("SwitchingCurrentlyDownloadingFile", resourceCulture);
+            }
+        }
+        
+        internal static string TaskClearCache {
+            get {
+                return ResourceManager.GetString("TaskClearCache", resourceCulture);
+            }
+        }
+        
+        internal static string TaskClearFavorites {
+            get {
+                return ResourceManager.GetString("TaskClearFavorites", resourceCulture);
+            }
+        }
+        
+        internal static string TaskDeleteFile {
+            get {
+                return ResourceManager.GetString("TaskDeleteFile", resourceCulture);
+            }
+        }
+        
+        internal static string TaskDownloadComplete {
+            get {
+                return ResourceManager.GetString("TaskDownloadComplete", resourceCulture);
+            }
+        }
+        
+        internal static string TaskDownloadIncomplete {
+            get {
+                return ResourceManager.GetString("TaskDownloadIncomplete", resourceCulture);
+            }
+        }
+        
+        internal static string TaskFavoriteFile {
+            get {
+                return ResourceManager.GetString("TaskFavoriteFile", resourceCulture);
+            }
+        }
+        
+        internal static string TaskOfflineDownload {
+            get {
+                return ResourceManager.GetString("TaskOfflineDownload", resourceCulture);
+            }
+        }
+        
+        internal static string TaskOpenFileWithPolicyControl {
+            get {
+                return ResourceManager.GetString("TaskOpenFileWithPolicyControl", resourceCulture);
+            }
+        }
+        
+        internal static string TaskRecoverUnloadedOrPurgedFolder {
+            get {
+                return ResourceManager.GetString("TaskRecoverUnloadedOrPurgedFolder", resourceCulture);
+            }
+        }
+        
+        internal static string TaskSwitchChangedToInherited {
+            get {
+                return ResourceManager.GetString("TaskSwitchChangedToInherited", resourceCulture);
+            }
+        }
+        
+        internal static string UnknownDriveCacheMode {
+            get {
+                return ResourceManager.GetString("UnknownDriveCacheMode", resourceCulture);
+            }
+        }
+        
+        internal static string UnmountingStarted {
+            get {
+                return ResourceManager.GetString("UnmountingStarted", resourceCulture);
+            }
+        }
+        
+        internal static string WriteDataForDownloadFailure {
+            get {
+                return ResourceManager.GetString("WriteDataForDownloadFailure", resourceCulture);
+            }
+        }
     }
 }
