@@ -2,10 +2,10 @@ namespace Dordalor.Client {
 	using System;
 	using System.Globalization;
 	using Rest;
-	using IO;
+	using Cache;
 	
 	public class FileNeeded:IHasId<string> {
-		public readonly int SyncPointId;
+		public readonly long SyncPointId;
 		
 		public readonly string VirtualPath;
 		
@@ -17,7 +17,7 @@ namespace Dordalor.Client {
 		
 		public readonly DateTime LastWriteTimeUtc;
 		
-		public readonly int LatestVersionId;
+		public readonly long LatestVersionId;
 		
 		public readonly SyncState SyncState;
 		
@@ -36,8 +36,8 @@ namespace Dordalor.Client {
 			VirtualPath = PathUtil.CombineVirtualPath(file.VirtualPath, file.Filename);
 			// Any status other than Added is recorded as Updated.
 			SyncState = file.Status == FileStatus.Added
-				? IO.SyncState.Added
-				: IO.SyncState.Updated;
+				? SyncState.Added
+				: SyncState.Updated;
 			this.syncPath = syncPath;
 			DateTime dt;
 			if(DateTime.TryParseExact(file.CreationTimeUtc, "o", CultureInfo.InvariantCulture,
@@ -75,7 +75,7 @@ namespace Dordalor.Client {
 		public override int GetHashCode() {
 			// Equal records always share LatestVersionId, so this hash agrees with operator ==,
 			// which compares every field except syncPath.
-			return LatestVersionId;
+			return LatestVersionId.GetHashCode();
 		} // GetHashCode
 		
 		public static bool operator ==(FileNeeded l, FileNeeded r) {

@@ -6,21 +6,21 @@ namespace Dordalor.Client
     /// </summary>
     public class FileSubmitted
     {
-        private readonly IO.CachedFile cachedFile;
-        private readonly IO.SyncState syncState;
+        private readonly Cache.TrackedFile cachedFile;
+        private readonly Cache.SyncState syncState;
 
-        public FileSubmitted(IO.CachedFile cachedFile, IO.SyncState syncState)
+        public FileSubmitted(Cache.TrackedFile cachedFile, Cache.SyncState syncState)
         {
             this.cachedFile = cachedFile;
             this.syncState = syncState;
         }
 
-        public IO.CachedFile CachedFile
+        public Cache.TrackedFile CachedFile
         {
             get { return cachedFile; }
         }
 
-        public IO.SyncState SyncState
+        public Cache.SyncState SyncState
         {
             get { return syncState; }
         }
@@ -29,7 +29,7 @@ namespace Dordalor.Client
         {
             // Dereferences CachedFile, so formatting throws if the message was built with a null
             // file.
-            return string.Format("{0}, {1}", SyncState, CachedFile.SyncPath.OriginalPath);
+            return string.Format("{0}, {1}", SyncState, CachedFile.SyncPath.CalculateOriginalPath());
         }
     }
 }

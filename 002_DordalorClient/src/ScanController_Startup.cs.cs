@@ -2,6 +2,7 @@ namespace Dordalor.Client
 {
     using Retlang.Core;
     using Retlang.Fibers;
+    using Retlang.Channels;
     using System;
     using Dordalor.Client.Startup;
 
