@@ -846,5 +846,239 @@ namespace Dordalor.Client.Properties {
                 return ResourceManager.GetString("ArgumentNull_path", resourceCulture);
             }
         }
+        
+        internal static string CancelTimerTaskToCallSHChangeNotify {
+            get {
+                return ResourceManager.GetString("CancelTimerTaskToCallSHChangeNotify", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalFolder_Can_t_delete_folder_which_is_on_external_network_share__0_ {
+            get {
+                return ResourceManager.GetString("DeleteLocalFolder_Can_t_delete_folder_which_is_on_external_network_share__0_", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalFolder_failed_to_delete_local_file__0_ {
+            get {
+                return ResourceManager.GetString("DeleteLocalFolder_failed_to_delete_local_file__0_", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalFolder_failed_to_delete_local_folder__0_ {
+            get {
+                return ResourceManager.GetString("DeleteLocalFolder_failed_to_delete_local_folder__0_", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_ConnectToDriver_Must_be_Agnostic_Direct_or_Independent {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_ConnectToDriver_Must_be_Agnostic_Direct_or_Independent", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_ConnectToDriver_Setting_the_driver_buffer_size_to_0 {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_ConnectToDriver_Setting_the_driver_buffer_size_to_0", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_ConnectToDriver_Setting_the_driver_to_use_the_0_buffer_manager {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_ConnectToDriver_Setting_the_driver_to_use_the_0_buffer_manager", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_GetDriveLetterInUse_could_not_read_mapped_network_drives_that_are_connected_or_remembered {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_GetDriveLetterInUse_could_not_read_mapped_network_drives_that_are_connected_or_remembered", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_GetMounted_0_1 {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_GetMounted_0_1", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_GetMounted_All_possible_drive_letters_are_already_reserved {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_GetMounted_All_possible_drive_letters_are_already_reserved", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_Mount_CannotMountOnThisDriveLetter {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_Mount_CannotMountOnThisDriveLetter", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_Mount_DeviceIOControl_failed {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_Mount_DeviceIOControl_failed", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_Mount_Drive_handler_failed {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_Mount_Drive_handler_failed", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_Mount_Drive_handler_thread {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_Mount_Drive_handler_thread", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_Mount_Mounting_failed {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_Mount_Mounting_failed", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_UnMount_Int_ForceUnmount_On_Window_closure_openFiles {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_UnMount_Int_ForceUnmount_On_Window_closure_openFiles", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_UnMount_Int_ForceUnmount_On_Window_closure_openFiles_flat {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_UnMount_Int_ForceUnmount_On_Window_closure_openFiles_flat", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerImpl_WrongDriverVersion {
+            get {
+                return ResourceManager.GetString("DriveHandlerImpl_WrongDriverVersion", resourceCulture);
+            }
+        }
+        
+        internal static string DriverBuildId_Not_Found_For_Client {
+            get {
+                return ResourceManager.GetString("DriverBuildId_Not_Found_For_Client", resourceCulture);
+            }
+        }
+        
+        internal static string OpenItem_CanSetAttributes_FileAttributes_ {
+            get {
+                return ResourceManager.GetString("OpenItem_CanSetAttributes_FileAttributes_", resourceCulture);
+            }
+        }
+        
+        internal static string OpenItem_CanSetAttributes_FileAttributes_Normal {
+            get {
+                return ResourceManager.GetString("OpenItem_CanSetAttributes_FileAttributes_Normal", resourceCulture);
+            }
+        }
+        
+        internal static string OpenItem_CanSetAttributes_changeTimeUtc__primitive___0__ {
+            get {
+                return ResourceManager.GetString("OpenItem_CanSetAttributes_changeTimeUtc__primitive___0__", resourceCulture);
+            }
+        }
+        
+        internal static string OpenItem_CanSetAttributes_creationTimeUtc__primitive___0__ {
+            get {
+                return ResourceManager.GetString("OpenItem_CanSetAttributes_creationTimeUtc__primitive___0__", resourceCulture);
+            }
+        }
+        
+        internal static string OpenItem_CanSetAttributes_lastWriteTimeUtc__primitive___0__ {
+            get {
+                return ResourceManager.GetString("OpenItem_CanSetAttributes_lastWriteTimeUtc__primitive___0__", resourceCulture);
+            }
+        }
+        
+        internal static string OpenItem_DisposeAsync_Dispose_open_handle_for___0_ {
+            get {
+                return ResourceManager.GetString("OpenItem_DisposeAsync_Dispose_open_handle_for___0_", resourceCulture);
+            }
+        }
+        
+        internal static string OpenItem_SetAttributes_Cannot_change_read_only_flag_for__0__ {
+            get {
+                return ResourceManager.GetString("OpenItem_SetAttributes_Cannot_change_read_only_flag_for__0__", resourceCulture);
+            }
+        }
+        
+        internal static string OpenItem_SetAttributes_Cannot_set_attributes_for_root_folder_ {
+            get {
+                return ResourceManager.GetString("OpenItem_SetAttributes_Cannot_set_attributes_for_root_folder_", resourceCulture);
+            }
+        }
+        
+        internal static string OpenItem_SetAttributes_Cannot_set_attributes_on__0___reason___1_ {
+            get {
+                return ResourceManager.GetString("OpenItem_SetAttributes_Cannot_set_attributes_on__0___reason___1_", resourceCulture);
+            }
+        }
+        
+        internal static string OpenItem_SetAttributes__with__ {
+            get {
+                return ResourceManager.GetString("OpenItem_SetAttributes__with__", resourceCulture);
+            }
+        }
+        
+        internal static string OpenTrackedItem_Rename_Cannot_rename_from_tracked_item__0__to__1___reason___2_ {
+            get {
+                return ResourceManager.GetString("OpenTrackedItem_Rename_Cannot_rename_from_tracked_item__0__to__1___reason___2_", resourceCulture);
+            }
+        }
+        
+        internal static string OpenTrackedItem_SetAttributes__changeTimeUtc_changed_from__0__to__1_ {
+            get {
+                return ResourceManager.GetString("OpenTrackedItem_SetAttributes__changeTimeUtc_changed_from__0__to__1_", resourceCulture);
+            }
+        }
+        
+        internal static string OpenTrackedItem_SetAttributes__creationTimeUtc_changed_from__0__to__1_ {
+            get {
+                return ResourceManager.GetString("OpenTrackedItem_SetAttributes__creationTimeUtc_changed_from__0__to__1_", resourceCulture);
+            }
+        }
+        
+        internal static string OpenTrackedItem_SetAttributes__fileAttributes_changed_from__0__to__1_ {
+            get {
+                return ResourceManager.GetString("OpenTrackedItem_SetAttributes__fileAttributes_changed_from__0__to__1_", resourceCulture);
+            }
+        }
+        
+        internal static string OpenTrackedItem_SetAttributes__lastAccessTimeUtc_changed_from__0__to__1_ {
+            get {
+                return ResourceManager.GetString("OpenTrackedItem_SetAttributes__lastAccessTimeUtc_changed_from__0__to__1_", resourceCulture);
+            }
+        }
+        
+        internal static string OpenTrackedItem_SetAttributes__lastWriteTimeUtc_changed_from__0__to__1_ {
+            get {
+                return ResourceManager.GetString("OpenTrackedItem_SetAttributes__lastWriteTimeUtc_changed_from__0__to__1_", resourceCulture);
+            }
+        }
+        
+        internal static string OpenTrackedItem_SetAttributes_for__0__ {
+            get {
+                return ResourceManager.GetString("OpenTrackedItem_SetAttributes_for__0__", resourceCulture);
+            }
+        }
+        
+        internal static string ScheduleingOverlayRefreshAt_0 {
+            get {
+                return ResourceManager.GetString("ScheduleingOverlayRefreshAt_0", resourceCulture);
+            }
+        }
+        
+        internal static string StartOverlayrRefresh {
+            get {
+                return ResourceManager.GetString("StartOverlayrRefresh", resourceCulture);
+            }
+        }
+        
+        internal static string Updating_Shell_Folder_Overlay {
+            get {
+                return ResourceManager.GetString("Updating_Shell_Folder_Overlay", resourceCulture);
+            }
+        }
     }
 }

@@ -1482,5 +1482,11 @@ namespace Dordalor.Client.Resources {
                 return ResourceManager.GetString("WriteDataForDownloadFailure", resourceCulture);
             }
         }
+        
+        internal static string Warning_UnrecognizedMouseInputType {
+            get {
+                return ResourceManager.GetString("Warning_UnrecognizedMouseInputType", resourceCulture);
+            }
+        }
     }
 }
