@@ -99,7 +99,7 @@ namespace Dordalor.Client.Download
                          (cf.SyncDirState == SyncDirState.CantCreate &&
                           cf.CantChangeDirReason.IsAny(
                               CantChangeDirReason.ConflictingFile,
-                              CantChangeDirReason.Error)))).ToArray();
+                              CantChangeDirReason.Unanticipated)))).ToArray();
             // Shallower paths first, so parents exist before their children are created.
             foreach (TrackedFolder trackedFolder in trackedFoldersToCreate.OrderBy(cf => cf.SyncPath.DepthLevel))
             {
@@ -138,7 +138,7 @@ namespace Dordalor.Client.Download
                     syncDataCacheModifier.UpdateRecord(
                         trackedFolder.SetSyncDirState(
                             Cache.SyncDirState.CantCreate,
-                            Cache.CantChangeDirReason.ConflictingParentFolder,
+                            Cache.CantChangeDirReason.EmbeddedSyncpoint,
                             timeOfObservation: serviceLocator.GetUtcNow()));
                 return;
             }
@@ -163,7 +163,7 @@ namespace Dordalor.Client.Download
                     trackedFolder = syncDataCacheModifier.UpdateRecord(
                         trackedFolder.SetSyncDirState(
                             Cache.SyncDirState.CantCreate,
-                            Cache.CantChangeDirReason.SelectiveSyncExcluded,
+                            Cache.CantChangeDirReason.Excluded,
                             timeOfObservation: serviceLocator.GetUtcNow()));
                     return;
                 }
@@ -179,7 +179,7 @@ namespace Dordalor.Client.Download
                         trackedFolder = syncDataCacheModifier.UpdateRecord(
                             trackedFolder.SetSyncDirState(
                                 Cache.SyncDirState.CantCreate,
-                                Cache.CantChangeDirReason.InvalidName,
+                                Cache.CantChangeDirReason.InvalidPath,
                                 timeOfObservation: serviceLocator.GetUtcNow()));
                         return;
                     }
@@ -236,7 +236,7 @@ namespace Dordalor.Client.Download
                     // and then generate a notification to the UI.
                     serviceLocator.Download.ErrorLog.Warn(string.Format(g.awv.lym(), trackedFolder.SyncPath), ex);
                     trackedFolder = syncDataCacheModifier.UpdateRecord(
-                        trackedFolder.SetSyncDirState(Cache.SyncDirState.CantCreate, Cache.CantChangeDirReason.Error, timeOfObservation: serviceLocator.GetUtcNow()));
+                        trackedFolder.SetSyncDirState(Cache.SyncDirState.CantCreate, Cache.CantChangeDirReason.Unanticipated, timeOfObservation: serviceLocator.GetUtcNow()));
 
                     // After MAX_DELAY_ON_DOWNLOAD_ERROR the folder is republished as a download if
                     // it is still in the cache. Because Error is a retried reason, it will be
@@ -251,12 +251,12 @@ namespace Dordalor.Client.Download
                     return;
                 }
 
-                // Success moves only AddedInCloud or CantCreate to Clean. Other states are left as
+                // Success moves only AddedInCloud or CantCreate to Synchronized. Other states are left as
                 // they are.
                 if (trackedFolder.SyncDirState.IsAny(SyncDirState.AddedInCloud, SyncDirState.CantCreate))
                 {
                     trackedFolder = syncDataCacheModifier.UpdateRecord(
-                        trackedFolder.SetSyncDirState(Cache.SyncDirState.Clean));
+                        trackedFolder.SetSyncDirState(Cache.SyncDirState.Synchronized));
                 }
             }
         }
@@ -286,7 +286,7 @@ namespace Dordalor.Client.Download
                 }
                 else
                 {
-                    folder = folder.SetSyncDirState(Cache.SyncDirState.Clean);
+                    folder = folder.SetSyncDirState(Cache.SyncDirState.Synchronized);
                     if (publishDriveFolderReady)
                     {
                         // Published only after the commit, so listeners see the stored record. It
