@@ -7,8 +7,6 @@ using System.Runtime.Remoting;
 using System.Threading;
 using Dordalor.Client.Drive.Interop.Shell;
 using Dordalor.Client.Service;
-using Dordalor.Common.AutomationAPI;
-using Dordalor.Common.RPC;
 using Retlang.Fibers;
 
 namespace Dordalor.Client
