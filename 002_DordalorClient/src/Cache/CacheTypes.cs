@@ -15,6 +15,8 @@ namespace Dordalor.Client.Cache {
 		ParentFolderMissing = 8, // The parent folder doesn't exist
 		ConflictingFile = 9,       // The item is also a conflicting file
 	    UserModifiedFolderInReadOnlySyncPoint = 10, // The user created/modified a folder in a read-only sync point.
+		PermissionDenied = 11,     // The folder can't be changed because access to it is denied
+		DLPProhibited = 12,        // DLP policy forbids the folder to be changed
 	}
 
 	/// <summary>
@@ -66,5 +68,16 @@ namespace Dordalor.Client.Cache {
 		ProhibitedByAVSAndDLP,        // this is a file that was is currently in the download queue but AVS and DLP now dictates it should not be downloaded.
 		InAvsAndDlpScanQueue,         // this file or directory is in the last stage of downloading, but the AVS (antivirus scanning service) and DLP EMM backup hasn't completed yet.
 		DirectoryNameMismatch,        // the parent folder of a file to download is missing or in a state that can't hold it.
+
+		PolicyDevice,                 // a policy keeps the file from being downloaded to this device
+		PolicyDate,                   // a policy keeps the file from being downloaded at this date
+		PolicyFolderOrFileExtension,  // a policy keeps files of this folder or extension from being downloaded
+		OperationCompromisesDlpFolder, // the file would be downloaded into the default sync point location held inside this sync point
+		NotAcceptedLink,              // the file is shared through a link the user has not accepted
+		SupposedToAcceptLink,         // the file is shared through a link the user is expected to accept first
+		NoRightsToDownload,           // the user's rights on the sync point don't allow downloading the file
+		FileIsSensitive,              // the file is classified as sensitive and may not be downloaded
+		AccessControlListChanged,     // the access rights of the file changed in the cloud and it can't be downloaded as is
+		NotSupportedStorageEndpoint,  // the file is stored in a storage endpoint this client can't use
 	}
 }

@@ -35,6 +35,7 @@ namespace Dordalor.Client.Cache {
 		CantSyncWithCloud,   // this folder is synced with the cloud, but it's not sync capable
 		Unscanned,           // this folder or file was discovered by a HEAD on disk
 		ExcludedOnCloud,     // this folder is excluded locally but kept in the cloud (set by the MoveRenamer's folder operations)
+		ParentDeletedInTheCloud, // an inactive folder on the way to an item created locally, its cloud copy having been deleted (set by RecreateFolderIfDeletedInCloud)
 	}
 
 	/// <summary>

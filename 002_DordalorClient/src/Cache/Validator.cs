@@ -85,7 +85,7 @@ namespace Dordalor.Client.Cache
         {
             var errors = new List<string>();
 
-            if (trackedFolder.SyncDirState == SyncDirState.Enabled)
+            if (trackedFolder.SyncDirState == SyncDirState.Synchronized)
             {
                 if (!trackedFolder.CloudFolderId.HasValue)
                 {

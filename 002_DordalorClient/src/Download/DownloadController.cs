@@ -913,7 +913,7 @@ namespace Dordalor.Client.Download
                     // No retry is scheduled here. The file is queued again only when the in-use
                     // notifications report it closed, through FilesInUseChanged or
                     // HandleFileClosed.
-                    if (trackedFile.Favorite != Favorite.Inherit)
+                    if (trackedFile.Favorite != Favorite.Inherited)
                     {
                         log.Info(string.Format("File ({0}) is opened by local process, we will not retry it", trackedFile));
                         return;
@@ -938,7 +938,7 @@ namespace Dordalor.Client.Download
                 // Disk-space failures get a flat wait of DiskFullRetryDuration seconds, capped at
                 // maxDelay. They create no DownloadsInError entry, so they never build up a
                 // backoff count.
-                if (trackedFile.CantChangeReason.IsAny(CantChangeReason.NoFreeSpaceOnDownloadDriveOrEvaluateVolumes,
+                if (trackedFile.CantChangeReason.IsAny(CantChangeReason.DriveIsFull,
                     CantChangeReason.FileTooLargeForDrive))
                 {
                     timeDelay =
@@ -1384,7 +1384,7 @@ namespace Dordalor.Client.Download
                             serviceLocator.Download.ErrorLog.Warn(
                                 string.Format(Resources.Strings.FILE_NAME_IS_INVALID_CANT_DOWNLOAD, trackedFileItr.SyncPath));
                             syncDataCacheModifier.UpdateRecord(
-                                trackedFileItr.SetSyncState(SyncState.CanNotDownload, CantChangeReason.InvalidFileName,
+                                trackedFileItr.SetSyncState(SyncState.CanNotDownload, CantChangeReason.InvalidPath,
                                     serviceLocator.GetUtcNow()));
                             return;
                         }
@@ -1396,12 +1396,12 @@ namespace Dordalor.Client.Download
                         {
                             var modified = false;
                             var compareFile = trackedFileItr;
-                            // A file newly added in the cloud moves to CommitedInCloud once it is
+                            // A file newly added in the cloud moves to VisibleInSyncDrive once it is
                             // allowed on the drive.
                             if (trackedFileItr.SyncState == SyncState.AddedInCloud)
                             {
                                 modified = true;
-                                trackedFileItr = trackedFileItr.SetSyncState(SyncState.CommitedInCloud);
+                                trackedFileItr = trackedFileItr.SetSyncState(SyncState.VisibleInSyncDrive);
                             }
 
                             // Favorited files are fully downloaded. Other drive files are only
@@ -1658,7 +1658,7 @@ namespace Dordalor.Client.Download
                 syncDataCacheModifier.PublishAfterCommit(serviceLocator.Events.AlertMessage, alert);
 
                 trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile.SetSyncState(SyncState.CanNotDownload,
-                    CantChangeReason.NoFreeSpaceOnDownloadDriveOrEvaluateVolumes, serviceLocator.GetUtcNow()));
+                    CantChangeReason.DriveIsFull, serviceLocator.GetUtcNow()));
                 // This already runs inside a Write, so it calls the writer overload and does not
                 // take the lock again.
                 HandleDownloadError(writeState, trackedFile, true, true);

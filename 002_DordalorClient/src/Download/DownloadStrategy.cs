@@ -85,7 +85,7 @@ namespace Dordalor.Client.Download
             if (exclusionSet.Excludes(trackedFile.SyncPath, false))
             {
                 serviceLocator.Download.ErrorLog.WarnFormat("The file {0} was not downloaded due to File Name Exclusions.", trackedFile.SyncPath);
-                return CantChangeReason.ExcludedFromSync;
+                return CantChangeReason.Excluded;
             }
 
             // These policy reasons were stored on the record from an earlier server refusal.
@@ -146,7 +146,7 @@ namespace Dordalor.Client.Download
                         // existingFolder is null when there is no cached folder record, so the
                         // incoming folder is logged as empty.
                         serviceLocator.Download.ErrorLog.Error(string.Format("Name conflict detected. A folder exists or is expected to exist in place of the file {0:S} and incoming folder at {1}.", trackedFile.SyncPath, existingFolder?.SyncPath));
-                        return CantChangeReason.NameConflict;                        
+                        return CantChangeReason.ConflictingFolder;                        
                     }
                 }
             }
@@ -183,7 +183,7 @@ namespace Dordalor.Client.Download
                     var alert = new AlertMessage(AlertType.CantOverwriteModifiedFileInReadOnlySyncPoint, trackedFile.SyncPath);
                     serviceLocator.Events.AlertMessage.Publish(alert);
 
-                    return CantChangeReason.UserModifiedInDesktopSP;
+                    return CantChangeReason.UserModifiedInReadOnlySyncPoint;
                 }
             }
 
@@ -227,7 +227,7 @@ namespace Dordalor.Client.Download
             if (immediateSyncPointForPath.Id != trackedFile.SyncPointId)
             {
                 serviceLocator.Download.ErrorLog.Warn(string.Format("The {0} file was not downloaded because it was located in the wrong sync point. Detected: {1}, Expected: {2}", trackedFile.SyncPath, serviceLocator.Sync.SyncPointSet.GetNameForLogging(trackedFile.SyncPointId), immediateSyncPointForPath));
-                return CantChangeReason.NotInitiated;
+                return CantChangeReason.Unanticipated;
             }
 
             return null;
@@ -461,7 +461,7 @@ namespace Dordalor.Client.Download
                     // cache - for the case where the refresh has been ignored
                     //
                     trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile
-                                     .SetSyncState(SyncState.InSync)                                                                          
+                                     .SetSyncState(SyncState.Synchronized)                                                                          
                                      .SetVersionId(trackedFile.CloudVersionId)
                                      .SetDateAddedUtc(trackedFile.CloudDateAddedUtc)
                                      .SetHash(trackedFile.CloudHash)

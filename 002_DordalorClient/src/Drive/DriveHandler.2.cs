@@ -240,7 +240,7 @@ namespace Dordalor.Client.Drive
         {
             // Only files that need content from the cloud are queued. Synced files are already
             // local, and files waiting for hash or upload have local content.
-            if (trackedFile.SyncState != SyncState.Synced && !trackedFile.SyncState.IsReadyForUpload() && !trackedFile.SyncState.IsHashNeeded())
+            if (trackedFile.SyncState != SyncState.Synchronized && !trackedFile.SyncState.IsReadyForUpload() && !trackedFile.SyncState.IsHashNeeded())
             {
                 serviceLocator.Download.DownloadsAvailable.Publish(new DownloadsAvailableMessage(null, new[] { trackedFile }));
             }
@@ -329,7 +329,7 @@ namespace Dordalor.Client.Drive
                 // A failure on one file is logged, and the remaining files are still examined.
                 try
                 {
-                    if (trackedFile.SyncState != SyncState.Synced && !trackedFile.SyncState.IsReadyForUpload() && !trackedFile.SyncState.IsHashNeeded())
+                    if (trackedFile.SyncState != SyncState.Synchronized && !trackedFile.SyncState.IsReadyForUpload() && !trackedFile.SyncState.IsHashNeeded())
                     {
                         forBackgroundDownload.Add(trackedFile);
                     }
@@ -1306,7 +1306,7 @@ namespace Dordalor.Client.Drive
             // onlySynced additionally requires the Synced state.
             var predicate = onlySynced
                 ? (Func<TrackedFile, bool>)
-                    (trackedFile => (trackedFile.SyncState == SyncState.Synced &&
+                    (trackedFile => (trackedFile.SyncState == SyncState.Synchronized &&
                                      trackedFilePredicateFunc(trackedFile)))
                 : trackedFilePredicateFunc;
 
@@ -2379,7 +2379,7 @@ namespace Dordalor.Client.Drive
                     log.InfoFormat(Language.MarkRemovedFileAsExcludedExternally, trackedFile.SyncPath);
                     trackedFile = syncDataCacheModifier.UpdateRecord(
                         trackedFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.CanNotDownload, null, null, null, null,
-                        new CantChangeReason?(CantChangeReason.NoExplicitCantChangeReason)));
+                        (CantChangeReason?)null));
                 }
                 else
                 {                    
@@ -2771,7 +2771,7 @@ namespace Dordalor.Client.Drive
                     }
 
                     log.Info($"ResolveConflictedFile: Resuming paused download ({trackedFile})");
-                    trackedFile = modifier.UpdateRecord(trackedFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.NeedToDownload, null, null, null, null, null));
+                    trackedFile = modifier.UpdateRecord(trackedFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.AddedInCloud, null, null, null, null, null));
                     modifier.PublishAfterCommit(serviceLocator.Download.DownloadsAvailable,
                                                 new DownloadsAvailableMessage(null, null, new[] { trackedFile }));
                 }
@@ -2807,11 +2807,11 @@ namespace Dordalor.Client.Drive
                     // The parent folder itself is included by Flatten.
                     foreach (var trackedSubFolder in trackedFolder.Flatten(tf => modifier.GetSubDirectoriesInFolder(tf.Id)).ToArray())
                     {
-                        trackedFolders.Add(modifier.UpdateRecord(trackedSubFolder.SetSyncDirState(SyncDirState.NotSubscribedInCloud)));
+                        trackedFolders.Add(modifier.UpdateRecord(trackedSubFolder.SetSyncDirState(SyncDirState.AddedInCloud)));
 
                         foreach (var trackedSubFile in modifier.GetFilesInFolder(trackedSubFolder.Id))
                         {
-                            trackedFiles.Add(modifier.UpdateRecord(trackedSubFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.NeedToDownload, null, null, null, null, null)));
+                            trackedFiles.Add(modifier.UpdateRecord(trackedSubFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.AddedInCloud, null, null, null, null, null)));
                         }
                     }
                     var downloadsAvailable = new DownloadsAvailableMessage(trackedFolders, trackedFiles, null);

@@ -590,7 +590,7 @@ namespace Dordalor.Client.Drive
                     SyncPoint addedSyncPoint = serviceLocator.Sync.SyncPointSet.AddSyncPoint(
                         syncPath,
                         syncPath.OriginalName,
-                        SyncPointType.UPLOAD,       
+                        SyncPointType.Custom,       
                         SyncPointState.MappedInDrive,
                         null);
 
@@ -771,7 +771,7 @@ namespace Dordalor.Client.Drive
                         if (serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, false))
                         {
                             log.InfoFormat("CreateFile: created an excluded file {0}", trackedFile);
-                            trackedFile = trackedFile.SetSyncState(SyncState.Excluded, CantChangeReason.Excluded, serviceLocator.GetUtcNow());
+                            trackedFile = trackedFile.SetSyncState(SyncState.CantUpload, CantChangeReason.Excluded, serviceLocator.GetUtcNow());
                             syncDataCacheModifier.UpdateRecord(trackedFile);
                         }
                         else

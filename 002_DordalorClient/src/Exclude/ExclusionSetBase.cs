@@ -992,11 +992,11 @@ namespace Dordalor.Client.Exclude
 
         private TrackedFolder UnexcludeFolder(TrackedFolder trackedFolder, ISyncDataCacheModifier syncDataCacheModifier)
         {
-            // Folders blocked for any reason other than none or admin policy are left as they are.
-            if (!trackedFolder.CantChangeDirReason.IsAny(CantChangeDirReason.None, CantChangeDirReason.AdminPolicy))
+            // Folders blocked for any reason other than none or an exclusion are left as they are.
+            if (!trackedFolder.CantChangeDirReason.IsAny(null, CantChangeDirReason.Excluded))
                 return trackedFolder;
 
-            // CantCreate becomes AddedInCloud and CantDelete goes back to InSync.
+            // CantCreate becomes AddedInCloud and CantDelete goes back to Synchronized.
             // CantSyncWithCloud becomes Added without a cloud id; otherwise it becomes InSync or
             // AddedInCloud, depending on whether the folder exists locally. Other states are
             // returned unchanged.
@@ -1005,7 +1005,7 @@ namespace Dordalor.Client.Exclude
                 case SyncDirState.CantCreate:
                     return syncDataCacheModifier.UpdateRecord(trackedFolder.SetSyncDirState(SyncDirState.AddedInCloud));
                 case SyncDirState.CantDelete:
-                    return syncDataCacheModifier.UpdateRecord(trackedFolder.SetSyncDirState(SyncDirState.InSync));
+                    return syncDataCacheModifier.UpdateRecord(trackedFolder.SetSyncDirState(SyncDirState.Synchronized));
                 case SyncDirState.CantSyncWithCloud:
                     if (trackedFolder.CloudFolderId == null)
                     {
@@ -1017,7 +1017,7 @@ namespace Dordalor.Client.Exclude
                                                  trackedFolder.SyncPath).Exists
                                    ? syncDataCacheModifier.UpdateRecord(
                                        trackedFolder.SetSyncDirState(
-                                           SyncDirState.InSync))
+                                           SyncDirState.Synchronized))
                                    : syncDataCacheModifier.UpdateRecord(
                                        trackedFolder.SetSyncDirState(
                                            SyncDirState.AddedInCloud));
@@ -1157,10 +1157,10 @@ namespace Dordalor.Client.Exclude
                 }
             }
 
-            // Deletion was blocked only by the exclusion, so the file returns to InSync.
+            // Deletion was blocked only by the exclusion, so the file returns to Synchronized.
             if (trackedFile.SyncState == SyncState.CantDelete && trackedFile.CantChangeReason == CantChangeReason.Excluded)
             {
-                trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile.SetSyncState(SyncState.InSync));
+                trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile.SetSyncState(SyncState.Synchronized));
             }
 
             // Upload was blocked by the exclusion. It is rehashed as an update when a cloud file

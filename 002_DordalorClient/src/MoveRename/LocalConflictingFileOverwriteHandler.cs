@@ -81,7 +81,7 @@ namespace Dordalor.Client.MoveRename {
 				return syncDataCacheModifier.CreateFileRecord(
 							syncPoint,
 							destinationSyncPath,
-							SyncState.CantChange,
+							SyncState.CantUpload,
 							default,
 							default,
 							default,
@@ -97,13 +97,13 @@ namespace Dordalor.Client.MoveRename {
 							default,
 							trackedFile.CloudDateAddedUtc,
 							null,
-							CantChangeReason.SyncPointIsReadOnly,
+							CantChangeReason.UserModifiedInReadOnlySyncPoint,
 							null,
 							default,
 							default,
 							default,
 							null,
-							Favorite.False,
+							Favorite.None,
 							ItemFileAttributes.None,
 							serviceLocator.GetUtcNow(),
 							default,
@@ -133,7 +133,7 @@ namespace Dordalor.Client.MoveRename {
 				// path, so it is blocked from syncing with the cloud.
 				if (trackedFolder.SyncDirState.IsAny(SyncDirState.Added, SyncDirState.Moved, SyncDirState.Unscanned)) {
 					trackedFolder = trackedFolder.Set(
-						cantChangeReason: CantChangeDirReason.FolderActivatedWithCloudVersion,
+						cantChangeReason: CantChangeDirReason.ConflictingFile,
 						syncDirState: SyncDirState.CantSyncWithCloud);
 					trackedFolder = syncDataCacheModifier.UpdateRecord(trackedFolder);
 				}
@@ -143,7 +143,7 @@ namespace Dordalor.Client.MoveRename {
 				return syncDataCacheModifier.CreateFileRecord(
 							syncPoint,
 							destinationSyncPath,
-							SyncState.PendingDownloaded,
+							SyncState.AddedInCloud,
 							default,
 							default,
 							default,
@@ -165,7 +165,7 @@ namespace Dordalor.Client.MoveRename {
 							default,
 							default,
 							null,
-							Favorite.False,
+							Favorite.None,
 							ItemFileAttributes.None,
 							default,
 							default,

@@ -141,7 +141,7 @@ namespace Dordalor.Client.MoveRename
 
             // The new folder takes the conflicting file's path and is marked CloudUpdatesNeedSync.
             // That marking is what puts it on the download list below.
-            TrackedFolder newParentFolder = syncDataCacheModifier.CreateFolderRecord(syncPoint, conflictingFile.SyncPath, trackedFolder.CloudFolderId, ActiveState.True, SyncDirState.CloudUpdatesNeedSync, cantChangeDirReason: null, metaDataRecoveryReason: null, creationTimeUtc: trackedFolder.CreationTimeUtc, lastWriteTimeUtc: trackedFolder.LastWriteTimeUtc, cloudFolderId: null, cloudParentFolderId: default(long?), cloudVersionId: default(long?), needsWritePermission: null, fileAttributes: ItemFileAttributes.None, cloudDateAddedUtc: serviceLocator.GetUtcNow(), inboundMovedAwayUtc: default(DateTime?), inboundLastModifierUpdateUtc: default(DateTime?));
+            TrackedFolder newParentFolder = syncDataCacheModifier.CreateFolderRecord(syncPoint, conflictingFile.SyncPath, trackedFolder.CloudFolderId, ActiveState.True, SyncDirState.AddedInCloud, cantChangeDirReason: null, metaDataRecoveryReason: null, creationTimeUtc: trackedFolder.CreationTimeUtc, lastWriteTimeUtc: trackedFolder.LastWriteTimeUtc, cloudFolderId: null, cloudParentFolderId: default(long?), cloudVersionId: default(long?), needsWritePermission: null, fileAttributes: ItemFileAttributes.None, cloudDateAddedUtc: serviceLocator.GetUtcNow(), inboundMovedAwayUtc: default(DateTime?), inboundLastModifierUpdateUtc: default(DateTime?));
 
             trackedItemsToDownload.Add(newParentFolder);
 
@@ -241,7 +241,7 @@ namespace Dordalor.Client.MoveRename
                 SyncPath newSyncPath = destinationParentFolder.SyncPath.Append(sourceFile.SyncPath.OriginalName);
 
                 // Create file at new location
-                TrackedFile newTrackedFile = syncDataCacheModifier.CreateFileRecord(syncPoint, newSyncPath, SyncState.DirtyCloudUpdatesAndLocalChanges, null, null, default(long?), ActiveState.True, sourceFile.CreationTimeUtc, null, null, sourceFile.CloudFileId, sourceFile.CloudVersionId, sourceFile.CloudLength, sourceFile.CloudHash, sourceFile.CloudLastWriteTimeUtc, default(DateTime?), sourceFile.CloudDateAddedUtc, null, null, null, default(long?), default(long?), default(long?), null, Favorite.Disabled, ItemFileAttributes.None, serviceLocator.GetUtcNow(), default(DateTime?), default(DateTime?), default(DateTime?), default(Guid?), default(Guid?), default(Guid?), null);
+                TrackedFile newTrackedFile = syncDataCacheModifier.CreateFileRecord(syncPoint, newSyncPath, SyncState.DirtyCloudUpdatesAndLocalChanges, null, null, default(long?), ActiveState.True, sourceFile.CreationTimeUtc, null, null, sourceFile.CloudFileId, sourceFile.CloudVersionId, sourceFile.CloudLength, sourceFile.CloudHash, sourceFile.CloudLastWriteTimeUtc, default(DateTime?), sourceFile.CloudDateAddedUtc, null, null, null, default(long?), default(long?), default(long?), null, Favorite.None, ItemFileAttributes.None, serviceLocator.GetUtcNow(), default(DateTime?), default(DateTime?), default(DateTime?), default(Guid?), default(Guid?), default(Guid?), null);
 
                 trackedItemsToDownload.Add(newTrackedFile);
             }
@@ -256,7 +256,7 @@ namespace Dordalor.Client.MoveRename
                 SyncPath newSyncPath = destinationParentFolder.SyncPath.Append(sourceSubDirectory.SyncPath.OriginalName);
 
                 // Create folder at new location
-                TrackedFolder newParentFolder = syncDataCacheModifier.CreateFolderRecord(syncPoint, newSyncPath, sourceSubDirectory.CloudFolderId, ActiveState.True, SyncDirState.CloudUpdatesNeedSync, cantChangeDirReason: null, metaDataRecoveryReason: null, creationTimeUtc: serviceLocator.GetUtcNow(), lastWriteTimeUtc: null, cloudFolderId: null, cloudParentFolderId: default(long?), cloudVersionId: default(long?), needsWritePermission: null, fileAttributes: ItemFileAttributes.None, cloudDateAddedUtc: serviceLocator.GetUtcNow(), inboundMovedAwayUtc: default(DateTime?), inboundLastModifierUpdateUtc: default(DateTime?));
+                TrackedFolder newParentFolder = syncDataCacheModifier.CreateFolderRecord(syncPoint, newSyncPath, sourceSubDirectory.CloudFolderId, ActiveState.True, SyncDirState.AddedInCloud, cantChangeDirReason: null, metaDataRecoveryReason: null, creationTimeUtc: serviceLocator.GetUtcNow(), lastWriteTimeUtc: null, cloudFolderId: null, cloudParentFolderId: default(long?), cloudVersionId: default(long?), needsWritePermission: null, fileAttributes: ItemFileAttributes.None, cloudDateAddedUtc: serviceLocator.GetUtcNow(), inboundMovedAwayUtc: default(DateTime?), inboundLastModifierUpdateUtc: default(DateTime?));
 
                 trackedItemsToDownload.Add(newParentFolder);
 

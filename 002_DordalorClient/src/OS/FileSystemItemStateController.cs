@@ -971,7 +971,7 @@ namespace Dordalor.Client.OS
         {
             // Lazily loaded or unknown metadata means the folder itself cannot count as
             // synchronized.
-            return trackedFolder.SyncDirState == SyncDirState.IsSynchronized
+            return trackedFolder.SyncDirState == SyncDirState.Synchronized
                 && !trackedFolder.IsMovedInCloud
                 && trackedFolder.IsActive
                 && !trackedFolder.MetaDataRecoveryReason.IsAny(MetaDataRecoveryReason.Unknown, MetaDataRecoveryReason.LazyLoaded);
@@ -981,7 +981,7 @@ namespace Dordalor.Client.OS
         {
             // A synchronized folder whose metadata is not loaded or was purged counts as in the
             // cloud by itself.
-            return trackedFolder.SyncDirState == SyncDirState.IsSynchronized
+            return trackedFolder.SyncDirState == SyncDirState.Synchronized
                 && trackedFolder.MetaDataRecoveryReason.IsMetadataNotLoadedOrPurged()
                 && !trackedFolder.IsMovedInCloud
                 && trackedFolder.IsActive;
@@ -1000,14 +1000,14 @@ namespace Dordalor.Client.OS
             // These failed states are left out only when the reason is Unknown or DLPProhibited.
             // Failures with other reasons still count.
             return trackedFile.SyncState.IsAny(SyncState.CanNotDownload, SyncState.CantDelete, SyncState.CantUpload)
-                && trackedFile.CantChangeReason.IsAny(CantChangeReason.Unknown, CantChangeReason.DLPProhibited);
+                && trackedFile.CantChangeReason.IsAny(CantChangeReason.Unanticipated, CantChangeReason.DLPProhibited);
         }
 
         private bool ShouldIgnoredWhenCalculatingFileSystemState(TrackedFolder trackedFolder)
         {
             return trackedFolder.SyncDirState.IsAny(SyncDirState.CantCreate, SyncDirState.CantSyncWithCloud,
                     SyncDirState.CantDelete)
-                && trackedFolder.CantChangeDirReason.IsAny(CantChangeDirReason.Unknown, CantChangeDirReason.PermissionDenied, CantChangeDirReason.DLPProhibited);
+                && trackedFolder.CantChangeDirReason.IsAny(CantChangeDirReason.Unanticipated, CantChangeDirReason.PermissionDenied, CantChangeDirReason.DLPProhibited);
         }
     }
 }

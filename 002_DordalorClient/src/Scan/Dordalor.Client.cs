@@ -159,7 +159,7 @@ namespace Dordalor.Client.Scan {
             // A set Directory flag rejects the entry as a file, even when other flags are present.
             if ((fileAttributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory) {
                 cantSyncWithCloudReason = Strings.FileIsDirectory();
-                cantChangeReason = new System.Nullable<Dordalor.Client.Cache.CantChangeReason>(Dordalor.Client.Cache.CantChangeReason.IsDirectory);
+                cantChangeReason = new System.Nullable<Dordalor.Client.Cache.CantChangeReason>(Dordalor.Client.Cache.CantChangeReason.ConflictingFolder);
                 return Dordalor.Client.Scan.CanAddFile.Directory;
             }
             cantSyncWithCloudReason = string.Empty;

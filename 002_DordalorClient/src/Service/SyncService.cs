@@ -669,7 +669,7 @@ namespace Dordalor.Client.Service
             // result type.
             switch (scanResult.DasScanResultType)
             {
-                case DasScanResultType.Restricted:
+                case DasScanResultType.Sensitive:
                     if (settings.CreateSharedLink.Restricted == PolicyReaction.Disallow)
                     {
                         return new PolicyProtectionStatus(dasType, scanResult.DasScanResultType,
@@ -681,7 +681,7 @@ namespace Dordalor.Client.Service
                             PolicyProtectionState.Warn);
                     }
                     break;
-                case DasScanResultType.Unrestricted:
+                case DasScanResultType.Insensitive:
                     if (settings.CreateSharedLink.Unrestricted == PolicyReaction.Disallow)
                     {
                         return new PolicyProtectionStatus(dasType, scanResult.DasScanResultType,

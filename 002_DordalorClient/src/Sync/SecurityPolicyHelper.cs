@@ -26,12 +26,12 @@ namespace Dordalor.Client.Sync
                 if (avsSettings.Restricted == PolicyReaction.Disallow ||
                     avsSettings.Unrestricted == PolicyReaction.Disallow)
                 {
-                    reasons.Add(Cache.CantChangeReason.ForbiddenByAVSPolicy);
+                    reasons.Add(Cache.CantChangeReason.AVSProhibited);
                 }
 
                 if (avsSettings.Unclassified == PolicyReaction.Disallow)
                 {
-                    reasons.Add(Cache.CantChangeReason.ForbiddenByAVSUnscannedPolicy);
+                    reasons.Add(Cache.CantChangeReason.InAVSScanQueue);
                 }
             }
 
@@ -40,12 +40,12 @@ namespace Dordalor.Client.Sync
                 if (dlpSettings.Restricted == PolicyReaction.Disallow ||
                     dlpSettings.Unrestricted == PolicyReaction.Disallow)
                 {
-                    reasons.Add(Cache.CantChangeReason.ForbiddenByDLPPolicy);
+                    reasons.Add(Cache.CantChangeReason.DLPProhibited);
                 }
 
                 if (dlpSettings.Unclassified == PolicyReaction.Disallow)
                 {
-                    reasons.Add(Cache.CantChangeReason.ForbiddenByDLPUnscannedPolicy);
+                    reasons.Add(Cache.CantChangeReason.InDLPScanQueue);
                 }
             }
 
@@ -60,12 +60,12 @@ namespace Dordalor.Client.Sync
                     dlpSettings.Unrestricted == PolicyReaction.Disallow)
                 {
 
-                    reasons.Add(Cache.CantChangeReason.ForbiddenByAVSAndDLPPolicy);
+                    reasons.Add(Cache.CantChangeReason.ProhibitedByAVSAndDLP);
                 }
                 if (avsSettings.Unclassified == PolicyReaction.Disallow &&
                     dlpSettings.Unclassified == PolicyReaction.Disallow)
                 {
-                    reasons.Add(Cache.CantChangeReason.ForbiddenByAVSAndDLPUnscannedPolicy);
+                    reasons.Add(Cache.CantChangeReason.InAvsAndDlpScanQueue);
                 }
             }
 

@@ -829,17 +829,17 @@ namespace Dordalor.Client.Sync
             var dasPolicySettings = dasType == DasType.DLP ? syncPoint.DlpSettings : syncPoint.AvsSettings;
             switch (folderScanResult.DasScanResultType)
             {
-                case DasScanResultType.Restricted
+                case DasScanResultType.Sensitive
                     when dasPolicySettings.ShareFolder.Restricted == PolicyReaction.Disallow:
-                case DasScanResultType.Unrestricted
+                case DasScanResultType.Insensitive
                     when dasPolicySettings.ShareFolder.Unrestricted == PolicyReaction.Disallow:
                 case DasScanResultType.Unclassified
                     when dasPolicySettings.ShareFolder.Unclassified == PolicyReaction.Disallow:
                     return new PolicyProtectionStatus(dasType, folderScanResult.DasScanResultType,
                         PolicyProtectionState.Protected);
-                case DasScanResultType.Restricted
+                case DasScanResultType.Sensitive
                     when dasPolicySettings.ShareFolder.Restricted == PolicyReaction.Warn:
-                case DasScanResultType.Unrestricted
+                case DasScanResultType.Insensitive
                     when dasPolicySettings.ShareFolder.Unrestricted == PolicyReaction.Warn:
                 case DasScanResultType.Unclassified
                     when dasPolicySettings.ShareFolder.Unclassified == PolicyReaction.Warn:

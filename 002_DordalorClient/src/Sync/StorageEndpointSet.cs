@@ -744,11 +744,11 @@ namespace Dordalor.Client.Sync
                             // without a cloud id is added as a new file.
                             if (fixedTrackedFile.CloudFileId.HasValue)
                             {
-                                fixedTrackedFile = syncDataCacheModifier.UpdateRecord(fixedTrackedFile.SetSyncState(Cache.SyncState.WaitingForCloudFileVersionUpdate));
+                                fixedTrackedFile = syncDataCacheModifier.UpdateRecord(fixedTrackedFile.SetSyncState(Cache.SyncState.Updated));
                             }
                             else
                             {
-                                fixedTrackedFile = syncDataCacheModifier.UpdateRecord(fixedTrackedFile.SetSyncState(Cache.SyncState.WaitingForCloudFileAdd));
+                                fixedTrackedFile = syncDataCacheModifier.UpdateRecord(fixedTrackedFile.SetSyncState(Cache.SyncState.Added));
                             }
 
                             log.DebugFormat("Files updated for upload on retry", fixedTrackedFile);

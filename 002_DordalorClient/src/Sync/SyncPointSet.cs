@@ -307,7 +307,7 @@ namespace Dordalor.Client.Sync
             {
                 var checker = this.serviceLocator.ExternalMappedDriveChecker;
                 return this.Where(sp => sp.State.IsLocal() && sp.SyncPath != null && checker != null
-                                        && checker.CheckDriveType(sp.SyncPath) != DriveTypes.Internal).ToArray();
+                                        && checker.CheckDriveType(sp.SyncPath) != DriveTypes.Fixed).ToArray();
             }
         }
 

@@ -54,8 +54,8 @@ namespace Dordalor.Client.Upgrade
                         {
                             syncDataCacheModifier.UpdateRecord(
                                 trackedFile.SetSyncState(
-                                    SyncState.CouldntLocallyUpdate, 
-                                    CantChangeReason.CantUpload, 
+                                    SyncState.CantUpload, 
+                                    CantChangeReason.UserModifiedInReadOnlySyncPoint, 
                                     serviceLocator.GetUtcNow()));
                         }
                     });

@@ -338,7 +338,7 @@ namespace Dordalor.Client.Upgrade
                     null,
                     null,
                     null,
-                    Client.Cache.Favorite.No,
+                    Client.Cache.Favorite.None,
                     item.Attributes.AsItemFileAttributes(),
                     null,
                     null,
