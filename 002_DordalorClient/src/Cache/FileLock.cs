@@ -56,6 +56,16 @@ namespace Dordalor.Client.Cache
             this.OwnerAppName = ownerAppName;
         }
 
+        /// <summary>
+        /// The lock as the cloud returns it: the owner device's user, device, and app come from
+        /// the nested records when they are present.
+        /// </summary>
+        public FileLock(Rest.FileLock restFileLock)
+            : this(restFileLock.StartDateUtc, restFileLock.ExpiresAtUtc, restFileLock.OwnerUser?.Id,
+                restFileLock.OwnerDevice?.Id, restFileLock.OwnerApp?.Id, restFileLock.OwnerApp?.Name)
+        {
+        }
+
         public DateTime StartDateUtc
         {
             get;

@@ -17,6 +17,11 @@ namespace Dordalor.Client.Cache
         public static readonly string DIRECTORY_SEPARATOR = Path.DirectorySeparatorChar.ToString();
         private static readonly char[] DIRECTORY_SEPARATORS = {Path.DirectorySeparatorChar};
         private static readonly char[] VIRTUAL_DIRECTORY_SEPARATORS = {'\\'};
+        /// <summary>
+        /// The file a folder's shell settings (its icon) are kept in.
+        /// </summary>
+        public const string INI_FILENAME = Exclude.ExclusionSetBase.DESKTOP_INI_FILENAME;
+
         public const StringComparison NAME_COMPARISON = StringComparison.OrdinalIgnoreCase;
         public static readonly StringComparer NAME_COMPARER = StringComparer.OrdinalIgnoreCase;
 
@@ -220,6 +225,14 @@ namespace Dordalor.Client.Cache
         public string OriginalPath
         {
             get { return CalculateOriginalPath(); }
+        }
+
+        /// <summary>
+        /// The full path ending in a directory separator.
+        /// </summary>
+        public string AppendSeparator()
+        {
+            return OriginalPath.AppendSeparator();
         }
 
         /// <summary>

@@ -150,6 +150,24 @@ namespace Dordalor.Client.Cache
         /// </summary>
         public FileLock Lock { get; }
 
+        public override bool IsDeleted
+        {
+            get { return SyncState.IsDeleted(); }
+        }
+
+        public override long FileSystemFileId
+        {
+            get { return Id * 3; }
+        }
+
+        /// <summary>
+        /// A folder stands at the file's path, so the file is held back (CantChangeReason.ConflictingFolder).
+        /// </summary>
+        public bool HasConflictingFolder
+        {
+            get { return CantChangeReason == Cache.CantChangeReason.ConflictingFolder; }
+        }
+
         /// <summary>
         /// True when the cloud holds a version this file does not have locally, the file is active,
         /// no local content change is pending, and no earlier error stopped its download. Files
@@ -309,6 +327,91 @@ namespace Dordalor.Client.Cache
         public TrackedFile SetOldLocation(string oldName, long? oldParentId)
         {
             return Set(oldName: oldName, oldParentId: oldParentId);
+        }
+
+        /// <summary>
+        /// Sets the state with the local content fields, clearing or setting the cant-change
+        /// reason and the time it was seen.
+        /// </summary>
+        public TrackedFile Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState syncState, Sha256Hash? hash, long? length,
+            DateTime? lastWriteTimeUtc, long? versionId, CantChangeReason? cantChangeReason = null, DateTime? lastSyncErrorTimeUtc = null)
+        {
+            return Set(syncState: syncState, hash: hash, length: length, lastWriteTimeUtc: lastWriteTimeUtc, versionId: versionId,
+                cantChangeReason: cantChangeReason, lastSyncErrorTimeUtc: lastSyncErrorTimeUtc);
+        }
+
+        /// <summary>
+        /// Forgets the cloud copy: the cloud fields and the local version id that named it.
+        /// </summary>
+        public TrackedFile Set_CloudFields_VersionId_ToNull()
+        {
+            return Set(cloudFileId: (long?)null, cloudVersionId: (long?)null, cloudLength: (long?)null, cloudHash: (Sha256Hash?)null,
+                cloudLastWriteTimeUtc: (DateTime?)null, cloudDateAddedUtc: (DateTime?)null, versionId: (long?)null);
+        }
+
+        public TrackedFile SetCloudFileId(long? cloudFileId)
+        {
+            return Set(cloudFileId: cloudFileId);
+        }
+
+        public TrackedFile SetCloudVersionId(long? cloudVersionId)
+        {
+            return Set(cloudVersionId: cloudVersionId);
+        }
+
+        public TrackedFile SetCloudHash(Sha256Hash? cloudHash)
+        {
+            return Set(cloudHash: cloudHash);
+        }
+
+        public TrackedFile SetCloudLastWriteTimeUtc(DateTime? cloudLastWriteTimeUtc)
+        {
+            return Set(cloudLastWriteTimeUtc: cloudLastWriteTimeUtc);
+        }
+
+        public TrackedFile SetVersionId(long? versionId)
+        {
+            return Set(versionId: versionId);
+        }
+
+        public TrackedFile SetHash(Sha256Hash? hash)
+        {
+            return Set(hash: hash);
+        }
+
+        public TrackedFile SetDateAddedUtc(DateTime? dateAddedUtc)
+        {
+            return Set(dateAddedUtc: dateAddedUtc);
+        }
+
+        public TrackedFile SetLock(FileLock fileLock)
+        {
+            return Set(lockStartDateUtc: fileLock?.StartDateUtc, lockExpiresAtUtc: fileLock?.ExpiresAtUtc,
+                lockOwnerUserId: fileLock?.OwnerUserId, lockOwnerDeviceId: fileLock?.OwnerDeviceId,
+                lockOwnerAppId: fileLock?.OwnerAppId, lockOwnerAppName: fileLock?.OwnerAppName);
+        }
+
+        public TrackedFile Set_LockFields_ToNull()
+        {
+            return SetLock(null);
+        }
+
+        /// <summary>
+        /// Every field of the record, for logs that must show the whole state.
+        /// </summary>
+        public string ToVerboseString()
+        {
+            return string.Format(
+                "{0} (Id = {1}, ParentId = {2}, SyncPointId = {3}, SyncState = {4}, CantChangeReason = {5}, Active = {6}, " +
+                "CloudFileId = {7}, VersionId = {8}, CloudVersionId = {9}, Length = {10}, CloudLength = {11}, Hash = {12}, " +
+                "CloudHash = {13}, DownloadingHash = {14}, CreationTimeUtc = {15:o}, LastWriteTimeUtc = {16:o}, " +
+                "CloudLastWriteTimeUtc = {17:o}, LastSyncErrorTimeUtc = {18:o}, OldName = {19}, OldParentId = {20}, " +
+                "CloudMovedParentId = {21}, CloudMovedName = {22}, Favorite = {23}, ReplacedFileId = {24}, Lock = {25})",
+                SyncPath, Id, ParentId, SyncPointId, SyncState, CantChangeReason, Active,
+                CloudFileId, VersionId, CloudVersionId, Length, CloudLength, Hash,
+                CloudHash, DownloadingHash, CreationTimeUtc, LastWriteTimeUtc,
+                CloudLastWriteTimeUtc, LastSyncErrorTimeUtc, OldName, OldParentId,
+                CloudMovedParentId, CloudMovedName, Favorite, ReplacedFileId, Lock);
         }
 
         private static FileLock ConstructLock(DateTime? startDateUtc, DateTime? expiresAtUtc, Guid? ownerUserId,

@@ -17,7 +17,7 @@ namespace Dordalor.Client.Cache
 				VirtualPath = PathUtil.GetVirtualPath(uploadSubmitSyncPoint, cachedFile.SyncPath.ParentSyncPath),
 				FolderId = cachedFolder.CloudFolderId.Value,
 				FileId = cachedFile.CloudFileId ?? 0,
-				ClientVersionId = cachedFile.VersionId ?? 0
+				ClientVersionId = (int)(cachedFile.VersionId ?? 0)
 			};
 
 			// A deleted file sends only identity fields, so Length and LastWriteTimeUtc may be

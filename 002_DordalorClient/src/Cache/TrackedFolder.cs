@@ -75,6 +75,16 @@ namespace Dordalor.Client.Cache
 
         public MetaDataRecoveryReason? MetaDataRecoveryReason { get; }
 
+        public override bool IsDeleted
+        {
+            get { return SyncDirState.IsDeleted(); }
+        }
+
+        public override long FileSystemFileId
+        {
+            get { return Id * 3 + 1; }
+        }
+
         /// <summary>
         /// Returns a copy with every given argument changed; arguments left out keep their value.
         /// </summary>
@@ -147,6 +157,11 @@ namespace Dordalor.Client.Cache
         public TrackedFolder SetActive(ActiveState active)
         {
             return Set(active: active);
+        }
+
+        public TrackedFolder SetCloudFolderId(long? cloudFolderId)
+        {
+            return Set(cloudFolderId: cloudFolderId);
         }
 
         public TrackedFolder SetOldLocation(string oldName, long? oldParentId)

@@ -73,6 +73,26 @@ namespace Dordalor.Client.Cache
             get { return !string.IsNullOrEmpty(CloudMovedName) || CloudMovedParentId.HasValue; }
         }
 
+        /// <summary>
+        /// Name or parent kept from before a local move or rename the cloud has not yet been told of.
+        /// </summary>
+        public bool IsMovedLocally
+        {
+            get { return !string.IsNullOrEmpty(OldName) || OldParentId.HasValue; }
+        }
+
+        /// <summary>
+        /// Removed from disk, whether or not the removal is confirmed.
+        /// </summary>
+        public abstract bool IsDeleted { get; }
+
+        /// <summary>
+        /// The id the drive gives the item. Files and folders are stored in separate tables, so
+        /// their record ids are spread over every third number (files at Id * 3, folders at
+        /// Id * 3 + 1), leaving Id * 3 + SyncPointLink.ID_OFFSET to the sync point links.
+        /// </summary>
+        public abstract long FileSystemFileId { get; }
+
         public DateTime CreationTimeUtc { get; }
 
         public DateTime? LastWriteTimeUtc { get; }

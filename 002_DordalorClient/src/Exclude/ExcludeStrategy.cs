@@ -17,9 +17,10 @@ namespace Dordalor.Client.Exclude
         {
             // Decides exclusion now but only publishes a message; folders and files go to separate
             // channels so subscribers can treat subtrees differently.
-            var excludeIt = exclusionSet.Excludes( syncPath );
+            var isDirectory = serviceLocator.IO.FileSystem.IsDirectory(syncPath.OriginalPath);
+            var excludeIt = exclusionSet.Excludes( syncPath, isDirectory );
 
-            if( serviceLocator.IO.FileSystem.IsDirectory(syncPath.OriginalPath) )
+            if( isDirectory )
             {
                 var message = new FolderExclusionMessage(syncPath, excludeIt);
                 serviceLocator.Exclude.FolderExclusionMessage.Publish(message);    

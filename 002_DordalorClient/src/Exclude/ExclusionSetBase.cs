@@ -301,7 +301,7 @@ namespace Dordalor.Client.Exclude
                 case ExclusionType.Regex:
                     return new RegexExclusion(serviceLocator, id, mandatory, pattern);
                 default:
-                    throw new DataAccessException(string.Format(Strings.ExceptionUnknownXmlExclusionType, exclusionType));
+                    throw new IO.DataStore.DataAccessException(string.Format(Strings.ExceptionUnknownXmlExclusionType, exclusionType));
             }
         }
 

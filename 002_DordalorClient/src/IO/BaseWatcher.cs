@@ -4,6 +4,7 @@ using log4net;
 using Retlang.Fibers;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
+using Retlang.Channels;
 
 namespace Dordalor.Client.IO
 {

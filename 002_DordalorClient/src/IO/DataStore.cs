@@ -276,7 +276,7 @@ namespace Dordalor.Client.IO
 
                     PRAGMA user_version = {1};",
 					DATABASE_PAGE_SIZE,
-					602005);
+					DataStoreUpgrader.LAST_VERSION);
 				command.ExecuteNonQuery();
 			}
 		}

@@ -29,7 +29,7 @@ namespace Dordalor.Client.IO
             this.serviceLocator = serviceLocator;
             this.path = serviceLocator.Paths.DbPath;
 
-            this.settings = serviceLocator.Settings;
+            this.settings = serviceLocator.Settings.RegistrySettings;
             var dbCacheSize = settings.DatabaseCacheSize;
 
             if (dbCacheSize != null)

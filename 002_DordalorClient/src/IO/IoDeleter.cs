@@ -6,6 +6,7 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
+using lr = Dordalor.Client.Properties.Resources;
 
 namespace Dordalor.Client.IO
 {

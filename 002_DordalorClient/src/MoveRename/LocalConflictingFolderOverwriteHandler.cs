@@ -241,7 +241,7 @@ namespace Dordalor.Client.MoveRename
                 SyncPath newSyncPath = destinationParentFolder.SyncPath.Append(sourceFile.SyncPath.OriginalName);
 
                 // Create file at new location
-                TrackedFile newTrackedFile = syncDataCacheModifier.CreateFileRecord(syncPoint, newSyncPath, SyncState.DirtyCloudUpdatesAndLocalChanges, null, null, default(long?), ActiveState.True, sourceFile.CreationTimeUtc, null, null, sourceFile.CloudFileId, sourceFile.CloudVersionId, sourceFile.CloudLength, sourceFile.CloudHash, sourceFile.CloudLastWriteTimeUtc, default(DateTime?), sourceFile.CloudDateAddedUtc, null, null, null, default(long?), default(long?), default(long?), null, Favorite.None, ItemFileAttributes.None, serviceLocator.GetUtcNow(), default(DateTime?), default(DateTime?), default(DateTime?), default(Guid?), default(Guid?), default(Guid?), null);
+                TrackedFile newTrackedFile = syncDataCacheModifier.CreateFileRecord(syncPoint, newSyncPath, SyncState.CheckIfUpdated, null, null, default(long?), ActiveState.True, sourceFile.CreationTimeUtc, null, null, sourceFile.CloudFileId, sourceFile.CloudVersionId, sourceFile.CloudLength, sourceFile.CloudHash, sourceFile.CloudLastWriteTimeUtc, default(DateTime?), sourceFile.CloudDateAddedUtc, null, null, null, default(long?), default(long?), default(long?), null, Favorite.None, ItemFileAttributes.None, serviceLocator.GetUtcNow(), default(DateTime?), default(DateTime?), default(DateTime?), default(Guid?), default(Guid?), default(Guid?), null);
 
                 trackedItemsToDownload.Add(newTrackedFile);
             }

@@ -21,11 +21,11 @@ namespace Dordalor.Client.Scan {
             // The order is existence, then reparse point, then attributes. A missing directory is
             // reported as DoesNotExist before its attributes are read.
             if (!directoryAdapter.Exists) {
-                cantSyncWithCloudReason = Strings.DirectoryDoesNotExist();
+                cantSyncWithCloudReason = Strings.DirectoryDoesNotExist;
                 return Dordalor.Client.Scan.CanAddDirectory.DoesNotExist;
             }
             if (directoryAdapter.IsReparsePoint) {
-                cantSyncWithCloudReason = Strings.DirectoryIsReparsePoint();
+                cantSyncWithCloudReason = Strings.DirectoryIsReparsePoint;
                 return Dordalor.Client.Scan.CanAddDirectory.ReparsePoint;
             }
             a = CheckNotFileByAttributes(directoryAdapter.FileAttributes, out cantChangeDirReason, out cantSyncWithCloudReason);
@@ -58,7 +58,7 @@ namespace Dordalor.Client.Scan {
             // also special, the default location or a sync point. The true argument marks a
             // directory; the file checks pass false.
             if (exclusionSet.Excludes(syncPath, true, out b)) {
-                cantSyncWithCloudReason = string.Format(Strings.DirectoryExcludedFormat(), (object)string.Join(Strings.ExclusionSeparator(), System.Linq.Enumerable.ToArray<string>(b)));
+                cantSyncWithCloudReason = string.Format(Strings.DirectoryExcludedFormat, (object)string.Join(Strings.ExclusionSeparator, System.Linq.Enumerable.ToArray<string>(b)));
                 cantChangeDirReason = new System.Nullable<Dordalor.Client.Cache.CantChangeDirReason>(Dordalor.Client.Cache.CantChangeDirReason.Excluded);
                 return Dordalor.Client.Scan.CanAddDirectory.CanAddButCantUpload;
             }
@@ -68,7 +68,7 @@ namespace Dordalor.Client.Scan {
                 return Dordalor.Client.Scan.CanAddDirectory.SpecialPath;
             }
             if (settings.DefaultSyncPointLocation == syncPath) {
-                cantSyncWithCloudReason = Strings.DirectoryIsDefaultSyncPointLocation();
+                cantSyncWithCloudReason = Strings.DirectoryIsDefaultSyncPointLocation;
                 return Dordalor.Client.Scan.CanAddDirectory.DefaultSyncpointLocation;
             }
             // Only sync points in a mapped state count here. An unmapped sync point at the same
@@ -76,7 +76,7 @@ namespace Dordalor.Client.Scan {
             if (System.Linq.Enumerable.Any<Dordalor.Client.Sync.SyncPoint>((System.Collections.Generic.IEnumerable<Dordalor.Client.Sync.SyncPoint>)serviceLocator.Sync.SyncPointSet, new System.Func<Dordalor.Client.Sync.SyncPoint, bool>((Dordalor.Client.Sync.SyncPoint sp) => {
                 return Dordalor.Client.Sync.SyncPointStateEx.IsMapped(sp.State) && sp.SyncPath == syncPath;
             } ))) {
-                cantSyncWithCloudReason = Strings.DirectoryIsSyncPoint();
+                cantSyncWithCloudReason = Strings.DirectoryIsSyncPoint;
                 return Dordalor.Client.Scan.CanAddDirectory.Embedded;
             }
             // On success the reason here is null. Both public callers replace it with string.Empty
@@ -89,7 +89,7 @@ namespace Dordalor.Client.Scan {
             // Any attribute value without the Directory flag, including zero, is rejected as not a
             // directory.
             if ((fileAttributes & System.IO.FileAttributes.Directory) != System.IO.FileAttributes.Directory) {
-                cantSyncWithCloudReason = Strings.NotADirectory();
+                cantSyncWithCloudReason = Strings.NotADirectory;
                 return Dordalor.Client.Scan.CanAddDirectory.IsNotDirectory;
             }
             cantSyncWithCloudReason = string.Empty;
@@ -103,7 +103,7 @@ namespace Dordalor.Client.Scan {
                 // 249 characters gives CanAddButCantUpload with PathTooLong. Paths of exactly 248
                 // or 260 characters still count as missing.
                 if (fileAdapter.SyncPath.ParentSyncPath.Length > WINDOWS_DIRECTORY_PATH_MAX_LENGTH || fileAdapter.SyncPath.Length > WINDOWS_FILE_PATH_MAX_LENGTH) {
-                    cantSyncWithCloudReason = Strings.PathTooLong();
+                    cantSyncWithCloudReason = Strings.PathTooLong;
                     cantChangeReason = new System.Nullable<Dordalor.Client.Cache.CantChangeReason>(Dordalor.Client.Cache.CantChangeReason.PathTooLong);
                     return Dordalor.Client.Scan.CanAddFile.CanAddButCantUpload;
                 }
@@ -116,7 +116,7 @@ namespace Dordalor.Client.Scan {
             if (exclusionSet.Excludes(fileAdapter.SyncPath, false, out a)) {
                 // File exclusion reasons are built by concatenation, while directory reasons go
                 // through a format string.
-                cantSyncWithCloudReason = Strings.FileExcluded() + Extensions.Join(a, Strings.ExclusionSeparator());
+                cantSyncWithCloudReason = Strings.FileExcluded + Extensions.Join(a, Strings.ExclusionSeparator);
                 cantChangeReason = new System.Nullable<Dordalor.Client.Cache.CantChangeReason>(Dordalor.Client.Cache.CantChangeReason.Excluded);
                 return Dordalor.Client.Scan.CanAddFile.CanAddButCantUpload;
             }
@@ -126,16 +126,16 @@ namespace Dordalor.Client.Scan {
             try {
                 b = fileAdapter.Exists;
             } catch (System.IO.PathTooLongException) {
-                cantSyncWithCloudReason = Strings.PathTooLong();
+                cantSyncWithCloudReason = Strings.PathTooLong;
                 cantChangeReason = new System.Nullable<Dordalor.Client.Cache.CantChangeReason>(Dordalor.Client.Cache.CantChangeReason.PathTooLong);
                 return Dordalor.Client.Scan.CanAddFile.CanAddButCantUpload;
             }
             if (!b) {
-                cantSyncWithCloudReason = Strings.FileDoesNotExist();
+                cantSyncWithCloudReason = Strings.FileDoesNotExist;
                 return Dordalor.Client.Scan.CanAddFile.DoesNotExist;
             }
             if (fileAdapter.IsReparsePoint) {
-                cantSyncWithCloudReason = Strings.FileIsReparsePoint();
+                cantSyncWithCloudReason = Strings.FileIsReparsePoint;
                 return Dordalor.Client.Scan.CanAddFile.ReparsePoint;
             }
             return CheckNotDirectoryByAttributes(fileAdapter.FileAttributes, out cantChangeReason, out cantSyncWithCloudReason);
@@ -148,7 +148,7 @@ namespace Dordalor.Client.Scan {
             cantChangeReason = default(System.Nullable<Dordalor.Client.Cache.CantChangeReason>);
             System.Collections.Generic.IEnumerable<string> a;
             if (exclusionSet.Excludes(syncPath, false, out a)) {
-                cantSyncWithCloudReason = Strings.FileExcluded() + Extensions.Join(a, Strings.ExclusionSeparator());
+                cantSyncWithCloudReason = Strings.FileExcluded + Extensions.Join(a, Strings.ExclusionSeparator);
                 cantChangeReason = new System.Nullable<Dordalor.Client.Cache.CantChangeReason>(Dordalor.Client.Cache.CantChangeReason.Excluded);
                 return Dordalor.Client.Scan.CanAddFile.CanAddButCantUpload;
             }
@@ -158,7 +158,7 @@ namespace Dordalor.Client.Scan {
             cantChangeReason = default(System.Nullable<Dordalor.Client.Cache.CantChangeReason>);
             // A set Directory flag rejects the entry as a file, even when other flags are present.
             if ((fileAttributes & System.IO.FileAttributes.Directory) == System.IO.FileAttributes.Directory) {
-                cantSyncWithCloudReason = Strings.FileIsDirectory();
+                cantSyncWithCloudReason = Strings.FileIsDirectory;
                 cantChangeReason = new System.Nullable<Dordalor.Client.Cache.CantChangeReason>(Dordalor.Client.Cache.CantChangeReason.ConflictingFolder);
                 return Dordalor.Client.Scan.CanAddFile.Directory;
             }

@@ -140,7 +140,7 @@ namespace Dordalor.Client.Sync
             exclusion = null;
             // Check if we have an exclude rule blocking it, or give us one if we make it through the gauntlet
             foreach ( Exclusion e in this.serviceLocator.Exclude.ExclusionSet.Where(
-                e => ( e is DirectoryExclusion || e is RegexExclusion ) && e.Excludes( syncPath ) ) )
+                e => ( e is DirectoryExclusion || e is RegexExclusion ) && e.Excludes( syncPath, true ) ) )
             {
                 DirectoryExclusion de = e as DirectoryExclusion;
                 // An exclusion on exactly this folder blocks only when it is mandatory. A
