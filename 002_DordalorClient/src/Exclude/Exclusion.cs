@@ -25,6 +25,12 @@ namespace Dordalor.Client.Exclude
 
         public bool CanDelete { get; }
 
+        /// <summary>
+        /// A built-in rule of this platform (ExclusionSetBase.ConstructPlatformSpecificBuiltInExclusions),
+        /// as opposed to one of the user, the administrator or every platform.
+        /// </summary>
+        public bool IsPlatformSpecific { get; internal set; }
+
         public abstract ExclusionType ExclusionType { get; }
 
         /// <summary>

@@ -101,7 +101,11 @@ namespace Dordalor.Client.Exclude
             // Global entries take the first built-in ids, then platform-independent ones, then
             // platform-specific ones, so each id depends on this order.
             platformBuiltInExclusions.AddRange(ConstructPlatformIndependentBuiltInExclusions());
-            platformBuiltInExclusions.AddRange(ConstructPlatformSpecificBuiltInExclusions());
+            foreach (var platformSpecificExclusion in ConstructPlatformSpecificBuiltInExclusions())
+            {
+                platformSpecificExclusion.IsPlatformSpecific = true;
+                platformBuiltInExclusions.Add(platformSpecificExclusion);
+            }
             builtInExclusions.AddRange(platformBuiltInExclusions);
             // The dictionary must exist before ExclusionsReady is published, since enumeration and
             // every query read it.

@@ -383,6 +383,36 @@ namespace Dordalor.Client.Sync
             };
         }
 
+        /// <summary>
+        /// Compares every public property with the other sync point's, collections item by item.
+        /// The names of the properties that differ come back in changedProperties, which is null
+        /// when none differ.
+        /// </summary>
+        public bool DeepCompare(SyncPoint other, out List<string> changedProperties)
+        {
+            changedProperties = null;
+            foreach (var property in typeof(SyncPoint).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+            {
+                if (property.GetIndexParameters().Length > 0)
+                {
+                    continue;
+                }
+
+                var value = property.GetValue(this);
+                var otherValue = other == null ? null : property.GetValue(other);
+                var sequence = value as System.Collections.IEnumerable;
+                var otherSequence = otherValue as System.Collections.IEnumerable;
+                bool same = sequence != null && otherSequence != null && !(value is string)
+                    ? sequence.Cast<object>().SequenceEqual(otherSequence.Cast<object>())
+                    : Equals(value, otherValue);
+                if (!same)
+                {
+                    (changedProperties ?? (changedProperties = new List<string>())).Add(property.Name);
+                }
+            }
+            return changedProperties == null;
+        }
+
         public override string ToString()
         {
             return string.Format("{0} (Id = {1}, State = {2})", Name, Id, State);

@@ -324,7 +324,7 @@ namespace Dordalor.Client.Sync
         {
             var all = this.ToArray();
             var descendents = new List<SyncPoint>();
-            var parents = new Queue<SyncPointId>(new[] { parentSyncPoint.Id });
+            var parents = new System.Collections.Generic.Queue<SyncPointId>(new[] { parentSyncPoint.Id });
             while (parents.Count > 0)
             {
                 var parentId = parents.Dequeue();
@@ -423,7 +423,7 @@ namespace Dordalor.Client.Sync
             var cache = this.serviceLocator.Cache.SyncDataCache;
             if (cache != null && syncPoint.SyncPath != null)
             {
-                cache.TryGetDirectory(syncPoint.Id, syncPoint.SyncPath, out rootFolder);
+                cache.TryGetDirectory(syncPoint, syncPoint.SyncPath, out rootFolder);
             }
             return rootFolder;
         }
@@ -438,8 +438,9 @@ namespace Dordalor.Client.Sync
 
         private Guid? CurrentUserId()
         {
-            var token = this.serviceLocator.Sync.Session == null ? null : this.serviceLocator.Sync.Session.Token;
-            return token == null || token.User == null ? (Guid?)null : token.User.Id;
+            // The signed-in user's id is kept in the settings; an empty id means nobody is signed in.
+            var userId = this.serviceLocator.Settings.RegistrySettings.UserId;
+            return userId == Guid.Empty ? (Guid?)null : userId;
         }
 
         private bool IsCurrentUser(Guid ownerId)
