@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Exclude;
 
@@ -29,7 +31,20 @@ namespace Dordalor.Client.Sync
             Exclusion = exclusion;
         }
 
+        /// <summary>
+        /// Mapping syncPoint at syncPath was refused; the sync points in the way are listed, the
+        /// first of them also as ConflictingSyncPoint.
+        /// </summary>
+        public CantCreateSyncpointException(CanMapAtPathStatus reason, SyncPoint syncPoint, SyncPath syncPath, IReadOnlyList<SyncPoint> conflictingSyncPoints)
+            : this(syncPath, reason, conflictingSyncPoints?.FirstOrDefault())
+        {
+            SyncPoint = syncPoint;
+            ConflictingSyncPoints = conflictingSyncPoints;
+        }
+
         public SyncPath SyncPath { get; }
+        public SyncPoint SyncPoint { get; }
+        public IReadOnlyList<SyncPoint> ConflictingSyncPoints { get; }
         public CanMapAtPathStatus Reason { get; }
         public SyncPoint ConflictingSyncPoint { get; }
         public Exclusion Exclusion { get; }

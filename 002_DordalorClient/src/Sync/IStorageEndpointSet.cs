@@ -7,10 +7,10 @@ namespace Dordalor.Client.Sync
     {
         void StartState();
         /// <summary>
-        /// The getNow flag asks for the lookup to happen at once rather than being left until
+        /// The forceUpdate flag asks for the lookup to happen at once rather than being left until
         /// later.
         /// </summary>
-        void TryGetStorageEndpoints(int regionalOrchestrationLayerId, bool getNow);
+        void TryGetStorageEndpoints(int regionalOrchestrationLayerId, bool forceUpdate);
         bool TryGetStorageEndpoint(Guid storageEndpointId, out StorageEndpoint storageEndpoint);
         /// <summary>
         /// Unlike TryGetStorageEndpoint, this call may block until the endpoint holds a token.

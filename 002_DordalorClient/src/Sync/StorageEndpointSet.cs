@@ -367,11 +367,11 @@ namespace Dordalor.Client.Sync
             }
         }
 
-        public void TryGetStorageEndpoints(int regionalOrchestrationLayerId, bool getNow)
+        public void TryGetStorageEndpoints(int regionalOrchestrationLayerId, bool forceUpdate)
         {
             // A ROL not seen before gets a new getter with no endpoints, so this call can add ROLs
             // to the set.
-            endpointGetters.GetOrAdd(regionalOrchestrationLayerId, _ => new StorageEndpointGetter(serviceLocator, regionalOrchestrationLayerId, null)).TryGetStorageEndpoints(getNow);
+            endpointGetters.GetOrAdd(regionalOrchestrationLayerId, _ => new StorageEndpointGetter(serviceLocator, regionalOrchestrationLayerId, null)).TryGetStorageEndpoints(forceUpdate);
         }
         public bool TryGetStorageEndpoint(Guid storageEndpointId, out StorageEndpoint storageEndpoint)
         {

@@ -1000,7 +1000,7 @@ namespace Dordalor.Client.Sync
                 return syncPoint.SyncPath.OriginalName;
             }
             string baseName = this.serviceLocator.Platform.RemoveInvalidFilenameCharacters( syncPoint.Name );
-            Policy companyPolicy;
+            Dordalor.Client.Policy companyPolicy;
             // The owner suffix is added only when a company policy is available. Without a session
             // policy, the plain cleaned name is used.
             if ( !syncPoint.IsCurrentUserOwner && this.serviceLocator.Sync.Session.TryGetCompanyPolicy( out companyPolicy ) && companyPolicy.IncludeOwnerInFolderNamePolicy != Rest.IncludeOwnerInFolderNamePolicy.Ignored )
@@ -1170,7 +1170,7 @@ namespace Dordalor.Client.Sync
                 IFileAdapter localFile;
                 CantChangeReason? cantReason;
                 // can't check other syncstates for CantUpload because they can't be uploaded in normal circumstances
-                if ( storageEndpoint != null && tf.SyncState == SyncState.Added && this.serviceLocator.Upload.UploadStrategy.CanUpload( tf, storageEndpoint, out localFile, out cantReason ) != CanUploadResult.True )
+                if ( storageEndpoint != null && tf.SyncState == SyncState.Added && this.serviceLocator.Upload.UploadStrategy.CanUpload( tf, storageEndpoint, out localFile, out cantReason ) != Upload.CanUpload.True )
                 {
                     return true;
                 }
