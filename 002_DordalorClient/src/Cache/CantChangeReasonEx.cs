@@ -44,5 +44,21 @@ namespace Dordalor.Client.Cache
                 CantChangeReason.InAVSScanQueue,
                 CantChangeReason.InAvsAndDlpScanQueue);
         }
+    
+        /// <summary>
+        /// Held back by a DLP or AVS policy: prohibited, classified as sensitive, or waiting for the
+        /// policy scan.
+        /// </summary>
+        public static bool IsFlaggedByPolicy(this CantChangeReason? cantChangeReason)
+        {
+            return cantChangeReason != null && cantChangeReason.Value.IsAny(
+                CantChangeReason.DLPProhibited,
+                CantChangeReason.AVSProhibited,
+                CantChangeReason.ProhibitedByAVSAndDLP,
+                CantChangeReason.FileIsSensitive,
+                CantChangeReason.InDLPScanQueue,
+                CantChangeReason.InAVSScanQueue,
+                CantChangeReason.InAvsAndDlpScanQueue);
+        }
     }
 }

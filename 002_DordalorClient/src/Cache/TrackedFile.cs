@@ -374,6 +374,26 @@ namespace Dordalor.Client.Cache
             return Set(versionId: versionId);
         }
 
+        public TrackedFile SetLength(long? length)
+        {
+            return Set(length: length);
+        }
+
+        public TrackedFile SetLastWriteTimeUtc(DateTime? lastWriteTimeUtc)
+        {
+            return Set(lastWriteTimeUtc: lastWriteTimeUtc);
+        }
+
+        public TrackedFile SetETag(string eTag)
+        {
+            return Set(eTag: eTag);
+        }
+
+        public TrackedFile SetDownloadingHash(Sha256Hash? downloadingHash)
+        {
+            return Set(downloadingHash: downloadingHash);
+        }
+
         public TrackedFile SetHash(Sha256Hash? hash)
         {
             return Set(hash: hash);
