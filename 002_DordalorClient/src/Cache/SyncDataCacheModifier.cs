@@ -9,6 +9,7 @@ using Dordalor.Client.Hash;
 using Dordalor.Client.IO;
 using Dordalor.Client.Sync;
 using static Dordalor.Client.Cache.SyncDataCache;
+using static Dordalor.Client.IO.DataStore;
 using Dordalor.Client.Resources;
 
 namespace Dordalor.Client.Cache {
