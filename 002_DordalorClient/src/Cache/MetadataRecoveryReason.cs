@@ -64,6 +64,18 @@ namespace Dordalor.Client.Cache
         /// <summary>
         /// A streamed drive sync point: its root is marked and its metadata is loaded when accessed.
         /// </summary>
-        NativeSDKAccessRequired
+        NativeSDKAccessRequired,
+        /// <summary>
+        /// The metadata was left unloaded by the metadata streaming policy.
+        /// </summary>
+        SkippedMetaDataNotLoaded,
+        /// <summary>
+        /// The metadata was left unloaded by the metadata streaming policy and is to be repaired.
+        /// </summary>
+        RepairMetaDataNotLoaded,
+        /// <summary>
+        /// Why the metadata isn't loaded is not known.
+        /// </summary>
+        Unknown
     }
 }

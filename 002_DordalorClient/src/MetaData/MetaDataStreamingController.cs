@@ -107,7 +107,7 @@ namespace Dordalor.Client.MetaData
             {
                 log.Info("New policy is switched on for metadata streaming");
                 trackedFoldersToUpdateMetaDataRecoveryReason = syncDataCache
-                    .GetFoldersByMetaDataRecoveryReason(MetaDataRecoveryReason.None)
+                    .GetFoldersByMetaDataRecoveryReason(null)
                     .Where(f => f.SyncPath.IsContainedWithin(driveHandler.SyncPath))
                     .ToArray();
             }

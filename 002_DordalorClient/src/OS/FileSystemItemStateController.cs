@@ -974,7 +974,7 @@ namespace Dordalor.Client.OS
             return trackedFolder.SyncDirState == SyncDirState.Synchronized
                 && !trackedFolder.IsMovedInCloud
                 && trackedFolder.IsActive
-                && !trackedFolder.MetaDataRecoveryReason.IsAny(MetaDataRecoveryReason.Unknown, MetaDataRecoveryReason.LazyLoaded);
+                && !trackedFolder.MetaDataRecoveryReason.IsAny(MetaDataRecoveryReason.Unknown, MetaDataRecoveryReason.NativeSDKAccessRequired);
         }
 
         private bool IsInCloudByItself(TrackedFolder trackedFolder)

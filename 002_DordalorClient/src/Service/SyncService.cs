@@ -932,7 +932,7 @@ namespace Dordalor.Client.Service
         /// </summary>
         private bool VerifyCanExcludeOrNotify(string path, bool isDirectory)
         {
-            ExclusionType exclusionType = isDirectory ? ExclusionType.Folder : ExclusionType.File;
+            ExclusionType exclusionType = isDirectory ? ExclusionType.IndividualFolder : ExclusionType.IndividualFile;
             var canExcludeFile = CanExclude(path, exclusionType);
             switch (canExcludeFile)
             {

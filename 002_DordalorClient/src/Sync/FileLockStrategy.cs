@@ -120,7 +120,7 @@ namespace Dordalor.Client.Sync
                         }
                         else if (recheckedCanChangeFileLock == Sync.CanChangeFileLock.SyncPointReadonly)
                         {
-                            if (updatedTrackedFile.Lock.GetOrigin(serviceLocator) == FileLockOrigin.Plugin)
+                            if (updatedTrackedFile.Lock.GetOrigin(serviceLocator) == FileLockOrigin.MeOnThisDevice)
                             {
                                 var oldFileLock = updatedTrackedFile.Lock;
                                 var unlockedTrackedFile = syncDataCacheModifier.UpdateRecord(updatedTrackedFile.Set_LockFields_ToNull());
@@ -533,7 +533,7 @@ namespace Dordalor.Client.Sync
             // return SyncPointReadonly.
             if (reason == Sync.CanChangeFileLock.SyncPointReadonly && trackedFile.Lock != null)
             {
-                if (trackedFile.Lock.GetOrigin(serviceLocator) == FileLockOrigin.Plugin)
+                if (trackedFile.Lock.GetOrigin(serviceLocator) == FileLockOrigin.MeOnThisDevice)
                 {
                     return Sync.CanChangeFileLock.True;
                 }
