@@ -122,7 +122,7 @@ public class DownloadStream : Stream
             return 0;
         }
 
-        int result = readWriter.ReadOrBlock(buffer, position, offset, count);
+        int result = readWriter.ReadOrBlock(buffer, position, offset, count, 0);
         position += count;
         return result;
     }

@@ -84,7 +84,7 @@ namespace Dordalor.Client.Drive
 
             public override string ToString()
             {
-                return string.Format(LocalizationImp.g.awv.pni(),
+                return string.Format(g.awv.pni(),
                     TrackedFile, LocalLength, TrackedFile.LastAccessTimeUtc, CanRemoveFromCache);
             }
 
@@ -119,7 +119,7 @@ namespace Dordalor.Client.Drive
             var driveCacheDirectory = serviceLocator.IO.FileSystemAdapter.GetDirectory(driveCacheSyncPath);
             if (!driveCacheDirectory.Exists)
             {
-                log.InfoFormat(LocalizationImp.g.awv.owa(), driveCacheSyncPath);
+                log.InfoFormat(g.awv.owa(), driveCacheSyncPath);
                 driveCacheDirectory.Create();
             }
 
@@ -214,7 +214,7 @@ namespace Dordalor.Client.Drive
             }
 
             serviceLocator.IO.Fiber.Enqueue(
-                LocalizationImp.g.awv.owb(),
+                g.awv.owb(),
                 () =>
                 {
                     var startTime = serviceLocator.GetUtcNow();
@@ -234,7 +234,7 @@ namespace Dordalor.Client.Drive
                     // cleaning again at once. Example: limit 1000 MB, cached 1100 MB gives 1100 -
                     // (1000 - 50) = 150 MB to free.
                     var requiredSpace = (long)(actualSize - (CacheLimit - CacheLimit * CLEAN_CACHE_EXTRA_PART));
-                    log.InfoFormat(LocalizationImp.g.awv.pnj(), requiredSpace, actualSize, CacheLimit);
+                    log.InfoFormat(g.awv.pnj(), requiredSpace, actualSize, CacheLimit);
 
                     long sizeCleaned = 0;
 
@@ -261,17 +261,17 @@ namespace Dordalor.Client.Drive
                                 // fiber from being held too long.
                                 if ((sizeCleaned >= requiredSpace) | isTooLong)
                                 {
-                                    log.InfoFormat(LocalizationImp.g.awv.pnk(), sizeCleaned, elapsedTime.TotalMilliseconds);
+                                    log.InfoFormat(g.awv.pnk(), sizeCleaned, elapsedTime.TotalMilliseconds);
                                     if (isTooLong)
                                     {
-                                        log.Info(LocalizationImp.g.awv.pnl());
+                                        log.Info(g.awv.pnl());
                                         cleanCacheRequired.Publish(null);
                                     }
                                     return;
                                 }
                             }
 
-                            log.WarnFormat(LocalizationImp.g.awv.pnm(),
+                            log.WarnFormat(g.awv.pnm(),
                                 sizeCleaned, requiredSpace, elapsedTime.TotalMilliseconds);
                         });
                 });
@@ -285,7 +285,7 @@ namespace Dordalor.Client.Drive
             }
 
             serviceLocator.IO.Fiber.LockAndRun(
-                string.Format(LocalizationImp.g.awv.owc(), syncPath),
+                string.Format(g.awv.owc(), syncPath),
                 () => serviceLocator.Cache.SyncDataCache.ModifySyncData(
                     syncDataCacheModifier =>
                     {
@@ -305,7 +305,7 @@ namespace Dordalor.Client.Drive
                             return;
                         }
 
-                        log.DebugFormat(LocalizationImp.g.awv.pnn(), syncPath);
+                        log.DebugFormat(g.awv.pnn(), syncPath);
                     }));
         }
 
@@ -315,7 +315,7 @@ namespace Dordalor.Client.Drive
             // is updated then.
             if (openedFileIds.Contains(trackedFile.Id))
             {
-                log.DebugFormat(LocalizationImp.g.awv.owd(), trackedFile.SyncPath);
+                log.DebugFormat(g.awv.owd(), trackedFile.SyncPath);
                 // The ID is added through ThreadEx.CopyModify rather than by editing the list in
                 // place.
                 ThreadEx.CopyModify(ref fileIdsToRemoveFromCache, d => d.Add(trackedFile.Id));
@@ -341,7 +341,7 @@ namespace Dordalor.Client.Drive
 
         public void RemoveFromCache(ISyncDataCacheModifier syncDataCacheModifier, TrackedFolder trackedFolder)
         {
-            log.InfoFormat(LocalizationImp.g.awv.owe(), trackedFolder.SyncPath);
+            log.InfoFormat(g.awv.owe(), trackedFolder.SyncPath);
             // Each folder's files are removed before its cache directory is deleted.
             foreach (var subfolder in trackedFolder.Flatten(
                 tf => syncDataCacheModifier.GetSubDirectoriesInFolder(tf.Id)))
@@ -358,7 +358,7 @@ namespace Dordalor.Client.Drive
                     trackedFolderDirectory.Delete();
                 }
             }
-            log.InfoFormat(LocalizationImp.g.awv.owf(), trackedFolder.SyncPath);
+            log.InfoFormat(g.awv.owf(), trackedFolder.SyncPath);
         }
 
         private bool IsCountedAgainstCacheSize(TrackedFile trackedFile)
@@ -373,7 +373,7 @@ namespace Dordalor.Client.Drive
             var fileAdapter = serviceLocator.IO.FileSystemAdapter.GetFile(fileSyncPath);
             if (fileAdapter.Exists)
             {
-                log.InfoFormat(LocalizationImp.g.awv.owg(), trackedFile.SyncPath);
+                log.InfoFormat(g.awv.owg(), trackedFile.SyncPath);
                 fileAdapter.Delete();
                 return true;
             }
@@ -420,7 +420,7 @@ namespace Dordalor.Client.Drive
                 // eligibility is checked again.
                 if (!trackedFileInCache.CanRemoveFromCache)
                 {
-                    log.InfoFormat(LocalizationImp.g.awv.owh(), trackedFile);
+                    log.InfoFormat(g.awv.owh(), trackedFile);
                     return;
                 }
 
@@ -494,14 +494,14 @@ namespace Dordalor.Client.Drive
         public SyncPath GetPathInCache(TrackedItem item)
         {
             // The cache name depends only on the item type and ID, not on its sync path.
-            var fileName = (item is TrackedFolder ? LocalizationImp.g.awv.owi() : LocalizationImp.g.awv.itj()) + item.Id;
+            var fileName = (item is TrackedFolder ? g.awv.owi() : g.awv.itj()) + item.Id;
             return driveCacheSyncPath.Append(fileName);
         }
 
         public SyncPath GetThumbnailPathInCache(TrackedFile trackedFile)
         {
             return driveCacheSyncPath.Append(
-                string.Format(LocalizationImp.g.awv.owj(), trackedFile.Id));
+                string.Format(g.awv.owj(), trackedFile.Id));
         }
 
         public bool TryGetLengthInCache(TrackedFile trackedFile, out long lengthInCache)

@@ -24,6 +24,8 @@ using Dordalor.Client.Certificates;
 using Dordalor.Client.Threading;
 using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+using PathNotFoundException = Dordalor.Client.IO.DataStore.PathNotFoundException;
+using Language = Dordalor.Client.Resources.Strings;
 
 namespace Dordalor.Client.Drive
 {
@@ -267,7 +269,7 @@ namespace Dordalor.Client.Drive
                 if (serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, false, out _))
                 {
                     //File name is excluded
-                    log.InfoFormat("Do not evict file {0} because it's excluded by {1}", trackedFile.SyncPath, _.Join());
+                    log.InfoFormat("Do not evict file {0} because it's excluded by {1}", trackedFile.SyncPath, _.Join(", "));
                     return;
                 }
 
@@ -1066,7 +1068,7 @@ namespace Dordalor.Client.Drive
             IEnumerable<string> _;
             if (serviceLocator.Exclude.ExclusionSet.Excludes(syncPath, false, out _))
             {
-                log.WarnFormat(Language.CannotFilePerformActionDueToExcluded, operation, syncPath, _.Join());
+                log.WarnFormat(Language.CannotFilePerformActionDueToExcluded, operation, syncPath, _.Join(", "));
                 throw new PathNotFoundException(syncPath);
             }
         }
@@ -1610,7 +1612,7 @@ namespace Dordalor.Client.Drive
                     case CanModifySyncPointResult.True:
                         return true;
                     case CanModifySyncPointResult.Offline:
-                        serviceLocator.Events.AlertMessage.Publish(new AlertMessage(AlertType.DriveCantCreateSyncPointDueToOffline, syncPath.OriginalName));
+                        serviceLocator.Events.AlertMessage.Publish(new AlertMessage(AlertType.DriveCantCreateSyncPointDueToOffline, new[] { syncPath.OriginalName }));
                         return false;
                     default:
                         return false;
@@ -1623,7 +1625,7 @@ namespace Dordalor.Client.Drive
                 // An excluded directory name is refused even where the sync point is writable.
                 if (serviceLocator.Exclude.ExclusionSet.Excludes(syncPath, true, out _))
                 {
-                    log.WarnFormat("Can not create directory {0} because it has been excluded by {1}", syncPath, _.Join());
+                    log.WarnFormat("Can not create directory {0} because it has been excluded by {1}", syncPath, _.Join(", "));
                     return false;
                 }
                 return true;
@@ -1989,7 +1991,7 @@ namespace Dordalor.Client.Drive
                                 if (serviceLocator.Drive.DriveCacheManager.TryGetLengthInCache(trackedFile, out localLength))
                                 {
 
-                                    log.Debug("{0} does not have a cloud length so we are removing from the cache".FormatInline(trackedFile));
+                                    log.DebugFormat("{0} does not have a cloud length so we are removing from the cache", trackedFile);
                                     RemoveFromCache(trackedFile.SyncPath, true);
                                     modifier.TryRefresh(ref trackedFile);
                                 }
@@ -2525,8 +2527,8 @@ namespace Dordalor.Client.Drive
             var fds = syncDataCacheModifier.GetSubDirectoriesInFolder(trackedFolder.Id).Where(tf => IsFolderVisibleToFileSystem(tf)).ToArray();
             if (tfs.Length + fds.Length > 0)
             {
-                var messasge = string.Format(Language.CannotDeleteFolderWithContents, trackedFolder.SyncPath, tfs.Select(tf => tf.SyncPath.OriginalName).Join(),
-                    fds.Select(tf => tf.SyncPath.OriginalName).Join());
+                var messasge = string.Format(Language.CannotDeleteFolderWithContents, trackedFolder.SyncPath, tfs.Select(tf => tf.SyncPath.OriginalName).Join(", "),
+                    fds.Select(tf => tf.SyncPath.OriginalName).Join(", "));
                 log.Warn(messasge);
                 throw new DirectoryNotEmpty(messasge);
             }
@@ -2829,7 +2831,7 @@ namespace Dordalor.Client.Drive
             // TryAdd ignores repeated before-unmap events for the same sync point.
             if (unmappingSyncPointIds.TryAdd(syncPoint.Id, true))
             {
-                log.Debug("Syncpoint {0} added as going unmapping".FormatInline(syncPoint));
+                log.DebugFormat("Syncpoint {0} added as going unmapping", syncPoint);
             }
                 
         }
@@ -2843,7 +2845,7 @@ namespace Dordalor.Client.Drive
             bool value;
             if (unmappingSyncPointIds.TryRemove(syncPoint.Id, out value))
             {
-                log.Debug("Syncpoint {0} removed as going unmapping".FormatInline(syncPoint));
+                log.DebugFormat("Syncpoint {0} removed as going unmapping", syncPoint);
             }
         }
 

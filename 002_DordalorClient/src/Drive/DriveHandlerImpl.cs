@@ -3,6 +3,7 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.Drive.Interop;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Windows.Drive;
+using UILabels = Dordalor.Client.Properties.Resources;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;

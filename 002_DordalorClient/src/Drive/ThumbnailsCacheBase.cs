@@ -202,7 +202,7 @@ namespace Dordalor.Client.Drive
 
             // An id the sync data no longer knows can't be mapped to a cache path. Such an entry
             // is reported so it can be dropped without being written.
-            if (!serviceLocator.Cache.SyncDataCache.TryGetById(id, out var trackedFile))
+            if (!serviceLocator.Cache.SyncDataCache.TryGetById(id, out TrackedFile trackedFile))
             {
                 return SaveToDiskResult.NotInCache;
             }

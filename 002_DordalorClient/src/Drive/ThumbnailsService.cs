@@ -92,7 +92,7 @@ namespace Dordalor.Client.Drive
                 return Stream.Null;
             }
 
-            IReadOnlyCollection<RegionalOrchestrationLayerStorageEndpoint> orderedServersByRtt = storageEndpointSet
+            storageEndpointSet
                 .TryGetStorageEndpoints(storageEndpoint.RegionalOrchestrationLayerId, false);
 
             try
