@@ -985,7 +985,7 @@ namespace Dordalor.Client.Drive
                 threadName = null;
             }
 
-            var downloadThread = CreateDownloadThread(threadName ?? Language.ForegroundDownloadThread, syncPath, () =>
+            var downloadThread = CreateDownloadThread(threadName ?? FOREGROUND_DOWNLOAD_THREAD_NAME_WHEN_TOO_MANY_IN_USE, syncPath, () =>
             {
                 var runningDownload = new RunningDownload { isForegroundDownload = true, trackedFile = trackedFile };
                 // The RunningDownload is created inside the thread and marked as foreground.

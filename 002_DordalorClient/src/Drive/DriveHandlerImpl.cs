@@ -56,7 +56,7 @@ namespace Dordalor.Client.Drive
 
             // read the expected driver build id from resources in the assembly. It's part of the FileSystemDriver project.
             using (Stream stream =
-                Assembly.GetExecutingAssembly().GetManifestResourceStream(UILabels.DriveHandlerImpl_DRIVER_BUILD_ID_RESOURCE))
+                Assembly.GetExecutingAssembly().GetManifestResourceStream(DRIVER_BUILD_ID_RESOURCE))
             {
                 if (stream == null)
                 {
@@ -136,13 +136,13 @@ namespace Dordalor.Client.Drive
             SyncPath = serviceLocator.Settings.RegistrySettings.ActualUsedDrivePath;
 
             // on first mount use default drive letter
-            if (SyncPath == null || UILabels.DriveHandlerImpl_GetMounted_ALLOWED_DRIVE_LETTERS.IndexOf(GetDriveLetter(SyncPath)) < 0)
+            if (SyncPath == null || ALLOWED_DRIVE_LETTERS.IndexOf(GetDriveLetter(SyncPath)) < 0)
             {
                 SyncPath defaultSyncPath = serviceLocator.Settings.RegistrySettings.DefaultDrivePath;
                 char defaultDriveLetter = defaultSyncPath != null ? GetDriveLetter(defaultSyncPath) : DEFAULT_DRIVE_LETTER;
                 // A default path outside the allowed letters falls back to DEFAULT_DRIVE_LETTER,
                 // so the search below always starts inside the allowed range.
-                if (UILabels.DriveHandlerImpl_GetMounted_ALLOWED_DRIVE_LETTERS.IndexOf(defaultDriveLetter) < 0)
+                if (ALLOWED_DRIVE_LETTERS.IndexOf(defaultDriveLetter) < 0)
                 {
                     defaultDriveLetter = DEFAULT_DRIVE_LETTER;
                 }
@@ -163,8 +163,8 @@ namespace Dordalor.Client.Drive
                     }
 
                     l++;
-                    if (l > UILabels.DriveHandlerImpl_GetMounted_ALLOWED_DRIVE_LETTERS.Last())
-                        l = UILabels.DriveHandlerImpl_GetMounted_ALLOWED_DRIVE_LETTERS.First();
+                    if (l > ALLOWED_DRIVE_LETTERS.Last())
+                        l = ALLOWED_DRIVE_LETTERS.First();
                 } while (l != defaultDriveLetter);
 
                 // No free letter: SyncPath is still set to the default letter before throwing, so
