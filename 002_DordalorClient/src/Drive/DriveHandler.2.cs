@@ -1612,7 +1612,7 @@ namespace Dordalor.Client.Drive
                     case CanModifySyncPointResult.True:
                         return true;
                     case CanModifySyncPointResult.Offline:
-                        serviceLocator.Events.AlertMessage.Publish(new AlertMessage(AlertType.DriveCantCreateSyncPointDueToOffline, new[] { syncPath.OriginalName }));
+                        serviceLocator.Events.AlertMessage.Publish(new AlertMessage(AlertType.DriveCantCreateSyncPointDueToOffline, syncPath.OriginalName));
                         return false;
                     default:
                         return false;
