@@ -24,7 +24,6 @@ using Dordalor.Client.Certificates;
 using Dordalor.Client.Threading;
 using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
-using PathNotFoundException = Dordalor.Client.IO.DataStore.PathNotFoundException;
 using Language = Dordalor.Client.Resources.Strings;
 
 namespace Dordalor.Client.Drive
