@@ -36,7 +36,7 @@ namespace Dordalor.Client
         /// </summary>
         public override void SoftDelete()
         {
-            if (!Integration.MoveToRecycleBin(SyncPath.CalculateOriginalPath().ToLongPath()))
+            if (!Integration.Integration.MoveToRecycleBin(SyncPath.CalculateOriginalPath().ToLongPath()))
             {
                 Delete();
             }

@@ -88,7 +88,7 @@ namespace Dordalor.Client
         public override void SoftDelete()
         {
             // Falls back to a permanent delete when the recycle-bin move reports failure.
-            if (!global::Dordalor.Client.Integration.MoveToRecycleBin(SyncPath.CalculateOriginalPath()))
+            if (!global::Dordalor.Client.Integration.Integration.MoveToRecycleBin(SyncPath.CalculateOriginalPath()))
             {
                 this.Delete();
             }

@@ -114,7 +114,7 @@ namespace Dordalor.Client
                     if (!String.IsNullOrEmpty(linksFolderPath))
                     {
                         // remove the default dordalor link on Win7 and Server 2008/2008R2
-                        var dordalorLinkPath = Path.Combine(linksFolderPath, Consts.Windows.Local.DordalorShortcutName);
+                        var dordalorLinkPath = Path.Combine(linksFolderPath, DORDALOR_SHORTCUT_NAME);
                         SafeDeleteFile(dordalorLinkPath);
 
                         var driveLinkPath = Path.Combine(linksFolderPath, Consts.Windows.Local.SyncDriveShortcutName);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using log4net;
+using Dordalor.Client.Drive.Interop;
 
 namespace Dordalor.Client
 {

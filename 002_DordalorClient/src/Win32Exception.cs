@@ -1,6 +1,7 @@
 namespace Dordalor.Client
 {
     using System.Runtime.InteropServices;
+    using Dordalor.Client.Drive.Interop;
 
     /// <summary>
     /// Builds the exception message from the system text for a Win32Error code.
@@ -15,6 +16,14 @@ namespace Dordalor.Client
         }
 
         public Win32Exception(Win32Error error) : base(GetMessage(error))
+        {
+        }
+
+        public Win32Exception(int error) : base(error)
+        {
+        }
+
+        public Win32Exception(int error, string message) : base(error, message)
         {
         }
 

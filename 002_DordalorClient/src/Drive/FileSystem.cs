@@ -11,13 +11,14 @@ using System.Threading.Tasks;
 
 using Path = System.IO.Path;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+using PathNotFoundException = Dordalor.Client.Cache.PathNotFoundException;
 
 namespace Dordalor.Client.Drive
 {
     public class FileSystem : IFileSystemWithWatcherEvent
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(FileSystem));
-        private static readonly string DESKTOP_INI_WITH_PATH_SEPARATOR = PathUtil.DIRECTORY_SEPARATOR + DesktopIni.DESKTOP_INI_NAME;
+        private static readonly string DESKTOP_INI_WITH_PATH_SEPARATOR = PathUtil.DIRECTORY_SEPARATOR + Exclude.ExclusionSetBase.DESKTOP_INI_FILENAME;
 
         private readonly ServiceLocator serviceLocator;
         private readonly char driveLetter;
@@ -206,7 +207,7 @@ namespace Dordalor.Client.Drive
             }
             catch (NoShellWindowException)
             {
-                return new Result<OpenFileResult, IReadableFileSystemItem>((OpenFileResult)NtStatus.STATUS_UNEXPECTED_NETWORK_ERROR, null);
+                return new Result<OpenFileResult, IReadableFileSystemItem>((OpenFileResult)NTSTATUS.UnexpectedNetworkError, null);
             }
 
             SyncPoint syncPoint;

@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using Dordalor.Client.Drive.Driver;
 using Dordalor.Client.Drive.Interop;
 using static Dordalor.Client.Drive.Interop.NtDll;
+using FILETIME = Dordalor.Client.Drive.Interop.FILETIME;
 
 namespace Dordalor.Client.Drive
 {

@@ -184,7 +184,7 @@ namespace Dordalor.Client.Drive
                     SyncState newSyncState;
                     CantChangeReason? newCantChangeReason;
 
-                    bool excluded = serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, false, out var exclusions);
+                    bool excluded = serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, false, out IEnumerable<Exclude.Exclusion> exclusions);
                     if (excluded)
                     {
                         newSyncState = SyncState.CantUpload;

@@ -10,6 +10,8 @@ using System.Threading.Tasks;
 
 namespace Dordalor.Client.Drive
 {
+    using Resources = Dordalor.Client.Properties.Resources;
+
     /// <summary>
     /// Base for open files and folders backed by a tracked item; a null TrackedItem stands for the
     /// drive root.
@@ -207,7 +209,7 @@ namespace Dordalor.Client.Drive
                 {
                     return SetAttributesResult.InvalidParameter;
                 }
-                if (moveResult.CanMove != CanMove.Yes)
+                if (moveResult.CanMove != CanMove.True)
                 {
                     log.WarnFormat(string.Format(Resources.OpenTrackedItem_Rename_Cannot_rename_from_tracked_item__0__to__1___reason___2_,
                             TrackedItem.SyncPath,

@@ -27,6 +27,36 @@ namespace Dordalor.Client.Drive
         public int Length { get; private set; }
 
         /// <summary>
+        /// Picks the entry layout for the information class; each entry's name starts at the
+        /// layout's fileName field.
+        /// </summary>
+        public unsafe ReadableFileSystemItemWriter(FILE_INFORMATION_CLASS fileInformationClass, byte[] dirBuffer)
+        {
+            this.dirBuffer = dirBuffer;
+            switch (fileInformationClass)
+            {
+                case FILE_INFORMATION_CLASS.FileDirectoryInformation:
+                    sizeofDirEntry = (int)System.Runtime.InteropServices.Marshal.OffsetOf(typeof(FILE_DIRECTORY_INFORMATION), nameof(FILE_DIRECTORY_INFORMATION.fileName));
+                    writeDirEntry = WriteDirEntry_FILE_DIRECTORY_INFORMATION;
+                    break;
+                case FILE_INFORMATION_CLASS.FileFullDirectoryInformation:
+                    sizeofDirEntry = (int)System.Runtime.InteropServices.Marshal.OffsetOf(typeof(FILE_FULL_DIR_INFORMATION), nameof(FILE_FULL_DIR_INFORMATION.fileName));
+                    writeDirEntry = WriteDirEntry_FILE_FULL_DIR_INFORMATION;
+                    break;
+                case FILE_INFORMATION_CLASS.FileIdFullDirectoryInformation:
+                    sizeofDirEntry = (int)System.Runtime.InteropServices.Marshal.OffsetOf(typeof(FILE_ID_FULL_DIR_INFORMATION), nameof(FILE_ID_FULL_DIR_INFORMATION.fileName));
+                    writeDirEntry = WriteDirEntry_FILE_ID_FULL_DIR_INFORMATION;
+                    break;
+                case FILE_INFORMATION_CLASS.FileNamesInformation:
+                    sizeofDirEntry = (int)System.Runtime.InteropServices.Marshal.OffsetOf(typeof(FILE_NAMES_INFORMATION), nameof(FILE_NAMES_INFORMATION.fileName));
+                    writeDirEntry = WriteDirEntry_FILE_NAMES_INFORMATION;
+                    break;
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(fileInformationClass), fileInformationClass, null);
+            }
+        }
+
+        /// <summary>
         /// Returns false without writing anything when the entry does not fit, so the caller can
         /// stop and go on in a later query.
         /// </summary>

@@ -95,7 +95,7 @@ namespace Dordalor.Client.Drive
                     {
                         serviceLocator.Events.AlertMessage.Publish(new AlertMessage(
                             AlertType.DriveCantRenameSyncPointDueToOffline,
-                            oldSyncPath.OriginalName));
+                            new[] { oldSyncPath.OriginalName }));
                         // A one-time fiber unmutes the path after the delay and disposes itself in
                         // finally.
                         var fiber = serviceLocator.Threading.CreateNewFiber(this);
@@ -121,7 +121,7 @@ namespace Dordalor.Client.Drive
             {
                 return false;
             }
-            if (canModifySyncPointResult == CanModifySyncPointResult.Ok)
+            if (canModifySyncPointResult == CanModifySyncPointResult.True)
             {
                 log.Info($"renaming sync point {foundSyncPoint!.SyncPath} to {newSyncPath}");
                 // SetName returns a new sync point, which must then be stored with

@@ -13,6 +13,8 @@ using static Dordalor.Client.Cache.ActiveState;
 
 namespace Dordalor.Client.Shell
 {
+    using Integration = Dordalor.Client.Integration.Integration;
+
     /// <summary>
     /// Puts the shared-folder icon on cloud-backed folders by writing a tracked desktop.ini record
     /// plus file, so sync uploads it; Explorer is then nudged on a timer.

@@ -6,6 +6,8 @@ using Dordalor.Client.Sync;
 
 namespace Dordalor.Client.Shell
 {
+	using Integration = Dordalor.Client.Integration.Integration;
+
 	public class SpecialLocalFolderIconSetter : IFolderIconSetter
 	{
 		private static readonly log4net.ILog log = log4net.LogManager.GetLogger(typeof (SpecialLocalFolderIconSetter));

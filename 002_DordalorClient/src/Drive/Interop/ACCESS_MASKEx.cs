@@ -4,6 +4,8 @@ using Dordalor.Client.Properties;
 
 namespace Dordalor.Client.Drive.Interop
 {
+    using Resources = Dordalor.Client.Properties.Resources;
+
     public static class ACCESS_MASKEx
     {
         /// <summary>

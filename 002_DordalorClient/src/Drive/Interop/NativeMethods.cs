@@ -184,6 +184,9 @@ namespace Dordalor.Client.Drive.Interop
         [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
         public static extern IntPtr GetModuleHandle(string lpModuleName);
 
+        [DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+        public static extern uint GetShortPathName(string lpszLongPath, StringBuilder lpszShortPath, int cchBuffer);
+
         [DllImport("ole32.dll")]
         public static extern int CoRegisterMessageFilter(IMessageFilter newFilter, out IMessageFilter oldFilter);
 
