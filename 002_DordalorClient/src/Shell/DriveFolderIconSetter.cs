@@ -37,7 +37,7 @@ namespace Dordalor.Client.Shell
 
         public void SetIcon(SyncPoint syncPoint, SyncPath folderSyncPath)
         {
-            SyncPath iniFileSyncPath = folderSyncPath.Append(SyncPath.INI_FILENAME);
+            SyncPath iniFileSyncPath = folderSyncPath.Append(SharedFolderIconManager.INI_FILENAME);
             IFileAdapter iniFile = serviceLocator.IO.FileSystemAdapter.GetFile(iniFileSyncPath);
             // An existing desktop.ini is never overwritten or taken over; the folder keeps
             // whatever settings it already has.
@@ -92,7 +92,7 @@ namespace Dordalor.Client.Shell
 
         public void UnsetCustomIcon(SyncPoint syncPoint, SyncPath folderSyncPath)
         {
-            SyncPath iniFileSyncPath = folderSyncPath.Append(SyncPath.INI_FILENAME);
+            SyncPath iniFileSyncPath = folderSyncPath.Append(SharedFolderIconManager.INI_FILENAME);
             var iniFile = serviceLocator.IO.FileSystemAdapter.GetFile(iniFileSyncPath);
             if (!iniFile.Exists)
             {

@@ -26,7 +26,7 @@ namespace Dordalor.Client.Shell
         {
             serviceLocator.IO.Fiber.LockAndRun($"Set INI ({folderSyncPath}).", () =>
             {
-                SyncPath iniFileSyncPath = folderSyncPath.Append(SyncPath.INI_FILENAME);
+                SyncPath iniFileSyncPath = folderSyncPath.Append(SharedFolderIconManager.INI_FILENAME);
                 // An existing desktop.ini is left alone, matching the drive setter's rule.
                 if (!serviceLocator.IO.FileSystemAdapter.GetFile(iniFileSyncPath).Exists)
                 {
@@ -50,7 +50,7 @@ namespace Dordalor.Client.Shell
         {
             serviceLocator.IO.Fiber.LockAndRun($"Unset INI ({folderSyncPath}).", () =>
             {
-                SyncPath iniFileSyncPath = folderSyncPath.Append(SyncPath.INI_FILENAME);
+                SyncPath iniFileSyncPath = folderSyncPath.Append(SharedFolderIconManager.INI_FILENAME);
                 IFileAdapter iniFile = serviceLocator.IO.FileSystemAdapter.GetFile(iniFileSyncPath);
                 if (iniFile.Exists)
                 {

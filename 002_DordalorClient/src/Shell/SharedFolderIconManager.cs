@@ -83,7 +83,7 @@ namespace Dordalor.Client.Shell
                 return;
             }
 
-            SyncPath iniFileSyncPath = args.SyncPath.Append(SyncPath.INI_FILENAME);
+            SyncPath iniFileSyncPath = args.SyncPath.Append(INI_FILENAME);
             // The sync point is looked up from the INI path inside the folder, so the folder
             // itself resolves to the point that contains it.
             SyncPoint syncPoint = serviceLocator.Sync.SyncPointSet.GetSyncPointForPath(iniFileSyncPath);
@@ -153,7 +153,8 @@ namespace Dordalor.Client.Shell
         }
 
         /// <summary>
-        /// These two constants are not read in this class.
+        /// SHARED_FOLDER_ICON is not read in this class; INI_FILENAME names the desktop.ini that the
+        /// folder icon setters write.
         /// </summary>
         public const string SHARED_FOLDER_ICON = "SharedFolder.ico";
         public const string INI_FILENAME = "desktop.ini";
