@@ -4,16 +4,17 @@ using Dordalor.Client.Cache;
 namespace Dordalor.Client
 {
     /// <summary>
-    /// The access rules of a directory could not be read or written; carries the directory's path.
+    /// Thrown by FileSystemAdapter when the access rules of a directory can't be changed; the
+    /// inner exception is the failure of the file system.
     /// </summary>
     public class CantSetDirectoryPermissionsException : Exception
     {
         public CantSetDirectoryPermissionsException(SyncPath syncPath, Exception innerException)
-            : base(string.Format("Can't set permissions on directory {0}.", syncPath), innerException)
+            : base(string.Format("Can't set the permissions of directory: {0}.", syncPath), innerException)
         {
             SyncPath = syncPath;
         }
 
-        public SyncPath SyncPath { get; private set; }
+        public SyncPath SyncPath { get; }
     }
 }
