@@ -19,6 +19,7 @@ namespace Dordalor.Client.Integration
             UPDATEDIR = 0x00001000,
             UPDATEITEM = 0x00002000,
             RENAMEFOLDER = 0x00020000,
+            ASSOCCHANGED = 0x08000000,
         }
 
         /// <summary>
@@ -26,6 +27,7 @@ namespace Dordalor.Client.Integration
         /// </summary>
         public enum ChangeNotifyFlags : uint
         {
+            IDLIST = 0x0000,
             PATHW = 0x0005,
         }
 
@@ -44,6 +46,15 @@ namespace Dordalor.Client.Integration
         {
             SHChangeNotify(ChangeNotifyEventID.UPDATEITEM, folderPath);
             SHChangeNotify(ChangeNotifyEventID.UPDATEDIR, folderPath);
+        }
+
+        /// <summary>
+        /// Explorer redraws every icon overlay, as after a change of file associations; used when
+        /// the listener the overlay handlers ask starts or stops.
+        /// </summary>
+        public static void UpdateShellOverlay()
+        {
+            SHChangeNotify(ChangeNotifyEventID.ASSOCCHANGED, ChangeNotifyFlags.IDLIST, null, null);
         }
 
         private const uint FO_DELETE = 0x0003;

@@ -11,28 +11,28 @@ namespace Dordalor.Client.OS
         public NetworkInfo(string name, string dnsSuffix, IPAddress address, OsNetworkType osNetworkType)
         {
             Name = name;
-            DNSSuffix = dnsSuffix;
-            IPAddress = address;
+            DnsSuffix = dnsSuffix;
+            Address = address;
             OsNetworkType = osNetworkType;
         }
 
         public string Name { get; }
 
-        public string DNSSuffix { get; }
+        public string DnsSuffix { get; }
 
-        public IPAddress IPAddress { get; }
+        public IPAddress Address { get; }
 
         public OsNetworkType OsNetworkType { get; }
 
         public bool Equals(NetworkInfo other)
         {
-            return other != null && Name == other.Name && DNSSuffix == other.DNSSuffix
-                && Equals(IPAddress, other.IPAddress) && OsNetworkType == other.OsNetworkType;
+            return other != null && Name == other.Name && DnsSuffix == other.DnsSuffix
+                && Equals(Address, other.Address) && OsNetworkType == other.OsNetworkType;
         }
 
         public override bool Equals(object obj) => Equals(obj as NetworkInfo);
 
-        public override int GetHashCode() => (Name, DNSSuffix, IPAddress, OsNetworkType).GetHashCode();
+        public override int GetHashCode() => (Name, DnsSuffix, Address, OsNetworkType).GetHashCode();
 
         public override string ToString() => $"{Name} ({OsNetworkType})";
     }
