@@ -52,10 +52,10 @@ namespace Dordalor.Client.Drive.Interop
             // No named bits matched, so only the raw leftover number is shown.
             if (foundFlags == 0)
             {
-                return Resources.ACCESS_MASK_AsDebuggingString_Unknown_flags___ + remainingFlags.ToString(Resources.InvariantCulture);
+                return Resources.ACCESS_MASK_AsDebuggingString_Unknown_flags___ + remainingFlags.ToString(System.Globalization.CultureInfo.InvariantCulture);
             }
 
-            return string.Format(Resources.ACCESS_MASK_AsDebuggingString_x___0___, foundFlags, remainingFlags.ToString(Resources.InvariantCulture));
+            return string.Format(Resources.ACCESS_MASK_AsDebuggingString_x___0___, foundFlags, remainingFlags.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
     }
 }
