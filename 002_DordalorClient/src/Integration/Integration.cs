@@ -84,8 +84,9 @@ namespace Dordalor.Client.Integration
         private static extern int SHFileOperation(ref SHFILEOPSTRUCT lpFileOp);
 
         /// <summary>
-        /// Moves a file or folder to the recycle bin without any dialog. False when the shell refuses
-        /// or the user's abort leaves it in place; the caller then deletes it for good.
+        /// Moves a file or folder to the recycle bin without any dialog. False when the shell refuses,
+        /// the user's abort leaves it in place or there is no Windows shell; the caller then deletes it
+        /// for good.
         /// </summary>
         public static bool MoveToRecycleBin(string path)
         {
@@ -96,7 +97,14 @@ namespace Dordalor.Client.Integration
                 pFrom = path + '\0',
                 fFlags = (ushort)(FOF_ALLOWUNDO | FOF_NOCONFIRMATION | FOF_SILENT | FOF_NOERRORUI),
             };
-            return SHFileOperation(ref fileOp) == 0 && !fileOp.fAnyOperationsAborted;
+            try
+            {
+                return SHFileOperation(ref fileOp) == 0 && !fileOp.fAnyOperationsAborted;
+            }
+            catch (DllNotFoundException)
+            {
+                return false;
+            }
         }
     }
 }
