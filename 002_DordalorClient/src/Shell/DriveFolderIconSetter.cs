@@ -13,6 +13,8 @@ using static Dordalor.Client.Cache.ActiveState;
 
 namespace Dordalor.Client.Shell
 {
+    using Integration = Dordalor.Client.Integration.Integration;
+
     /// <summary>
     /// Puts the shared-folder icon on cloud-backed folders by writing a tracked desktop.ini record
     /// plus file, so sync uploads it; Explorer is then nudged on a timer.
@@ -35,7 +37,7 @@ namespace Dordalor.Client.Shell
 
         public void SetIcon(SyncPoint syncPoint, SyncPath folderSyncPath)
         {
-            SyncPath iniFileSyncPath = folderSyncPath.Append(SyncPath.INI_FILENAME);
+            SyncPath iniFileSyncPath = folderSyncPath.Append(SharedFolderIconManager.INI_FILENAME);
             IFileAdapter iniFile = serviceLocator.IO.FileSystemAdapter.GetFile(iniFileSyncPath);
             // An existing desktop.ini is never overwritten or taken over; the folder keeps
             // whatever settings it already has.
@@ -90,7 +92,7 @@ namespace Dordalor.Client.Shell
 
         public void UnsetCustomIcon(SyncPoint syncPoint, SyncPath folderSyncPath)
         {
-            SyncPath iniFileSyncPath = folderSyncPath.Append(SyncPath.INI_FILENAME);
+            SyncPath iniFileSyncPath = folderSyncPath.Append(SharedFolderIconManager.INI_FILENAME);
             var iniFile = serviceLocator.IO.FileSystemAdapter.GetFile(iniFileSyncPath);
             if (!iniFile.Exists)
             {
