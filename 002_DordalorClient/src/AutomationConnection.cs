@@ -380,7 +380,7 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             if (string.IsNullOrWhiteSpace(path))
                 return path;
-            if (!string.Equals(System.IO.Path.GetExtension(path), Settings.Default.SyncpointShortcutSuffix, StringComparison.OrdinalIgnoreCase))
+            if (!string.Equals(System.IO.Path.GetExtension(path), Drive.SyncPointLinkManager.SHORTCUT_EXTENSION, StringComparison.OrdinalIgnoreCase))
                 return path;
             var syncPoint = syncService.GetSyncPointByShortcutPath(path);
             if (syncPoint != null)
@@ -1003,7 +1003,7 @@ using FileLock = Dordalor.Client.Cache.FileLock;
                 // finished.
                 var current = serviceLocator.Events.InvalidMachineMessage;
                 serviceLocator.Events.InvalidMachineMessage = new Retlang.Channels.Channel<InvalidMachineMessage>();
-                syncService.UnlinkAccount(deleteLocalFiles: true);
+                syncService.UnlinkAccount();
                 current.Publish(new InvalidMachineMessage(serviceLocator.Settings.RegistrySettings.MachineId));
             }
             // we should call SyncService.Close here in the UI fiber
@@ -1019,7 +1019,7 @@ using FileLock = Dordalor.Client.Cache.FileLock;
                 try
                 {
                     // it only can fail if the drive is not configured. If the DriveHandler was configured earlier the Quit would not fail.
-                    syncService.Quit(fromDriveApp: true);
+                    syncService.Quit(forceQuit: true);
                 }
                 catch (Exception e)
                 {

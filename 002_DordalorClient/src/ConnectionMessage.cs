@@ -1,7 +1,6 @@
 
 namespace Dordalor.Client
 {
-    using Resources = Dordalor.Client.Properties.Resources;
 	/// <summary>
 	/// Compared by value, so two messages with the same state are equal.
 	/// </summary>
@@ -26,7 +25,7 @@ namespace Dordalor.Client
 		{
 			// Text comes from Resources, so the wording can be localized without changing this
 			// class.
-			return !this.connected ? Resources.ConnectionMessage_ToString_Offline : Resources.ConnectionMessage_ToString_Online;
+			return !this.connected ? Properties.Resources.ConnectionMessage_ToString_Offline : Properties.Resources.ConnectionMessage_ToString_Online;
 		}
 
 		public override bool Equals(object obj)

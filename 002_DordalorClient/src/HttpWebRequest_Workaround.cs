@@ -18,6 +18,11 @@ namespace Dordalor.Client
         /// </summary>
         private const string HTTPWEBREQUEST_DATA_KEY = "HttpWebRequest";
 
+        private const string RequestHeaderAppInstanceId = Sync.MetaHeaderNames.ClientInstanceID;
+        private const string RequestHeaderCompanyId = Sync.MetaHeaderNames.CustomerID;
+        private const string RequestHeaderMachineId = Sync.MetaHeaderNames.DataSourceID;
+        private const string RequestHeaderUserId = Sync.MetaHeaderNames.UserID;
+
         public static void DoPlatformSpecificProxyStuff(this HttpWebRequest request)
         {
             // MONO hack. See http://stackoverflow.com/a/36243638

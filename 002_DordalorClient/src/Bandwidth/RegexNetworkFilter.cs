@@ -35,9 +35,9 @@ namespace Dordalor.Client.Bandwidth
 
         public bool IsMatch(NetworkInfo networkInfo)
         {
-            return this.dnsSuffixRegex.IsMatch(networkInfo.DNSSuffix)
+            return this.dnsSuffixRegex.IsMatch(networkInfo.DnsSuffix)
                 && this.nameRegex.IsMatch(networkInfo.Name)
-                && IsIPAddressInRange(this.Rule.NetworkMask, networkInfo.IPAddress);
+                && IsIPAddressInRange(this.Rule.NetworkMask, networkInfo.Address);
         }
 
         private bool IsIPAddressInRange(string ipRangeMask, IPAddress ipAddress)

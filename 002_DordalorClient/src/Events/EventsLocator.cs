@@ -29,7 +29,7 @@ namespace Dordalor.Client.Events
         }
 
         public IChannel<AlertMessage> AlertMessage { get; } = new Channel<AlertMessage>();
-        public IChannel<InvalidMachineMessage> InvalidMachineMessage { get; } = new Channel<InvalidMachineMessage>();
+        public IChannel<InvalidMachineMessage> InvalidMachineMessage { get; set; } = new Channel<InvalidMachineMessage>();
         public IChannel<InvalidMachineMessage> MachineUnlinked { get; } = new Channel<InvalidMachineMessage>();
         public IChannel<object> CredentialsExpired { get; } = new Channel<object>();
         public IChannel<object> CompanyPolicyUpdated { get; } = new Channel<object>();

@@ -3,6 +3,7 @@ namespace Dordalor.Client.Events
     using IO;
     using Dordalor.Client.Message;
     using Startup;
+    using Retlang.Channels;
 
     /// <summary>
     /// The unlink handler.
@@ -45,14 +46,14 @@ namespace Dordalor.Client.Events
             // Settings and store are reset under the IO fiber lock so no IO work sees a
             // half-cleared store.
             this.serviceLocator.IO.Fiber.LockAndRun(
-                    this.serviceLocator.Tokens,
+                    nameof(HandleInvalidMachineMessage),
                     () =>
                     {
                     this.serviceLocator.Settings.RegistrySettings.Reset();
                     this.serviceLocator.IO.DataStore.Reset();
                     // After the reset the real store is swapped for a no-op store, so later IO
                     // calls do nothing instead of touching cleared data.
-                    this.serviceLocator.IO.DataStore = new NoOpDataStore(this.serviceLocator.Tokens);
+                    this.serviceLocator.IO.DataStore = new NoOpDataStore(nameof(HandleInvalidMachineMessage));
                 });
 
             // Published last, so subscribers see the machine unlinked only after local state is

@@ -52,7 +52,7 @@ namespace Dordalor.Client.MetaData
                 //wait for 30 seconds in case a different client is uploading a new version
                 serviceLocator.Threading.Sleeper.Sleep(HASH_AVAILABILITY_DELAY);
                 serviceLocator.Threading.Pauser.BlockWhilePaused();
-                var files = serviceLocator.Sync.Session.GetFiles(syncPoint.Id, missingHash.Keys, true, true);
+                var files = serviceLocator.Sync.Session.GetFiles(syncPoint.Id, missingHash.Keys, true, true).SelectMany(batch => batch);
                 // Server entries still lacking a hash are skipped and stay in missingHash for the
                 // next round.
                 foreach (File file in files.Where(rf => null != rf.Hash))

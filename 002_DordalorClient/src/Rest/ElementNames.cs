@@ -72,6 +72,16 @@ namespace Dordalor.Client.Rest
     }
 
     /// <summary>
+    /// What a file, folder or news feed request asks the service to include in its reply.
+    /// </summary>
+    public partial class File
+    {
+        public const string HASH_INCLUDE_KEY = "hash";
+        public const string LOCK_INCLUDE_KEY = "lock";
+        public const string SCANRESULT_INCLUDE_KEY = "scanresult";
+    }
+
+    /// <summary>
     /// Query values of a folder restore: whether the folder takes its parent's participants and
     /// whether its files are restored with it.
     /// </summary>

@@ -33,6 +33,9 @@ namespace Dordalor.Client.Rest
         [DataMember(Order = 6)]
         public Folder[] Folders;
 
+        [DataMember(Order = 7)]
+        public SyncScanResult[] DasScanResults;
+
         public Folder()
             : base(null)
         {
@@ -50,6 +53,7 @@ namespace Dordalor.Client.Rest
                 {"Status", () => Status = xmlReader.ReadElementContentAsEnum<FolderStatus>()},
                 {"Files", () => Files = ReadEntities(xmlReader, "File", r => new File(r))},
                 {"Folders", () => Folders = ReadEntities(xmlReader, "Folder", r => new Folder(r))},
+                {"DasScanResults", () => DasScanResults = ReadEntities(xmlReader, "SyncScanResult", r => new SyncScanResult(r))},
             });
         }
 
@@ -69,6 +73,7 @@ namespace Dordalor.Client.Rest
                 XmlObjectWriter.WriteElement(xmlWriter, "Status", Status.ToString());
                 if (Files != null) xmlWriter.WriteElementsArray(Files, "Files");
                 if (Folders != null) xmlWriter.WriteElementsArray(Folders, "Folders");
+                if (DasScanResults != null) xmlWriter.WriteElementsArray(DasScanResults, "DasScanResults");
             }
         }
     }

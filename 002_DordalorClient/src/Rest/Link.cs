@@ -34,7 +34,7 @@ namespace Dordalor.Client.Rest
         public ShareLinkPasswordProtectedPolicy PasswordProtectPolicy;
 
         [DataMember(Order = 7)]
-        public string Password;
+        public SecureString Password;
 
         [DataMember(Order = 8)]
         public string Message;
@@ -69,6 +69,15 @@ namespace Dordalor.Client.Rest
         [DataMember(Order = 18)]
         public IrmRoleType IrmRoleType;
 
+        [DataMember(Order = 19)]
+        public ShareLinkType ShareType;
+
+        [DataMember(Order = 20)]
+        public LinkPermissionType LinkPermissionType;
+
+        [DataMember(Order = 21)]
+        public ShareResourceType ShareResourceType;
+
         public Link()
             : base(null)
         {
@@ -86,7 +95,7 @@ namespace Dordalor.Client.Rest
                 {"DownloadUrl", () => DownloadUrl = xmlReader.ReadElementContentAsString()},
                 {"ShareLinkPolicy", () => ShareLinkPolicy = xmlReader.ReadElementContentAsEnum<ShareLinkPolicy>()},
                 {"PasswordProtectPolicy", () => PasswordProtectPolicy = xmlReader.ReadElementContentAsEnum<ShareLinkPasswordProtectedPolicy>()},
-                {"Password", () => Password = xmlReader.ReadElementContentAsString()},
+                {"Password", () => Password = xmlReader.ReadElementContentAsReadonlySecureString()},
                 {"Message", () => Message = xmlReader.ReadElementContentAsString()},
                 {"File", () => File = new File(xmlReader)},
                 {"SharedDateUtc", () => SharedDateUtc = xmlReader.ReadElementContentAsDateTime()},
@@ -98,6 +107,9 @@ namespace Dordalor.Client.Rest
                 {"LinkExpireInDays", () => LinkExpireInDays = xmlReader.ReadElementContentAsInt()},
                 {"IsIrmProtected", () => IsIrmProtected = xmlReader.ReadElementContentAsBoolean()},
                 {"IrmRoleType", () => IrmRoleType = xmlReader.ReadElementContentAsEnum<IrmRoleType>()},
+                {"ShareType", () => ShareType = xmlReader.ReadElementContentAsEnum<ShareLinkType>()},
+                {"LinkPermissionType", () => LinkPermissionType = xmlReader.ReadElementContentAsEnum<LinkPermissionType>()},
+                {"ShareResourceType", () => ShareResourceType = xmlReader.ReadElementContentAsEnum<ShareResourceType>()},
             });
         }
 
@@ -129,6 +141,9 @@ namespace Dordalor.Client.Rest
                 XmlObjectWriter.WriteElement(xmlWriter, "LinkExpireInDays", LinkExpireInDays);
                 XmlObjectWriter.WriteElement(xmlWriter, "IsIrmProtected", IsIrmProtected);
                 XmlObjectWriter.WriteElement(xmlWriter, "IrmRoleType", IrmRoleType.ToString());
+                XmlObjectWriter.WriteElement(xmlWriter, "ShareType", ShareType.ToString());
+                XmlObjectWriter.WriteElement(xmlWriter, "LinkPermissionType", LinkPermissionType.ToString());
+                XmlObjectWriter.WriteElement(xmlWriter, "ShareResourceType", ShareResourceType.ToString());
             }
         }
     }

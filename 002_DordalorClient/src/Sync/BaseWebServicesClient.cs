@@ -62,19 +62,19 @@ namespace Dordalor.Client.Sync
         /// There are two ways to get tokens: with email and password, or with a machine token. Both
         /// pass the old token along.
         /// </summary>
-        Token[] GetTokens(
+        Rest.Token[] GetTokens(
             int regionalOrchestrationLayerId,
             string email,
             SecureString password,
             string domain,
             string oldToken);
 
-        Token[] GetTokens(
+        Rest.Token[] GetTokens(
             int regionalOrchestrationLayerId,
             SecureString machineToken,
             string domain,
             string oldToken);
-        Token[] GetOneTimeToken(
+        Rest.Token[] GetOneTimeToken(
             int regionalOrchestrationLayerId,
             Guid machineId,
             SecureString machineToken,

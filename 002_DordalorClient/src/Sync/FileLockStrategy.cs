@@ -12,6 +12,8 @@ namespace Dordalor.Client.Sync
     public class FileLockStrategy : IFileLockStrategy, IInitializable
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(FileLockStrategy));
+        private const string ErrorFileNotFoundInCache = "The file is not in the cache";
+        private const string FileLockFileLockInfoNotFoundErrorMessage = "Can not get the lock of {0}: {1}";
         private ServiceLocator serviceLocator;
 
         #region public construct methods
@@ -151,7 +153,7 @@ namespace Dordalor.Client.Sync
 
             log.Info($"Unlocked {syncPath}");
             // Same as ShowFileLockAlertMessage, built inline.
-            AlertMessage alertMessage = new AlertMessage(AlertType.FileSuccessfullyUnlocked, syncPath, syncPath.OriginalName);
+            AlertMessage alertMessage = new AlertMessage(AlertType.FileSuccessfullyUnlocked, syncPath, new[] { syncPath.OriginalName });
             serviceLocator.Events.AlertMessage.Publish(alertMessage);
         }
 
@@ -513,7 +515,7 @@ namespace Dordalor.Client.Sync
 
         private void ShowFileLockAlertMessage(SyncPath syncPath, AlertType alertType)
         {
-            AlertMessage alertMessage = new AlertMessage(alertType, syncPath, syncPath.OriginalName);
+            AlertMessage alertMessage = new AlertMessage(alertType, syncPath, new[] { syncPath.OriginalName });
             serviceLocator.Events.AlertMessage.Publish(alertMessage);
         }
 

@@ -29,7 +29,7 @@ namespace Dordalor.Client.Sync
             get;
         }
 
-        Token Token
+        Rest.Token Token
         {
             get;
         }

@@ -49,7 +49,7 @@ namespace Dordalor.Client.Sync
 
         private ServiceLocator serviceLocator;
         private IWebServicesClient client;
-        private Token token;
+        private Rest.Token token;
         private Policy companyPolicy;
         private Thread loginThread;
         private bool sessionStartedPublished;
@@ -81,7 +81,7 @@ namespace Dordalor.Client.Sync
 
         public bool Connected => connectedEvent.WaitOne(0);
 
-        public Token Token
+        public Rest.Token Token
         {
             get { lock (sync) return token; }
         }

@@ -11,6 +11,7 @@ using System.Linq;
 using System.Net;
 using System.Security;
 using System.Text;
+using SyncPointNotFoundException = Dordalor.Client.Service.SyncPointNotFoundException;
 
 namespace Dordalor.Client.Sync
 {
@@ -207,16 +208,16 @@ namespace Dordalor.Client.Sync
             {
                 var cantChange = file.CantChangeReason;
                 result = cantChange == CantChangeReason.DLPProhibited && syncPoint.DlpSettings.CreateSharedLink.Restricted.IsAny(PolicyReaction.Disallow, PolicyReaction.Unknown)
-                    ? ShareFileUrlStatus.CantChangeRestricted
-                    : ShareFileUrlStatus.CantChangeUnrestricted;
+                    ? ShareFileUrlStatus.NotAllowedDlpPolicyReaction
+                    : ShareFileUrlStatus.CheckFileDlpProtection;
             }
 
             if (syncPoint.AvsSettings.Enabled)
             {
                 var cantChange = file.CantChangeReason;
                 result |= cantChange == CantChangeReason.AVSProhibited && syncPoint.AvsSettings.CreateSharedLink.Restricted.IsAny(PolicyReaction.Disallow, PolicyReaction.Unknown)
-                    ? ShareFileUrlStatus.CantChangeQuarantined
-                    : ShareFileUrlStatus.CantChangeUnadvisable;
+                    ? ShareFileUrlStatus.NotAllowedAvsPolicyReaction
+                    : ShareFileUrlStatus.CheckFileAvsProtection;
             }
 
             if (!file.CloudFileId.HasValue)
@@ -300,7 +301,7 @@ namespace Dordalor.Client.Sync
                 SyncPointId = syncPoint.Id.Id,
                 VirtualPath = PathUtil.CombineVirtualPath(PathUtil.GetVirtualPath(syncPoint, syncPath.ParentSyncPath), syncPath.OriginalName).Normalize(),
                 Users = usersEmail != null && usersEmail.Any() ? usersEmail.Select(email => new User { EmailAddress = email }).ToArray() : null,
-                Groups = companyGroupIds != null && companyGroupIds.Any() ? companyGroupIds.Select(id => new Group { Id = id }).ToArray() : null,
+                Groups = companyGroupIds != null && companyGroupIds.Any() ? companyGroupIds.Select(id => new Rest.Group { Id = id }).ToArray() : null,
                 Password = passwordForSharedLink,
                 Message = !string.IsNullOrEmpty(emailMessage) ? emailMessage : null,
                 ShareLinkPolicy = vriSettingOn && syncPoint.ShareLinkPolicy != ShareLinkPolicy.InternalOnly ? ShareLinkPolicy.IntendedOnly : syncPoint.ShareLinkPolicy,
@@ -829,17 +830,17 @@ namespace Dordalor.Client.Sync
             var dasPolicySettings = dasType == DasType.DLP ? syncPoint.DlpSettings : syncPoint.AvsSettings;
             switch (folderScanResult.DasScanResultType)
             {
-                case DasScanResultType.Restricted
+                case DasScanResultType.Sensitive
                     when dasPolicySettings.ShareFolder.Restricted == PolicyReaction.Disallow:
-                case DasScanResultType.Unrestricted
+                case DasScanResultType.Insensitive
                     when dasPolicySettings.ShareFolder.Unrestricted == PolicyReaction.Disallow:
                 case DasScanResultType.Unclassified
                     when dasPolicySettings.ShareFolder.Unclassified == PolicyReaction.Disallow:
                     return new PolicyProtectionStatus(dasType, folderScanResult.DasScanResultType,
                         PolicyProtectionState.Protected);
-                case DasScanResultType.Restricted
+                case DasScanResultType.Sensitive
                     when dasPolicySettings.ShareFolder.Restricted == PolicyReaction.Warn:
-                case DasScanResultType.Unrestricted
+                case DasScanResultType.Insensitive
                     when dasPolicySettings.ShareFolder.Unrestricted == PolicyReaction.Warn:
                 case DasScanResultType.Unclassified
                     when dasPolicySettings.ShareFolder.Unclassified == PolicyReaction.Warn:

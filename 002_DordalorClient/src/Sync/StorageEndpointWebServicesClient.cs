@@ -459,7 +459,7 @@ namespace Dordalor.Client.Sync
             if (now >= storageEndpoint.SecureSessionToken.NextRefreshTime)
             {
                 log.WarnFormat(Resources.REFRESHING_ORCH, storageEndpoint.SecureSessionToken.NextRefreshTime, now);
-                serviceLocator.Sync.StorageEndpointSet.TryGetStorageEndpoints(storageEndpoint.RegionalOrchestrationLayerId, forceUpdate: true);
+                serviceLocator.Sync.StorageEndpointSet.TryGetStorageEndpoints(storageEndpoint.RegionalOrchestrationLayerId, getNow: true);
                 serviceLocator.Sync.StorageEndpointSet.TryGetStorageEndpoint(storageEndpoint.Id, out storageEndpoint);
             }
             // Takes the password off the caller's link and disables password protection before
@@ -660,7 +660,7 @@ namespace Dordalor.Client.Sync
             else
             {
                 log.Warn(Resources.DONT_HAVE_STORAGE_ENDPOINT_TOKEN + storageEndpoint.Name + Resources.NEED_TO_GET_STORAGE_ENDPOINT_TOKEN + url);
-                serviceLocator.Sync.StorageEndpointTokenRequired.Publish(new StorageEndpointTokenRequiredMessage(storageEndpoint, isCalledAsync: true));
+                serviceLocator.Sync.StorageEndpointTokenRequired.Publish(new StorageEndpointTokenRequiredMessage(storageEndpoint, true));
                 throw new InvalidStorageEndpointToken(storageEndpoint);
             }
 

@@ -197,7 +197,7 @@ namespace Dordalor.Client.Sync
 
         #region Session Requests
 
-        public Token[] GetTokens(int regionalOrchestrationLayerId, SecureString machineToken, string domain, string oldToken)
+        public Rest.Token[] GetTokens(int regionalOrchestrationLayerId, SecureString machineToken, string domain, string oldToken)
         {
             // The machine id comes from registry settings, not from a parameter, so this always
             // asks for tokens for the local machine.
@@ -220,11 +220,11 @@ namespace Dordalor.Client.Sync
                     throw new WebException();
                 }
 
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Token.ReadTokens);
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Rest.Token.ReadTokens);
             }
         }
 
-        public Token[] GetTokens(int regionalOrchestrationLayerId, string email, SecureString password, string domain, string oldToken)
+        public Rest.Token[] GetTokens(int regionalOrchestrationLayerId, string email, SecureString password, string domain, string oldToken)
         {
             var request = CreateRequest(HttpMethods.GET, GetDordalorUrl(regionalOrchestrationLayerId).Tokens, email, password);
             if (oldToken != null)
@@ -242,11 +242,11 @@ namespace Dordalor.Client.Sync
                     throw new WebException();
                 }
 
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Token.ReadTokens);
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Rest.Token.ReadTokens);
             }
         }
 
-        public Token[] GetOneTimeToken(int regionalOrchestrationLayerId, Guid machineId, SecureString machineToken, string domain)
+        public Rest.Token[] GetOneTimeToken(int regionalOrchestrationLayerId, Guid machineId, SecureString machineToken, string domain)
         {
             var url = string.Format(GetDordalorUrl(regionalOrchestrationLayerId).TokensOneTime, Uri.EscapeDataString(machineId.ToString()));
             var request = CreateRequestWithMachineAuth(HttpMethods.GET, url, machineToken);
@@ -254,7 +254,7 @@ namespace Dordalor.Client.Sync
 
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
-                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Token.ReadTokens);
+                return xmlRestEntitySerializer.Deserialize(httpWebResponse.GetResponseStream(), Rest.Token.ReadTokens);
             }
         }
 
@@ -315,8 +315,8 @@ namespace Dordalor.Client.Sync
             }
 
             // Each type is sent as its underlying byte value, not its enum name.
-            var types = syncPointTypes.Select(sp => ((byte)sp).ToString()).Join();
-            var url = string.Format(GetDordalorUrl(regionalOrchestrationLayerId).SyncPointsWithIncludes, includes.Join(), types);
+            var types = syncPointTypes.Select(sp => ((byte)sp).ToString()).Join(",");
+            var url = string.Format(GetDordalorUrl(regionalOrchestrationLayerId).SyncPointsWithIncludes, includes.Join(","), types);
             var request = CreateRequest(HttpMethods.GET, url, token);
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
@@ -349,7 +349,7 @@ namespace Dordalor.Client.Sync
                 includes.Add(Rest.SyncPoint.CHILDREN_INCLUDE_KEY);
             }
 
-            var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).SyncPointWithIncludes, syncPointId.Id, includes.Join());
+            var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).SyncPointWithIncludes, syncPointId.Id, includes.Join(","));
             var request = CreateRequest(HttpMethods.GET, url, token);
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
@@ -426,7 +426,7 @@ namespace Dordalor.Client.Sync
                 includes.Add(File.LOCK_INCLUDE_KEY);
             }
 
-            var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).Files_Get, syncPointId.Id, fileIds.Select(id => id.ToString()).Join(), includes.Join());
+            var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).Files_Get, syncPointId.Id, fileIds.Select(id => id.ToString()).Join(","), includes.Join(","));
             var request = CreateRequest(HttpMethods.GET, url, token);
 
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
@@ -621,7 +621,7 @@ namespace Dordalor.Client.Sync
                 includes.Add(File.HASH_INCLUDE_KEY);
             }
 
-            return string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).NewsFeed, syncPointId.Id, includes.Join(), lastKnownEventId);
+            return string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).NewsFeed, syncPointId.Id, includes.Join(","), lastKnownEventId);
         }
 
         private T ContinueRequest<T>(string token, ref string requestUrl, int regionalOrchestrationLayerId, Func<XmlReader, T> deserializer, Action<WebErrorException> errorFilter = null, Action<HttpWebRequest> addExtraHeadersAction = null) where T : class
@@ -693,7 +693,7 @@ namespace Dordalor.Client.Sync
                 includes.Add(File.SCANRESULT_INCLUDE_KEY);
             }
 
-            var url = string.Format(GetDordalorUrl(regionalOrchestrationLayerId).Folder, syncPointId.Id, folderId, includes.Join());
+            var url = string.Format(GetDordalorUrl(regionalOrchestrationLayerId).Folder, syncPointId.Id, folderId, includes.Join(","));
             var request = CreateRequest(HttpMethods.GET, url, token);
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
             {
@@ -740,7 +740,7 @@ namespace Dordalor.Client.Sync
                 limitAsString = string.Format(Constants.LIMIT_QUERY_PARAM, limit);
             }
 
-            var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).Folder_Files_Get, syncPointId.Id, folderId, limitAsString, includes.Join());
+            var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).Folder_Files_Get, syncPointId.Id, folderId, limitAsString, includes.Join(","));
             return url;
         }
 
@@ -771,7 +771,7 @@ namespace Dordalor.Client.Sync
                 limitAsString = string.Format(Constants.LIMIT_QUERY_PARAM, limit);
             }
 
-            var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).Folder_Folders_Get, syncPointId.Id, folderId, limitAsString, includes.Join());
+            var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).Folder_Folders_Get, syncPointId.Id, folderId, limitAsString, includes.Join(","));
             return url;
         }
 
@@ -958,7 +958,7 @@ namespace Dordalor.Client.Sync
             var groupSearchFilter = new GroupSearchFilter
             {
                 ID = GroupSearchFilterType.GroupName,
-                Option = GroupSearchFilterOption.Contains,
+                Option = (int)SearchFilterOptions.FilterOption.Contains,
                 Value = keyword
             };
             var entity = new[] { groupSearchFilter };
@@ -996,7 +996,7 @@ namespace Dordalor.Client.Sync
 
         public FileVersion[] GetFileVersions(string token, SyncPointId syncPointId, IEnumerable<long> fileVersionIds)
         {
-            var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).FileVersions, syncPointId.Id, fileVersionIds.Select(id => id.ToString()).ToArray().Join());
+            var url = string.Format(GetDordalorUrl(syncPointId.RegionalOrchestrationLayerId).FileVersions, syncPointId.Id, fileVersionIds.Select(id => id.ToString()).ToArray().Join(","));
             var request = CreateRequest(HttpMethods.GET, url, token);
 
             using (var httpWebResponse = (HttpWebResponse)request.GetResponseSafeException())
@@ -1235,7 +1235,7 @@ namespace Dordalor.Client.Sync
             }
             catch (WebErrorException ex) when (ex.StatusCode == HttpStatusCode.NotFound)
             {
-                throw FileLockException.ConstructException(FileLockOperation.GetFileLockInfo, syncPath, CanChangeFileLock.NotLocked, queryExceptionMessage: null,  exception: null);
+                throw FileLockException.ConstructException(FileLockOperation.GetFileLockInfo, syncPath, CanChangeFileLock.NotLocked, null, null);
             }
         }
 

@@ -71,17 +71,17 @@ namespace Dordalor.Client.Sync
             return WrapCall(() => wrapped.PostCompany(regionalOrchestrationLayerId, company));
         }
 
-        public Token[] GetTokens(int regionalOrchestrationLayerId, string email, SecureString password, string domain, string oldToken)
+        public Rest.Token[] GetTokens(int regionalOrchestrationLayerId, string email, SecureString password, string domain, string oldToken)
         {
             return WrapCall(() => wrapped.GetTokens(regionalOrchestrationLayerId, email, password, domain, oldToken));
         }
 
-        public Token[] GetTokens(int regionalOrchestrationLayerId, SecureString machineToken, string domain, string oldToken)
+        public Rest.Token[] GetTokens(int regionalOrchestrationLayerId, SecureString machineToken, string domain, string oldToken)
         {
             return WrapCall(() => wrapped.GetTokens(regionalOrchestrationLayerId, machineToken, domain, oldToken));
         }
 
-        public Token[] GetOneTimeToken(int regionalOrchestrationLayerId, Guid machineId, SecureString machineToken, string domain)
+        public Rest.Token[] GetOneTimeToken(int regionalOrchestrationLayerId, Guid machineId, SecureString machineToken, string domain)
         {
             return WrapCall(() => wrapped.GetOneTimeToken(regionalOrchestrationLayerId, machineId, machineToken, domain));
         }

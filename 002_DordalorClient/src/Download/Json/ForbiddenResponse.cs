@@ -55,8 +55,7 @@ namespace Dordalor.Client.Download.Json
                 {
                     switch (forbiddenResponse.DasScanResultType)
                     {
-                        case DasScanResultType.Highly_Sensitive_Data:
-                        case DasScanResultType.Restricted_Data:
+                        case DasScanResultType.Sensitive:
                             {
                                 return CantChangeReason.AVSProhibited;
                             }
@@ -71,8 +70,7 @@ namespace Dordalor.Client.Download.Json
                 {
                     switch (forbiddenResponse.DasScanResultType)
                     {
-                        case DasScanResultType.Highly_Sensitive_Data:
-                        case DasScanResultType.Restricted_Data:
+                        case DasScanResultType.Sensitive:
                             {
                                 return CantChangeReason.DLPProhibited;
                             }
@@ -87,8 +85,7 @@ namespace Dordalor.Client.Download.Json
                 {
                     switch (forbiddenResponse.DasScanResultType)
                     {
-                        case DasScanResultType.Highly_Sensitive_Data:
-                        case DasScanResultType.Restricted_Data:
+                        case DasScanResultType.Sensitive:
                             {
                                 return CantChangeReason.ProhibitedByAVSAndDLP;
                             }

@@ -37,7 +37,7 @@ namespace Dordalor.Client.Sync.FolderMigration
 
                 log.Info(string.Format(Strings.SyncpointFolderAtMovedToBin, originalSyncpointPath));
 
-                AlertMessage message = new AlertMessage(AlertType.FolderSuccessfullyMigratedToSyncDrive, originalSyncpointPath.OriginalName);
+                AlertMessage message = new AlertMessage(AlertType.FolderSuccessfullyMigratedToSyncDrive, new[] { originalSyncpointPath.OriginalName });
                 serviceLocator.Events.AlertMessage.Publish(message);
 
                 return null;

@@ -231,7 +231,7 @@ namespace Dordalor.Client.Sync.FolderMigration
         /// <param name="alertType"></param>
         private void ShowFolderMigratedAlert(string syncPointName, AlertType alertType)
         {
-            AlertMessage message = new AlertMessage(alertType, syncPointName);
+            AlertMessage message = new AlertMessage(alertType, new[] { syncPointName });
             serviceLocator.Events.AlertMessage.Publish(message);
         }
     }

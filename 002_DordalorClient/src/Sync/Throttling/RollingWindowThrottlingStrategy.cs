@@ -27,7 +27,7 @@ namespace Dordalor.Client.Sync.Throttling
             TimeWindow = timeWindow;
             this.serviceLocator = serviceLocator;
             remainingOccurrences = occurrences;
-            expirationTimeStampsQueue = new Queue<DateTime>(occurrences);
+            expirationTimeStampsQueue = new Queue<DateTime>();
         }
 
         public int Occurrences { get; }
