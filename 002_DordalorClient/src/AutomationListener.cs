@@ -7,8 +7,6 @@ using System.Runtime.Remoting;
 using System.Threading;
 using Dordalor.Client.Drive.Interop.Shell;
 using Dordalor.Client.Service;
-using Dordalor.Common.AutomationAPI;
-using Dordalor.Common.RPC;
 using Retlang.Fibers;
 
 namespace Dordalor.Client
@@ -67,7 +65,7 @@ namespace Dordalor.Client
                 listenerSocket.Close();
 
             instanceMutex.Close();
-            Integration.UpdateShellOverlay();
+            Integration.Integration.UpdateShellOverlay();
         }
 
         public void Listen()
@@ -97,7 +95,7 @@ namespace Dordalor.Client
             listening = true;
 
             listenerSocket.BeginAccept(Accept, null);
-            Integration.UpdateShellOverlay();
+            Integration.Integration.UpdateShellOverlay();
         }
 
         void Accept(IAsyncResult ar)

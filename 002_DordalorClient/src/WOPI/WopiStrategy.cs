@@ -5,17 +5,19 @@ using System.Linq;
 using System.Net;
 using System.Xml;
 using log4net;
+using Retlang.Channels;
 using Dordalor.Client.Cache;
 using Dordalor.Client.InUseNotifications;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
-using Dordalor.LinkScheme.Properties;
-using Dordalor.Utilities;
+using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
 
 namespace Dordalor.Client.WOPI
 {
+    using Resources = Dordalor.LinkScheme.Properties.Resources;
+
     /// <summary>
     /// Answers whether a synced file can be opened in the online editor and builds the address that
     /// opens it. It also learns which extensions the editor can edit. Initialize must run before
