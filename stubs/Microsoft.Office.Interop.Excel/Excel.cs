@@ -81,7 +81,27 @@ namespace Microsoft.Office.Interop.Excel
         void SaveAs(object Filename, object FileFormat, object Password, object WriteResPassword, object ReadOnlyRecommended, object CreateBackup, XlSaveAsAccessMode AccessMode);
     }
 
-    public interface Workbook : _Workbook
+    public delegate void WorkbookEvents_SheetChangeEventHandler(object Sh, Range Target);
+
+    public delegate void WorkbookEvents_SheetCalculateEventHandler(object Sh);
+
+    public delegate void WorkbookEvents_NewSheetEventHandler(object Sh);
+
+    public delegate void WorkbookEvents_SheetActivateEventHandler(object Sh);
+
+    /// <summary>The workbook's events; no Excel here ever raises them.</summary>
+    public interface WorkbookEvents_Event
+    {
+        event WorkbookEvents_SheetChangeEventHandler SheetChange;
+
+        event WorkbookEvents_SheetCalculateEventHandler SheetCalculate;
+
+        event WorkbookEvents_NewSheetEventHandler NewSheet;
+
+        event WorkbookEvents_SheetActivateEventHandler SheetActivate;
+    }
+
+    public interface Workbook : _Workbook, WorkbookEvents_Event
     {
     }
 

@@ -90,6 +90,14 @@ namespace Microsoft.Office.Interop.PowerPoint
         int Count { get; }
     }
 
+    public interface Slide
+    {
+    }
+
+    public interface Selection
+    {
+    }
+
     public interface DocumentWindow
     {
         Application Application { get; }

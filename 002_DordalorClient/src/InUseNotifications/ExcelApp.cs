@@ -48,11 +48,11 @@ namespace Dordalor.Client.InUseNotifications
                     continue;
                 }
 
-                // Saved maps to Saved and anything else maps to Edited; this reads the COM
+                // Saved maps to Opened and anything else maps to Edited; this reads the COM
                 // property directly, not through IsDocumentSaved.
                 var officeFileInUse = CreateOfficeFileInUse(
                     docStateTracker.Filename,
-                    docStateTracker.Workbook.Saved ? FileInUseStatus.Saved : FileInUseStatus.Edited);
+                    docStateTracker.Workbook.Saved ? FileInUseStatus.Opened : FileInUseStatus.Edited);
 
                 yield return officeFileInUse;
             }

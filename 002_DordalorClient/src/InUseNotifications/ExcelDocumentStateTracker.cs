@@ -160,6 +160,53 @@ namespace Dordalor.Client.InUseNotifications
                 Excel.XlSaveAsAccessMode.xlNoChange);
         }
 
+        /// <summary>
+        /// Hooks the workbook's sheet events on the Office dispatcher, so each change of the
+        /// workbook raises StateChanged.
+        /// </summary>
+        protected override void ConnectEventsInternal()
+        {
+            Excel.Workbook wb = Workbook;
+            if (wb == null)
+            {
+                return;
+            }
+
+            OfficeHelper.Dispatcher.InvokeAction(() =>
+            {
+                wb.SheetChange += WorkbookSheetChange;
+                wb.SheetCalculate += WorkbookSheetCalculate;
+                wb.NewSheet += WorkbookNewSheet;
+                wb.SheetActivate += WorkbookSheetActivate;
+            });
+            eventsConnected = true;
+        }
+
+        protected override void DisconnectEventsInternal()
+        {
+            Excel.Workbook wb = Workbook;
+            // Without the workbook (disposed) there is nothing left to unhook.
+            if (wb != null)
+            {
+                try
+                {
+                    OfficeHelper.Dispatcher.InvokeAction(() =>
+                    {
+                        wb.SheetChange -= WorkbookSheetChange;
+                        wb.SheetCalculate -= WorkbookSheetCalculate;
+                        wb.NewSheet -= WorkbookNewSheet;
+                        wb.SheetActivate -= WorkbookSheetActivate;
+                    });
+                }
+                catch (Exception ex)
+                {
+                    log.Debug("Could not disconnect workbook events. The application may have already quit.", ex);
+                }
+            }
+
+            eventsConnected = false;
+        }
+
         private void LogWorkbookEvent(string officeEventName)
         {
         }

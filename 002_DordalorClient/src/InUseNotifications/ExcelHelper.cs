@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Windows.Automation;
 using log4net;
 using Dordalor.Client.Drive.Interop;
 using Dordalor.Client.Properties;
@@ -154,7 +153,7 @@ namespace Dordalor.Client.InUseNotifications
             // Only application windows that contain a desk child are searched, and a zero handle
             // means none was found.
             var workbookWindowHwnds = OfficeHelper
-                .GetApplicationWindows(OfficeAppType.MicrosoftExcel, AutomationElement.NameProperty.ProgrammaticName)
+                .GetApplicationWindows(OfficeAppType.MicrosoftExcel, ExcelHelper.MAIN_WINDOW_CLASS)
                 .Select(appWindow => Dordalor.Client.Drive.Interop.NativeMethods.FindWindowEx(
                     appWindow.Handle,
                     IntPtr.Zero,
@@ -206,8 +205,8 @@ namespace Dordalor.Client.InUseNotifications
                     resultPtr = Dordalor.Client.Drive.Interop.NativeMethods.FindWindowEx(
                         commandbarDockWindow, 
                         IntPtr.Zero,
-                        OfficeHelper.OFFICE_CLIENT_INTERFACE_WINDOWCLASS_2010,
-                        Strings.RibbonControlName);
+                        OfficeHelper.OFFICE_COMMANDBAR_CLASS,
+                        OfficeHelper.OFFICE_RIBBON_COMMANDBAR_TITLE);
 
                     // The first dock that holds the named ribbon control wins, and zero is
                     // returned if none does.

@@ -5,6 +5,9 @@ using Dordalor.Client.Input;
 using Dordalor.Client.Properties;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Threading;
+using Dordalor.Client.Windows.Input;
+using MouseInputType = Dordalor.Client.Input.MouseInputType;
+using WindowsMouseInputType = Dordalor.Client.Windows.Input.MouseInputType;
 
 namespace Dordalor.Client.InUseNotifications
 {
@@ -131,23 +134,23 @@ namespace Dordalor.Client.InUseNotifications
         /// <summary>
         /// Each known type maps to itself; any other value is logged and mapped to Unknown.
         /// </summary>
-        private static MouseInputType ConvertMouseInputType(MouseInputType windowsMouseInputType)
+        private static MouseInputType ConvertMouseInputType(WindowsMouseInputType windowsMouseInputType)
         {
             switch (windowsMouseInputType)
             {
-                case MouseInputType.Move:
+                case WindowsMouseInputType.Move:
                     return MouseInputType.Move;
-                case MouseInputType.LeftButtonDown:
+                case WindowsMouseInputType.LeftButtonDown:
                     return MouseInputType.LeftButtonDown;
-                case MouseInputType.LeftButtonUp:
+                case WindowsMouseInputType.LeftButtonUp:
                     return MouseInputType.LeftButtonUp;
-                case MouseInputType.RightButtonUp:
+                case WindowsMouseInputType.RightButtonUp:
                     return MouseInputType.RightButtonUp;
-                case MouseInputType.RightButtonDown:
+                case WindowsMouseInputType.RightButtonDown:
                     return MouseInputType.RightButtonDown;
-                case MouseInputType.Wheel:
+                case WindowsMouseInputType.Wheel:
                     return MouseInputType.Wheel;
-                case MouseInputType.HorizontalWheel:
+                case WindowsMouseInputType.HorizontalWheel:
                     return MouseInputType.HorizontalWheel;
                 default:
                     log.WarnFormat(Strings.Warning_UnrecognizedMouseInputType, windowsMouseInputType);

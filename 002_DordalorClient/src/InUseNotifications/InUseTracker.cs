@@ -47,6 +47,18 @@ namespace Dordalor.Client.InUseNotifications
         /// </summary>
         public static readonly TimeSpan POLL_FILES_IN_USE_DELAY = TimeSpan.FromSeconds(1.0);
 
+        /// <summary>
+        /// Written in the logs in place of a window's app type when the window is no Office window.
+        /// </summary>
+        private const string UnexistingText = "<none>";
+
+        private const string ConnectionToOfficeAppCancelledLogMessage = "Connection to the Office application has been cancelled.";
+
+        /// <summary>
+        /// Log name of a file updated or restored on the server, read from the news feed.
+        /// </summary>
+        private const string UpdateFileEvent = "FileInUse_FileUpdatedOnServer";
+
         private readonly OfficeDocumentStateTrackers officeDocumentStateTrackers;
 
         /// <summary>
@@ -1057,7 +1069,7 @@ namespace Dordalor.Client.InUseNotifications
                 catch (System.Exception ex)
                 {
                     COMException comException = ex as COMException;
-                    string reason = comException != null && comException.ErrorCode == RPC_E_SERVERCALL_RETRYLATER
+                    string reason = comException != null && comException.ErrorCode == COMInterop.RPC_E_SERVERCALL_RETRYLATER
                         ? "timeout" 
                         : "error";
                     string msg = String.Format(CultureInfo.InvariantCulture,

@@ -28,6 +28,22 @@ namespace Dordalor.Client.InUseNotifications
         public IntPtr NameChangeWindowHandle { get; }
 
         public string Filename { get; protected set; }
+
+        /// <summary>
+        /// The app's ribbon command bar dock window, looked up on first use and kept once found.
+        /// </summary>
+        protected IntPtr RibbonCommandBarDockHandle
+        {
+            get
+            {
+                if (this.ribbonCommandBarDockHandle == IntPtr.Zero)
+                {
+                    this.ribbonCommandBarDockHandle = this.GetRibbonCommandBarDockHandle();
+                }
+
+                return this.ribbonCommandBarDockHandle;
+            }
+        }
                 
         /// <summary>
         /// Initializes new instance of the <see cref="OfficeDocumentStateTracker"/> class.

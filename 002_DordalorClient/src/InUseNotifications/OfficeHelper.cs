@@ -271,13 +271,13 @@ namespace Dordalor.Client.InUseNotifications
 
 		public static OfficeAppType? GetAppTypeByMainWindowClass(string windowClassName)
 		{
-			if (windowClassName == Resources.OfficeWindowClassWindowWord)
+			if (windowClassName == WordHelper.MAIN_WINDOW_CLASS)
 				return OfficeAppType.MicrosoftWord;
-			if (windowClassName == Resources.OfficeWindowClassWindowExcel)
+			if (windowClassName == ExcelHelper.MAIN_WINDOW_CLASS)
 				return OfficeAppType.MicrosoftExcel;
 			// PowerPoint 2007 uses its own main window class, so both classes map to the same app
 			// type.
-			if (windowClassName == Resources.OfficeWindowClassWindowPowerPoint || windowClassName == Resources.OfficeWindowClassWindowPowerPoint2007)
+			if (windowClassName == PowerPointHelper.MAIN_WINDOW_CLASS_2010_UP || windowClassName == PowerPointHelper.MAIN_WINDOW_CLASS_2007)
 				return OfficeAppType.MicrosoftPowerPoint;
 			return null;
 		}
@@ -287,12 +287,12 @@ namespace Dordalor.Client.InUseNotifications
 		{
 			switch (appType)
 			{
-				case OfficeAppType.MicrosoftWord: return Resources.OfficeWindowClassWindowWord;
-				case OfficeAppType.MicrosoftExcel: return Resources.OfficeWindowClassWindowExcel;
+				case OfficeAppType.MicrosoftWord: return WordHelper.MAIN_WINDOW_CLASS;
+				case OfficeAppType.MicrosoftExcel: return ExcelHelper.MAIN_WINDOW_CLASS;
 				case OfficeAppType.MicrosoftPowerPoint:
 					// Must stay in step with GetAppTypeByMainWindowClass: 2007 gets its own class,
 					// every other version the shared one.
-					return (appVersion == OfficeVersion.Version2007) ? Resources.OfficeWindowClassWindowPowerPoint2007 : Resources.OfficeWindowClassWindowPowerPoint;
+					return (appVersion == OfficeVersion.Version2007) ? PowerPointHelper.MAIN_WINDOW_CLASS_2007 : PowerPointHelper.MAIN_WINDOW_CLASS_2010_UP;
 				default:
 					throw new NotSupportedException(string.Format("App type is not supported by OfficeHelper: '{0}'.", appType));
 			}
@@ -300,12 +300,12 @@ namespace Dordalor.Client.InUseNotifications
 
 		public static OfficeAppType? GetAppTypeByDocumentEditorClass(string windowClassName)
 		{
-			if (windowClassName == Resources.OfficeWindowClassWindowWordDocument)
+			if (windowClassName == WordHelper.DOCUMENT_WINDOW_CLASS)
 				return OfficeAppType.MicrosoftWord;
-			if (windowClassName == Resources.OfficeWindowClassWindowExcelDocument)
+			if (windowClassName == ExcelHelper.DOCUMENT_WINDOW_CLASS)
 				return OfficeAppType.MicrosoftExcel;
 			// As for the main window, PowerPoint 2007 has a distinct document window class.
-			if (windowClassName == Resources.OfficeWindowClassWindowPowerPointDocument || windowClassName == Resources.OfficeWindowClassWindowPowerPointDocument2007)
+			if (windowClassName == PowerPointHelper.DOCUMENT_WINDOW_CLASS || windowClassName == PowerPointHelper.DOCUMENT_WINDOW_CHILD_CLASS_2007_2010)
 				return OfficeAppType.MicrosoftPowerPoint;
 			return null;
 		}

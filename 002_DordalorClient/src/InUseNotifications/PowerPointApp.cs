@@ -162,9 +162,9 @@ namespace Dordalor.Client.InUseNotifications
 						continue;
 
 					// Saved is converted with Convert.ToBoolean, so any nonzero MsoTriState,
-					// including msoTrue (-1), counts as saved and reports Updated; zero reports
-					// Unknown.
-					var officeFileInUse = CreateOfficeFileInUse(documentStateTracker.Filename, System.Convert.ToBoolean(documentStateTracker.Presentation.Saved) ? FileInUseStatus.Updated : FileInUseStatus.Unknown);
+					// including msoTrue (-1), counts as saved and reports Opened; zero reports
+					// Edited.
+					var officeFileInUse = CreateOfficeFileInUse(documentStateTracker.Filename, System.Convert.ToBoolean(documentStateTracker.Presentation.Saved) ? FileInUseStatus.Opened : FileInUseStatus.Edited);
 					officeFilesInUse.Add(officeFileInUse);
 				}
 				catch (COMException exception)

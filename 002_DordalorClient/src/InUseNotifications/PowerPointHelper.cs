@@ -88,8 +88,8 @@ namespace Dordalor.Client.InUseNotifications
         {
             // Both lists are materialised before concatenation, so each window enumeration runs
             // once and eagerly.
-            var oldAppWindows = OfficeHelper.GetApplicationWindows(OfficeAppType.MicrosoftPowerPoint, WindowClassNames.PowerPointApp2007).ToArray();
-            var newAppWindows = OfficeHelper.GetApplicationWindows(OfficeAppType.MicrosoftPowerPoint, WindowClassNames.PowerPointApp2010Up).ToArray();
+            var oldAppWindows = OfficeHelper.GetApplicationWindows(OfficeAppType.MicrosoftPowerPoint, MAIN_WINDOW_CLASS_2007).ToArray();
+            var newAppWindows = OfficeHelper.GetApplicationWindows(OfficeAppType.MicrosoftPowerPoint, MAIN_WINDOW_CLASS_2010_UP).ToArray();
             // Return PowerPoint 2007 then PowerPoint 2010+.
             return oldAppWindows.Concat(newAppWindows);
         }

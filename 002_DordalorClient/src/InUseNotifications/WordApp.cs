@@ -38,7 +38,7 @@ namespace Dordalor.Client.InUseNotifications
                 }
                 // Reads Saved directly on the COM document outside the dispatcher; a closed
                 // document would throw out of the enumeration.
-                var fileInUse = this.CreateOfficeFileInUse(stateTracker.Filename, stateTracker.Document.Saved ? FileInUseStatus.NotModified : FileInUseStatus.Modified);
+                var fileInUse = this.CreateOfficeFileInUse(stateTracker.Filename, stateTracker.Document.Saved ? FileInUseStatus.Opened : FileInUseStatus.Edited);
                 yield return fileInUse;
             }
         }

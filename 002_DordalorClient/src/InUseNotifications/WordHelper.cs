@@ -32,7 +32,7 @@ namespace Dordalor.Client.InUseNotifications
         /// </summary>
         private static readonly string[] documentWindowClasses = new[]
         {
-            WindowClassNames.WordDocument, WordHelper.DOCUMENT_WINDOW_CLASS, "OpusDocWindow",
+            "_WwF", WordHelper.DOCUMENT_WINDOW_CLASS, "OpusDocWindow",
         };
 
         private static readonly log4net.ILog log = log4net.LogManager.GetLogger(typeof(WordHelper));
@@ -71,7 +71,7 @@ namespace Dordalor.Client.InUseNotifications
         /// </summary>
         public static IEnumerable<WindowInUse> GetApplicationWindows()
         {
-            return OfficeHelper.GetApplicationWindows(OfficeAppType.MicrosoftWord, WindowClassNames.WordApp);
+            return OfficeHelper.GetApplicationWindows(OfficeAppType.MicrosoftWord, WordHelper.MAIN_WINDOW_CLASS);
         }
 
         /// <summary>

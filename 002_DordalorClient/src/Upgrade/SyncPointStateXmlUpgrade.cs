@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using log4net;
 using Dordalor.Client.IO;
@@ -61,7 +62,7 @@ namespace Dordalor.Client.Upgrade
                         List<XmlNode> appendedSyncPoints = new List<XmlNode>();
                         foreach(XmlNode node in xmlDocument.DocumentElement.ChildNodes)
                         {
-                            XmlNode collectionNode = node.SelectSingleNode(nameof(Collection.CollectionSharedFolders));
+                            XmlNode collectionNode = node.SelectSingleNode("CollectionSharedFolders");
                             if(collectionNode != null)
                             {
                                 // A collection with an empty CollectionSharedFolders has that node
@@ -71,13 +72,13 @@ namespace Dordalor.Client.Upgrade
                                     // CollectionLocation must exist when shared folders exist.
                                     // Without it this throws, the file is not saved, and the step
                                     // is not marked complete.
-                                    string namePath = node.SelectSingleNode(nameof(Collection.CollectionLocation)).InnerXml;
+                                    string namePath = node.SelectSingleNode("CollectionLocation").InnerXml;
                                     XmlNode syncPointBasePathNode = node.SelectSingleNode("SyncPointBasePath");
-                                    XmlNode collectionLocationNode = node.SelectSingleNode(nameof(Collection.CollectionId));
+                                    XmlNode collectionLocationNode = node.SelectSingleNode("CollectionId");
                                     foreach(XmlNode sharedFolder in collectionNode.ChildNodes)
                                     {
-                                        XmlNode sharedIdNode = sharedFolder.SelectSingleNode(nameof(SharedFolder.SharedId));
-                                        XmlNode relativePathNode = sharedFolder.SelectSingleNode(nameof(SharedFolder.BasePath));
+                                        XmlNode sharedIdNode = sharedFolder.SelectSingleNode("SharedId");
+                                        XmlNode relativePathNode = sharedFolder.SelectSingleNode("BasePath");
                                         XmlNode syncPoint = xmlDocument.CreateNode(XmlNodeType.Element, "SyncPoint", xmlDocument.NamespaceURI);
 
                                         XmlNode sharedIdNew = xmlDocument.CreateNode(XmlNodeType.Element, nameof(SyncPoint.SharedId), xmlDocument.NamespaceURI);
@@ -95,7 +96,7 @@ namespace Dordalor.Client.Upgrade
                                         collectionName.InnerText = namePath;
 
                                         XmlNode direction = xmlDocument.CreateNode(XmlNodeType.Element, nameof(SyncPoint.Direction), xmlDocument.NamespaceURI);
-                                        direction.InnerText = SyncDirection.Both.ToString();
+                                        direction.InnerText = "Both";
 
                                         // The two Drive elements are added only when the
                                         // collection has both SyncPointBasePath and CollectionId.

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using log4net;
 using Dordalor.Client.Cache;
+using Dordalor.Client.Exclude;
 using Dordalor.Client.Hash;
 using Dordalor.Client.Sync;
 

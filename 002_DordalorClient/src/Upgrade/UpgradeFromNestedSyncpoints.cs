@@ -6,6 +6,7 @@ using log4net;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
+using SyncPoint = Dordalor.Client.Rest.SyncPoint;
 
 namespace Dordalor.Client.Upgrade
 {
@@ -36,11 +37,11 @@ namespace Dordalor.Client.Upgrade
 
             CleanUpAllowNestedSyncpoints();
 
-            defaultSyncPointLocation = serviceLocator.Settings.DefaultSyncPointLocation;
+            defaultSyncPointLocation = serviceLocator.Settings.RegistrySettings.DefaultSyncPointLocation;
 
             ISession session = serviceLocator.Sync.Session;
 
-            SyncPoint[] syncpoints = session.GetSyncPoints(1, false, false, true, false, true);
+            SyncPoint[] syncpoints = session.GetSyncPoints(1, false, false, true, false, null, true).SyncPoints;
 
             var nestedSyncPointDictionary = new Dictionary<long, SyncPoint>();
 

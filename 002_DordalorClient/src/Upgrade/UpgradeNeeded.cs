@@ -21,6 +21,9 @@ namespace Dordalor.Client.Upgrade
         UnmapWebDrive = 17,
         UpgradeBandwidthControlSettingsRateLimitEnabled = 18,
         UpgradeNewestEventId = 19,
-        RemoveSyncPointStateAddedToDrive = 20
+        RemoveSyncPointStateAddedToDrive = 20,
+        FixStateOfExcludeFiles = 21,
+        UpgradeFromNestedSyncPoints = 22,
+        UpgradeToPolicyExclusions = 23
     }
 }

@@ -21,7 +21,7 @@ namespace Dordalor.Client.Upgrade
 
         public void StartState()
         {
-            serviceLocator.IO.Fiber.LockAndRun(MyThreadPool.GeneralStart, () =>
+            serviceLocator.IO.Fiber.LockAndRun(nameof(StartState), () =>
                 upgrades = serviceLocator.IO.DataStore.GetAllUpgradesNeeded().ToImmutableHashSet());
         }
 
@@ -32,7 +32,7 @@ namespace Dordalor.Client.Upgrade
 
         public void SetUpgradeComplete(UpgradeNeeded upgrade)
         {
-            serviceLocator.IO.Fiber.LockAndRun(MyThreadPool.GeneralPassiveBackground, () =>
+            serviceLocator.IO.Fiber.LockAndRun(nameof(SetUpgradeComplete), () =>
             {
                 // If the upgrade is not pending, skip the store write, so repeated calls are
                 // harmless.
