@@ -3,6 +3,7 @@ using log4net;
 using Retlang.Channels;
 using Dordalor.Client.Input;
 using Dordalor.Client.Properties;
+using Dordalor.Client.Resources;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Threading;
 using Dordalor.Client.Windows.Input;
@@ -127,7 +128,7 @@ namespace Dordalor.Client.InUseNotifications
 
         private static MouseInputEventParams ConvertMouseInputEventParams(MouseInputEventArgs mouseInputEventArgs)
         {
-            var point = new Point(mouseInputEventArgs.Point.X, mouseInputEventArgs.Point.Y);
+            var point = new System.Windows.Point(mouseInputEventArgs.Point.X, mouseInputEventArgs.Point.Y);
             return new MouseInputEventParams(ConvertMouseInputType(mouseInputEventArgs.Type), point);
         }
 

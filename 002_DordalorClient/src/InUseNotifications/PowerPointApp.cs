@@ -14,6 +14,8 @@ using Microsoft.Office.Interop.PowerPoint;
 
 namespace Dordalor.Client.InUseNotifications
 {
+	using Application = Microsoft.Office.Interop.PowerPoint.Application;
+
 	/// <summary>
 	/// PowerPoint application warpper.
 	/// </summary>
