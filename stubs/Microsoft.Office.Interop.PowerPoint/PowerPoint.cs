@@ -34,7 +34,39 @@ namespace Microsoft.Office.Interop.PowerPoint
         DocumentWindows Windows { get; }
     }
 
-    public interface Application : _Application
+    public delegate void EApplication_PresentationCloseEventHandler(Presentation Pres);
+
+    public delegate void EApplication_PresentationCloseFinalEventHandler(Presentation Pres);
+
+    public delegate void EApplication_PresentationSaveEventHandler(Presentation Pres);
+
+    public delegate void EApplication_PresentationNewSlideEventHandler(Slide Sld);
+
+    public delegate void EApplication_WindowSelectionChangeEventHandler(Selection Sel);
+
+    public delegate void EApplication_WindowActivateEventHandler(Presentation Pres, DocumentWindow Wn);
+
+    public delegate void EApplication_WindowDeactivateEventHandler(Presentation Pres, DocumentWindow Wn);
+
+    /// <summary>The application's events; no PowerPoint here ever raises them.</summary>
+    public interface EApplication_Event
+    {
+        event EApplication_PresentationCloseEventHandler PresentationClose;
+
+        event EApplication_PresentationCloseFinalEventHandler PresentationCloseFinal;
+
+        event EApplication_PresentationSaveEventHandler PresentationSave;
+
+        event EApplication_PresentationNewSlideEventHandler PresentationNewSlide;
+
+        event EApplication_WindowSelectionChangeEventHandler WindowSelectionChange;
+
+        event EApplication_WindowActivateEventHandler WindowActivate;
+
+        event EApplication_WindowDeactivateEventHandler WindowDeactivate;
+    }
+
+    public interface Application : _Application, EApplication_Event
     {
     }
 
@@ -59,6 +91,20 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Presentation ActivePresentation => throw NotInstalled();
 
         public DocumentWindows Windows => throw NotInstalled();
+
+        public event EApplication_PresentationCloseEventHandler PresentationClose { add => throw NotInstalled(); remove => throw NotInstalled(); }
+
+        public event EApplication_PresentationCloseFinalEventHandler PresentationCloseFinal { add => throw NotInstalled(); remove => throw NotInstalled(); }
+
+        public event EApplication_PresentationSaveEventHandler PresentationSave { add => throw NotInstalled(); remove => throw NotInstalled(); }
+
+        public event EApplication_PresentationNewSlideEventHandler PresentationNewSlide { add => throw NotInstalled(); remove => throw NotInstalled(); }
+
+        public event EApplication_WindowSelectionChangeEventHandler WindowSelectionChange { add => throw NotInstalled(); remove => throw NotInstalled(); }
+
+        public event EApplication_WindowActivateEventHandler WindowActivate { add => throw NotInstalled(); remove => throw NotInstalled(); }
+
+        public event EApplication_WindowDeactivateEventHandler WindowDeactivate { add => throw NotInstalled(); remove => throw NotInstalled(); }
 
         private static COMException NotInstalled() => new COMException("Class not registered", unchecked((int)0x80040154));
     }

@@ -67,6 +67,11 @@ namespace Dordalor.Client.InUseNotifications
 		/// </summary>
 		private string closedPresentationFullName;
 
+		/// <summary>
+		/// Indicates whether the handlers below are hooked to the PowerPoint COM app events.
+		/// </summary>
+		private bool applicationEventsConnected;
+
 		#endregion
 
 		#region Constructor and Destructor
@@ -129,6 +134,54 @@ namespace Dordalor.Client.InUseNotifications
 		#endregion
 
 		#region Overriden private methods of abstract base class
+
+		/// <summary>
+		/// Hooks the PowerPoint COM app events, on the Office dispatcher like the base class. The close of a
+		/// presentation is seen through PresentationCloseFinal from PowerPoint 2010 on, and through
+		/// PresentationClose and WindowActivate before.
+		/// </summary>
+		protected override bool TryConnectEvents()
+		{
+			if (!base.TryConnectEvents())
+				return false;
+
+			application.PresentationClose += PowerPointAppPresentationClose;
+			if (ApplicationVersion >= OfficeVersion.Version2010)
+				application.PresentationCloseFinal += PowerPointAppPresentationCloseFinal2010Up;
+			application.PresentationSave += PowerPointAppPresentationSave;
+			application.PresentationNewSlide += PowerPointAppPresentationNewSlide;
+			application.WindowSelectionChange += PowerPointAppWindowSelectionChange;
+			application.WindowActivate += PowerPointAppWindowActivate;
+			application.WindowDeactivate += PowerPointAppWindowDeactivate;
+			applicationEventsConnected = true;
+			return true;
+		}
+
+		protected override void OnDisconnectEvents()
+		{
+			if (applicationEventsConnected && application != null)
+			{
+				applicationEventsConnected = false;
+				try
+				{
+					application.PresentationClose -= PowerPointAppPresentationClose;
+					if (ApplicationVersion >= OfficeVersion.Version2010)
+						application.PresentationCloseFinal -= PowerPointAppPresentationCloseFinal2010Up;
+					application.PresentationSave -= PowerPointAppPresentationSave;
+					application.PresentationNewSlide -= PowerPointAppPresentationNewSlide;
+					application.WindowSelectionChange -= PowerPointAppWindowSelectionChange;
+					application.WindowActivate -= PowerPointAppWindowActivate;
+					application.WindowDeactivate -= PowerPointAppWindowDeactivate;
+				}
+				catch (System.Exception exception)
+				{
+					// PowerPoint may already be gone; its events then go with it.
+					HandleException(exception);
+				}
+			}
+
+			base.OnDisconnectEvents();
+		}
 
 		/// <summary>
 		/// Enumerates all files open in department by the application.
