@@ -22,8 +22,7 @@ namespace Dordalor.Client.Upgrade
         UpgradeBandwidthControlSettingsRateLimitEnabled = 18,
         UpgradeNewestEventId = 19,
         RemoveSyncPointStateAddedToDrive = 20,
-        FixStateOfExcludeFiles = 21,
-        UpgradeFromNestedSyncPoints = 22,
-        UpgradeToPolicyExclusions = 23
+        UpgradeFromNestedSyncPoints = 21,
+        UpgradeToPolicyExclusions = 22
     }
 }
