@@ -11,7 +11,7 @@ using System.Threading.Tasks;
 
 using Path = System.IO.Path;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
-using PathNotFoundException = Dordalor.Client.Cache.PathNotFoundException;
+using PathNotFoundException = Dordalor.Client.IO.DataStore.PathNotFoundException;
 
 namespace Dordalor.Client.Drive
 {
