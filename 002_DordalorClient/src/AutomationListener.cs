@@ -65,7 +65,7 @@ namespace Dordalor.Client
                 listenerSocket.Close();
 
             instanceMutex.Close();
-            Integration.UpdateShellOverlay();
+            Integration.Integration.UpdateShellOverlay();
         }
 
         public void Listen()
@@ -95,7 +95,7 @@ namespace Dordalor.Client
             listening = true;
 
             listenerSocket.BeginAccept(Accept, null);
-            Integration.UpdateShellOverlay();
+            Integration.Integration.UpdateShellOverlay();
         }
 
         void Accept(IAsyncResult ar)

@@ -24,6 +24,7 @@ using Dordalor.Client.Certificates;
 using Dordalor.Client.Threading;
 using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+using Language = Dordalor.Client.Resources.Strings;
 
 namespace Dordalor.Client.Drive
 {
@@ -240,7 +241,7 @@ namespace Dordalor.Client.Drive
         {
             // Only files that need content from the cloud are queued. Synced files are already
             // local, and files waiting for hash or upload have local content.
-            if (trackedFile.SyncState != SyncState.Synced && !trackedFile.SyncState.IsReadyForUpload() && !trackedFile.SyncState.IsHashNeeded())
+            if (trackedFile.SyncState != SyncState.Synchronized && !trackedFile.SyncState.IsReadyForUpload() && !trackedFile.SyncState.IsHashNeeded())
             {
                 serviceLocator.Download.DownloadsAvailable.Publish(new DownloadsAvailableMessage(null, new[] { trackedFile }));
             }
@@ -267,7 +268,7 @@ namespace Dordalor.Client.Drive
                 if (serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, false, out _))
                 {
                     //File name is excluded
-                    log.InfoFormat("Do not evict file {0} because it's excluded by {1}", trackedFile.SyncPath, _.Join());
+                    log.InfoFormat("Do not evict file {0} because it's excluded by {1}", trackedFile.SyncPath, _.Join(", "));
                     return;
                 }
 
@@ -329,7 +330,7 @@ namespace Dordalor.Client.Drive
                 // A failure on one file is logged, and the remaining files are still examined.
                 try
                 {
-                    if (trackedFile.SyncState != SyncState.Synced && !trackedFile.SyncState.IsReadyForUpload() && !trackedFile.SyncState.IsHashNeeded())
+                    if (trackedFile.SyncState != SyncState.Synchronized && !trackedFile.SyncState.IsReadyForUpload() && !trackedFile.SyncState.IsHashNeeded())
                     {
                         forBackgroundDownload.Add(trackedFile);
                     }
@@ -983,7 +984,7 @@ namespace Dordalor.Client.Drive
                 threadName = null;
             }
 
-            var downloadThread = CreateDownloadThread(threadName ?? Language.ForegroundDownloadThread, syncPath, () =>
+            var downloadThread = CreateDownloadThread(threadName ?? FOREGROUND_DOWNLOAD_THREAD_NAME_WHEN_TOO_MANY_IN_USE, syncPath, () =>
             {
                 var runningDownload = new RunningDownload { isForegroundDownload = true, trackedFile = trackedFile };
                 // The RunningDownload is created inside the thread and marked as foreground.
@@ -1066,7 +1067,7 @@ namespace Dordalor.Client.Drive
             IEnumerable<string> _;
             if (serviceLocator.Exclude.ExclusionSet.Excludes(syncPath, false, out _))
             {
-                log.WarnFormat(Language.CannotFilePerformActionDueToExcluded, operation, syncPath, _.Join());
+                log.WarnFormat(Language.CannotFilePerformActionDueToExcluded, operation, syncPath, _.Join(", "));
                 throw new PathNotFoundException(syncPath);
             }
         }
@@ -1306,7 +1307,7 @@ namespace Dordalor.Client.Drive
             // onlySynced additionally requires the Synced state.
             var predicate = onlySynced
                 ? (Func<TrackedFile, bool>)
-                    (trackedFile => (trackedFile.SyncState == SyncState.Synced &&
+                    (trackedFile => (trackedFile.SyncState == SyncState.Synchronized &&
                                      trackedFilePredicateFunc(trackedFile)))
                 : trackedFilePredicateFunc;
 
@@ -1623,7 +1624,7 @@ namespace Dordalor.Client.Drive
                 // An excluded directory name is refused even where the sync point is writable.
                 if (serviceLocator.Exclude.ExclusionSet.Excludes(syncPath, true, out _))
                 {
-                    log.WarnFormat("Can not create directory {0} because it has been excluded by {1}", syncPath, _.Join());
+                    log.WarnFormat("Can not create directory {0} because it has been excluded by {1}", syncPath, _.Join(", "));
                     return false;
                 }
                 return true;
@@ -1989,7 +1990,7 @@ namespace Dordalor.Client.Drive
                                 if (serviceLocator.Drive.DriveCacheManager.TryGetLengthInCache(trackedFile, out localLength))
                                 {
 
-                                    log.Debug("{0} does not have a cloud length so we are removing from the cache".FormatInline(trackedFile));
+                                    log.DebugFormat("{0} does not have a cloud length so we are removing from the cache", trackedFile);
                                     RemoveFromCache(trackedFile.SyncPath, true);
                                     modifier.TryRefresh(ref trackedFile);
                                 }
@@ -2379,7 +2380,7 @@ namespace Dordalor.Client.Drive
                     log.InfoFormat(Language.MarkRemovedFileAsExcludedExternally, trackedFile.SyncPath);
                     trackedFile = syncDataCacheModifier.UpdateRecord(
                         trackedFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.CanNotDownload, null, null, null, null,
-                        new CantChangeReason?(CantChangeReason.NoExplicitCantChangeReason)));
+                        (CantChangeReason?)null));
                 }
                 else
                 {                    
@@ -2525,8 +2526,8 @@ namespace Dordalor.Client.Drive
             var fds = syncDataCacheModifier.GetSubDirectoriesInFolder(trackedFolder.Id).Where(tf => IsFolderVisibleToFileSystem(tf)).ToArray();
             if (tfs.Length + fds.Length > 0)
             {
-                var messasge = string.Format(Language.CannotDeleteFolderWithContents, trackedFolder.SyncPath, tfs.Select(tf => tf.SyncPath.OriginalName).Join(),
-                    fds.Select(tf => tf.SyncPath.OriginalName).Join());
+                var messasge = string.Format(Language.CannotDeleteFolderWithContents, trackedFolder.SyncPath, tfs.Select(tf => tf.SyncPath.OriginalName).Join(", "),
+                    fds.Select(tf => tf.SyncPath.OriginalName).Join(", "));
                 log.Warn(messasge);
                 throw new DirectoryNotEmpty(messasge);
             }
@@ -2771,7 +2772,7 @@ namespace Dordalor.Client.Drive
                     }
 
                     log.Info($"ResolveConflictedFile: Resuming paused download ({trackedFile})");
-                    trackedFile = modifier.UpdateRecord(trackedFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.NeedToDownload, null, null, null, null, null));
+                    trackedFile = modifier.UpdateRecord(trackedFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.AddedInCloud, null, null, null, null, null));
                     modifier.PublishAfterCommit(serviceLocator.Download.DownloadsAvailable,
                                                 new DownloadsAvailableMessage(null, null, new[] { trackedFile }));
                 }
@@ -2807,11 +2808,11 @@ namespace Dordalor.Client.Drive
                     // The parent folder itself is included by Flatten.
                     foreach (var trackedSubFolder in trackedFolder.Flatten(tf => modifier.GetSubDirectoriesInFolder(tf.Id)).ToArray())
                     {
-                        trackedFolders.Add(modifier.UpdateRecord(trackedSubFolder.SetSyncDirState(SyncDirState.NotSubscribedInCloud)));
+                        trackedFolders.Add(modifier.UpdateRecord(trackedSubFolder.SetSyncDirState(SyncDirState.AddedInCloud)));
 
                         foreach (var trackedSubFile in modifier.GetFilesInFolder(trackedSubFolder.Id))
                         {
-                            trackedFiles.Add(modifier.UpdateRecord(trackedSubFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.NeedToDownload, null, null, null, null, null)));
+                            trackedFiles.Add(modifier.UpdateRecord(trackedSubFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.AddedInCloud, null, null, null, null, null)));
                         }
                     }
                     var downloadsAvailable = new DownloadsAvailableMessage(trackedFolders, trackedFiles, null);
@@ -2829,7 +2830,7 @@ namespace Dordalor.Client.Drive
             // TryAdd ignores repeated before-unmap events for the same sync point.
             if (unmappingSyncPointIds.TryAdd(syncPoint.Id, true))
             {
-                log.Debug("Syncpoint {0} added as going unmapping".FormatInline(syncPoint));
+                log.DebugFormat("Syncpoint {0} added as going unmapping", syncPoint);
             }
                 
         }
@@ -2843,7 +2844,7 @@ namespace Dordalor.Client.Drive
             bool value;
             if (unmappingSyncPointIds.TryRemove(syncPoint.Id, out value))
             {
-                log.Debug("Syncpoint {0} removed as going unmapping".FormatInline(syncPoint));
+                log.DebugFormat("Syncpoint {0} removed as going unmapping", syncPoint);
             }
         }
 

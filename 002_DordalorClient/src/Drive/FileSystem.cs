@@ -11,13 +11,14 @@ using System.Threading.Tasks;
 
 using Path = System.IO.Path;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+using PathNotFoundException = Dordalor.Client.IO.DataStore.PathNotFoundException;
 
 namespace Dordalor.Client.Drive
 {
     public class FileSystem : IFileSystemWithWatcherEvent
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(FileSystem));
-        private static readonly string DESKTOP_INI_WITH_PATH_SEPARATOR = PathUtil.DIRECTORY_SEPARATOR + DesktopIni.DESKTOP_INI_NAME;
+        private static readonly string DESKTOP_INI_WITH_PATH_SEPARATOR = PathUtil.DIRECTORY_SEPARATOR + Exclude.ExclusionSetBase.DESKTOP_INI_FILENAME;
 
         private readonly ServiceLocator serviceLocator;
         private readonly char driveLetter;
@@ -206,7 +207,7 @@ namespace Dordalor.Client.Drive
             }
             catch (NoShellWindowException)
             {
-                return new Result<OpenFileResult, IReadableFileSystemItem>((OpenFileResult)NtStatus.STATUS_UNEXPECTED_NETWORK_ERROR, null);
+                return new Result<OpenFileResult, IReadableFileSystemItem>((OpenFileResult)NTSTATUS.UnexpectedNetworkError, null);
             }
 
             SyncPoint syncPoint;
@@ -590,7 +591,7 @@ namespace Dordalor.Client.Drive
                     SyncPoint addedSyncPoint = serviceLocator.Sync.SyncPointSet.AddSyncPoint(
                         syncPath,
                         syncPath.OriginalName,
-                        SyncPointType.UPLOAD,       
+                        SyncPointType.Custom,       
                         SyncPointState.MappedInDrive,
                         null);
 
@@ -771,7 +772,7 @@ namespace Dordalor.Client.Drive
                         if (serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, false))
                         {
                             log.InfoFormat("CreateFile: created an excluded file {0}", trackedFile);
-                            trackedFile = trackedFile.SetSyncState(SyncState.Excluded, CantChangeReason.Excluded, serviceLocator.GetUtcNow());
+                            trackedFile = trackedFile.SetSyncState(SyncState.CantUpload, CantChangeReason.Excluded, serviceLocator.GetUtcNow());
                             syncDataCacheModifier.UpdateRecord(trackedFile);
                         }
                         else

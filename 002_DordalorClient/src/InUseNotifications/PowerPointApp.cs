@@ -14,6 +14,8 @@ using Microsoft.Office.Interop.PowerPoint;
 
 namespace Dordalor.Client.InUseNotifications
 {
+	using Application = Microsoft.Office.Interop.PowerPoint.Application;
+
 	/// <summary>
 	/// PowerPoint application warpper.
 	/// </summary>
@@ -64,6 +66,11 @@ namespace Dordalor.Client.InUseNotifications
 		/// The name of presentation instance with 'before close' event fired.
 		/// </summary>
 		private string closedPresentationFullName;
+
+		/// <summary>
+		/// Indicates whether the handlers below are hooked to the PowerPoint COM app events.
+		/// </summary>
+		private bool applicationEventsConnected;
 
 		#endregion
 
@@ -129,6 +136,54 @@ namespace Dordalor.Client.InUseNotifications
 		#region Overriden private methods of abstract base class
 
 		/// <summary>
+		/// Hooks the PowerPoint COM app events, on the Office dispatcher like the base class. The close of a
+		/// presentation is seen through PresentationCloseFinal from PowerPoint 2010 on, and through
+		/// PresentationClose and WindowActivate before.
+		/// </summary>
+		protected override bool TryConnectEvents()
+		{
+			if (!base.TryConnectEvents())
+				return false;
+
+			application.PresentationClose += PowerPointAppPresentationClose;
+			if (ApplicationVersion >= OfficeVersion.Version2010)
+				application.PresentationCloseFinal += PowerPointAppPresentationCloseFinal2010Up;
+			application.PresentationSave += PowerPointAppPresentationSave;
+			application.PresentationNewSlide += PowerPointAppPresentationNewSlide;
+			application.WindowSelectionChange += PowerPointAppWindowSelectionChange;
+			application.WindowActivate += PowerPointAppWindowActivate;
+			application.WindowDeactivate += PowerPointAppWindowDeactivate;
+			applicationEventsConnected = true;
+			return true;
+		}
+
+		protected override void OnDisconnectEvents()
+		{
+			if (applicationEventsConnected && application != null)
+			{
+				applicationEventsConnected = false;
+				try
+				{
+					application.PresentationClose -= PowerPointAppPresentationClose;
+					if (ApplicationVersion >= OfficeVersion.Version2010)
+						application.PresentationCloseFinal -= PowerPointAppPresentationCloseFinal2010Up;
+					application.PresentationSave -= PowerPointAppPresentationSave;
+					application.PresentationNewSlide -= PowerPointAppPresentationNewSlide;
+					application.WindowSelectionChange -= PowerPointAppWindowSelectionChange;
+					application.WindowActivate -= PowerPointAppWindowActivate;
+					application.WindowDeactivate -= PowerPointAppWindowDeactivate;
+				}
+				catch (System.Exception exception)
+				{
+					// PowerPoint may already be gone; its events then go with it.
+					HandleException(exception);
+				}
+			}
+
+			base.OnDisconnectEvents();
+		}
+
+		/// <summary>
 		/// Enumerates all files open in department by the application.
 		/// </summary>
 		/// <returns>List of instances of <see cref="OfficeFileInUse"/> class, or an empty list.</returns>
@@ -162,9 +217,9 @@ namespace Dordalor.Client.InUseNotifications
 						continue;
 
 					// Saved is converted with Convert.ToBoolean, so any nonzero MsoTriState,
-					// including msoTrue (-1), counts as saved and reports Updated; zero reports
-					// Unknown.
-					var officeFileInUse = CreateOfficeFileInUse(documentStateTracker.Filename, System.Convert.ToBoolean(documentStateTracker.Presentation.Saved) ? FileInUseStatus.Updated : FileInUseStatus.Unknown);
+					// including msoTrue (-1), counts as saved and reports Opened; zero reports
+					// Edited.
+					var officeFileInUse = CreateOfficeFileInUse(documentStateTracker.Filename, System.Convert.ToBoolean(documentStateTracker.Presentation.Saved) ? FileInUseStatus.Opened : FileInUseStatus.Edited);
 					officeFilesInUse.Add(officeFileInUse);
 				}
 				catch (COMException exception)

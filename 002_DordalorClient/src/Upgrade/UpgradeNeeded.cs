@@ -21,6 +21,8 @@ namespace Dordalor.Client.Upgrade
         UnmapWebDrive = 17,
         UpgradeBandwidthControlSettingsRateLimitEnabled = 18,
         UpgradeNewestEventId = 19,
-        RemoveSyncPointStateAddedToDrive = 20
+        RemoveSyncPointStateAddedToDrive = 20,
+        UpgradeFromNestedSyncPoints = 21,
+        UpgradeToPolicyExclusions = 22
     }
 }
