@@ -7,6 +7,7 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.Hash;
 using Dordalor.Client.IO;
+using static Dordalor.Client.IO.DataStore;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 
