@@ -40,6 +40,17 @@ namespace Dordalor.Client
         public const string XML_ATTR_TRUE = "true";
         public const string WINDOWS_PATH_SEPARATOR = @"\";
 
+        // The online editor's address (WopiStrategy.GetOpenFileInOfficeOnlineUrl), a path on the
+        // account's web site with its query: sync point id, version id, extension without the dot,
+        // owner id, orchestration layer id, storage endpoint id, the edit-source part (only for
+        // empty files), source platform, action, lock case and storage endpoint cookie.
+        public const string DOT = ".";
+        public const string INVARIANT_LONG = "D";
+        public const string WOPI_OPEN_PATH_FORMAT_WITH_QUERY_STRING = "/wopi/open?syncpointId={0}&versionId={1}&extension={2}&ownerId={3}&rolId={4}&storageEndpointId={5}{6}&source={7}&action={8}&lockCase={9}&storageEndpointCookie={10}";
+        public const string EDITSOURCE_FORPREVIEW = "&editSource=preview";
+        public const string WOPI_SOURCE_PLATFORM_APPEND_STRING = "Desktop";
+        public const string OPEN_IN_WOPI_LOGGING_MESSAGE = "Opening {0} in the online editor for {1}";
+
         // The item kinds named in the conflict handlers' log lines.
         public const string FileCapitalized = "File";
         public const string Folder = "Folder";
