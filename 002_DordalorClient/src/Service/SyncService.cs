@@ -642,7 +642,7 @@ namespace Dordalor.Client.Service
             // A file needs a cloud ID before the server can be asked for its scan result.
             var fileWithScanResult = session.GetFileScanResult(syncPoint.Id, file.CloudFileId.Value, true);
             var dlpStatus = GetProtectionStatus(DasType.DLP, syncPoint, fileWithScanResult);
-            var avsStatus = GetProtectionStatus(DasType.AV, syncPoint, fileWithScanResult);
+            var avsStatus = GetProtectionStatus(DasType.AVS, syncPoint, fileWithScanResult);
             return new List<PolicyProtectionStatus>() {dlpStatus, avsStatus};
         }
 
