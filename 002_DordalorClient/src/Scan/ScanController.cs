@@ -1,16 +1,14 @@
-using System.Linq;
 using System.Threading;
 using Retlang.Channels;
 using Dordalor.Client.Startup;
-using Dordalor.Client.Sync;
 
 namespace Dordalor.Client.Scan
 {
     /// <summary>
-    /// Runs the full scan cycles (IScanController): Rescan asks for a recursive scan of every
-    /// mapped sync point through the OS FolderNoticed channel, and the full scan is in progress
-    /// until the scanner reports ScanningCompleted, when FullScanEnded is published. A Rescan
-    /// while a full scan runs starts none. Subclasses decide when to rescan.
+    /// Runs the full scan cycles (IScanController): Rescan asks for a full rescan on the Sync
+    /// Rescan channel, and the full scan is in progress until the scanner reports
+    /// ScanningCompleted, when FullScanEnded is published. A Rescan while a full scan runs asks
+    /// for none. Subclasses decide when to rescan.
     /// </summary>
     public class ScanController : IScanController, IInitializable
     {
@@ -35,22 +33,12 @@ namespace Dordalor.Client.Scan
         {
             if (Interlocked.Exchange(ref fullScanInProgress, 1) != 0)
             {
-                log.Info("A full scan is already in progress; no other one is started.");
+                log.Info("A full scan is already in progress; no other one is asked for.");
                 return;
             }
 
-            var syncPoints = serviceLocator.Sync.SyncPointSet.Where(syncPoint => syncPoint.State.IsMapped()).ToArray();
-            log.InfoFormat("Full scan of {0} sync points started.", syncPoints.Length);
-            if (syncPoints.Length == 0)
-            {
-                EndFullScan();
-                return;
-            }
-
-            foreach (var syncPoint in syncPoints)
-            {
-                serviceLocator.OS.FolderNoticed.Publish(new FolderNoticed(syncPoint.SyncPath, ScanType.Recursive));
-            }
+            log.Info("Full scan asked for.");
+            serviceLocator.Sync.Rescan.Publish(new Rescan());
         }
 
         private void EndFullScan()
