@@ -64,7 +64,7 @@ namespace Dordalor.Client
                                                 if (folder.ParentId.HasValue)
                                                 {
                                                     folder = syncDataCacheModifier.UpdateRecord(folder.Set(
-                                                                    dirState: SyncDirState.Removed));
+                                                                    syncDirState: SyncDirState.Removed));
                                                     // Both events are published only after the cache
                                                     // change commits, so subscribers never see an
                                                     // uncommitted Removed state.

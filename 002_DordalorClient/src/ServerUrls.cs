@@ -254,10 +254,10 @@ namespace Dordalor.Client
 		public static string UrlCombine(string basePath, string path)
 		{
 			if (string.IsNullOrEmpty(basePath))
-				throw new ArgumentNullException(Resource.ServerUrls__UrlCombine_BasePathArgumentNull);
+				throw new ArgumentNullException(Properties.Resources.ServerUrls__UrlCombine_BasePathArgumentNull);
 
 			if (path == null)
-				throw new ArgumentNullException(Resource.ArgumentNull_path);
+				throw new ArgumentNullException(Properties.Resources.ArgumentNull_path);
 			if (basePath.Last() != '/')
 			{
 				return string.Format("{0}/{1}", basePath, path);

@@ -8,5 +8,6 @@ namespace Dordalor.Client
         Unknown,
         OverQuota,
         PaymentRequired,
+        InsufficientRightsForVersion,
     }
 }

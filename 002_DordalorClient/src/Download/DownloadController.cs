@@ -1513,7 +1513,7 @@ namespace Dordalor.Client.Download
                 versionId: trackedFile.CloudVersionId,
                 length: 0,
                 hash: Sha256Hash.ZERO_LENGTH_FILE,
-                localItemLastWriteTimeUtc: trackedFile.CloudLastWriteTimeUtc);
+                lastWriteTimeUtc: trackedFile.CloudLastWriteTimeUtc);
 
             return true;
         }
@@ -1540,7 +1540,7 @@ namespace Dordalor.Client.Download
                 length: (long?)null,
                 versionId: (long?)null,
                 hash: (Sha256Hash?)null,
-                localItemLastWriteTimeUtc: (DateTime?)null);
+                lastWriteTimeUtc: (DateTime?)null);
 
             return true;
         }

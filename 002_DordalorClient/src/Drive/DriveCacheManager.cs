@@ -452,7 +452,7 @@ namespace Dordalor.Client.Drive
                 versionId: isEmptyFile ? trackedFile.CloudVersionId : default(long?),
                 length: isEmptyFile ? 0 : default(long?),
                 hash: isEmptyFile ? Sha256Hash.ZERO_LENGTH_FILE : default(Sha256Hash?),
-                localWriteTimeUtc: isEmptyFile ? trackedFile.CloudLastWriteTimeUtc : default(DateTime?));
+                lastWriteTimeUtc: isEmptyFile ? trackedFile.CloudLastWriteTimeUtc : default(DateTime?));
 
             if (trackedFile.SyncState.IsAny(
                 SyncState.Synchronized, SyncState.CanNotDownload, SyncState.CantDelete, SyncState.Downloaded))

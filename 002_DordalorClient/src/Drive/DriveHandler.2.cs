@@ -1685,7 +1685,7 @@ namespace Dordalor.Client.Drive
             {
                 var utcNow = serviceLocator.GetUtcNow();
                 syncDataCacheModifier.UpdateRecord(
-                    parent.Set(lastWriteTimeUtc: utcNow, localLastWriteTimeUtc: utcNow));
+                    parent.Set(lastWriteTimeUtc: utcNow));
             }
         }
 

@@ -622,8 +622,7 @@ namespace Dordalor.Client.Drive
                                         trackedFolder.Set(
                                             syncDirState: SyncDirState.Added,
                                             active: ActiveState.True,
-                                            cantChangeDirReason: null,
-                                            removedTime: null));
+                                            cantChangeDirReason: null));
                                 }
                                 else if (trackedFolder.SyncDirState == SyncDirState.Removed)
                                 {
@@ -762,7 +761,7 @@ namespace Dordalor.Client.Drive
                         if (!syncDataCacheModifier.TryGetFile(syncPoint.Id, syncPath, out trackedFile))
                         {
                             trackedFile = syncDataCacheModifier.CreateFileRecord(
-                                syncPoint, syncPath, SyncState.Added, null, null, 0L, ActiveState.True, now, now, now);
+                                syncPoint, syncPath, SyncState.Added, null, null, 0L, ActiveState.True, now, now, now, null, null, null, null, null, null, null);
                         }
 
                         result = OpenFileResult.Success;

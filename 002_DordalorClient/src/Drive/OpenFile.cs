@@ -157,8 +157,8 @@ namespace Dordalor.Client.Drive
                 }
                 // Any earlier CantChangeReason is cleared along with the new state.
                 trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile.Set(
-                    CantChangeReason: (CantChangeReason?)null,
-                    SyncState: newSyncState));
+                    cantChangeReason: (CantChangeReason?)null,
+                    syncState: newSyncState));
 
             });
         }
@@ -204,7 +204,7 @@ namespace Dordalor.Client.Drive
                         {
                             log.Info("Resetting the CloudVersionId of an un-synchronized item to try to get a successful upload: " + trackedFile.SyncPath);
                             trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile.Set(
-                                VersionId: trackedFile.CloudVersionId));
+                                versionId: trackedFile.CloudVersionId));
                         }
                     }
 
@@ -213,11 +213,11 @@ namespace Dordalor.Client.Drive
                     DateTime now = serviceLocator.GetUtcNow();
                     // stream.Length is read here, before the stream is disposed further down.
                     trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile.Set(
-                        SyncState: newSyncState,
-                        CantChangeReason: newCantChangeReason,
-                        ItemSizeInBytes: stream.Length,
-                        LastAccessTimeUtc: now,
-                        LastWriteTimeUtc: now));
+                        syncState: newSyncState,
+                        cantChangeReason: newCantChangeReason,
+                        length: stream.Length,
+                        lastAccessTimeUtc: now,
+                        lastWriteTimeUtc: now));
 
                     if (!excluded)
                     {
@@ -256,7 +256,7 @@ namespace Dordalor.Client.Drive
                         // not add a write to this batch.
                         if (syncDataCacheModifier.ContainsChanges)
                         {
-                            trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile.Set(LastAccessTimeUtc: thisAccessUtc));
+                            trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile.Set(lastAccessTimeUtc: thisAccessUtc));
                         } 
                         else
                         {
@@ -269,7 +269,7 @@ namespace Dordalor.Client.Drive
                                     if (thisAccessUtc > trackedFile.LastAccessTimeUtc)
                                     {
                                         trackedFile = trackedFile.Set(
-                                            LastAccessTimeUtc: thisAccessUtc);
+                                            lastAccessTimeUtc: thisAccessUtc);
                                         asyncSyncDataCacheModifier.UpdateRecord(trackedFile);
                                     }
                                 }
@@ -362,11 +362,11 @@ namespace Dordalor.Client.Drive
         {
             // A null argument keeps the current value of that field.
             trackedFile = trackedFile.Set(
-                CreationTimeUtc: creationTimeUtc.GetValueOrDefault(trackedFile.CreationTimeUtc),
-                LastAccessTimeUtc: lastAccessTimeUtc ?? trackedFile.LastAccessTimeUtc,
-                LastWriteTimeUtc: lastWriteTimeUtc ?? trackedFile.LastWriteTimeUtc,
-                ChangeTimeUtc: changeTimeUtc ?? trackedFile.ChangeTimeUtc,
-                Attributes: fileAttributes.HasValue ? fileAttributes.Value.AsItemFileAttributes() : trackedFile.Attributes);
+                creationTimeUtc: creationTimeUtc.GetValueOrDefault(trackedFile.CreationTimeUtc),
+                lastAccessTimeUtc: lastAccessTimeUtc ?? trackedFile.LastAccessTimeUtc,
+                lastWriteTimeUtc: lastWriteTimeUtc ?? trackedFile.LastWriteTimeUtc,
+                changeTimeUtc: changeTimeUtc ?? trackedFile.ChangeTimeUtc,
+                attributes: fileAttributes.HasValue ? fileAttributes.Value.AsItemFileAttributes() : trackedFile.Attributes);
             trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile);
 
             return SetAttributesResult.Success;

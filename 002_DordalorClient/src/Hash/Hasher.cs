@@ -621,13 +621,13 @@ namespace Dordalor.Client.Hash
             {
                 trackedFile =
                     syncDataCacheModifier.UpdateRecord(trackedFile.Set(
-                        state: newState, // new
+                        syncState: newState, // new
                         cantChangeReason: null,
                         hash: hash, // new
                         length: trackedFileAndHash.length, // new
                         eTag: eTag,
                         versionId: fileInfo.VersionId,
-                        serverLastWriteTimeUtc: fileInfo.LastWriteTimeUtc
+                        cloudLastWriteTimeUtc: fileInfo.LastWriteTimeUtc
                     ));
 
                 switch (newState)

@@ -344,7 +344,6 @@ namespace Dordalor.Client.MoveRename
                         hash: null,
                         lastWriteTimeUtc: null,
                         lastSyncErrorTimeUtc: excluded == true ? (Opt<DateTime?>)(DateTime?)serviceLocator.GetUtcNow() : default(Opt<DateTime?>),
-                        hashTimeUtc: null,
                         cantChangeReason: cantChangeReason,
                         syncState: excluded == true ? SyncState.CanNotDownload : SyncState.VisibleInSyncDrive);
                     syncDataCacheModifier.UpdateRecord(trackedFile);
@@ -493,7 +492,6 @@ namespace Dordalor.Client.MoveRename
                 length: null,
                 hash: null,
                 lastWriteTimeUtc: null,
-                hashTimeUtc: null,
                 active: ActiveState.False,
                 syncState: SyncState.ReplacedByMove,
                 oldName: replacedFile.SyncPath.OriginalName, oldParentId: null);
@@ -1301,7 +1299,7 @@ namespace Dordalor.Client.MoveRename
                             // The record returns to OldParentId under OldName, leaves the moved
                             // state and forgets its old location. Favorite state is then worked
                             // out again for the restored parent.
-                            var newTrackedFile = trackedFile.SetSyncPath(movedToSyncPath,conflictFolder.Id).SetSyncState(trackedFile.SyncState.DetermineSyncStateAfterMove()).Set_OldName_OldParentId(null, null, null);
+                            var newTrackedFile = trackedFile.SetSyncPath(movedToSyncPath,conflictFolder.Id).SetSyncState(trackedFile.SyncState.DetermineSyncStateAfterMove()).Set(oldName: null, oldParentId: null);
                             newTrackedFile = ProcessFavoritingOnMove(modifier, newTrackedFile, conflictFolder);
                             modifier.UpdateRecord(newTrackedFile);
                             if (trackedFile.ReplacedFileId != null)
@@ -1531,7 +1529,7 @@ namespace Dordalor.Client.MoveRename
             TrackedFile replacedFile;
             if( modifier.TryGetById(replacedFileId, out replacedFile))
             {
-                modifier.UpdateRecord(replacedFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.Moved_Updated, null, null, null, null, null, null).SetSyncPath(replacedFile.SyncPath.ParentSyncPath.Append(replacedFile.OldName), replacedFile.ParentId).SetActive(ActiveState.True).Set_OldName_OldParentId(null, null, null));
+                modifier.UpdateRecord(replacedFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.Moved_Updated, null, null, null, null, null, null).SetSyncPath(replacedFile.SyncPath.ParentSyncPath.Append(replacedFile.OldName), replacedFile.ParentId).SetActive(ActiveState.True).Set(oldName: null, oldParentId: null));
             }
         }
         #endregion

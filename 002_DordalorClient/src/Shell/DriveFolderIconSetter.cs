@@ -62,7 +62,7 @@ namespace Dordalor.Client.Shell
                         DateTime now = serviceLocator.GetUtcNow();
                         // The record is created as locally Modified before the file is written, so
                         // the sync engine treats the new desktop.ini as a local change to push.
-                        trackedFile = syncDataCacheModifier.CreateFileRecord(syncPoint, iniFileSyncPath, localSyncState: SyncState.Modified, cantChangeReason: CantChangeReason.None, lastLocalCheck: now, localLength: iniFileContent.Length, itemState: True, modifiedBy: now, clientCreated: now, clientModified: now);
+                        trackedFile = syncDataCacheModifier.CreateFileRecord(syncPoint, iniFileSyncPath, SyncState.Updated, null, null, iniFileContent.Length, ActiveState.True, now, now, now, null, null, null, null, null, null, null);
                         // Refresh is needed because Exists was read before the lock; the adapter
                         // may hold a stale state.
                         iniFile.Refresh();

@@ -103,7 +103,7 @@ namespace Dordalor.Client.Sync
                             }
                             else if (conflictingSyncPoints != null && conflictingSyncPoints.Count() > 1)
                             {
-                                return string.Format(PlatformSpecificMessages.CanMapAtPath_ChildAlreadyMapped_Plural, syncPath.OriginalName, (conflictingSyncPoints.Select(sp => sp.Name)).Join());
+                                return string.Format(PlatformSpecificMessages.CanMapAtPath_ChildAlreadyMapped_Plural, syncPath.OriginalName, (conflictingSyncPoints.Select(sp => sp.Name)).Join(", "));
                             }
                         } 
                         else

@@ -459,7 +459,7 @@ namespace Dordalor.Client.Sync
             if (now >= storageEndpoint.SecureSessionToken.NextRefreshTime)
             {
                 log.WarnFormat(Resources.REFRESHING_ORCH, storageEndpoint.SecureSessionToken.NextRefreshTime, now);
-                serviceLocator.Sync.StorageEndpointSet.TryGetStorageEndpoints(storageEndpoint.RegionalOrchestrationLayerId, getNow: true);
+                serviceLocator.Sync.StorageEndpointSet.TryGetStorageEndpoints(storageEndpoint.RegionalOrchestrationLayerId, true);
                 serviceLocator.Sync.StorageEndpointSet.TryGetStorageEndpoint(storageEndpoint.Id, out storageEndpoint);
             }
             // Takes the password off the caller's link and disables password protection before
