@@ -4,6 +4,7 @@ using System.Linq;
 using log4net;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
+using Group = Dordalor.Client.Sync.Group;
 
 namespace Dordalor.Client.Sync
 {
@@ -37,19 +38,20 @@ namespace Dordalor.Client.Sync
         public IEnumerable<User> GetCompanyUsers()
         {
             return this.serviceLocator.Sync.WebServicesClient.GetCompanyUsers(this.CompanyId, this.Token, this.HomeLayerId)
-                   ?? Enumerable.Empty<User>();
+                   ?? new User[0];
         }
 
         public IEnumerable<Group> GetCompanyGroups()
         {
-            return this.serviceLocator.Sync.WebServicesClient.GetCompanyGroups(this.CompanyId, this.Token, this.HomeLayerId)
-                   ?? Enumerable.Empty<Group>();
+            var groups = this.serviceLocator.Sync.WebServicesClient.GetCompanyGroups(this.CompanyId, this.Token, this.HomeLayerId)
+                         ?? new Rest.Group[0];
+            return groups.Select(g => new Group(g)).ToArray();
         }
 
         public IEnumerable<UserSuggestResult> GetCompanyUserSuggestions(string keyword, int count)
         {
             return this.serviceLocator.Sync.WebServicesClient.GetCompanyUserSuggestions(this.CompanyId, keyword, count, this.Token, this.HomeLayerId)
-                   ?? Enumerable.Empty<UserSuggestResult>();
+                   ?? new UserSuggestResult[0];
         }
 
         public IEnumerable<Group> GetCompanyGroupSuggestions(string keyword, int count)
