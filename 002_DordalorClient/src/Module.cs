@@ -127,6 +127,8 @@ namespace Dordalor.Client
             serviceLocator.Delete.Deleter = new Deleter();
             serviceLocator.Delete.RemoteWipeStrategy = new RemoteWipeStrategy();
             serviceLocator.Exclude.ExclusionSet = new ExclusionSet();
+            serviceLocator.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
+            serviceLocator.Exclude.FoldersToExcludeSet = new FoldersToExcludeSet();
 
             // Download and upload
             serviceLocator.Download.DownloadController = new DownloadController();
@@ -222,6 +224,7 @@ namespace Dordalor.Client
             serviceLocator.IO.Fiber = new StateFiberWrapper(new BaseFiber(ioThread, serviceLocator.Threading.Executor), "IO");
             serviceLocator.IO.DataStore = new DataStore();
             serviceLocator.IO.DataStoreConnector = new DataStoreConnector();
+            serviceLocator.IO.DataStoreUpgrader = new DataStoreUpgrader();
             serviceLocator.IO.FileSystemAdapter = new FileSystemAdapter();
             serviceLocator.IO.FileSystem = new IO.FileSystem();
             serviceLocator.IO.IoDeleter = new IoDeleter();
