@@ -182,6 +182,7 @@ namespace Dordalor.Client
             // In-use notifications
             serviceLocator.InUseNotifications.InUseTracker = settings.DisableInUseNotifications ? new DisabledInUseTracker() : new InUseTracker();
             serviceLocator.InUseNotifications.FileVersionController = new FileVersionController();
+            serviceLocator.InUseNotifications.InUseMediator = new InUseMediator();
 
             // Move and rename
             serviceLocator.MoveRename.MoveRenameStrategy = new MoveRenameStrategy();
