@@ -53,6 +53,9 @@ namespace Dordalor.Client
             // Settings and platform services: Initialize needs Paths, ServerUrls and the settings
             // before it walks the objects.
             serviceLocator.Settings.RegistrySettings = settings;
+            // The settings read the clock through the locator; Load, the logger's start and the
+            // server URLs read them before Initialize reaches them.
+            settings.Initialize(serviceLocator);
             serviceLocator.Paths = new Paths();
             serviceLocator.Platform = new Platform();
             serviceLocator.Application = new Application();
@@ -173,10 +176,13 @@ namespace Dordalor.Client
                 serviceLocator.Drive.SyncPointLinkManager = new DisabledSyncPointLinkManager();
             }
             serviceLocator.Drive.DriveCacheManager = new DriveCacheManager();
+            // The thumbnail caches take the compressor when they are made.
+            serviceLocator.Drive.DataCompressor = new DataCompressor();
             serviceLocator.Drive.ThumbnailsStrategy = new ThumbnailsStrategy();
-            serviceLocator.Drive.ThumbnailsService = new ThumbnailsService(serviceLocator);
             serviceLocator.Drive.ImageFileThumbnailsCache = new ImageFileThumbnailsCache(serviceLocator);
             serviceLocator.Drive.OfficeFileThumbnailsCache = new OfficeFileThumbnailsCache(serviceLocator);
+            // The service takes the image cache, the sets and the web services client when it is made.
+            serviceLocator.Drive.ThumbnailsService = new ThumbnailsService(serviceLocator);
             serviceLocator.Drive.ShellWatcher = new DisabledShellWatcher();
 
             // In-use notifications
