@@ -126,6 +126,7 @@ namespace Dordalor.Client
 
             // Scan, startup, delete, exclusions
             serviceLocator.Scan.ScanStrategy = new ScanStrategy();
+            serviceLocator.Scan.ScanController = new Scan.ScanController();
             serviceLocator.Startup.Resumer = new Resumer();
             serviceLocator.Delete.Deleter = new Deleter();
             serviceLocator.Delete.RemoteWipeStrategy = new RemoteWipeStrategy();
