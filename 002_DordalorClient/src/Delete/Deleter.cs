@@ -7,8 +7,8 @@ namespace Dordalor.Client.Delete
 {
     /// <summary>
     /// Removes the state files the client keeps beside its database (sync points, exclusions,
-    /// storage endpoints, quotas, layers, policy), for the user and for the machine, so that a
-    /// reset database starts again from the service's state.
+    /// storage endpoints, quotas, layers, policy) in the user's storage, so that a reset database
+    /// starts again from the service's state. The machine's global exclusions stay.
     /// </summary>
     public class Deleter : IDeleter, IInitializable
     {
@@ -26,7 +26,7 @@ namespace Dordalor.Client.Delete
             var paths = this.serviceLocator.Paths;
             foreach (var path in new[]
                      {
-                         paths.SyncPointsPath, paths.UserExclusionsPath, paths.GlobalExclusionsPath,
+                         paths.SyncPointsPath, paths.UserExclusionsPath,
                          paths.PolicyExclusionsPath, paths.FolderExclusionsPath, paths.StorageEndpointsPath,
                          paths.QuotasPath, paths.RegionalOrchestrationLayersPath, paths.PolicyPath,
                      })
