@@ -9,6 +9,7 @@ using Retlang.Fibers;
 using Dordalor.Client.Bandwidth;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Certificates;
+using Dordalor.Client.CloudEvents;
 using Dordalor.Client.Collections;
 using Dordalor.Client.Delete;
 using Dordalor.Client.Download;
@@ -156,7 +157,8 @@ namespace Dordalor.Client
             serviceLocator.Upgrade.SetCantUpload = new SetCantUpload();
             serviceLocator.Upgrade.BandwidthControlSettingsUpgrade = new BandwidthControlSettingsUpgrade(settings);
 
-            // Metadata, events, certificates
+            // Cloud events, metadata, events, certificates
+            serviceLocator.CloudEvents.CloudEventTracker = new CloudEventTracker();
             serviceLocator.MetaData.MetaDataStreamingController = new MetaDataStreamingController();
             serviceLocator.Events.WebSocketClientManager = new WebSocketClientManager();
             serviceLocator.Events.EventConnection = new EventConnection();
