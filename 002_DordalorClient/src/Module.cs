@@ -160,6 +160,7 @@ namespace Dordalor.Client
             // Cloud events, metadata, events, certificates
             serviceLocator.CloudEvents.CloudEventTracker = new CloudEventTracker();
             serviceLocator.MetaData.MetaDataStreamingController = new MetaDataStreamingController();
+            serviceLocator.MetaData.MetaDataVerifierController = new MetaDataVerifierController();
             serviceLocator.Events.WebSocketClientManager = new WebSocketClientManager();
             serviceLocator.Events.EventConnection = new EventConnection();
             serviceLocator.Events.UnlinkHandler = new UnlinkHandler();
