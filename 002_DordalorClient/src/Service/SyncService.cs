@@ -669,7 +669,7 @@ namespace Dordalor.Client.Service
             // result type.
             switch (scanResult.DasScanResultType)
             {
-                case DasScanResultType.Restricted:
+                case DasScanResultType.Sensitive:
                     if (settings.CreateSharedLink.Restricted == PolicyReaction.Disallow)
                     {
                         return new PolicyProtectionStatus(dasType, scanResult.DasScanResultType,
@@ -681,7 +681,7 @@ namespace Dordalor.Client.Service
                             PolicyProtectionState.Warn);
                     }
                     break;
-                case DasScanResultType.Unrestricted:
+                case DasScanResultType.Insensitive:
                     if (settings.CreateSharedLink.Unrestricted == PolicyReaction.Disallow)
                     {
                         return new PolicyProtectionStatus(dasType, scanResult.DasScanResultType,
@@ -932,7 +932,7 @@ namespace Dordalor.Client.Service
         /// </summary>
         private bool VerifyCanExcludeOrNotify(string path, bool isDirectory)
         {
-            ExclusionType exclusionType = isDirectory ? ExclusionType.Folder : ExclusionType.File;
+            ExclusionType exclusionType = isDirectory ? ExclusionType.IndividualFolder : ExclusionType.IndividualFile;
             var canExcludeFile = CanExclude(path, exclusionType);
             switch (canExcludeFile)
             {

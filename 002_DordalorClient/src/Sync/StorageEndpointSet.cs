@@ -367,11 +367,11 @@ namespace Dordalor.Client.Sync
             }
         }
 
-        public void TryGetStorageEndpoints(int regionalOrchestrationLayerId, bool getNow)
+        public void TryGetStorageEndpoints(int regionalOrchestrationLayerId, bool forceUpdate)
         {
             // A ROL not seen before gets a new getter with no endpoints, so this call can add ROLs
             // to the set.
-            endpointGetters.GetOrAdd(regionalOrchestrationLayerId, _ => new StorageEndpointGetter(serviceLocator, regionalOrchestrationLayerId, null)).TryGetStorageEndpoints(getNow);
+            endpointGetters.GetOrAdd(regionalOrchestrationLayerId, _ => new StorageEndpointGetter(serviceLocator, regionalOrchestrationLayerId, null)).TryGetStorageEndpoints(forceUpdate);
         }
         public bool TryGetStorageEndpoint(Guid storageEndpointId, out StorageEndpoint storageEndpoint)
         {
@@ -744,11 +744,11 @@ namespace Dordalor.Client.Sync
                             // without a cloud id is added as a new file.
                             if (fixedTrackedFile.CloudFileId.HasValue)
                             {
-                                fixedTrackedFile = syncDataCacheModifier.UpdateRecord(fixedTrackedFile.SetSyncState(Cache.SyncState.WaitingForCloudFileVersionUpdate));
+                                fixedTrackedFile = syncDataCacheModifier.UpdateRecord(fixedTrackedFile.SetSyncState(Cache.SyncState.Updated));
                             }
                             else
                             {
-                                fixedTrackedFile = syncDataCacheModifier.UpdateRecord(fixedTrackedFile.SetSyncState(Cache.SyncState.WaitingForCloudFileAdd));
+                                fixedTrackedFile = syncDataCacheModifier.UpdateRecord(fixedTrackedFile.SetSyncState(Cache.SyncState.Added));
                             }
 
                             log.DebugFormat("Files updated for upload on retry", fixedTrackedFile);

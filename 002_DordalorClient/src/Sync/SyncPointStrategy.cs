@@ -140,7 +140,7 @@ namespace Dordalor.Client.Sync
             exclusion = null;
             // Check if we have an exclude rule blocking it, or give us one if we make it through the gauntlet
             foreach ( Exclusion e in this.serviceLocator.Exclude.ExclusionSet.Where(
-                e => ( e is DirectoryExclusion || e is RegexExclusion ) && e.Excludes( syncPath ) ) )
+                e => ( e is DirectoryExclusion || e is RegexExclusion ) && e.Excludes( syncPath, true ) ) )
             {
                 DirectoryExclusion de = e as DirectoryExclusion;
                 // An exclusion on exactly this folder blocks only when it is mandatory. A
@@ -1000,7 +1000,7 @@ namespace Dordalor.Client.Sync
                 return syncPoint.SyncPath.OriginalName;
             }
             string baseName = this.serviceLocator.Platform.RemoveInvalidFilenameCharacters( syncPoint.Name );
-            Policy companyPolicy;
+            Dordalor.Client.Policy companyPolicy;
             // The owner suffix is added only when a company policy is available. Without a session
             // policy, the plain cleaned name is used.
             if ( !syncPoint.IsCurrentUserOwner && this.serviceLocator.Sync.Session.TryGetCompanyPolicy( out companyPolicy ) && companyPolicy.IncludeOwnerInFolderNamePolicy != Rest.IncludeOwnerInFolderNamePolicy.Ignored )
@@ -1170,7 +1170,7 @@ namespace Dordalor.Client.Sync
                 IFileAdapter localFile;
                 CantChangeReason? cantReason;
                 // can't check other syncstates for CantUpload because they can't be uploaded in normal circumstances
-                if ( storageEndpoint != null && tf.SyncState == SyncState.Added && this.serviceLocator.Upload.UploadStrategy.CanUpload( tf, storageEndpoint, out localFile, out cantReason ) != CanUploadResult.True )
+                if ( storageEndpoint != null && tf.SyncState == SyncState.Added && this.serviceLocator.Upload.UploadStrategy.CanUpload( tf, storageEndpoint, out localFile, out cantReason ) != Upload.CanUpload.True )
                 {
                     return true;
                 }

@@ -1,16 +1,19 @@
 using System.IO;
 using System.IO.Compression;
 
-namespace Dordalor.Client
+namespace Dordalor.Client.Drive
 {
-    /// <summary>Compresses the caches the client writes to disk with GZip.</summary>
-    public class DataCompressor : IDataCompressor
+    /// <summary>
+    /// The compressor of the drive's thumbnail cache files (CacheUtils writes them through
+    /// DriveLocator.DataCompressor): gzip, so Decompress reverses Compress.
+    /// </summary>
+    public class GZipDataCompressor : IDataCompressor
     {
         public byte[] Compress(byte[] raw)
         {
             using (var output = new MemoryStream())
             {
-                using (var gzip = new GZipStream(output, CompressionLevel.Fastest, true))
+                using (var gzip = new GZipStream(output, CompressionMode.Compress))
                 {
                     gzip.Write(raw, 0, raw.Length);
                 }
@@ -20,11 +23,10 @@ namespace Dordalor.Client
 
         public byte[] Decompress(byte[] compressedData)
         {
-            using (var input = new MemoryStream(compressedData))
-            using (var gzip = new GZipStream(input, CompressionMode.Decompress))
+            using (var input = new GZipStream(new MemoryStream(compressedData), CompressionMode.Decompress))
             using (var output = new MemoryStream())
             {
-                gzip.CopyTo(output);
+                input.CopyTo(output);
                 return output.ToArray();
             }
         }
