@@ -181,18 +181,21 @@ namespace Dordalor.Client
             }
             serviceLocator.Drive.DriveCacheManager = new DriveCacheManager();
             // The thumbnail caches take the compressor when they are made.
-            serviceLocator.Drive.DataCompressor = new DataCompressor();
+            serviceLocator.Drive.DataCompressor = new GZipDataCompressor();
             serviceLocator.Drive.ThumbnailsStrategy = new ThumbnailsStrategy();
             serviceLocator.Drive.ImageFileThumbnailsCache = new ImageFileThumbnailsCache(serviceLocator);
             serviceLocator.Drive.OfficeFileThumbnailsCache = new OfficeFileThumbnailsCache(serviceLocator);
             // The service takes the image cache, the sets and the web services client when it is made.
             serviceLocator.Drive.ThumbnailsService = new ThumbnailsService(serviceLocator);
             serviceLocator.Drive.ShellWatcher = new DisabledShellWatcher();
+            serviceLocator.Drive.FileReadWriterProvider = new FileReadWriterProvider(serviceLocator);
 
             // In-use notifications
             serviceLocator.InUseNotifications.InUseTracker = settings.DisableInUseNotifications ? new DisabledInUseTracker() : new InUseTracker();
             serviceLocator.InUseNotifications.FileVersionController = new FileVersionController();
             serviceLocator.InUseNotifications.InUseMediator = new InUseMediator();
+            // The input hooks are set by the tracker on the UI fiber, once the client has started.
+            serviceLocator.InUseNotifications.InUseInputHooks = new InUseInputHooks(new Input.MouseEventSource(), new Input.KeyboardEventSource());
 
             // Move and rename
             serviceLocator.MoveRename.MoveRenameStrategy = new MoveRenameStrategy();
