@@ -7,6 +7,7 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.Hash;
 using Dordalor.Client.IO;
+using static Dordalor.Client.IO.DataStore;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
 
@@ -1552,7 +1553,7 @@ namespace Dordalor.Client.MoveRename
             // Unsupported, NotInSyncPoint, ConflictAtDestination, ReadOnly and
             // MissingDestinationParentFolder each throw. Any other refusal falls out of the
             // switch, and the result is returned as it is.
-            if(canMoveResult.CanMove != CanMove.CanMove)
+            if(canMoveResult.CanMove != CanMove.True)
             {
                 string message = string.Format("Cannot move file {0} to destination {1}: {2}", trackedFile, newSyncPath, canMoveResult.CannotMoveReason);
                 log.WarnFormat(message);

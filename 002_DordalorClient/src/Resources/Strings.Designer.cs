@@ -912,5 +912,581 @@ namespace Dordalor.Client.Resources {
                 return ResourceManager.GetString("lockOwnerUserId_is_not_assigned_but_lockOwnerDeviceId_is", resourceCulture);
             }
         }
+        
+        internal static string CANT_DOWNLOAD_ON_DRIVE__ERROR_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("CANT_DOWNLOAD_ON_DRIVE__ERROR_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string DOWNLOAD_CONTROLLER_WAS_INTERRUPTED_TO_BRING_GUI_IO_THREAD_RESPONSIVE_RETRYING_DOWNLOAD_TRACKED_FILES_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("DOWNLOAD_CONTROLLER_WAS_INTERRUPTED_TO_BRING_GUI_IO_THREAD_RESPONSIVE_RETRYING_DOWNLOAD_TRACKED_FILES_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string DOWNLOAD_CONTROLLER_CLEARING_TRACKED_FILE {
+            get {
+                return ResourceManager.GetString("DOWNLOAD_CONTROLLER_CLEARING_TRACKED_FILE", resourceCulture);
+            }
+        }
+        
+        internal static string COULD_NOT_QUERY_AVAILABLE_DISK_SPACE__PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("COULD_NOT_QUERY_AVAILABLE_DISK_SPACE__PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string FILE_IS_TOO_LARGE_FOR_PLACEHOLDER__AVAILABLE_FREE_SPACE_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("FILE_IS_TOO_LARGE_FOR_PLACEHOLDER__AVAILABLE_FREE_SPACE_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string ADDING_FILE_TO_DOWNLOADS__PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("ADDING_FILE_TO_DOWNLOADS__PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string REMOVING_FILE_FROM_DOWNLOADS__PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("REMOVING_FILE_FROM_DOWNLOADS__PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string NO_STORAGE_ENDPOINT_AVAILABLE__PAUSING_DOWNLOADS {
+            get {
+                return ResourceManager.GetString("NO_STORAGE_ENDPOINT_AVAILABLE__PAUSING_DOWNLOADS", resourceCulture);
+            }
+        }
+        
+        internal static string LOG_CANT_BE_NULL_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("LOG_CANT_BE_NULL_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string FILE_IS_TOO_LARGE_FOR_DRIVE__FOREGROUND_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("FILE_IS_TOO_LARGE_FOR_DRIVE__FOREGROUND_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string DOWNLOAD_STATUS_INCONSISTENT_PLACEHOLDER {
+            get {
+                return ResourceManager.GetString("DOWNLOAD_STATUS_INCONSISTENT_PLACEHOLDER", resourceCulture);
+            }
+        }
+        
+        internal static string FileNotInUseButNeverDownloadedDueToExclusionPlaceholder {
+            get {
+                return ResourceManager.GetString("FileNotInUseButNeverDownloadedDueToExclusionPlaceholder", resourceCulture);
+            }
+        }
+        
+        internal static string Tracked_item_object_of_type__0__has_been_found_but_it_is_neither_a_tracked_file_nor_a_tracked_folder {
+            get {
+                return ResourceManager.GetString("Tracked_item_object_of_type__0__has_been_found_but_it_is_neither_a_tracked_file_nor_a_tracked_folder", resourceCulture);
+            }
+        }
+        
+        internal static string Unknown {
+            get {
+                return ResourceManager.GetString("Unknown", resourceCulture);
+            }
+        }
+        
+        internal static string Error_constructing_tracked_item_data__trackedItem____Continuing_processing_other_items_ {
+            get {
+                return ResourceManager.GetString("Error_constructing_tracked_item_data__trackedItem____Continuing_processing_other_items_", resourceCulture);
+            }
+        }
+        
+        internal static string Error_constructing_tracked_item_data__syncPointLink___ {
+            get {
+                return ResourceManager.GetString("Error_constructing_tracked_item_data__syncPointLink___", resourceCulture);
+            }
+        }
+        
+        internal static string Directory_listing_stopped_due_to_server_error {
+            get {
+                return ResourceManager.GetString("Directory_listing_stopped_due_to_server_error", resourceCulture);
+            }
+        }
+        
+        internal static string Failed_to_delete_file__0_it_is_read_only_ {
+            get {
+                return ResourceManager.GetString("Failed_to_delete_file__0_it_is_read_only_", resourceCulture);
+            }
+        }
+        
+        internal static string Failed_to_delete_directory__0__it_is_not_empty_ {
+            get {
+                return ResourceManager.GetString("Failed_to_delete_directory__0__it_is_not_empty_", resourceCulture);
+            }
+        }
+        
+        internal static string Renaming_directory__trackedFolder__trackedFolder_SyncPath__to__destinationSyncPath__destinationSyncPath_ {
+            get {
+                return ResourceManager.GetString("Renaming_directory__trackedFolder__trackedFolder_SyncPath__to__destinationSyncPath__destinationSyncPath_", resourceCulture);
+            }
+        }
+        
+        internal static string Cannot_get_file_info__sync_point_not_found_for_folder_ {
+            get {
+                return ResourceManager.GetString("Cannot_get_file_info__sync_point_not_found_for_folder_", resourceCulture);
+            }
+        }
+        
+        internal static string Cannot_refresh_folder {
+            get {
+                return ResourceManager.GetString("Cannot_refresh_folder", resourceCulture);
+            }
+        }
+        
+        internal static string Background {
+            get {
+                return ResourceManager.GetString("Background", resourceCulture);
+            }
+        }
+        
+        internal static string CanNotDeleteDriveFile {
+            get {
+                return ResourceManager.GetString("CanNotDeleteDriveFile", resourceCulture);
+            }
+        }
+        
+        internal static string CanNotDeleteDriveFolder {
+            get {
+                return ResourceManager.GetString("CanNotDeleteDriveFolder", resourceCulture);
+            }
+        }
+        
+        internal static string CanNotDeleteSyncPoint {
+            get {
+                return ResourceManager.GetString("CanNotDeleteSyncPoint", resourceCulture);
+            }
+        }
+        
+        internal static string CancelAt_ApplicationExitingFilesOpened {
+            get {
+                return ResourceManager.GetString("CancelAt_ApplicationExitingFilesOpened", resourceCulture);
+            }
+        }
+        
+        internal static string CannotBeginDownloadDueToDisconnected {
+            get {
+                return ResourceManager.GetString("CannotBeginDownloadDueToDisconnected", resourceCulture);
+            }
+        }
+        
+        internal static string CannotBeginDownloadDueToStateChange {
+            get {
+                return ResourceManager.GetString("CannotBeginDownloadDueToStateChange", resourceCulture);
+            }
+        }
+        
+        internal static string CannotDeleteFolderWithContents {
+            get {
+                return ResourceManager.GetString("CannotDeleteFolderWithContents", resourceCulture);
+            }
+        }
+        
+        internal static string CannotDownloadDueToFileIsSensitive {
+            get {
+                return ResourceManager.GetString("CannotDownloadDueToFileIsSensitive", resourceCulture);
+            }
+        }
+        
+        internal static string CannotFilePerformActionDueToExcluded {
+            get {
+                return ResourceManager.GetString("CannotFilePerformActionDueToExcluded", resourceCulture);
+            }
+        }
+        
+        internal static string CantChangeDriveSizeOnVdi {
+            get {
+                return ResourceManager.GetString("CantChangeDriveSizeOnVdi", resourceCulture);
+            }
+        }
+        
+        internal static string CantCommunicateWithDrive {
+            get {
+                return ResourceManager.GetString("CantCommunicateWithDrive", resourceCulture);
+            }
+        }
+        
+        internal static string CantCreateFileReadWriterSyncpointConsideredForUnmap {
+            get {
+                return ResourceManager.GetString("CantCreateFileReadWriterSyncpointConsideredForUnmap", resourceCulture);
+            }
+        }
+        
+        internal static string ChangeDriveSize {
+            get {
+                return ResourceManager.GetString("ChangeDriveSize", resourceCulture);
+            }
+        }
+        
+        internal static string ClearFileFavoriteFailture {
+            get {
+                return ResourceManager.GetString("ClearFileFavoriteFailture", resourceCulture);
+            }
+        }
+        
+        internal static string CloudDriveVolumeName {
+            get {
+                return ResourceManager.GetString("CloudDriveVolumeName", resourceCulture);
+            }
+        }
+        
+        internal static string CommandOfflineDownloadAlreadyStarted {
+            get {
+                return ResourceManager.GetString("CommandOfflineDownloadAlreadyStarted", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteBlockedFolder {
+            get {
+                return ResourceManager.GetString("DeleteBlockedFolder", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalFileWithRemote {
+            get {
+                return ResourceManager.GetString("DeleteLocalFileWithRemote", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalFolderWithRemote {
+            get {
+                return ResourceManager.GetString("DeleteLocalFolderWithRemote", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalOnlyFile {
+            get {
+                return ResourceManager.GetString("DeleteLocalOnlyFile", resourceCulture);
+            }
+        }
+        
+        internal static string DeleteLocalOnlyFolder {
+            get {
+                return ResourceManager.GetString("DeleteLocalOnlyFolder", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadDataReadyDriveError {
+            get {
+                return ResourceManager.GetString("DownloadDataReadyDriveError", resourceCulture);
+            }
+        }
+        
+        internal static string DownloadThreadStillActive {
+            get {
+                return ResourceManager.GetString("DownloadThreadStillActive", resourceCulture);
+            }
+        }
+        
+        internal static string DriveCacheSizePolicyChanged {
+            get {
+                return ResourceManager.GetString("DriveCacheSizePolicyChanged", resourceCulture);
+            }
+        }
+        
+        internal static string DriveCauseToRetryUpload {
+            get {
+                return ResourceManager.GetString("DriveCauseToRetryUpload", resourceCulture);
+            }
+        }
+        
+        internal static string DriveCheckModificationFailedOnSyncPointRoot {
+            get {
+                return ResourceManager.GetString("DriveCheckModificationFailedOnSyncPointRoot", resourceCulture);
+            }
+        }
+        
+        internal static string DriveCheckModificationFailedWithNoSyncPoint {
+            get {
+                return ResourceManager.GetString("DriveCheckModificationFailedWithNoSyncPoint", resourceCulture);
+            }
+        }
+        
+        internal static string DriveCheckModificationFailedWithReadOnly {
+            get {
+                return ResourceManager.GetString("DriveCheckModificationFailedWithReadOnly", resourceCulture);
+            }
+        }
+        
+        internal static string DriveDownloadOperation {
+            get {
+                return ResourceManager.GetString("DriveDownloadOperation", resourceCulture);
+            }
+        }
+        
+        internal static string DriveDownloadQuarantined {
+            get {
+                return ResourceManager.GetString("DriveDownloadQuarantined", resourceCulture);
+            }
+        }
+        
+        internal static string DriveDownloadThread {
+            get {
+                return ResourceManager.GetString("DriveDownloadThread", resourceCulture);
+            }
+        }
+        
+        internal static string DriveDownloadThreadFormat {
+            get {
+                return ResourceManager.GetString("DriveDownloadThreadFormat", resourceCulture);
+            }
+        }
+        
+        internal static string DriveHandlerApplicationExitingThread {
+            get {
+                return ResourceManager.GetString("DriveHandlerApplicationExitingThread", resourceCulture);
+            }
+        }
+        
+        internal static string DriveKextBlocked {
+            get {
+                return ResourceManager.GetString("DriveKextBlocked", resourceCulture);
+            }
+        }
+        
+        internal static string EArrorWhileUnmounting {
+            get {
+                return ResourceManager.GetString("EArrorWhileUnmounting", resourceCulture);
+            }
+        }
+        
+        internal static string ErrorClearingFolderFavorite {
+            get {
+                return ResourceManager.GetString("ErrorClearingFolderFavorite", resourceCulture);
+            }
+        }
+        
+        internal static string FailedToDownloadFavorite {
+            get {
+                return ResourceManager.GetString("FailedToDownloadFavorite", resourceCulture);
+            }
+        }
+        
+        internal static string FailedToProcessFilesForFavoritedFolder {
+            get {
+                return ResourceManager.GetString("FailedToProcessFilesForFavoritedFolder", resourceCulture);
+            }
+        }
+        
+        internal static string FailedToResetDrive {
+            get {
+                return ResourceManager.GetString("FailedToResetDrive", resourceCulture);
+            }
+        }
+        
+        internal static string File {
+            get {
+                return ResourceManager.GetString("File", resourceCulture);
+            }
+        }
+        
+        internal static string FileClosedDuringDownload {
+            get {
+                return ResourceManager.GetString("FileClosedDuringDownload", resourceCulture);
+            }
+        }
+        
+        internal static string FileMissingDuringDownload {
+            get {
+                return ResourceManager.GetString("FileMissingDuringDownload", resourceCulture);
+            }
+        }
+        
+        internal static string FileNotReadyForOfflineDownload {
+            get {
+                return ResourceManager.GetString("FileNotReadyForOfflineDownload", resourceCulture);
+            }
+        }
+        
+        internal static string Folder {
+            get {
+                return ResourceManager.GetString("Folder", resourceCulture);
+            }
+        }
+        
+        internal static string Foreground {
+            get {
+                return ResourceManager.GetString("Foreground", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFileDeleted {
+            get {
+                return ResourceManager.GetString("InformWatchersFileDeleted", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFileMoved {
+            get {
+                return ResourceManager.GetString("InformWatchersFileMoved", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFileUpdated {
+            get {
+                return ResourceManager.GetString("InformWatchersFileUpdated", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFolderCreated {
+            get {
+                return ResourceManager.GetString("InformWatchersFolderCreated", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFolderDeleted {
+            get {
+                return ResourceManager.GetString("InformWatchersFolderDeleted", resourceCulture);
+            }
+        }
+        
+        internal static string InformWatchersFolderMoved {
+            get {
+                return ResourceManager.GetString("InformWatchersFolderMoved", resourceCulture);
+            }
+        }
+        
+        internal static string InfromWatchersFileCreated {
+            get {
+                return ResourceManager.GetString("InfromWatchersFileCreated", resourceCulture);
+            }
+        }
+        
+        internal static string MarkRemovedFileAsExcludedExternally {
+            get {
+                return ResourceManager.GetString("MarkRemovedFileAsExcludedExternally", resourceCulture);
+            }
+        }
+        
+        internal static string OutOfForegroundDownloadThreadNames {
+            get {
+                return ResourceManager.GetString("OutOfForegroundDownloadThreadNames", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveFavoritedFileError {
+            get {
+                return ResourceManager.GetString("RemoveFavoritedFileError", resourceCulture);
+            }
+        }
+        
+        internal static string RemoveFavoritedFileTask {
+            get {
+                return ResourceManager.GetString("RemoveFavoritedFileTask", resourceCulture);
+            }
+        }
+        
+        internal static string SkippingZeroByteDownload {
+            get {
+                return ResourceManager.GetString("SkippingZeroByteDownload", resourceCulture);
+            }
+        }
+        
+        internal static string StartFavoriteFileDownload {
+            get {
+                return ResourceManager.GetString("StartFavoriteFileDownload", resourceCulture);
+            }
+        }
+        
+        internal static string SwitchingCurrentlyDownloadingFile {
+            get {
+                return ResourceManager.GetString("SwitchingCurrentlyDownloadingFile", resourceCulture);
+            }
+        }
+        
+        internal static string TaskClearCache {
+            get {
+                return ResourceManager.GetString("TaskClearCache", resourceCulture);
+            }
+        }
+        
+        internal static string TaskClearFavorites {
+            get {
+                return ResourceManager.GetString("TaskClearFavorites", resourceCulture);
+            }
+        }
+        
+        internal static string TaskDeleteFile {
+            get {
+                return ResourceManager.GetString("TaskDeleteFile", resourceCulture);
+            }
+        }
+        
+        internal static string TaskDownloadComplete {
+            get {
+                return ResourceManager.GetString("TaskDownloadComplete", resourceCulture);
+            }
+        }
+        
+        internal static string TaskDownloadIncomplete {
+            get {
+                return ResourceManager.GetString("TaskDownloadIncomplete", resourceCulture);
+            }
+        }
+        
+        internal static string TaskFavoriteFile {
+            get {
+                return ResourceManager.GetString("TaskFavoriteFile", resourceCulture);
+            }
+        }
+        
+        internal static string TaskOfflineDownload {
+            get {
+                return ResourceManager.GetString("TaskOfflineDownload", resourceCulture);
+            }
+        }
+        
+        internal static string TaskOpenFileWithPolicyControl {
+            get {
+                return ResourceManager.GetString("TaskOpenFileWithPolicyControl", resourceCulture);
+            }
+        }
+        
+        internal static string TaskRecoverUnloadedOrPurgedFolder {
+            get {
+                return ResourceManager.GetString("TaskRecoverUnloadedOrPurgedFolder", resourceCulture);
+            }
+        }
+        
+        internal static string TaskSwitchChangedToInherited {
+            get {
+                return ResourceManager.GetString("TaskSwitchChangedToInherited", resourceCulture);
+            }
+        }
+        
+        internal static string UnknownDriveCacheMode {
+            get {
+                return ResourceManager.GetString("UnknownDriveCacheMode", resourceCulture);
+            }
+        }
+        
+        internal static string UnmountingStarted {
+            get {
+                return ResourceManager.GetString("UnmountingStarted", resourceCulture);
+            }
+        }
+        
+        internal static string WriteDataForDownloadFailure {
+            get {
+                return ResourceManager.GetString("WriteDataForDownloadFailure", resourceCulture);
+            }
+        }
+        
+        internal static string Warning_UnrecognizedMouseInputType {
+            get {
+                return ResourceManager.GetString("Warning_UnrecognizedMouseInputType", resourceCulture);
+            }
+        }
     }
 }
