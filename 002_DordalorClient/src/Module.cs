@@ -127,7 +127,7 @@ namespace Dordalor.Client
 
             // Scan, startup, delete, exclusions
             serviceLocator.Scan.ScanStrategy = new ScanStrategy();
-            serviceLocator.Scan.ScanController = new Scan.ScanController();
+            serviceLocator.Scan.ScanController = new ScanController();
             serviceLocator.Startup.Resumer = new Resumer();
             serviceLocator.Delete.Deleter = new Deleter();
             serviceLocator.Delete.RemoteWipeStrategy = new RemoteWipeStrategy();
@@ -138,6 +138,7 @@ namespace Dordalor.Client
             // Download and upload
             serviceLocator.Download.DownloadController = new DownloadController();
             serviceLocator.Download.DownloadStrategy = new DownloadStrategy();
+            serviceLocator.Download.DirectoryCreator = new DirectoryCreator();
             serviceLocator.Download.DownloadThrottler = new Bandwidth.Throttler
             {
                 BytesPerSecondCallback = () => serviceLocator.Bandwidth.BandwidthController.DownloadBytesPerSecond,
@@ -205,6 +206,7 @@ namespace Dordalor.Client
             // Sync status, bandwidth
             serviceLocator.SyncStatus.SyncStatusManager = settings.IsSyncStatusEnabled ? (ISyncStatusManager)new SyncStatusManager() : new DisabledSyncStatusManager();
             serviceLocator.Bandwidth.BandwidthController = new Bandwidth.BandwidthController();
+            serviceLocator.WOPI.WopiStrategy = new WopiStrategy();
             serviceLocator.Bandwidth.EnterpriseNetworkFilter = new EnterpriseNetworkFilter(rule => new RegexNetworkFilter(rule));
         }
 
