@@ -152,7 +152,6 @@ namespace Dordalor.Client
 
             // Upgrade
             serviceLocator.Upgrade.UpgradeTracker = new UpgradeTracker();
-            serviceLocator.Upgrade.SyncPointStateXmlUpgrade = new SyncPointStateXmlUpgrade();
             serviceLocator.Upgrade.StorageEndPointSetUpgrade = new StorageEndPointSetUpgrade();
             serviceLocator.Upgrade.QuotaSetUpgrade = new QuotaSetUpgrade();
             serviceLocator.Upgrade.SetCantUpload = new SetCantUpload();
@@ -200,7 +199,6 @@ namespace Dordalor.Client
 
             // Move and rename
             serviceLocator.MoveRename.MoveRenameStrategy = new MoveRenameStrategy();
-            serviceLocator.MoveRename.UnableToMoveTrackedItemHandler = new UnableToMoveTrackedItemHandler();
             serviceLocator.MoveRename.MoveRenamer = new MoveRenamerWithCacheSupport();
 
             // Sync status, bandwidth
