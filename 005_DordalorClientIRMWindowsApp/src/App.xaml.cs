@@ -7,7 +7,7 @@ namespace Dordalor.Client.IRM.WindowsApp {
     /// <summary>
     /// Interaction logic for App.xaml
     /// </summary>
-    public partial class App : Application {
+    public partial class App : System.Windows.Application {
         private static readonly ILog log = LogManager.GetLogger(typeof(App));
 
         /// <summary>
