@@ -13,7 +13,6 @@ using Dordalor.Client.Rest;
 using Dordalor.Client.Service;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Utilities;
 using Dordalor.Client.UI.WPF.Framework;
 using Dordalor.Client.UI.WPF.Handlers;
 using Dordalor.Client.UI.WPF.Migrators;
@@ -31,11 +30,12 @@ using Dordalor.Client.UI.WPF.ViewModel.ManageFolders;
 using Dordalor.Client.UI.WPF.ViewModel.SharedLink;
 using Dordalor.Client.UI.WPF.Windows;
 using Dordalor.Client.WOPI;
-using SyncIcon = Dordalor.Client.Rest.Icon;
 using Action = System.Action;
-using FileTypeExclusionsWindow = Dordalor.Client.UI.WPF.View.FileTypeExclusionsWindow;
 using UnlinkingWindow = Dordalor.Client.UI.WPF.View.UnlinkingWindow;
 using System.Collections.Immutable;
+using FileLock = Dordalor.Client.Cache.FileLock;
+using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.UI.WPF
 {
@@ -212,7 +212,7 @@ namespace Dordalor.Client.UI.WPF
 
         public ISyncService SyncService { get; set; }
 
-        public Events Events { get; set; }
+        public Service.Events Events { get; set; }
         public IUISettings UISettings { get; set; }
         public IUIPlatform UIPlatform { get; set; }
         public IAlertManager AlertManager { get; set; }

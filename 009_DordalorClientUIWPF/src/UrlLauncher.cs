@@ -1,6 +1,5 @@
 using System;
 using System.Diagnostics;
-using Dordalor.Client.Utilities;
 using log4net;
 
 namespace Dordalor.Client.UI.WPF

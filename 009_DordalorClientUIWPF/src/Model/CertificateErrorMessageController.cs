@@ -4,10 +4,8 @@ using System.Linq;
 using Retlang.Channels;
 using Retlang.Core;
 using Dordalor.Client.Certificates;
-using Dordalor.Client.Contract;
 using Dordalor.Client.Resources;
 using Dordalor.Client.Sync;
-using Dordalor.Client.UI.WPF.Services;
 
 namespace Dordalor.Client.UI.WPF.Model
 {

@@ -1,10 +1,8 @@
 using System;
 using System.IO;
 using log4net;
-using Dordalor.Client.Contract;
 using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Resources;
-using Dordalor.Client.UI.WPF.Services;
 
 namespace Dordalor.Client.UI.WPF.Model
 {

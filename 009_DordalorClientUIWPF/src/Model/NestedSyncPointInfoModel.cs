@@ -1,4 +1,4 @@
-using MigrateNestedSyncPoints;
+using static Dordalor.Client.MigrateNestedSyncPoints;
 
 namespace Dordalor.Client.UI.WPF.Model
 {

@@ -4,7 +4,6 @@ using System.Configuration;
 using System.Linq;
 using System.Security.AccessControl;
 using log4net;
-using Dordalor.Client.UI.WPF.Logging.MessageCatalog;
 using Dordalor.Client.UserSettings;
 using Newtonsoft.Json;
 using Dordalor.Client.UI.WPF.Properties;

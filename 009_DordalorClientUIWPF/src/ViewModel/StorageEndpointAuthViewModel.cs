@@ -9,6 +9,8 @@ using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.ViewModel.Common;
 using Retlang.Core;
 using log4net;
+using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.UI.WPF.ViewModel
 {

@@ -2,7 +2,6 @@ using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Framework;
 using Dordalor.Client.UI.WPF.Helpers;
 using Dordalor.Client.UI.WPF.Resources;
-using Dordalor.Client.UI.WPF.ServiceLocation;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -2,6 +2,7 @@ using System;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Framework;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.Common
 {

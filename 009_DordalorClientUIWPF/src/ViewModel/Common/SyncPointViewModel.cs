@@ -6,8 +6,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using Retlang.Core;
 using Dordalor.Client.Cache;
-using Dordalor.Client.CertificateProvider;
-using Dordalor.Client.Directory;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.IO;
 using Dordalor.Client.OS;
@@ -20,9 +18,10 @@ using Dordalor.Client.UI.WPF.Framework;
 using Dordalor.Client.UI.WPF.Helpers;
 using Dordalor.Client.UI.WPF.Model;
 using Dordalor.Client.UI.WPF.ViewModel.Common;
-using Dordalor.Infrastructure;
-using Dordalor.Shared.Web;
 using Dordalor.Client.UI.WPF.Resources;
+using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+using FileSystemItemState = Dordalor.Client.OS.FileSystemItemState;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.Common
 {

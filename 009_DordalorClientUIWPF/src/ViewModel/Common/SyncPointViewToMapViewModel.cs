@@ -14,6 +14,7 @@ using Dordalor.Client.UI.WPF.Framework;
 using Dordalor.Client.UI.WPF.Resources;
 using Dordalor.Client.UI.WPF.Windows;
 using PlatformSpecificMessages = Dordalor.Client.Resources.PlatformSpecificMessages;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.Common
 {

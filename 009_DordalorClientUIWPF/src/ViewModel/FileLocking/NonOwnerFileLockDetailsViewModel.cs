@@ -10,6 +10,7 @@ using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Framework;
 using Dordalor.Client.UI.WPF.Resources;
 using Dordalor.Client.WOPI;
+using FileLock = Dordalor.Client.Cache.FileLock;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
 {

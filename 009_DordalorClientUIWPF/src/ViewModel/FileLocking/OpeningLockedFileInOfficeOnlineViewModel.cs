@@ -11,7 +11,6 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
     using Dordalor.Client.Sync;
     using Dordalor.Client.UI.WPF.Framework;
     using Dordalor.Client.UI.WPF.Resources;
-    using Dordalor.Client.UI.WPF.ViewModel.OS;
     using Dordalor.Client.WOPI;
 
     /// <summary>

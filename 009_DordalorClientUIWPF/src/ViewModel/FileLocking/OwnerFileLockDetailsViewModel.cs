@@ -13,7 +13,6 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
     using Dordalor.Client.UI.WPF.Formatters;
     using Dordalor.Client.UI.WPF.Framework;
     using Dordalor.Client.UI.WPF.Resources;
-    using Dordalor.Client.UI.WPF.ViewModel.OS;
     using SyncPath = Dordalor.Client.Cache.SyncPath;
 
     /// <summary>

@@ -4,6 +4,8 @@ using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Formatters;
 using Dordalor.Client.UI.WPF.Framework;
+using Participant = Dordalor.Client.Sync.Participant;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using log4net;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 {

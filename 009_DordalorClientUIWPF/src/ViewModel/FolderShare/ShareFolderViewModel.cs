@@ -10,12 +10,13 @@ using Dordalor.Client.Resources;
 using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Framework;
 using Dordalor.Client.UI.WPF.Resources;
-using Dordalor.Client.UI.WPF.ViewModel.Alerts;
 using Dordalor.Client.UI.WPF.ViewModel.Common;
 using Task = System.Threading.Tasks.Task;
 using ParticipantUser = Dordalor.Client.Sync.ParticipantUser;
-using SyncPointModified = Dordalor.Client.API.Events.SyncPointModified;
+using SyncPointModified = Dordalor.Client.SyncPointModified;
 using Dordalor.Client.Rest;
+using Participant = Dordalor.Client.Sync.Participant;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
+using Participant = Dordalor.Client.Sync.Participant;
 
 
 namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
