@@ -87,7 +87,7 @@ namespace Dordalor.Client
 
             // OS
             serviceLocator.OS.ProcessUtil = new ProcessUtil();
-            serviceLocator.OS.ShellIntegration = new ShellIntegration();
+            serviceLocator.OS.ShellIntegration = new ShellIntegration { ShellIconOverlay = new Shell.ShellIconOverlay() };
             serviceLocator.OS.SpaceInDriveProvider = new SpaceInDriveProvider();
             serviceLocator.OS.FileSystemItemStateController = new FileSystemItemStateController();
             serviceLocator.OS.VdiManager = new VdiManager();

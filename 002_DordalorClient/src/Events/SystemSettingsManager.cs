@@ -19,7 +19,9 @@ namespace Dordalor.Client.Events
         private static readonly ILog log = LogManager.GetLogger(typeof(SystemSettingsManager));
 
         private ServiceLocator serviceLocator;
-        private HwndSource source;
+        // Removes the hook from the window it was added to; a delegate, so the class loads where
+        // WPF is absent (the service starts before, or without, any window).
+        private Action detach;
 
         public void Initialize(ServiceLocator serviceLocator)
         {
@@ -45,9 +47,9 @@ namespace Dordalor.Client.Events
                 log.Warn("No window handle to listen for system settings changes on");
                 return;
             }
-            this.source?.RemoveHook(this.WndProc);
-            this.source = newSource;
-            this.source.AddHook(this.WndProc);
+            this.detach?.Invoke();
+            newSource.AddHook(this.WndProc);
+            this.detach = () => newSource.RemoveHook(this.WndProc);
         }
 
         private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
@@ -65,8 +67,8 @@ namespace Dordalor.Client.Events
 
         public void Dispose()
         {
-            this.source?.RemoveHook(this.WndProc);
-            this.source = null;
+            this.detach?.Invoke();
+            this.detach = null;
         }
     }
 }

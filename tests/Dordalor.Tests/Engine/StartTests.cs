@@ -1,9 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using Dordalor.Client;
 using Dordalor.Client.Service;
-using Dordalor.Client.UI.WPF.UserSettings;
 using Microsoft.Win32;
 using Xunit;
 
@@ -11,7 +11,8 @@ namespace Dordalor.Tests.Engine
 {
     /// <summary>
     /// The engine's start as the program makes it (003 App.Application_Startup): a ServiceLocator,
-    /// the user settings, the core Module, then StartupSequence.StartInternalService. Its files go
+    /// the core Module, then StartupSequence.StartInternalService (the user settings, 009's
+    /// UserXmlSettings, are not read before the sync status runs and are left unset). Its files go
     /// to a folder of the test's own; its settings are the registry's (Mono's own here), where the
     /// computer is not registered and the service address is this machine's.
     /// </summary>
@@ -19,27 +20,36 @@ namespace Dordalor.Tests.Engine
     {
         private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "dordalor-start-" + Guid.NewGuid().ToString("N"));
         private readonly string previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        // The settings a user of this machine already has are put back afterwards.
+        private readonly KeySnapshot previousSettings;
 
         public StartTests()
         {
             Directory.CreateDirectory(this.dataFolder);
             // LocalApplicationData, where Paths keeps the log and the database, follows XDG_DATA_HOME under Mono.
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.dataFolder);
+            using (var key = Registry.CurrentUser.OpenSubKey(RegistrySettings.RELATIVE_REGISTRY_PATH))
+            {
+                this.previousSettings = key == null ? null : KeySnapshot.Take(key);
+            }
             Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.SERVICE_SUBDOMAIN_NAME, "service");
+            // The virtual drive needs its Windows driver; its setting switches it off.
+            Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.IS_DRIVE_ENABLED_NAME, 0, RegistryValueKind.DWord);
         }
 
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.previousDataHome);
             Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
+            this.previousSettings?.Restore(RegistrySettings.RELATIVE_REGISTRY_PATH);
+            Directory.Delete(this.dataFolder, true);
         }
 
         [Fact]
         public void AnUnregisteredComputerStartsItsEngineAndWaitsForSetUp()
         {
             var serviceLocator = new ServiceLocator();
-            serviceLocator.Settings.UserSettings = new UserXmlSettings();
             new Module().Load(serviceLocator);
             var startupSequence = new StartupSequence(serviceLocator);
             var finished = false;
@@ -78,6 +88,45 @@ namespace Dordalor.Tests.Engine
             using (var reader = new StreamReader(stream))
             {
                 return reader.ReadToEnd();
+            }
+        }
+    
+        /// <summary>A registry key's values and subkeys, kept in memory.</summary>
+        private sealed class KeySnapshot
+        {
+            private readonly List<Tuple<string, object, RegistryValueKind>> values = new List<Tuple<string, object, RegistryValueKind>>();
+            private readonly Dictionary<string, KeySnapshot> subKeys = new Dictionary<string, KeySnapshot>();
+
+            public static KeySnapshot Take(RegistryKey key)
+            {
+                var snapshot = new KeySnapshot();
+                foreach (var name in key.GetValueNames())
+                {
+                    snapshot.values.Add(Tuple.Create(name, key.GetValue(name, null, RegistryValueOptions.DoNotExpandEnvironmentNames), key.GetValueKind(name)));
+                }
+                foreach (var name in key.GetSubKeyNames())
+                {
+                    using (var subKey = key.OpenSubKey(name))
+                    {
+                        snapshot.subKeys[name] = Take(subKey);
+                    }
+                }
+                return snapshot;
+            }
+
+            public void Restore(string path)
+            {
+                using (var key = Registry.CurrentUser.CreateSubKey(path))
+                {
+                    foreach (var value in this.values)
+                    {
+                        key.SetValue(value.Item1, value.Item2, value.Item3);
+                    }
+                }
+                foreach (var subKey in this.subKeys)
+                {
+                    subKey.Value.Restore(path + "\\" + subKey.Key);
+                }
             }
         }
     }
