@@ -223,14 +223,14 @@ namespace Dordalor.Client.UI.WPF
             // Blocked is shown as Synced when error notifications are hidden or the user has
             // already acknowledged them. If the status window is open, it also counts as
             // acknowledging.
-            if (state == SynchronizationState.Blocked
+            if (state == SynchronizationState.SyncError
                 && (
                     uiLocator.UISettings.HideSyncErrorNotifications || errorAcknowledged
                   ))
             {
                 state = SynchronizationState.Synced;
             }
-            else if (state == SynchronizationState.Blocked && uiLocator.IsStatusWindowShowing.Invoke())
+            else if (state == SynchronizationState.SyncError && uiLocator.IsStatusWindowShowing.Invoke())
             {
                 uiLocator.IsUserAcknowledgingSyncErrors = true;
                 state = SynchronizationState.Synced;
@@ -258,7 +258,7 @@ namespace Dordalor.Client.UI.WPF
                         icon.Text = Messages.TrayIconStatus_OverQuota;
                     }
                     break;
-                case SynchronizationState.SignedOut:
+                case SynchronizationState.Paused:
                     StopIconAnimation();
                     icon.Icon = Properties.Resources.tray_icon_paused;
                     icon.Text = Messages.TrayIconStatus_Paused;
@@ -268,15 +268,15 @@ namespace Dordalor.Client.UI.WPF
                     icon.Icon = Properties.Resources.tray_icon_offline;
                     icon.Text = Messages.TrayIconStatus_Offline;
                     break;
-                case SynchronizationState.StartingUp:
+                case SynchronizationState.Starting:
                     StartIconAnimation();
                     icon.Text = Messages.TrayIconStatus_Syncing;
                     break;
-                case SynchronizationState.CrawlingSyncPoint:
+                case SynchronizationState.Working:
                     StartIconAnimation();
                     icon.Text = Messages.TrayIconStatus_Syncing;
                     break;
-                case SynchronizationState.Blocked:
+                case SynchronizationState.SyncError:
                     StopIconAnimation();
                     icon.Icon = Properties.Resources.tray_icon_warning;
                     icon.Text = Dordalor.Client.Resources.Messages.TrayIconStatus_SyncError;
@@ -372,7 +372,7 @@ namespace Dordalor.Client.UI.WPF
             // Any click on a Blocked icon acknowledges the error and redraws the icon before the
             // click is handled further. A failed status read is only logged, so the click still
             // goes on.
-            if (!uiLocator.UISettings.HideSyncErrorNotifications && currentState == SynchronizationState.Blocked && !errorAcknowledged)
+            if (!uiLocator.UISettings.HideSyncErrorNotifications && currentState == SynchronizationState.SyncError && !errorAcknowledged)
             {
                 errorAcknowledged = true;
                 uiLocator.IsUserAcknowledgingSyncErrors = true;
