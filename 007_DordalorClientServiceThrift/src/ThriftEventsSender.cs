@@ -10,7 +10,6 @@ using Retlang.Channels;
 using Thrift.Protocol;
 using Thrift.Transport;
 using Dordalor.Client.Bandwidth;
-using Dordalor.Client.Config;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.Events;
 using Dordalor.Client.OS;

@@ -16,9 +16,9 @@ using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
 using Dordalor.Client.WOPI;
 using CanDeleteLocalFolderResult = Dordalor.Client.Sync.CanDeleteLocalFolderResult;
-using ConcurrencyException = Dordalor.Client.Rest.Error.ConcurrencyException;
+using ConcurrencyException = Dordalor.Client.Service.ConcurrencyException;
 using Group = Dordalor.Client.Sync.Group;
-using InvalidPathException = Dordalor.Client.Rest.Error.InvalidPathException;
+using InvalidPathException = Dordalor.Client.Sync.InvalidPathException;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 using PolicyProtectionStatus = Dordalor.Client.Sync.PolicyProtectionStatus;
 using Exclusion = Dordalor.Client.Exclude.Exclusion;
@@ -38,12 +38,15 @@ using CanMapAtPathStatus = Dordalor.Client.Sync.CanMapAtPathStatus;
 using CanShareSyncPathStatus = Dordalor.Client.Sync.CanShareSyncPathStatus;
 using Participant = Dordalor.Client.Sync.Participant;
 using PathAlreadyMappedException = Dordalor.Client.Sync.PathAlreadyMappedException;
-using Quota = Dordalor.Client.Sync.Quota;
-using SyncPointNotFoundException = Dordalor.Client.Sync.SyncPointNotFoundException;
+using SyncPointNotFoundException = Dordalor.Client.Service.SyncPointNotFoundException;
+using FileLock = Dordalor.Client.Cache.FileLock;
+using InvalidStorageEndpointToken = Dordalor.Client.Sync.StorageEndpointWebServicesClient.InvalidStorageEndpointToken;
+using RegionalOrchestrationLayer = Dordalor.Client.Sync.RegionalOrchestrationLayer;
 using User = Dordalor.Client.Rest.User;
 
 namespace Dordalor.Client.Service.Thrift
 {
+    using Quota = Dordalor.Client.Sync.Quota;
     public class ThriftSyncClient : ThriftOutgoingConnection, ISyncService
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(ThriftSyncClient));
@@ -137,7 +140,7 @@ namespace Dordalor.Client.Service.Thrift
                 }
                 catch (Generated.InvalidPathException e)
                 {
-                    throw new Rest.Error.InvalidPathException(e.Path, e.Reason);
+                    throw new InvalidPathException(e.Path, e.Reason);
                 }
                 catch (Generated.ConcurrencyException e)
                 {
@@ -616,7 +619,7 @@ namespace Dordalor.Client.Service.Thrift
         public Sync.CanMapAtPathStatus CanAdd(string path, out SyncPoint conflictingSyncPoint)
         {
             SyncPoint conflictingSyncPointParm = null;
-            var result = Sync.CanMapAtPathStatus.OK;
+            var result = Sync.CanMapAtPathStatus.True;
 
             CallThriftMethod(() =>
             {
@@ -640,7 +643,7 @@ namespace Dordalor.Client.Service.Thrift
         public CanShareSyncPathStatus CanShare(string path, bool isDirectory, out SyncPoint conflictingSyncPoint)
         {
             SyncPoint conflictingSyncPointParam = null;
-            var result = CanShareSyncPathStatus.Ok;
+            var result = CanShareSyncPathStatus.True;
 
             CallThriftMethod(() =>
             {
@@ -658,7 +661,7 @@ namespace Dordalor.Client.Service.Thrift
         public CanShareSyncPathStatus CanShare(SyncPointId id, out SyncPoint conflictingSyncPoint)
         {
             SyncPoint conflictingSyncPointParm = null;
-            var result = CanShareSyncPathStatus.Ok;
+            var result = CanShareSyncPathStatus.True;
 
             CallThriftMethod(() =>
             {
@@ -674,7 +677,7 @@ namespace Dordalor.Client.Service.Thrift
         public CanMapAtPathStatus CanMap(SyncPointId syncPointId, string path, out IEnumerable<SyncPoint> conflictingSyncPoints)
         {
             IEnumerable<SyncPoint> conflictingSyncPointsParm = null;
-            var result = CanMapAtPathStatus.OK;
+            var result = CanMapAtPathStatus.True;
             CallThriftMethod(() =>
                 {
                     var r = client.S_CanMap(ThriftTypeConverter.ToThriftSyncPointId(syncPointId), path);

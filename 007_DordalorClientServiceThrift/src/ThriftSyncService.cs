@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using Dordalor.Client.Service.Thrift.Generated;
-using SyncPointNotFoundException = Dordalor.Client.Sync.SyncPointNotFoundException;
+using SyncPointNotFoundException = Dordalor.Client.Service.SyncPointNotFoundException;
 using PauseReasonThrift = Dordalor.Client.Service.Thrift.Generated.PauseReason;
 using PauseReason = Dordalor.Client.Threading.PauseReason;
 using ThriftException = Dordalor.Client.Service.Thrift.Generated.ThriftException;
@@ -16,7 +16,7 @@ using CantCreateSyncpointExceptionInternal = Dordalor.Client.Sync.CantCreateSync
 using CantLoadSyncPointParticipantsException = Dordalor.Client.Sync.CantLoadSyncPointParticipantsException;
 using CantShareException = Dordalor.Client.CantShareException;
 using CantUnmapException = Dordalor.Client.Service.Thrift.Generated.CantUnmapException;
-using CantUploadFile = Dordalor.Client.Sync.FileUploadingException;
+using CantUploadFile = Dordalor.Client.Service.FileUploadingException;
 using CanShareSyncPathStatus = Dordalor.Client.Service.Thrift.Generated.CanShareSyncPathStatus;
 using PathAlreadyMappedException = Dordalor.Client.Service.Thrift.Generated.PathAlreadyMappedException;
 using PathAlreadyMappedExceptionInternal = Dordalor.Client.Sync.PathAlreadyMappedException;
@@ -25,12 +25,19 @@ using CanNotExcludeInFoldersToMapLocationException = Dordalor.Client.Service.Thr
 
 namespace Dordalor.Client.Service.Thrift
 {
+    // The generated types, not the client's of the same names in the enclosing namespaces.
+    using BrowseSyncpointDetails = Dordalor.Client.Service.Thrift.Generated.BrowseSyncpointDetails;
+    using InUseState = Dordalor.Client.Service.Thrift.Generated.InUseState;
+    using LocalStorageSpaceInfo = Dordalor.Client.Service.Thrift.Generated.LocalStorageSpaceInfo;
+    using Policy = Dordalor.Client.Service.Thrift.Generated.Policy;
+    using Quota = Dordalor.Client.Service.Thrift.Generated.Quota;
+    using TransferInformation = Dordalor.Client.Service.Thrift.Generated.TransferInformation;
     /// <summary>
     /// Object of this class is instantiated when new connection is received on the TCP socket.
     /// It sets up the reader and writer streams (see base class for details) and runs the protocol
     /// with Thrift processor, calling the appropriate functions on the synchronization service.
     /// </summary>
-    public class ThriftSyncService : ThriftIncomingConnection, SyncService.Iface, SyncService.ISync
+    public class ThriftSyncService : ThriftIncomingConnection, Generated.SyncService.Iface, Generated.SyncService.ISync
     {
         /// <summary>
         /// All engine calls from this connection go through CallServiceMethod, which takes the lock
@@ -65,7 +72,7 @@ namespace Dordalor.Client.Service.Thrift
             // whether the loop ended normally or through an exception.
             try
             {
-                SyncService.Processor processor = new SyncService.Processor(this);
+                Generated.SyncService.Processor processor = new Generated.SyncService.Processor(this);
                 do
                 {
                     // Process returns false when the peer closes the stream or the protocol ends.
@@ -154,11 +161,11 @@ namespace Dordalor.Client.Service.Thrift
                 {
                     throw new Dordalor.Client.Service.Thrift.Generated.NotPartOfASyncPointException(exp.Path);
                 }
-                catch (Sync.CanNotExcludeDefaultSyncpointLocationException)
+                catch (Service.CanNotExcludeDefaultSyncpointLocationException)
                 {
                     throw new Dordalor.Client.Service.Thrift.Generated.CanNotExcludeDefaultSyncpointLocationException();
                 }
-                catch (Sync.CanNotExcludeInFoldersToMapLocationException)
+                catch (Service.CanNotExcludeInFoldersToMapLocationException)
                 {
                     throw new Dordalor.Client.Service.Thrift.Generated.CanNotExcludeInFoldersToMapLocationException();
                 }
@@ -174,7 +181,7 @@ namespace Dordalor.Client.Service.Thrift
                 {
                     throw new Dordalor.Client.Service.Thrift.Generated.NoConnectionException();
                 }
-                catch (InvalidStorageEndpointToken exp)
+                catch (Sync.StorageEndpointWebServicesClient.InvalidStorageEndpointToken exp)
                 {
                     throw new Dordalor.Client.Service.Thrift.Generated.InvalidStorageEndpointToken{ Reason = exp.Message };
                 }
@@ -187,7 +194,7 @@ namespace Dordalor.Client.Service.Thrift
                               {
                                   Reason = EnumConverter<Sync.CanMapAtPathStatus, Generated.CanMapAtPathStatus>.Convert(exp.Reason),
                                   Path = exp.SyncPath.CalculateOriginalPath(),
-                                  CurrentSyncPoint = exp.CurrentSyncPoint.ToThriftSyncPoint(),
+                                  CurrentSyncPoint = exp.SyncPoint.ToThriftSyncPoint(),
                                   ConflictingSyncPoints = exp.ConflictingSyncPoints.Select(sp => sp.ToThriftSyncPoint()).ToList()
                               };
                 }
@@ -1083,7 +1090,7 @@ namespace Dordalor.Client.Service.Thrift
         /// </summary>
         public InUseState S_GetInUseState(string path)
         {
-            return CallServiceMethod(()=>EnumConverter<Dordalor.Client.InUseNotifications.InUseState, InUseState>.Convert(syncService.GetInUseState(path)));
+            return CallServiceMethod(()=>EnumConverter<Dordalor.Client.Service.InUseState, InUseState>.Convert(syncService.GetInUseState(path)));
         }
 
         /// <summary>

@@ -10,8 +10,6 @@ using Dordalor.Client.Rest;
 using Dordalor.Client.Rest.DAS;
 using Dordalor.Client.Service.Thrift.Generated;
 using Dordalor.Client.WOPI;
-using Dordalor.Client.XPLAT;
-using Dordalor.Client.XPLAT.Native;
 using ClientAutoUpdatePolicy = Dordalor.Client.Rest.ClientAutoUpdatePolicy;
 using ClientPreconfiguredPolicy = Dordalor.Client.Rest.ClientPreconfiguredPolicy;
 using DesktopShareLinkFlowPolicy = Dordalor.Client.Rest.DesktopShareLinkFlowPolicy;
@@ -30,9 +28,40 @@ using SyncPointState = Dordalor.Client.Sync.SyncPointState;
 using SyncpointMappingType = Dordalor.Client.Rest.SyncpointMappingType;
 using TransferItem = Dordalor.Client.Service.Thrift.Generated.TransferItem;
 using WopiPolicy = Dordalor.Client.Rest.WopiPolicy;
+using AccountStatus = Dordalor.Client.Rest.AccountStatus;
+using DasScanResultType = Dordalor.Client.Rest.DAS.DasScanResultType;
+using DasType = Dordalor.Client.Rest.DAS.DasType;
+using FileLockTriggeringAction = Dordalor.Client.Service.Thrift.Generated.FileLockTriggeringAction;
+using SharingPermission = Dordalor.Client.Rest.SharingPermission;
+using SyncPath = Dordalor.Client.Cache.SyncPath;
+using SyncPointResharingPermission = Dordalor.Client.Rest.SyncPointResharingPermission;
+using WopiFileLockCase = Dordalor.Client.WOPI.WopiFileLockCase;
+using WopiOpenFileAction = Dordalor.Client.WOPI.WopiOpenFileAction;
+using BandwidthRestrictionDownloadPolicy = Dordalor.Client.Rest.BandwidthRestrictionDownloadPolicy;
+using BandwidthRestrictionPolicy = Dordalor.Client.Rest.BandwidthRestrictionPolicy;
+using BandwidthRestrictionUploadPolicy = Dordalor.Client.Rest.BandwidthRestrictionUploadPolicy;
+using DesktopFolderVisibilityPolicy = Dordalor.Client.Rest.DesktopFolderVisibilityPolicy;
+using DesktopOpenInOfficeOnlinePolicy = Dordalor.Client.Rest.DesktopOpenInOfficeOnlinePolicy;
+using RemoteWipeEndpointPolicy = Dordalor.Client.Rest.RemoteWipeEndpointPolicy;
+using RemoteWipeSyncpointPolicy = Dordalor.Client.Rest.RemoteWipeSyncpointPolicy;
+using SFSCreationPolicy = Dordalor.Client.Rest.SFSCreationPolicy;
+using SharedFolderResharingPolicy = Dordalor.Client.Rest.SharedFolderResharingPolicy;
+using SilentOnboardDefaultLocationPolicy = Dordalor.Client.Rest.SilentOnboardDefaultLocationPolicy;
+using SilentOnboardDisplayCustomFolderScreenPolicy = Dordalor.Client.Rest.SilentOnboardDisplayCustomFolderScreenPolicy;
+using SilentOnboardDisplayMachineScreenPolicy = Dordalor.Client.Rest.SilentOnboardDisplayMachineScreenPolicy;
+using SilentOnboardDisplayTutorialScreensPolicy = Dordalor.Client.Rest.SilentOnboardDisplayTutorialScreensPolicy;
+using SilentOnboardMacDefaultLocationPolicy = Dordalor.Client.Rest.SilentOnboardMacDefaultLocationPolicy;
+using SilentOnboardPolicy = Dordalor.Client.Rest.SilentOnboardPolicy;
+using SilentOnboardWinDefaultLocationPolicy = Dordalor.Client.Rest.SilentOnboardWinDefaultLocationPolicy;
+using OriginalPermission = Dordalor.Client.Service.Thrift.Generated.OriginalPermission;
 
 namespace Dordalor.Client.Service.Thrift
 {
+    // The generated types, not the client's of the same names in Dordalor.Client.Service.
+    using FileLockEventArgs = Dordalor.Client.Service.Thrift.Generated.FileLockEventArgs;
+    using FileLockRequestEventArgs = Dordalor.Client.Service.Thrift.Generated.FileLockRequestEventArgs;
+    using IncludePathMessage = Dordalor.Client.Service.Thrift.Generated.IncludePathMessage;
+    using TransferItem = Dordalor.Client.Service.Thrift.Generated.TransferItem;
     public static class ThriftTypeConverter
     {
         /// <summary>
@@ -273,7 +302,7 @@ namespace Dordalor.Client.Service.Thrift
 
         /// <summary>
         /// Every flag is false, the nullable argument is null, the count is 0, and all three
-        /// restrictions react with Ignore for every classification. Each call builds new
+        /// restrictions react with Allow for every classification. Each call builds new
         /// restriction objects, so two results never share an instance.
         /// </summary>
         public static Sync.SyncPointPolicySettings ToClientSyncPointPolicySettings()
@@ -281,21 +310,21 @@ namespace Dordalor.Client.Service.Thrift
             return new Sync.SyncPointPolicySettings(false, false, null, false, 0,
                                                     new Rest.DAS.PolicyRestriction
                                                         {
-                                                            Restricted = Rest.DAS.PolicyReaction.Ignore,
-                                                            Unrestricted = Rest.DAS.PolicyReaction.Ignore,
-                                                            Unclassified = Rest.DAS.PolicyReaction.Ignore
+                                                            Restricted = Rest.DAS.PolicyReaction.Allow,
+                                                            Unrestricted = Rest.DAS.PolicyReaction.Allow,
+                                                            Unclassified = Rest.DAS.PolicyReaction.Allow
                                                         },
                                                     new Rest.DAS.PolicyRestriction
                                                         {
-                                                            Restricted = Rest.DAS.PolicyReaction.Ignore,
-                                                            Unrestricted = Rest.DAS.PolicyReaction.Ignore,
-                                                            Unclassified = Rest.DAS.PolicyReaction.Ignore
+                                                            Restricted = Rest.DAS.PolicyReaction.Allow,
+                                                            Unrestricted = Rest.DAS.PolicyReaction.Allow,
+                                                            Unclassified = Rest.DAS.PolicyReaction.Allow
                                                         },
                                                     new Rest.DAS.PolicyRestriction
                                                         {
-                                                            Restricted = Rest.DAS.PolicyReaction.Ignore,
-                                                            Unrestricted = Rest.DAS.PolicyReaction.Ignore,
-                                                            Unclassified = Rest.DAS.PolicyReaction.Ignore
+                                                            Restricted = Rest.DAS.PolicyReaction.Allow,
+                                                            Unrestricted = Rest.DAS.PolicyReaction.Allow,
+                                                            Unclassified = Rest.DAS.PolicyReaction.Allow
                                                         });
         }
 
@@ -448,7 +477,7 @@ namespace Dordalor.Client.Service.Thrift
         /// Despite the name, this also carries the owning sync point id, so a transfer can be
         /// matched to its folder.
         /// </summary>
-        public static Generated.TransferItem ToThriftPathAndSizeAndTransferred(this Sync.TransferItem clientPathAndSizeAndTransferred)
+        public static Generated.TransferItem ToThriftPathAndSizeAndTransferred(this Service.TransferItem clientPathAndSizeAndTransferred)
         {
             return new TransferItem
                        {
@@ -459,9 +488,9 @@ namespace Dordalor.Client.Service.Thrift
                        };
         }
 
-        public static Sync.TransferItem ToClientPathAndSizeAndTransferred(this Generated.TransferItem thriftPathAndSizeAndTransferred)
+        public static Service.TransferItem ToClientPathAndSizeAndTransferred(this Generated.TransferItem thriftPathAndSizeAndTransferred)
         {
-            return new Sync.TransferItem(thriftPathAndSizeAndTransferred.Path, thriftPathAndSizeAndTransferred.Size,
+            return new Service.TransferItem(thriftPathAndSizeAndTransferred.Path, thriftPathAndSizeAndTransferred.Size,
                                          thriftPathAndSizeAndTransferred.Transferred, ToClientSyncPointId(thriftPathAndSizeAndTransferred.SyncPointId));
         }
 
@@ -519,9 +548,9 @@ namespace Dordalor.Client.Service.Thrift
                        };
         }
 
-        public static Sync.TransferInformation ToClientType(this Generated.TransferInformation thriftTransferInfo)
+        public static Service.TransferInformation ToClientType(this Generated.TransferInformation thriftTransferInfo)
         {
-            return new Sync.TransferInformation(thriftTransferInfo.IsPaused, thriftTransferInfo.IsScanning,
+            return new Service.TransferInformation(thriftTransferInfo.IsPaused, thriftTransferInfo.IsScanning,
                                                 thriftTransferInfo.IsHashing, thriftTransferInfo.IsBackgroundMetadataRecoveryInProgress, thriftTransferInfo.IsConnected,
                                                 thriftTransferInfo.IsStarted, thriftTransferInfo.IsOverQuota, thriftTransferInfo.IsProcessingCloudEvents, thriftTransferInfo.IsDiskFull, thriftTransferInfo.IsDiskSpaceLow,
                                                 (from p in thriftTransferInfo.CurrentDownloads select p.ToClientPathAndSizeAndTransferred()).ToList(),
@@ -793,7 +822,7 @@ namespace Dordalor.Client.Service.Thrift
 
         /// <summary>
         /// Values that the message does not carry are filled with fixed defaults: default
-        /// SyncHealthStatus, MetadataStreamingPolicy.Enabled, default BandwidthPolicy and a
+        /// SyncHealthStatus, MetadataStreamingPolicy.LoadAllDynamically, default BandwidthPolicy and a
         /// trailing null. The receiving side therefore never sees the sender's values for these.
         /// </summary>
         public static Policy ToClientPolicy(this Generated.Policy policy)
@@ -844,7 +873,7 @@ namespace Dordalor.Client.Service.Thrift
                     EnumConverter<Generated.RemoteWipeEndpointPolicy, RemoteWipeEndpointPolicy>.Convert(
                         policy.RemoteWipeEndpointPolicy),
                     default(SyncHealthStatus),
-                    MetadataStreamingPolicy.Enabled,
+                    MetadataStreamingPolicy.LoadAllDynamically,
                     policy.HelpUrl,
                     policy.FeedbackUrl,
                     EnumConverter<Generated.DesktopFolderVisibilityPolicy, DesktopFolderVisibilityPolicy>.Convert(policy.DesktopFolderVisibilityPolicy),
@@ -988,7 +1017,7 @@ namespace Dordalor.Client.Service.Thrift
 
         /// <summary>
         /// Secure is taken from RequiresStorageAuthentication. The SSO parameters are generated
-        /// again on every call. Legacy is sent as 1, and every other protocol version is sent as
+        /// again on every call. v1_0 is sent as 1, and every other protocol version is sent as
         /// 1.1.
         /// </summary>
         public static Generated.StorageEndpoint ToThriftStorageEndpoint(this Sync.StorageEndpoint storageEndpoint)
@@ -1004,7 +1033,7 @@ namespace Dordalor.Client.Service.Thrift
                                EnumConverter<AuthenticationMethod, Generated.AuthenticationMethod>.Convert(
                                    storageEndpoint.AuthenticationMethod),
                            TransferHttpProtocolVersion =
-                               storageEndpoint.TransferHttpProtocolVersion == TransferHttpProtocolVersion.Legacy ? 1 : 1.1,
+                               storageEndpoint.TransferHttpProtocolVersion == TransferHttpProtocolVersion.v1_0 ? 1 : 1.1,
                            IsDefault = storageEndpoint.IsDefault,
                            RegionalOrchestrationId = storageEndpoint.RegionalOrchestrationLayerId,
                            CertificateThumbprint = storageEndpoint.CertificateThumbprint,
@@ -1014,8 +1043,8 @@ namespace Dordalor.Client.Service.Thrift
         }
 
         /// <summary>
-        /// Only a protocol value of exactly 1 maps back to Legacy, and any other number maps to
-        /// Normal. Example: 1 becomes Legacy, while 1.1 or 2 becomes Normal. Id must be a 16-byte
+        /// Only a protocol value of exactly 1 maps back to v1_0, and any other number maps to
+        /// v1_1. Example: 1 becomes v1_0, while 1.1 or 2 becomes v1_1. Id must be a 16-byte
         /// array.
         /// </summary>
         public static Sync.StorageEndpoint ToClientStorageEndpoint(this Generated.StorageEndpoint storageEndpoint)
@@ -1024,7 +1053,7 @@ namespace Dordalor.Client.Service.Thrift
                                  new Guid(storageEndpoint.Id), 
                                  storageEndpoint.Name,
                                  storageEndpoint.RegionalOrchestrationId,
-                                 storageEndpoint.TransferHttpProtocolVersion == 1 ? TransferHttpProtocolVersion.Legacy : TransferHttpProtocolVersion.Normal,
+                                 storageEndpoint.TransferHttpProtocolVersion == 1 ? TransferHttpProtocolVersion.v1_0 : TransferHttpProtocolVersion.v1_1,
                                  storageEndpoint.Urls.ToList(),
                                  EnumConverter<Generated.AuthenticationMethod, AuthenticationMethod>.Convert(
                                      storageEndpoint.AuthenticationMethod),
@@ -1415,18 +1444,18 @@ namespace Dordalor.Client.Service.Thrift
         /// <summary>
         /// The open-file list is materialized with ToList. OpenFiles must be non-null.
         /// </summary>
-        public static CancelExitResult ToThriftCancelExitResult(this Events.CancelExitResult result)
+        public static CancelExitResult ToThriftCancelExitResult(this Client.Events.CancelExitResult result)
         {
             return new CancelExitResult
                        {
-                           Reason = EnumConverter<Events.CancelExitReason, Generated.CancelExitReason>.Convert(result.Reason),
+                           Reason = EnumConverter<Client.Events.CancelExitReason, Generated.CancelExitReason>.Convert(result.Reason),
                            OpenFiles = result.OpenFiles.Select(fp => fp.ToThriftFileAndProcess()).ToList()
                        };
         }
 
-        public static Events.CancelExitResult ToClientCancelExitResult(this CancelExitResult result)
+        public static Client.Events.CancelExitResult ToClientCancelExitResult(this CancelExitResult result)
         {
-            return new Events.CancelExitResult(EnumConverter<Generated.CancelExitReason, Events.CancelExitReason>.Convert(result.Reason), result.OpenFiles.Select(fp => fp.ToClientFileAndProcess()).ToList());
+            return new Client.Events.CancelExitResult(EnumConverter<Generated.CancelExitReason, Client.Events.CancelExitReason>.Convert(result.Reason), result.OpenFiles.Select(fp => fp.ToClientFileAndProcess()).ToList());
         }
 
         public static Generated.CanNotFavoriteEventArgs ToThriftCanNotFavoriteEventArgs(this CanNotFavoriteEventArgs canNotFavoriteEventArgs)
@@ -1518,7 +1547,7 @@ namespace Dordalor.Client.Service.Thrift
             return thriftValue == null ? null : thriftValue.Value;
         }
 
-        public static IncludePathMessage ToThriftIncludePathMessage(this Client.Exclude.IncludePathMessage includePathMessage)
+        public static IncludePathMessage ToThriftIncludePathMessage(this Client.Service.IncludePathMessage includePathMessage)
         {   
             return new IncludePathMessage
                        {
@@ -1528,9 +1557,9 @@ namespace Dordalor.Client.Service.Thrift
                        };
         }
 
-        public static Client.Exclude.IncludePathMessage ToClientIncludePathMessage(this IncludePathMessage includePathMessage, ServiceLocator serviceLocator)
+        public static Client.Service.IncludePathMessage ToClientIncludePathMessage(this IncludePathMessage includePathMessage, ServiceLocator serviceLocator)
         {
-            return new Client.Exclude.IncludePathMessage(
+            return new Client.Service.IncludePathMessage(
                 includePathMessage.Path, 
                 includePathMessage.ExclusionsToRemove.Select(e => e.ToClientExclusion(serviceLocator)).ToList(),
                 includePathMessage.RemainingExclusions.Select(e => e.ToClientExclusion(serviceLocator)).ToList());
@@ -1688,7 +1717,7 @@ namespace Dordalor.Client.Service.Thrift
         /// <summary>
         /// The lock may be absent. The path is sent as it is.
         /// </summary>
-        public static FileLockEventArgs ToThrift(this Events.FileLockEventArgs fileLockEventArgs)
+        public static FileLockEventArgs ToThrift(this Service.FileLockEventArgs fileLockEventArgs)
         {
             return new FileLockEventArgs
                    {
@@ -1697,14 +1726,14 @@ namespace Dordalor.Client.Service.Thrift
                    };
         }
 
-        public static Events.FileLockEventArgs ToClient(this FileLockEventArgs fileLockEventArgs)
+        public static Service.FileLockEventArgs ToClient(this FileLockEventArgs fileLockEventArgs)
         {
-            return new Events.FileLockEventArgs(
+            return new Service.FileLockEventArgs(
                 fileLockEventArgs.Path,
                 fileLockEventArgs.Lock.IfNotNull(fl => fl.ToClient()));
         }
 
-        public static FileLockRequestEventArgs ToThrift(this Events.FileLockRequestEventArgs fileLockRequestEventArgs)
+        public static FileLockRequestEventArgs ToThrift(this Service.FileLockRequestEventArgs fileLockRequestEventArgs)
         {
             return new FileLockRequestEventArgs
                    {
@@ -1715,14 +1744,14 @@ namespace Dordalor.Client.Service.Thrift
                    };
         }
 
-        public static Events.FileLockRequestEventArgs ToClient(this FileLockRequestEventArgs fileLockRequestEventArgs)
+        public static Service.FileLockRequestEventArgs ToClient(this FileLockRequestEventArgs fileLockRequestEventArgs)
         {
-            return new Events.FileLockRequestEventArgs(
+            return new Service.FileLockRequestEventArgs(
                 fileLockRequestEventArgs.Path,
                 EnumConverter<FileLockTriggeringAction, Rest.FileLockTriggeringAction>.Convert(fileLockRequestEventArgs.TriggeringAction));
         }
 
-        public static SystemSettingsChangedEventArgs ToThrift(this Events.SystemSettingsChangedEventArgs systemSettingsChangedEventArgs)
+        public static SystemSettingsChangedEventArgs ToThrift(this Client.Events.SystemSettingsChangedEventArgs systemSettingsChangedEventArgs)
         {
             return new SystemSettingsChangedEventArgs
                    {
@@ -1841,7 +1870,7 @@ namespace Dordalor.Client.Service.Thrift
                 fileInUse.FileVersionId.ToClientType());
         }
 
-        public static ClientStartedMessage ToThriftClientStartedMessage(this Events.ClientStartedMessage clientStartedMessage)
+        public static ClientStartedMessage ToThriftClientStartedMessage(this Client.Events.ClientStartedMessage clientStartedMessage)
         {
             return new ClientStartedMessage
                    {
@@ -1850,9 +1879,9 @@ namespace Dordalor.Client.Service.Thrift
                    };
         }
 
-        public static Events.ClientStartedMessage ToClientClientStartedMessage(this ClientStartedMessage clientStartedMessage)
+        public static Client.Events.ClientStartedMessage ToClientClientStartedMessage(this ClientStartedMessage clientStartedMessage)
         {
-            return new Events.ClientStartedMessage(clientStartedMessage.SetupWasPerformed, clientStartedMessage.IsUpgrade);
+            return new Client.Events.ClientStartedMessage(clientStartedMessage.SetupWasPerformed, clientStartedMessage.IsUpgrade);
         }
 
         /// <summary>

@@ -122,6 +122,12 @@ namespace Dordalor.Client.Sync
                 : base(Resources.INVALID_STORAGEENDPOINT_TOKEN + storageEndpoint.Name)
             {
             }
+
+            /// <summary>The same failure raised again by the Thrift client (007), with the service's message.</summary>
+            public InvalidStorageEndpointToken(string message)
+                : base(message)
+            {
+            }
         }
 
         public class SecureSessionTokenRequired : Exception
