@@ -1,5 +1,5 @@
 using System.Windows;
-using Dordalor.Client.Logging;
+using Dordalor.Client.Log;
 using Dordalor.Client.UI.WPF.ViewModel;
 
 namespace Dordalor.Client.UI.WPF.View

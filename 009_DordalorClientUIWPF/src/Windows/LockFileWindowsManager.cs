@@ -1,6 +1,7 @@
 using Dordalor.Client.Cache;
 using Dordalor.Client.Rest;
 using Dordalor.Client.UI.WPF.ViewModel.FileLocking;
+using FileLock = Dordalor.Client.Cache.FileLock;
 
 namespace Dordalor.Client.UI.WPF.Windows
 {

@@ -5,6 +5,7 @@ using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.View;
 using Dordalor.Client.UI.WPF.ViewModel;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.UI.WPF.Windows
 {

@@ -51,5 +51,10 @@ namespace Dordalor.Client.UI.WPF.View.Setup
                 }
             }
         }
+
+        private void Next_Click(object sender, RoutedEventArgs e)
+        {
+            ((IRegisterViewModel)this.DataContext).Next(RegistrationStep.CustomSyncPoints);
+        }
     }
 }

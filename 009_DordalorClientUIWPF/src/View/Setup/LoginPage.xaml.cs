@@ -57,5 +57,10 @@ namespace Dordalor.Client.UI.WPF.View.Setup
             // length zero.
             this.emailTextBox.Select(emailTextBox.Text?.Length ?? 0, emailTextBox.Text?.Length ?? 0);
         }
+
+        private void Login_Click(object sender, RoutedEventArgs e)
+        {
+            this.credentialsViewModel.Login();
+        }
     }
 }

@@ -72,5 +72,10 @@ namespace Dordalor.Client.UI.WPF.View.Setup
             var messageDialog = new MessageWindow(messageViewModel);
             messageDialog.ShowDialog();
         }
+
+        private void Next_Click(object sender, RoutedEventArgs e)
+        {
+            this.registerViewModel.Next(RegistrationStep.MapMachine);
+        }
     }
 }

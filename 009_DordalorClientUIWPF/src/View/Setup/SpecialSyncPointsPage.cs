@@ -58,5 +58,10 @@ namespace Dordalor.Client.UI.WPF.View.Setup
                 }
             }
         }
+
+        private void Next_Click(object sender, RoutedEventArgs e)
+        {
+            ((IRegisterViewModel)this.DataContext).Next(RegistrationStep.SpecialSyncPoints);
+        }
     }
 }
