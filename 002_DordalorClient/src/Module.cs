@@ -60,7 +60,7 @@ namespace Dordalor.Client
             serviceLocator.Paths = new Paths();
             serviceLocator.Platform = new Platform();
             serviceLocator.Application = new Application();
-            serviceLocator.Logger = new Log.Logger();
+            serviceLocator.Logger = new Windows.Logger();
             serviceLocator.ServerUrls = new ServerUrls();
             serviceLocator.ProxySettings = new ProxySettings(serviceLocator.ServerUrls);
             serviceLocator.CrashHandler = new CrashHandler();
@@ -87,7 +87,12 @@ namespace Dordalor.Client
 
             // OS
             serviceLocator.OS.ProcessUtil = new ProcessUtil();
-            serviceLocator.OS.ShellIntegration = new ShellIntegration();
+            // The overlay check and the navigation pane entry (registered by the ShortcutManager).
+            serviceLocator.OS.ShellIntegration = new ShellIntegration
+            {
+                ShellIconOverlay = new Shell.ShellIconOverlay(),
+                DordalorStorageProvider = new Windows.DordalorStorageProvider(),
+            };
             serviceLocator.OS.SpaceInDriveProvider = new SpaceInDriveProvider();
             serviceLocator.OS.FileSystemItemStateController = new FileSystemItemStateController();
             serviceLocator.OS.VdiManager = new VdiManager();
@@ -156,6 +161,7 @@ namespace Dordalor.Client
             serviceLocator.Upgrade.QuotaSetUpgrade = new QuotaSetUpgrade();
             serviceLocator.Upgrade.SetCantUpload = new SetCantUpload();
             serviceLocator.Upgrade.BandwidthControlSettingsUpgrade = new BandwidthControlSettingsUpgrade(settings);
+            serviceLocator.Upgrade.PlatformSpecificUpgraders.Add(new Windows.UpgradeFromNestedSyncpoints());
 
             // Cloud events, metadata, events, certificates
             serviceLocator.CloudEvents.CloudEventTracker = new CloudEventTracker();

@@ -4,7 +4,6 @@ using System.Text;
 using log4net.Appender;
 using log4net.Filter;
 using Microsoft.Win32;
-using Dordalor.Client.Debug;
 
 namespace Dordalor.Client.Windows
 {

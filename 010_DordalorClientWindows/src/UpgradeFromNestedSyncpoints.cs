@@ -1,7 +1,5 @@
 namespace Dordalor.Client.Windows
 {
-    using Dordalor.Common;
-
     using slf = Dordalor.Client.Upgrade.UpgradeFromNestedSyncpoints;
 
     /// <summary> Upgrades all nested syncpoints for Dordalor.Client.Windows. Removes any reference to AllowNestedSyncpoints.</summary>
@@ -16,8 +14,8 @@ namespace Dordalor.Client.Windows
         /// <summary>
         /// Only registry-backed settings hold this value; other settings types are left untouched.
         /// </summary>
-        protected override void CleanUpAllowNestedSyncpoints() => serviceLocator.Settings.IfIs<RegistrySettings>(
-            registrySettings => registrySettings.DeleteRegistryValue(
-                "Software\\Dordalor\\1.0", AllowNestedSyncpointsName), null);
+        protected override void CleanUpAllowNestedSyncpoints() => serviceLocator.Settings.RegistrySettings.IfIs<RegistrySettings>(
+            registrySettings => registrySettings.Registry_DeleteValue(
+                "Software\\Dordalor\\1.0", AllowNestedSyncpointsName));
     }
 }
