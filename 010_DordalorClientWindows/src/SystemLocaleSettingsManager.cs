@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using log4net;
+using Dordalor.Client.Events;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Windows.Interop;
 
@@ -55,8 +56,8 @@ namespace Dordalor.Client.Windows
 
 		private void OnSystemSettingsChanged(object sender, SystemSettingsChangedEventArgs e)
 		{
-			// Only policy changes in the "intl" area are treated as locale changes.
-			if (e.PolicyType != SettingsChangeType.Policy || e.Area != "intl")
+			// Only user setting changes in the "intl" area are treated as locale changes.
+			if (e.PolicyType != SystemSettingsPolicyType.User || e.Area != "intl")
 			{
 				// Ignore the change
 				return;

@@ -58,10 +58,15 @@ namespace Dordalor.Client.Events
                 // For a policy change wParam is non-zero when the computer's policy changed.
                 var policyType = wParam != IntPtr.Zero ? SystemSettingsPolicyType.Computer : SystemSettingsPolicyType.User;
                 log.DebugFormat("System settings changed [Area={0}, Type={1}]", area, policyType);
-                this.serviceLocator.Events.SystemSettingsChanged.Publish(new SystemSettingsChangedEventArgs(policyType, area));
+                var args = new SystemSettingsChangedEventArgs(policyType, area);
+                this.serviceLocator.Events.SystemSettingsChanged.Publish(args);
+                this.SettingsChanged?.Invoke(this, args);
             }
             return IntPtr.Zero;
         }
+
+        /// <summary>Raised on the window's thread with each change (the locale manager listens).</summary>
+        public event EventHandler<SystemSettingsChangedEventArgs> SettingsChanged;
 
         public void Dispose()
         {
