@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using Dordalor.Client;
+using Dordalor.Client.Service;
+using Dordalor.Client.Service.Thrift;
+using Dordalor.Client.Sync;
+using Dordalor.Client.Threading;
+using Retlang.Fibers;
+using Xunit;
+
+namespace Dordalor.Tests.Thrift
+{
+    using Events = Dordalor.Client.Service.Events;
+
+    /// <summary>
+    /// The sync service served to other processes on loopback, as 003's App starts it (a
+    /// ThriftServiceListener over the engine's ISyncService and Events) and as 003's
+    /// ArgumentProcessor calls it (a ThriftSyncClient, given to CommandExecutor). Ports and token
+    /// pass through the registry settings, as between the two processes. Of the core Module's
+    /// parts, the two these classes use are made as Module makes them: the registry settings and
+    /// the fibers.
+    /// </summary>
+    [Collection("Registry")]
+    public class ThriftServiceTests : IDisposable
+    {
+        private readonly ServiceLocator serviceLocator = new ServiceLocator();
+        private readonly ISyncService syncService = DispatchProxy.Create<ISyncService, SyncServiceDouble>();
+        private readonly Events events = new Events();
+        private readonly ThriftServiceListener listener;
+
+        public ThriftServiceTests()
+        {
+            var settings = new RegistrySettings();
+            this.serviceLocator.Settings.RegistrySettings = settings;
+            settings.Initialize(this.serviceLocator);
+            var executor = new Executor();
+            this.serviceLocator.Threading.CreateNewFiber = owner =>
+            {
+                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
+                fiber.Start();
+                return fiber;
+            };
+            this.listener = new ThriftServiceListener(this.serviceLocator, this.syncService, this.events);
+            this.listener.Listen();
+        }
+
+        public void Dispose()
+        {
+            this.listener.Dispose();
+        }
+
+        private SyncServiceDouble Double => (SyncServiceDouble)this.syncService;
+
+        private ThriftSyncClient Connect()
+        {
+            return new ThriftSyncClient(this.serviceLocator, () => this.serviceLocator.Settings.RegistrySettings.ServicePort);
+        }
+
+        [Fact]
+        public void TheBrowseCommandReachesTheSyncService()
+        {
+            using (var client = this.Connect())
+            {
+                new CommandExecutor(client).Execute("browse", "7", "42");
+            }
+
+            Assert.True(this.Double.Calls.TryDequeue(out var call));
+            Assert.Equal("BrowseSyncPointOnlineById", call.MethodName);
+            Assert.Equal(new SyncPointId(42, 7), call.Args[0]);
+        }
+
+        [Fact]
+        public void AnswersAndAMissingSyncPointComeBackToTheCaller()
+        {
+            this.Double.Answer = call =>
+            {
+                if (call.MethodName == "GetInUseState")
+                {
+                    return "/data/report.docx".Equals(call.Args[0]) ? InUseState.EditedRemotely : InUseState.Synced;
+                }
+                throw new SyncPointNotFoundException((SyncPointId)call.Args[0]);
+            };
+
+            using (var client = this.Connect())
+            {
+                Assert.Equal(InUseState.EditedRemotely, client.GetInUseState("/data/report.docx"));
+                var missing = Assert.Throws<SyncPointNotFoundException>(() => client.GetSyncPoint(new SyncPointId(42, 7)));
+                Assert.Equal(new SyncPointId(42, 7), missing.SyncPointId);
+            }
+        }
+
+        [Fact]
+        public void AnEventComesBackThroughTheEventsPort()
+        {
+            var clientEvents = new Events();
+            var received = new BlockingCollection<IEnumerable<string>>();
+            var running = new ManualResetEventSlim();
+            var fiber = this.serviceLocator.Threading.CreateNewFiber(this);
+            clientEvents.PathsExcludedStateChanged.Subscribe(fiber, received.Add);
+
+            using (var receiver = new ThriftEventsReciever(this.serviceLocator, () => this.serviceLocator.Settings.RegistrySettings.EventPort, clientEvents))
+            {
+                receiver.Running += running.Set;
+                new Thread(receiver.Run) { IsBackground = true }.Start();
+                // The sender has subscribed to the service's events once it says it is running.
+                Assert.True(running.Wait(TimeSpan.FromSeconds(10)));
+
+                this.events.PathsExcludedStateChanged.Publish(new[] { "/data/drafts" });
+
+                Assert.True(received.TryTake(out var paths, TimeSpan.FromSeconds(10)));
+                Assert.Equal(new[] { "/data/drafts" }, paths);
+            }
+            fiber.Dispose();
+        }
+
+        /// <summary>
+        /// The test's own ISyncService: records each call and answers it with Answer.
+        /// </summary>
+        public class SyncServiceDouble : DispatchProxy
+        {
+            public ConcurrentQueue<Call> Calls { get; } = new ConcurrentQueue<Call>();
+
+            public Func<Call, object> Answer { get; set; } = call => null;
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                var call = new Call { MethodName = method.Name, Args = args };
+                this.Calls.Enqueue(call);
+                return this.Answer(call);
+            }
+        }
+
+        public class Call
+        {
+            public string MethodName;
+            public object[] Args;
+        }
+    }
+}
