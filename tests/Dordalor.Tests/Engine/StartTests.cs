@@ -16,6 +16,7 @@ namespace Dordalor.Tests.Engine
     /// to a folder of the test's own; its settings are the registry's (Mono's own here), where the
     /// computer is not registered and the service address is this machine's.
     /// </summary>
+    [Collection("Registry")]
     public class StartTests : IDisposable
     {
         private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "dordalor-start-" + Guid.NewGuid().ToString("N"));

@@ -22,6 +22,7 @@ namespace Dordalor.Tests.Windows
     /// AllowNestedSyncpoints setting, asks the service for the sync points and hands the mapped ones
     /// nested in another to the UI (MigrateNestedSyncPoints), then marks itself done.
     /// </summary>
+    [Collection("Registry")]
     public class NestedSyncPointsUpgradeTests : IDisposable
     {
         private const string AllowNestedSyncpoints = "AllowNestedSyncpoints";
