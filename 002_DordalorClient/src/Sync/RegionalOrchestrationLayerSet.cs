@@ -20,7 +20,7 @@ namespace Dordalor.Client.Sync
     public class RegionalOrchestrationLayerSet : IRegionalOrchestrationLayerSet, IInitializable
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(RegionalOrchestrationLayerSet));
-        private static readonly Serialized.ArrayOfRegionalOrchestrationLayerSerializer serializer = new Serialized.ArrayOfRegionalOrchestrationLayerSerializer();
+        private static readonly Serializers.XmlSerializer<Serialized.RegionalOrchestrationLayer[]> serializer = new Serializers.XmlSerializer<Serialized.RegionalOrchestrationLayer[]>();
 
         private readonly ManualResetEventSlim initialized = new ManualResetEventSlim();
         private ServiceLocator serviceLocator;

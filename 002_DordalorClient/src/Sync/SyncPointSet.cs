@@ -20,7 +20,7 @@ namespace Dordalor.Client.Sync
     public class SyncPointSet : ISyncPointSet, IInitializable
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(SyncPointSet));
-        private static readonly Serialized.ArrayOfSyncPointSerializer serializer = new Serialized.ArrayOfSyncPointSerializer();
+        private static readonly Serializers.XmlSerializer<Serialized.SyncPoint[]> serializer = new Serializers.XmlSerializer<Serialized.SyncPoint[]>();
 
         private readonly object changeLock = new object();
         private ImmutableDictionary<SyncPointId, SyncPoint> syncPoints = ImmutableDictionary<SyncPointId, SyncPoint>.Empty;

@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using Dordalor.Client;
+using Dordalor.Client.Rest;
+using Dordalor.Client.Rest.Error;
+using Dordalor.Client.Serializers;
+using Dordalor.Client.Sync;
+using Dordalor.Client.Threading;
+using Retlang.Fibers;
+using Xunit;
+using Serialized = Dordalor.Client.Sync.Serialized;
+
+namespace Dordalor.Tests.Rest
+{
+    /// <summary>
+    /// The session's calls as the engine makes them: Session over the logging WebServicesClient
+    /// over the REST client, whose home layer comes from the stored layers file, answered by a
+    /// service on this machine's loopback.
+    /// </summary>
+    public class SessionCallTests : IDisposable
+    {
+        private const int HomeLayer = 2;
+        private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "dordalor-session-" + Guid.NewGuid().ToString("N"));
+        private readonly RegistrySettings settings = new RegistrySettings();
+        private readonly System.Security.SecureString previousMachineToken;
+        private int logins;
+
+        public SessionCallTests()
+        {
+            this.previousMachineToken = this.settings.MachineToken;
+            this.settings.MachineToken = "machine-secret".ConvertStringToSecureString();
+        }
+
+        public void Dispose()
+        {
+            this.settings.MachineToken = this.previousMachineToken;
+            if (Directory.Exists(this.dataFolder))
+            {
+                Directory.Delete(this.dataFolder, true);
+            }
+        }
+
+        private Session Start(LoopbackService service)
+        {
+            var serviceLocator = new ServiceLocator();
+            var previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.dataFolder);
+            serviceLocator.Paths = new Paths();
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
+            serviceLocator.Settings.RegistrySettings = this.settings;
+            serviceLocator.Platform = new Platform();
+            serviceLocator.Application = new Dordalor.Client.Application();
+            ((Dordalor.Client.Application)serviceLocator.Application).Initialize(serviceLocator);
+            var serverUrls = new ServerUrls();
+            serverUrls.InitializeUrls(serviceLocator);
+            serviceLocator.ServerUrls = serverUrls;
+            var executor = new Executor();
+            serviceLocator.Threading.CreateNewFiber = owner =>
+            {
+                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
+                fiber.Start();
+                return fiber;
+            };
+
+            // The layers as the layer set stores them, the home one served here.
+            Directory.CreateDirectory(Path.GetDirectoryName(serviceLocator.Paths.RegionalOrchestrationLayersPath));
+            using (var stream = System.IO.File.Create(serviceLocator.Paths.RegionalOrchestrationLayersPath))
+            {
+                new XmlSerializer<Serialized.RegionalOrchestrationLayer[]>().Serialize(stream, new[]
+                {
+                    new Serialized.RegionalOrchestrationLayer { Id = HomeLayer, Name = "home", ServiceBaseUrl = service.BaseUrl, IsHome = true },
+                });
+            }
+
+            var client = new Dordalor.Client.WebServicesClient(new Dordalor.Client.Sync.WebServicesClient());
+            serviceLocator.Sync.WebServicesClient = client;
+            serviceLocator.Sync.RegionalOrchestrationLayerSet = new RegionalOrchestrationLayerSet();
+            var session = new Session();
+            serviceLocator.Sync.Session = session;
+            client.Initialize(serviceLocator);
+            ((RegionalOrchestrationLayerSet)serviceLocator.Sync.RegionalOrchestrationLayerSet).Initialize(serviceLocator);
+            session.Initialize(serviceLocator);
+            serviceLocator.Sync.RegionalOrchestrationLayerSet.StartState();
+            return session;
+        }
+
+        /// <summary>Logins hand out t1, t2 …; the policy is empty; the rest as the test says.</summary>
+        private LoopbackService.Reply Common(HttpListenerRequest request, Func<HttpListenerRequest, LoopbackService.Reply> other)
+        {
+            if (request.Url.AbsolutePath.StartsWith("/tokens/machine/"))
+            {
+                var token = new Dordalor.Client.Rest.Token { Id = "t" + Interlocked.Increment(ref this.logins), Duration = 60 };
+                return new LoopbackService.Reply { Body = LoopbackService.Xml(new[] { token }, "ArrayOfToken") };
+            }
+            if (request.Url.AbsolutePath == "/policy")
+            {
+                return new LoopbackService.Reply { Body = LoopbackService.Xml(new Dordalor.Client.Rest.Policy()) };
+            }
+            return other(request);
+        }
+
+        [Fact]
+        public void ARefusedSessionTokenLogsInAgainAndTheCallIsRetriedWithTheNewToken()
+        {
+            using (var service = new LoopbackService(r => Common(r, request =>
+                request.Headers["X-SessionToken"] == "Bearer t2"
+                    ? new LoopbackService.Reply { Body = LoopbackService.Xml(new Status { Interval = 30 }) }
+                    : new LoopbackService.Reply { Status = 401, Description = "Unauthorized" })))
+            {
+                var session = Start(service);
+                session.ReLogin();
+                Assert.True(session.Connected);
+
+                var status = session.GetStatus(HomeLayer);
+
+                Assert.Equal(30, status.Interval);
+                Assert.Equal("t2", session.TokenId);
+                Assert.Equal(new[] { "GET /status Bearer t1", "GET /status Bearer t2" },
+                    service.Requests.Where(r => r.StartsWith("GET /status")));
+
+                // Without retry the refusal of the next token (t3) reaches the caller.
+                Assert.Equal(HttpStatusCode.Unauthorized, Assert.Throws<WebErrorException>(() =>
+                {
+                    session.ReLogin();
+                    session.GetStatus(HomeLayer, autoRetry: false);
+                }).StatusCode);
+            }
+        }
+
+        [Fact]
+        public void ErrorRepliesBecomeTheirExceptionsAndNoReplyLeavesTheSessionOffline()
+        {
+            var irmRefusal = new HttpError { ErrorReasonCode = ErrorReasonCode.IrmSharingToForeignUserForbiden, ErrorReasonDescription = "foreign" };
+            var service = new LoopbackService(r => Common(r, request =>
+                request.Url.Query.Contains("sendemail")
+                    ? new LoopbackService.Reply { Status = 403, Body = LoopbackService.Xml(irmRefusal) }
+                    : new LoopbackService.Reply
+                    {
+                        Status = 412, Description = "Precondition Failed", Body = "<HttpError/>",
+                        Headers = { { "Retry-After", "120" }, { WebErrorException.DORDALOR_TRANSACTION_ID, "tx-1" } },
+                    }));
+            Session session;
+            using (service)
+            {
+                session = Start(service);
+                session.ReLogin();
+                var links = new[] { new Link { SyncPointId = 5, VirtualPath = "/Team/a.docx" } };
+
+                Assert.Throws<SharedLinkIrmFailedException>(() => session.PostLinks(HomeLayer, links, sendEmail: true));
+
+                var outdated = Assert.Throws<WebErrorException>(() => session.PostLinks(HomeLayer, links));
+                Assert.Equal(HttpStatusCode.PreconditionFailed, outdated.StatusCode);
+                Assert.Equal(TimeSpan.FromSeconds(120), outdated.RetryAfter);
+                Assert.Equal("tx-1", outdated.TransactionId);
+                Assert.Equal("<HttpError/>", outdated.Response);
+            }
+
+            // The service is gone: no reply at all stays a WebException and the session goes offline.
+            var unreachable = Assert.Throws<WebException>(() => session.GetStatus(HomeLayer, autoRetry: false));
+            Assert.Null(unreachable.Response);
+            Assert.NotNull(unreachable.GetRequest());
+            Assert.False(session.Connected);
+        }
+    }
+}
