@@ -6,12 +6,11 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
 using log4net;
-using Dordalor.Client.Diagnostics;
 using Dordalor.Client.Input;
 using Dordalor.Client.UI.WPF.Data;
 using Dordalor.Client.UI.WPF.Interop;
 using Dordalor.Client.UI.WPF.Media.Animations;
-using Dordalor.Client.UI.WPF.Persistency.Data;
+using Dordalor.Client.Windows.Input;
 
 namespace Dordalor.Client.UI.WPF.View.InUse
 {
@@ -641,7 +640,7 @@ namespace Dordalor.Client.UI.WPF.View.InUse
 
             // Escape ends the drag on key up, and AnimationAbortDragStart ignores it when no move
             // is in progress.
-            if (e.Type == KeyboardEventType.KeyUp && e.Key == Key.Escape)
+            if (e.Type == KeyboardInputType.KeyUp && e.Key == Key.Escape)
             {
                 this.AnimationAbortDragStart();
             }

@@ -13,7 +13,7 @@ using Dordalor.Client.UI.WPF.Controls;
 using Dordalor.Client.UI.WPF.Data;
 using Dordalor.Client.UI.WPF.Interop;
 using Dordalor.Client.UI.WPF.Resources;
-using Dordalor.Client.UI.WPF.UIExtensions.VisualTreeHelperExtensions;
+using Dordalor.Client.UI.WPF.UIExtensions;
 
 namespace Dordalor.Client.UI.WPF.View.InUse
 {
@@ -330,7 +330,7 @@ namespace Dordalor.Client.UI.WPF.View.InUse
             }
 
             // Only left and right button-down messages can dismiss the popup.
-            if (e.Type != WindowMessage.WM_LBUTTONDOWN && e.Type != WindowMessage.WM_RBUTTONDOWN)
+            if (e.Type != MouseInputType.LeftButtonDown && e.Type != MouseInputType.RightButtonDown)
             {
                 return;
             }
