@@ -1287,7 +1287,7 @@ namespace Dordalor.Client.Resources {
         
         internal static string File {
             get {
-                return ResourceManager.GetString("File", resourceCulture);
+                return ResourceManager.GetString("file", resourceCulture);
             }
         }
         
@@ -1311,7 +1311,7 @@ namespace Dordalor.Client.Resources {
         
         internal static string Folder {
             get {
-                return ResourceManager.GetString("Folder", resourceCulture);
+                return ResourceManager.GetString("folder", resourceCulture);
             }
         }
         
