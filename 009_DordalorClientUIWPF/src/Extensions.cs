@@ -75,7 +75,7 @@ namespace Dordalor.Client.UI.WPF
                 return SynchronizationState.Syncing;
             }
             if (info.IsHashing || info.IsScanning || info.NumFilesToSubmit > 0 || info.NumFoldersToSubmit > 0 ||
-                      info.NumUploadsToCheck > 0 || info.IsRecoveringSyncPoint)
+                      info.NumUploadsToCheck > 0 || info.IsBackgroundMetadataRecoveryInProgress)
             {
                 return SynchronizationState.Working;
             }
