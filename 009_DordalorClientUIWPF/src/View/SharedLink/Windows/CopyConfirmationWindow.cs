@@ -57,5 +57,10 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.Windows
         {
             ErrorHelper.DisplayErrorToUser(errorEventArg, this.viewModel.UILocator, this);
         }
+
+        private void OnOkClick(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
     }
 }

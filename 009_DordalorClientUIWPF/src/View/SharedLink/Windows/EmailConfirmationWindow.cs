@@ -54,5 +54,10 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.Windows
         {
             ErrorHelper.DisplayErrorToUser(errorEventArg, this.viewModel.UILocator, this);
         }
+
+        private void OnOkClick(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
     }
 }

@@ -68,5 +68,10 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.Windows
         {
             this.ToggleWindows(new CopyConfirmationWindow(this.viewModel));
         }
+
+        private void OnCloseClick(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
     }
 }

@@ -70,5 +70,10 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.Windows
             // The confirmation window copies the link to the clipboard when it is built.
             this.ToggleWindows(new CopyConfirmationWindow(this.viewModel));
         }
+
+        private void OnCloseClick(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
     }
 }
