@@ -127,6 +127,7 @@ namespace Dordalor.Client
 
             // Scan, startup, delete, exclusions
             serviceLocator.Scan.ScanStrategy = new ScanStrategy();
+            serviceLocator.Scan.Scanner = new Scanner();
             serviceLocator.Scan.ScanController = new ScanController();
             serviceLocator.Startup.Resumer = new Resumer();
             serviceLocator.Delete.Deleter = new Deleter();
