@@ -66,6 +66,7 @@ namespace Dordalor.Client.App
 			this.uiLocator.GetUtcNow = this.serviceLocator.GetUtcNow;
 			this.uiLocator.Fiber = new BaseFiber(new DispatcherAdapter(this.Dispatcher), this.serviceLocator.Threading.Executor);
             this.uiLocator.Fiber.Start();
+            this.serviceLocator.Threading.UiFiber = this.uiLocator.Fiber;
             Thread.CurrentThread.Name = "ui";
             Thread.CurrentThread.Priority = ThreadPriority.Normal;
             new Dordalor.Client.UI.WPF.Module(this.serviceLocator, this.uiLocator).Load();

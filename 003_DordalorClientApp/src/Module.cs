@@ -556,18 +556,18 @@ namespace Dordalor.Client.App
                             uiLocator.Launcher.LaunchFolder(path);
                         });
 
-            // Three outcomes are possible. With no overlays registered, it only logs. When the
-            // overlays are registered elsewhere or replaced, it raises an alert and attempts no
-            // fix. Any other result asks for permission and runs the fix app.
+            // Three outcomes are possible. When no fix is needed (False), it only logs. When the
+            // check fails (Error), it raises an alert and attempts no fix. A needed fix (True)
+            // asks for permission and runs the fix app.
             uiLocator.ShowShellIconsFix = () =>
             {
                 ShellIconFixRequiredResult isShellIconFixNeeded = ((ShellIntegration) (object) serviceLocator.OS.ShellIntegration).ShellIconOverlay.IsShellIconsFixRequired(out string isShellIconsFixNeededMessage);
                 switch (isShellIconFixNeeded)
                 {
-                    case ShellIconFixRequiredResult.OverlayIconsAreNotRegistered:
+                    case ShellIconFixRequiredResult.False:
                         log.Info("Shell overlay Icons are consistent.");
                         break;
-                    case ShellIconFixRequiredResult.RegisteredToAnotherOrReplaced:
+                    case ShellIconFixRequiredResult.Error:
                         Application.Current.Dispatcher.Invoke(() => { uiLocator.AlertManager.DisplayAlert(new AlertMessage(AlertType.ShellIconsNotFixed)); });
                         log.Warn(isShellIconsFixNeededMessage);
                         break;

@@ -37,30 +37,30 @@ namespace Dordalor.Client.IRM.WindowsApp
 			serviceLocator.DomainInfo = new DomainInfo();
 			serviceLocator.Sync.WebServicesClient = new Dordalor.Client.Sync.WebServicesClient();
 			serviceLocator.ServerUrls = new ServerUrls();
-			serviceLocator.Application = new Dordalor.Client.Windows.Application();
+			serviceLocator.Application = new Dordalor.Client.Application();
 			// Wraps the client assigned above, so that assignment must come first.
-			serviceLocator.Sync.WebServicesClient = new Dordalor.Client.Windows.WebServicesClient(serviceLocator.Sync.WebServicesClient);
+			serviceLocator.Sync.WebServicesClient = new Dordalor.Client.WebServicesClient(serviceLocator.Sync.WebServicesClient);
 
 			var executor = serviceLocator.Threading.Executor = new Executor();
 			// Each fiber shares the one executor and is started before return, so callers can
 			// enqueue at once.
-			serviceLocator.Threading.CreateNewFiber = () => {
+			serviceLocator.Threading.CreateNewFiber = owner => {
 				var fiber = new PoolFiber(executor);
 				fiber.Start();
 				return fiber;
 			};
-			serviceLocator.Settings = new RegistrySettings();
-            serviceLocator.Paths = new Dordalor.Client.Windows.Paths();
-            serviceLocator.Platform = new Dordalor.Client.Windows.Platform();
+			serviceLocator.Settings.RegistrySettings = new RegistrySettings();
+            serviceLocator.Paths = new Dordalor.Client.Paths();
+            serviceLocator.Platform = new Dordalor.Client.Platform();
 			var uiLocator = new Dordalor.Client.UI.WPF.UILocator();
-			uiLocator.CreateSSOVM = () => {
-				return new SSOVM(uiLocator);
+			uiLocator.CreateSsoViewModel = tryLoginSilently => {
+				return new SsoViewModel(uiLocator, tryLoginSilently);
 			};
-			uiLocator.CreateSSODialog = (ISSOVM ssoVM, string title) => {
+			uiLocator.CreateSSODialog = (ISsoViewModel ssoVM, string title) => {
 				return new SSOWindow(ssoVM, title);
 			};
 
-			uiLocator.UISettings = new UISettings(null, serviceLocator.ServerUrls);
+			uiLocator.UISettings = new UISettings(serviceLocator.Settings.RegistrySettings);
 			var startupSequence = new StartupSequence(serviceLocator);
 			uiLocator.Events = startupSequence.Events;
 			uiLocator.SyncService = startupSequence.SyncService;
@@ -69,7 +69,7 @@ namespace Dordalor.Client.IRM.WindowsApp
 				serviceLocator.Threading.Executor);
 			uiLocator.Fiber.Start();
 			serviceLocator.Initialize();
-			uiLocator.UIPlatform = new UIPlatform(serviceLocator.Platform, serviceLocator.Paths, uiLocator);
+			uiLocator.UIPlatform = new UIPlatform(serviceLocator.Platform, serviceLocator.Paths);
 
 			var setupWindow = new SetupWindow(serviceLocator, uiLocator);
 			// Blocks until the wizard closes; explicit shutdown is needed because the hidden main
@@ -80,8 +80,8 @@ namespace Dordalor.Client.IRM.WindowsApp
 
 		private static void ShutdownWithNotification(string exitMessage)
 		{
-			MessageBox.Show(Application.Current.MainWindow, exitMessage, Messages.QuitClientTitle);
-			Application.Current.Shutdown();
+			MessageBox.Show(System.Windows.Application.Current.MainWindow, exitMessage, Messages.QuitClientTitle);
+			System.Windows.Application.Current.Shutdown();
 		}
 
 
