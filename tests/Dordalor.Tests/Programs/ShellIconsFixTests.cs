@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using Dordalor.Client;
 using Dordalor.Client.Shell;
 using Dordalor.Client.ShellIconsFix;
@@ -46,7 +44,7 @@ namespace Dordalor.Tests.Programs
             string[] written = { "  AAA Other " + tag, "Dordalor Icon Overlay1 " + tag, " 0 Other " + tag, "Dordalor Icon Overlay2 " + tag };
 
             // Mono's machine registry is shared by every test run on this machine: one at a time.
-            using (MachineRegistryLock())
+            using (MachineRegistryLock.Take())
             {
                 using (var parent = OverlayKeys())
                 {
@@ -95,29 +93,6 @@ namespace Dordalor.Tests.Programs
             using (var view = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
             {
                 return view.CreateSubKey(ShellIconOverlay.PARENT_REGISTRY_KEY_NAME);
-            }
-        }
-
-        private static IDisposable MachineRegistryLock()
-        {
-            var path = Path.Combine(Path.GetTempPath(), "dordalor-tests-machine-registry.lock");
-            var deadline = DateTime.UtcNow.AddMinutes(1);
-            while (true)
-            {
-                try
-                {
-                    return new FileStream(path, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
-                }
-                catch (IOException) when (DateTime.UtcNow < deadline)
-                {
-                    Thread.Sleep(200);
-                }
-                catch (IOException)
-                {
-                    // A run that died left the lock behind.
-                    File.Delete(path);
-                    deadline = DateTime.UtcNow.AddMinutes(1);
-                }
             }
         }
     }
