@@ -14,6 +14,7 @@ namespace Dordalor.Tests.Core
     /// The sync points and layers the engine keeps in its files, written by one set and read back
     /// by the next start's set, in the user storage Paths names.
     /// </summary>
+    [Collection("Registry")]
     public class StoredSyncStateTests : IDisposable
     {
         private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "dordalor-state-" + Guid.NewGuid().ToString("N"));

@@ -15,6 +15,7 @@ namespace Dordalor.Tests.Drive
     /// What a drive file counts against the cache limit, as DriveCacheManager sums it before it
     /// decides to clean: the recorded length, else the cached copy on disk, else nothing.
     /// </summary>
+    [Collection("Registry")]
     public class DriveCacheSizeTests : IDisposable
     {
         private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "dordalor-drivecache-" + Guid.NewGuid().ToString("N"));

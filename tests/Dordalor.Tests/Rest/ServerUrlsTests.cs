@@ -9,6 +9,7 @@ namespace Dordalor.Tests.Rest
     /// The service addresses ServerUrls builds when no signed override file is installed, and the
     /// joining of a base address with a resource path.
     /// </summary>
+    [Collection("Registry")]
     public class ServerUrlsTests
     {
         [Fact]

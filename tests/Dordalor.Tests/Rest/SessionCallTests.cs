@@ -20,6 +20,7 @@ namespace Dordalor.Tests.Rest
     /// over the REST client, whose home layer comes from the stored layers file, answered by a
     /// service on this machine's loopback.
     /// </summary>
+    [Collection("Registry")]
     public class SessionCallTests : IDisposable
     {
         private const int HomeLayer = 2;
