@@ -122,7 +122,7 @@ namespace Dordalor.Client.UI.WPF
                 if (uiLocator.UISettings.ShowCertificateSelectionDialog)
                 {
                     var result = GetCertificateFromStorage(
-                        storageEndpoint, syncPoint, UserNotificationMode.InteractiveUser);
+                        storageEndpoint, syncPoint, UserNotificationMode.Implicit);
                     // A cancel leaves the stored thumbprint alone; any other non-success result
                     // clears it.
                     if (result != CertificateSelectionResult.UserSetCertificate
@@ -137,12 +137,12 @@ namespace Dordalor.Client.UI.WPF
                     // With the dialog turned off, the selection is automatic, and a failure is
                     // published for the user to handle.
                     var result = certificateManager.TrySetCertificateAutomatically(storageEndpoint, syncPoint,
-                        UserNotificationMode.LenientSilentUser);
+                        UserNotificationMode.None);
                     if (!result)
                     {
                         uiLocator.Events.StorageEndpointCertificateNotFound.Publish(new CertificateRequiredMessage(storageEndpoint,
                             syncPoint,
-                            UserNotificationMode.InteractiveUser));
+                            UserNotificationMode.Implicit));
                     }
                     return result;
                 }

@@ -5,7 +5,7 @@ namespace Dordalor.Client.IO
     /// policies are given in (1 KB = 1024 bytes, 1 GB = 1024^3 bytes). Bytes to gigabytes counts
     /// whole gigabytes only.
     /// </summary>
-    public static class SizeUtil
+    public static partial class SizeUtil
     {
         private const long BYTES_PER_KILOBYTE = 1024L;
         private const long BYTES_PER_GIGABYTE = 1024L * 1024L * 1024L;

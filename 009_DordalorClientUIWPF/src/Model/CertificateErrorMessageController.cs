@@ -32,12 +32,12 @@ namespace Dordalor.Client.UI.WPF.Model
         {
             switch (userNotificationMode)
             {
-                case UserNotificationMode.ClickTray:
+                case UserNotificationMode.Implicit:
                 {
                     this.ShowMessageDialog(storageEndpoint, syncPoint);
                     break;
                 }
-                case UserNotificationMode.ShowPromptOnce:
+                case UserNotificationMode.Once:
                 {
                     // HashSet.Add returns false when the id is already present, so the prompt
                     // shows once per endpoint until a certificate change clears the entry.
@@ -45,7 +45,7 @@ namespace Dordalor.Client.UI.WPF.Model
                         this.ShowMessageDialog(storageEndpoint, syncPoint);
                     break;
                 }
-                case UserNotificationMode.ShowPromptPeriodically:
+                case UserNotificationMode.Periodic:
                 {
                     DateTime lastShownDateTime;
                     // The stored time is when the next prompt becomes due; a missing entry or a

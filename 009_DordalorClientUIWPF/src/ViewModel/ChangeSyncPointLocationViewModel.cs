@@ -11,7 +11,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         private readonly string oldLocation;
 
         public ChangeSyncPointLocationViewModel(SyncPointViewToMapViewModel syncPointViewModel,
-            ICommand openLearnMoreCommand, bool syncImmediately)
+            ICommand openLearnMoreCommand, bool syncImmediately = false)
         {
             this.SyncPoint = syncPointViewModel;
             this.OpenLearnMoreCommand = openLearnMoreCommand;
@@ -34,7 +34,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             get { return mapToSyncDrive; }
             set
             {
-                SetValue(ref mapToSyncDrive, value, alsoDo: null, dependentPropertyNames: new[] { nameof(OkButtonText) });
+                SetValue(ref mapToSyncDrive, value, callback: null, additionalPropertyNames: new[] { nameof(OkButtonText) });
 
                 // Every set rewrites Location, even when the value is unchanged.
                 SyncPoint.Location = value

@@ -173,11 +173,11 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
         {
             switch (type)
             {
-                case Dordalor.Client.Rest.SyncPointType.Documents:
+                case Dordalor.Client.Rest.SyncPointType.MyDocuments:
                     return GetDisplayName(Environment.SpecialFolder.Personal);
-                case Dordalor.Client.Rest.SyncPointType.Music:
+                case Dordalor.Client.Rest.SyncPointType.MyMusic:
                     return GetDisplayName(Environment.SpecialFolder.MyMusic);
-                case Dordalor.Client.Rest.SyncPointType.Pictures:
+                case Dordalor.Client.Rest.SyncPointType.MyPictures:
                     return GetDisplayName(Environment.SpecialFolder.MyPictures);
                 case Dordalor.Client.Rest.SyncPointType.Desktop:
                     return GetDisplayName(Environment.SpecialFolder.Desktop);
@@ -248,7 +248,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
         {
             get
             {
-                if (this.OriginalSyncPoint.Type == Dordalor.Client.Rest.SyncPointType.SyncDrive)
+                if (this.OriginalSyncPoint.Type == Dordalor.Client.Rest.SyncPointType.DordalorDrive)
                 {
                     return Resources.Messages.ManageFolders_FolderType_SyncDrive;
                 }
@@ -273,12 +273,11 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
         public bool Mapped => this.OriginalSyncPoint.State.IsMapped();
 
         /// <summary>
-        /// True only for drive-mapped folders that carry none of the three local-content flags.
+        /// True only for drive-mapped folders whose state carries the InCloud flag.
         /// </summary>
         public bool IsInCloud =>
             this.OriginalSyncPoint.State.IsDrive() &&
-            !this.fileSystemItemState.HasAny(FileSystemItemState.Hydrated | FileSystemItemState.Pinned |
-                                             FileSystemItemState.DriveMarkedForSync);
+            this.fileSystemItemState.Has(FileSystemItemState.InCloud);
 
         public bool ImplicitlyMapped => this.OriginalSyncPoint.State.IsMappedImplicitly();
 
@@ -429,12 +428,11 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
                                                && this.uiLocator.UISettings.IsUserAllowedToChangeMapLocation;
 
         /// <summary>
-        /// Folders already shared by the owner or by a participant count as shareable. The reason
+        /// Only a True answer counts as shareable. The reason
         /// returned through the out parameter is discarded.
         /// </summary>
         public virtual bool CanShare => this.uiLocator.SyncService.CanShare(this.OriginalSyncPoint.Id, out _)
-            .IsAny(CanShareSyncPathStatus.Yes, CanShareSyncPathStatus.SharedByOwner,
-                CanShareSyncPathStatus.SharedByParticipant);
+            .IsAny(CanShareSyncPathStatus.True);
 
         public SyncPoint OriginalSyncPoint { get; private set; }
 

@@ -96,7 +96,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
                     // Location unchanged and shows the reason.
                     var pathToMap = ss.GetSyncPointPath(OriginalSyncPoint.Id, result.SelectedPath, "");
                     var reasonForCanNotMap = ss.CanMap(Id, pathToMap, out syncPoints);
-                    if (CanMapAtPathStatus.CanMapAt == reasonForCanNotMap)
+                    if (CanMapAtPathStatus.True == reasonForCanNotMap)
                     {
                         Location = result.SelectedPath;
                     }
