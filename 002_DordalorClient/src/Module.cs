@@ -145,6 +145,9 @@ namespace Dordalor.Client
             serviceLocator.Download.DownloadController = new DownloadController();
             serviceLocator.Download.DownloadStrategy = new DownloadStrategy();
             serviceLocator.Download.DirectoryCreator = new DirectoryCreator();
+            serviceLocator.Download.Downloader = new Downloader();
+            serviceLocator.Download.DownloadRequestAdapter = new DownloadRequestAdapter();
+            serviceLocator.Download.DownloadTransfer = new DownloadTransfer();
             serviceLocator.Download.DownloadThrottler = new Bandwidth.Throttler
             {
                 BytesPerSecondCallback = () => serviceLocator.Bandwidth.BandwidthController.DownloadBytesPerSecond,
