@@ -10,7 +10,7 @@ using log4net;
 
 namespace Dordalor.Client.Drive;
 
-public class DisabledDriveHandler : IDriveHandler
+public class DisabledDriveHandler : IDriveHandler, IInitializable
 {
     private static readonly ILog log = LogManager.GetLogger(typeof(DisabledDriveHandler));
 

@@ -14,7 +14,7 @@ using log4net;
 namespace Dordalor.Client.Sync
 {
     using Resources = Dordalor.Client.Properties.Resources;
-    public class QuotaSet : IQuotaSet
+    public class QuotaSet : IQuotaSet, IInitializable
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(QuotaSet));
         private ServiceLocator serviceLocator;

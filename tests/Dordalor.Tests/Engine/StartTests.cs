@@ -5,6 +5,7 @@ using System.Threading;
 using Dordalor.Client;
 using Dordalor.Client.Service;
 using Microsoft.Win32;
+using Retlang.Channels;
 using Xunit;
 
 namespace Dordalor.Tests.Engine
@@ -76,6 +77,40 @@ namespace Dordalor.Tests.Engine
                 Assert.False(serviceLocator.Settings.RegistrySettings.IsRegistered());
                 Assert.NotNull(startupSequence.SyncService);
                 Assert.False(finished);
+            }
+            finally
+            {
+                serviceLocator.StopLogger();
+            }
+        }
+
+        [Fact(Skip = "waits for the engine's workers: ApplicationState.StartState takes Upload.UploadChecker, which nothing builds yet (UploadChecker.cs is left out)")]
+        public void ARegisteredComputerStartsItsStateAndLogsIn()
+        {
+            // A computer set up before: its id and token are in the registry, as SyncService.UpdateCredentials leaves them.
+            Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.ROOT_SYNC_POINT_FOLDER_NAME, Path.Combine(this.dataFolder, "Dordalor"));
+            var serviceLocator = new ServiceLocator();
+            new Module().Load(serviceLocator);
+            serviceLocator.Settings.RegistrySettings.MachineId = Guid.NewGuid();
+            var token = new System.Security.SecureString();
+            token.AppendChar('t');
+            serviceLocator.Settings.RegistrySettings.MachineToken = token;
+            var startupSequence = new StartupSequence(serviceLocator);
+            var finished = false;
+            startupSequence.Finished += (sender, args) => finished = true;
+            var connectionTold = new ManualResetEventSlim();
+            serviceLocator.Events.SessionConnectionMessage.SubscribeOnProducerThreads(_ => connectionTold.Set());
+
+            try
+            {
+                startupSequence.StartInternalService();
+
+                // The state started (the data store's database is open) and the parts started.
+                Assert.True(finished);
+                Assert.True(File.Exists(serviceLocator.Paths.DbPath));
+                Assert.True(connectionTold.Wait(TimeSpan.FromSeconds(10)));
+                // No service runs at this machine's address: the session stays offline and retries.
+                Assert.False(serviceLocator.Sync.Session.Connected);
             }
             finally
             {
