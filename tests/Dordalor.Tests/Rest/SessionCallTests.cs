@@ -165,5 +165,80 @@ namespace Dordalor.Tests.Rest
             Assert.NotNull(unreachable.GetRequest());
             Assert.False(session.Connected);
         }
+
+        [Fact]
+        public void NewsFeedPagesFollowTheContinuationPathAndFileIdsGoAHundredARequest()
+        {
+            var syncPoint = new SyncPointId(7, HomeLayer);
+            using (var service = new LoopbackService(r => Common(r, request =>
+            {
+                if (request.Url.AbsolutePath == "/syncpoints/7/newsfeed")
+                {
+                    var since = request.QueryString["since"];
+                    if (since == "1")
+                    {
+                        return new LoopbackService.Reply { Status = 416, Description = "Requested Range Not Satisfiable" };
+                    }
+                    var page = new LoopbackService.Reply { Body = LoopbackService.Xml(new[] { new Event { Id = since == "10" ? 11 : 12 } }, "ArrayOfEvent") };
+                    if (since == "10")
+                    {
+                        page.Headers[Dordalor.Client.Constants.X_DORDALOR_CONTINUATION_URL] = "/syncpoints/7/newsfeed?since=11";
+                    }
+                    return page;
+                }
+                var ids = request.QueryString["ids"].Split(',');
+                return new LoopbackService.Reply
+                {
+                    Body = LoopbackService.Xml(ids.Select(id => new Dordalor.Client.Rest.File { FileId = long.Parse(id) }), "ArrayOfFile"),
+                };
+            })))
+            {
+                var session = Start(service);
+                session.ReLogin();
+
+                var pages = session.GetNewsFeed(syncPoint, 10).ToArray();
+                Assert.Equal(new[] { 11L, 12L }, pages.Select(p => p.Single().Id));
+
+                // The server no longer holds the events after the one asked from.
+                Assert.Throws<EventIdOutdatedException>(() => session.GetNewsFeed(syncPoint, 1).ToArray());
+
+                var files = session.GetFiles(syncPoint, Enumerable.Range(1, 250).Select(i => (long)i)).ToArray();
+                Assert.Equal(new[] { 100, 100, 50 }, files.Select(f => f.Length));
+                Assert.Equal(250L, files.Last().Last().FileId);
+            }
+        }
+
+        [Fact]
+        public void StorageEndpointsFromTheServiceTakeTheirProtocolVersionAndHowTheyAuthenticate()
+        {
+            var storage = new[]
+            {
+                new Dordalor.Client.Rest.Storage.StorageEndpoint
+                {
+                    Id = Guid.NewGuid(), Name = "secured", ProtocolVersion = 1.6f, RequiresStorageAuthentication = 1,
+                    UserStoragePasswordStatus = Dordalor.Client.Rest.Storage.UserStoragePasswordStatus.Has_Confirmation_Code,
+                    Urls = new[] { new Dordalor.Client.Rest.Storage.StorageEndpointUrl { Url = "http://storage.localhost" } },
+                },
+                new Dordalor.Client.Rest.Storage.StorageEndpoint
+                {
+                    Id = Guid.NewGuid(), Name = "open", ProtocolVersion = 1.2f, RequiresStorageAuthentication = 0,
+                    UserStoragePasswordStatus = Dordalor.Client.Rest.Storage.UserStoragePasswordStatus.Has_Storage_Password,
+                    Urls = new[] { new Dordalor.Client.Rest.Storage.StorageEndpointUrl { Url = "http://open.localhost" } },
+                },
+            };
+            using (var service = new LoopbackService(r => Common(r, request =>
+                new LoopbackService.Reply { Body = LoopbackService.Xml(storage, "ArrayOfStorageEndpoint") })))
+            {
+                var session = Start(service);
+                session.ReLogin();
+
+                var endpoints = session.GetStorageEndpoints(HomeLayer);
+
+                Assert.Equal(new[] { TransferHttpProtocolVersion.v1_6, TransferHttpProtocolVersion.v1_2 }, endpoints.Select(e => e.TransferHttpProtocolVersion).ToArray());
+                Assert.Equal(new[] { AuthenticationMethod.HasConfirmationCode, AuthenticationMethod.None }, endpoints.Select(e => e.AuthenticationMethod).ToArray());
+                Assert.All(endpoints, e => Assert.Equal(HomeLayer, e.RegionalOrchestrationLayerId));
+                Assert.Equal("http://storage.localhost/v5/files?syncpoint_id=7&file_version_id=3", endpoints[0].GetDownloadUrl(new SyncPointId(7, HomeLayer), 3));
+            }
+        }
     }
 }
