@@ -110,7 +110,7 @@ namespace Dordalor.Client.UI.WPF
             }
             // The NotifyIcon is disposed on exit so the tray does not keep a stale icon after the
             // process ends.
-            Application.Current.Exit += (sender, e) => icon.Dispose();
+            System.Windows.Application.Current.Exit += (sender, e) => icon.Dispose();
             icon.MouseClick += IconMouseClick;
             icon.ContextMenu = new ContextMenu();
             icon.ContextMenu.Popup += ContextMenuPopup;
@@ -154,12 +154,12 @@ namespace Dordalor.Client.UI.WPF
             {
                 if (uiLocator.SyncService.GetTransferInformation().IsPaused)
                 {
-                    uiLocator.SyncService.Resume(PauseReason.ManualPause);
+                    uiLocator.SyncService.Resume(PauseReason.ByUser);
                     pauseResumeItem.Text = Messages.TrayIcon_ContextMenu_Pause;
                 }
                 else
                 {
-                    uiLocator.SyncService.Pause(PauseReason.ManualPause);
+                    uiLocator.SyncService.Pause(PauseReason.ByUser);
                     pauseResumeItem.Text = Messages.TrayIcon_ContextMenu_Resume;
                 }
             });

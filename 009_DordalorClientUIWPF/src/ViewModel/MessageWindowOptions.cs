@@ -6,13 +6,14 @@ namespace Dordalor.Client.UI.WPF.ViewModel
     /// </summary>
     public class MessageWindowOptions
     {
-        public MessageWindowOptions(string userFriendlyMessage, string title = null, string header = null, string okButtonText = null, string helpUrl = null)
+        public MessageWindowOptions(string userFriendlyMessage, string title = null, string header = null, string okButtonText = null, string helpUrl = null, System.Windows.Window owner = null)
         {
             UserFriendlyMessage = userFriendlyMessage;
             Title = title;
             Header = header;
             OkButtonText = okButtonText;
             HelpUrl = helpUrl;
+            Owner = owner;
         }
 
         public string UserFriendlyMessage { get; }
@@ -24,5 +25,10 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         public string OkButtonText { get; }
 
         public string HelpUrl { get; }
+
+        /// <summary>
+        /// The window the message belongs to, if any; the message window is shown over it.
+        /// </summary>
+        public System.Windows.Window Owner { get; }
     }
 }

@@ -21,12 +21,12 @@ namespace Dordalor.Client.UI.WPF.Windows
             // An external drive blocks the action first. After that, a protected path is refused.
             // Only when neither applies does the exclude window open.
             var canMap = uiLocator.SyncService.CanAdd(path, out SyncPoint _);
-            var canExclude = uiLocator.SyncService.CanExclude(path, ExclusionType.FileName);
-            if (canMap == CanMapAtPathStatus.ExternalDrive || canMap == CanMapAtPathStatus.OnExternalDrive)
+            var canExclude = uiLocator.SyncService.CanExclude(path, ExclusionType.FilesWithSameName);
+            if (canMap == CanMapAtPathStatus.CanNotMapFromExternalDrive)
             {
                 uiLocator.ShowCanNotAddSyncPointAlertWindow(Dordalor.Client.Resources.Messages.CanMapAtPath_CanNotMapFromExternalDrive, canMap);
             }
-            else if (canExclude == CanExcludePath.ProtectedPath)
+            else if (canExclude != CanExcludePath.True)
             {
                 uiLocator.SyncService.DisplayCanNotExcludeInFoldersToMapLocation(path);
             }

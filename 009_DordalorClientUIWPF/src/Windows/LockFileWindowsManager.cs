@@ -26,7 +26,7 @@ namespace Dordalor.Client.UI.WPF.Windows
                 return;
             }
 
-            var viewModel = uiLocator.CreateLockFileDialogViewModel(path, FileLockTriggeringAction.View);
+            var viewModel = uiLocator.CreateLockFileDialogViewModel(path, FileLockTriggeringAction.WinClientShellMenu);
             var window = uiLocator.CreateLockFileWindow(viewModel);
             Show(path, () => window);
         }
@@ -35,7 +35,8 @@ namespace Dordalor.Client.UI.WPF.Windows
         {
             // The origin decides which details view is used; both views share the path key, so
             // switching origin closes the other kind first.
-            if (uiLocator.SyncService.GetFileLockOrigin(fileLock) == FileLockOrigin.Owner)
+            var origin = uiLocator.SyncService.GetFileLockOrigin(fileLock);
+            if (origin == FileLockOrigin.MeOnThisDevice || origin == FileLockOrigin.MeOnOtherDevice)
             {
                 ShowOwnerFileLockDetailsWindow(path, fileLock);
             }
@@ -68,7 +69,7 @@ namespace Dordalor.Client.UI.WPF.Windows
                 return;
             }
 
-            var viewModel = uiLocator.CreateOwnerFileLockDetailsViewModel(path, fileLock, FileLockTriggeringAction.View);
+            var viewModel = uiLocator.CreateOwnerFileLockDetailsViewModel(path, fileLock, FileLockTriggeringAction.WinClientShellMenu);
             var fileLockDetailsWindow = uiLocator.CreateOwnerFileLockDetailsWindow(viewModel);
             Show(path, () => fileLockDetailsWindow);
         }

@@ -36,7 +36,7 @@ namespace Dordalor.Client.UI.WPF.Windows
                 manageParticipantsWindow = uiLocator.CreateManageSyncPointParticipantsWindow(viewModel);
             }
 
-            if (loadParticipantsResult.CanViewParticipants == CanViewParticipantsResult.Restricted)
+            if (loadParticipantsResult.CanViewParticipants == CanViewParticipantsResult.NotAllowedByPolicy)
             {
                 uiLocator.ShowMessageWindow(
                     string.Format(Resources.Messages.ShareFolder_CantViewParticipants, syncPoint.DisplayName), Resources.Messages.ShareFolderErrorTitle, null, null);

@@ -19,13 +19,13 @@ namespace Dordalor.Client.UI.WPF.Windows
             // Messages are deduplicated by text and title, so the same message is not shown twice
             // at once.
             Show(new MessageWindowKey(options.UserFriendlyMessage, options.Title),
-                () => new MessageWindow(new MessageViewModel(uiLocator.Launcher, options)));
+                () => new MessageWindow(new MessageViewModel(uiLocator.Launcher, options)) { Owner = options.Owner });
         }
 
         public void ShowDialog(MessageWindowOptions options)
         {
             ShowDialog(new MessageWindowKey(options.UserFriendlyMessage, options.Title),
-                () => new MessageWindow(new MessageViewModel(uiLocator.Launcher, options)));
+                () => new MessageWindow(new MessageViewModel(uiLocator.Launcher, options)) { Owner = options.Owner });
         }
 
         /// <summary>

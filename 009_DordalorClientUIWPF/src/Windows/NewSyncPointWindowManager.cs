@@ -32,7 +32,7 @@ namespace Dordalor.Client.UI.WPF.Windows
                 syncPointModified =>
                 {
                     // Only a drive sync point that becomes locally mapped is announced again.
-                    if (syncPointModified.Original.State.IsDrive() && syncPointModified.Modified.State == SyncPointState.Mapped &&
+                    if (syncPointModified.Original.State.IsDrive() && syncPointModified.Modified.State == SyncPointState.MappedLocally &&
                         syncPointModified.Modified.Capabilities.MappingType == SyncpointMappingType.Local)
                     {
                         Show(syncPointModified.Modified);

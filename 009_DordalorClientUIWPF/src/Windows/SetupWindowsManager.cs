@@ -31,13 +31,13 @@ namespace Dordalor.Client.UI.WPF.Windows
 
             if (serviceLocator.Settings.RegistrySettings.IsRegistered())
             {
-                if (serviceLocator.Settings.RegistrySettings.InstallationType == InstallType.Standard)
+                if (serviceLocator.Settings.RegistrySettings.InstallationType == InstallType.InstallSyncp)
                 {
                     if (ShowTutorial(uiLocator))
                     {
                         // Sync is paused while the tutorial dialog is open; the tutorial starts at
                         // its last step.
-                        uiLocator.SyncService.Pause(PauseReason.UserSignal);
+                        uiLocator.SyncService.Pause(PauseReason.ByUser);
                         new SetupWindow(new SetupViewModel(serviceLocator, uiLocator, false, RegistrationStep.TutorialStep7)).ShowDialog();
                         uiLocator.UserSettings.TutorialShown = true;
                     }
@@ -48,8 +48,8 @@ namespace Dordalor.Client.UI.WPF.Windows
             }
             else
             {
-                // S1-17889: On RegistrationMode.Assisted, try log-in silently on 1st user launch
-                var tryLoginSilently = RegistrationMode.Assisted == serviceLocator.Settings.RegistrySettings.DefaultRegistrationMode &&
+                // S1-17889: With single sign-on as the default registration mode, try log-in silently on 1st user launch
+                var tryLoginSilently = RegistrationMode.SingleSignOn == serviceLocator.Settings.RegistrySettings.DefaultRegistrationMode &&
                     !serviceLocator.Settings.RegistrySettings.UnlinkInitiated;
                 var setupWindow = new SetupWindow(new SetupViewModel(serviceLocator, uiLocator, tryLoginSilently, RegistrationStep.Login));
                 setupWindow.ShowDialog();
@@ -59,7 +59,7 @@ namespace Dordalor.Client.UI.WPF.Windows
             // unregistered.
             if (!serviceLocator.Settings.RegistrySettings.IsRegistered())
             {
-                Application.Current.Dispatcher.Invoke(() => Application.Current.Shutdown(0));
+                System.Windows.Application.Current.Dispatcher.Invoke(() => System.Windows.Application.Current.Shutdown(0));
             }
 
             return true;

@@ -68,7 +68,7 @@ namespace Dordalor.Client.UI.WPF.View.Setup
         private void ShowCanNotMapSyncPointsAlertWindow()
         {
             // The alert always uses the external-drive message and status, whichever check failed.
-            MessageViewModel messageViewModel = new MessageViewModel(registerViewModel.UILocator.Launcher, Dordalor.Client.Resources.Messages.CanMapAtPath_CanNotMapFromExternalDrive_NewSyncPoint, CanMapAtPathStatus.CanMapButInExternalDrive);
+            MessageViewModel messageViewModel = new MessageViewModel(registerViewModel.UILocator.Launcher, Dordalor.Client.Resources.Messages.CanMapAtPath_CanNotMapFromExternalDrive_NewSyncPoint, CanMapAtPathStatus.CanNotMapFromExternalDrive);
             var messageDialog = new MessageWindow(messageViewModel);
             messageDialog.ShowDialog();
         }

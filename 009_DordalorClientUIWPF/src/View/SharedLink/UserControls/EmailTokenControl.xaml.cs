@@ -15,7 +15,7 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.UserControls
 {
 	public partial class EmailTokenControl : UserControl
 	{
-		private static readonly ILog log = LogManager.GetLogger(typeof(RegisterViewModel));
+		private static readonly ILog log = LogManager.GetLogger(typeof(EmailTokenControl));
 
 		public static DependencyProperty SearchEventTimeDelayProperty = DependencyProperty.Register(
 			"SearchEventTimeDelay",
