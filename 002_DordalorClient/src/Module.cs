@@ -122,6 +122,7 @@ namespace Dordalor.Client
             serviceLocator.Sync.FileLockExpirationHandler = new FileLockExpirationHandler();
             serviceLocator.Sync.FolderMigrator = new FolderMigrator();
             serviceLocator.Sync.ExtendedMetadataService = new ExtendedMetadataService();
+            serviceLocator.Sync.Submitter = new Submitter();
 
             // Hash
             serviceLocator.Hash.Hasher = new Hasher();
@@ -158,6 +159,9 @@ namespace Dordalor.Client
                 BytesPerSecondCallback = () => serviceLocator.Bandwidth.BandwidthController.UploadBytesPerSecond,
             };
             serviceLocator.Upload.ErrorLog = LogManager.GetLogger("UploadErrors");
+            serviceLocator.Upload.Uploader = new Uploader();
+            serviceLocator.Upload.UploadStrategy = new UploadStrategy();
+            serviceLocator.Upload.UploadChecker = new UploadChecker();
 
             // Upgrade
             serviceLocator.Upgrade.UpgradeTracker = new UpgradeTracker();

@@ -19,10 +19,10 @@ namespace Dordalor.Client.Rest
         public long Length;
 
         [DataMember(Order = 2)]
-        public int Stored;
+        public bool Stored;
 
         [DataMember(Order = 3)]
-        public long StorageEndpointId;
+        public Guid StorageEndpointId;
 
         public GlobalFile()
             : base(null)
@@ -36,8 +36,8 @@ namespace Dordalor.Client.Rest
             {
                 {"Hash", () => Hash = xmlReader.ReadElementContentAsString()},
                 {"Length", () => Length = xmlReader.ReadElementContentAsLong()},
-                {"Stored", () => Stored = xmlReader.ReadElementContentAsInt()},
-                {"StorageEndpointId", () => StorageEndpointId = xmlReader.ReadElementContentAsLong()},
+                {"Stored", () => Stored = xmlReader.ReadElementContentAsBoolean()},
+                {"StorageEndpointId", () => StorageEndpointId = Guid.Parse(xmlReader.ReadElementContentAsString())},
             });
         }
 

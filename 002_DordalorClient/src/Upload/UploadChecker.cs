@@ -77,7 +77,7 @@ namespace Dordalor.Client.Upload
                         if (syncDataCacheModifier.TryRefresh(ref readFolder))
                         {
                             syncDataCacheModifier.UpdateRecord(
-                                readFolder.SetSyncDirState(SyncDirState.CantCreateDir, kvp.Value, serviceLocator.GetUtcNow()));
+                                readFolder.SetSyncDirState(SyncDirState.CantCreate, kvp.Value, serviceLocator.GetUtcNow()));
                         }
                     }
                 }));
@@ -346,7 +346,7 @@ namespace Dordalor.Client.Upload
                         serviceLocator.Sync.SyncPointSet.UseAncestorForUploadSubmit(trackedFile.SyncPath, (SyncPoint effectiveSyncPoint) =>
                         {
                             // A file changed inside a read-only sync point is reported as
-                            // NoPermissionToChangeSyncPoint and raises an alert instead of being
+                            // UserModifiedInReadOnlySyncPoint and raises an alert instead of being
                             // uploaded.
                             if (effectiveSyncPoint.CanWrite)
                             {
@@ -364,7 +364,7 @@ namespace Dordalor.Client.Upload
                                     new AlertMessage(AlertType.FileModifiedInReadOnlySyncPoint, trackedFile.SyncPath));
 
                                 cantUploadChannel.Publish(new Tuple<TrackedFile, CantChangeReason>(trackedFile,
-                                    CantChangeReason.NoPermissionToChangeSyncPoint));
+                                    CantChangeReason.UserModifiedInReadOnlySyncPoint));
                             }
                         });
                     }
@@ -385,7 +385,7 @@ namespace Dordalor.Client.Upload
             }
             else
             {
-                log.InfoFormat("Not checking eligibility for upload for {0} because it has been modified. Changed path is {1}", trackedFile.SyncPath, changedPath.Join());
+                log.InfoFormat("Not checking eligibility for upload for {0} because it has been modified. Changed path is {1}", trackedFile.SyncPath, changedPath.Join(", "));
             }
 
             // result starts as True, so a file skipped as modified also leaves the retry loop and
@@ -410,14 +410,14 @@ namespace Dordalor.Client.Upload
                         var trackedFile = cantChangeFile.Item1;
                         var cantChangeReason = cantChangeFile.Item2;
 
-                        // The file is marked CantCreateFile only if its record is unchanged since
+                        // The file is marked CantUpload only if its record is unchanged since
                         // the check. A file modified in the meantime is left for its new state to
                         // decide.
                         if (serviceLocator.Cache.SyncDataCache.IsUnchanged(
                             trackedFile))
                         {
                             syncDataCacheModifier.UpdateRecord(trackedFile.SetSyncState(
-                                SyncState.CantCreateFile, cantChangeReason, serviceLocator.GetUtcNow()));
+                                SyncState.CantUpload, cantChangeReason, serviceLocator.GetUtcNow()));
                         }
                     }
                 });
@@ -686,7 +686,7 @@ namespace Dordalor.Client.Upload
 
             public bool IsOneOfParentFoldersInRetryLoop(TrackedItem item, out TrackedFolder parentTrackedFolderInRetryLoop)
             {
-                var parentTrackedFolder = item.ParentId;
+                var parentTrackedFolder = (item as TrackedFile)?.ParentId ?? (item as TrackedFolder)?.ParentId;
                 // Walks up the parents until the root, a parent missing from the cache, or the
                 // first parent in the retry loop.
                 while (parentTrackedFolder != null)

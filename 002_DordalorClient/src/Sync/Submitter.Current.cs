@@ -1,0 +1,290 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using log4net;
+using Retlang.Channels;
+using Retlang.Fibers;
+using Dordalor.Client.Cache;
+using Dordalor.Client.Startup;
+
+namespace Dordalor.Client.Sync
+{
+    /// <summary>
+    /// Tells the cloud service of local changes whose content needs no transfer, through the
+    /// session: files whose content the storage endpoint already holds (UploadNotNeeded) or that
+    /// were downloaded and confirmed (FileDownloaded) are posted; removed files are deleted; folders
+    /// ready to submit are created under their parent's cloud folder. Each change reaches the cache
+    /// once the service has taken it (cloud ids, Synchronized; a removed file's record dropped) and
+    /// is announced on FileSubmitted / FolderSubmitted. A batch the service refuses is queued again
+    /// after RESUBMITDELAY. Changes queue for NAGLE_DELAY and go in batches of at most MaxBatchSize.
+    /// </summary>
+    public class Submitter : ISubmitter, IInitializable
+    {
+        private static readonly ILog log = LogManager.GetLogger(typeof(Submitter));
+        public static readonly TimeSpan RESUBMITDELAY = TimeSpan.FromMinutes(1);
+        private static readonly TimeSpan NAGLE_DELAY = TimeSpan.FromMilliseconds(200);
+
+        private readonly object sync = new object();
+        private readonly Dictionary<long, TrackedFile> queuedFiles = new Dictionary<long, TrackedFile>();
+        private readonly Dictionary<long, TrackedFolder> queuedFolders = new Dictionary<long, TrackedFolder>();
+        private readonly Channel<object> submitChannel = new Channel<object>();
+        private ServiceLocator serviceLocator;
+        private IFiber fiber;
+        private int numSubmittingFiles;
+        private int numSubmittingDirectories;
+
+        public int? MaxBatchSize { get; set; }
+
+        public int NumUnsubmittedFiles
+        {
+            get { lock (sync) { return queuedFiles.Count + Volatile.Read(ref numSubmittingFiles); } }
+        }
+
+        public int NumUnsubmittedDirectories
+        {
+            get { lock (sync) { return queuedFolders.Count + Volatile.Read(ref numSubmittingDirectories); } }
+        }
+
+        public void Initialize(ServiceLocator serviceLocator)
+        {
+            this.serviceLocator = serviceLocator;
+            fiber = serviceLocator.Threading.CreateNewFiber(this);
+            submitChannel.SubscribeToBatch(fiber, _ => Submit(), NAGLE_DELAY);
+            serviceLocator.Sync.UploadNotNeeded.SubscribeOnProducerThreads(QueueToSubmit);
+            serviceLocator.IO.FileDownloaded.SubscribeOnProducerThreads(QueueToSubmit);
+            serviceLocator.IO.FileDeleted.SubscribeOnProducerThreads(QueueToSubmit);
+            serviceLocator.IO.FolderReadyToSubmit.SubscribeOnProducerThreads(QueueToSubmit);
+        }
+
+        public void QueueToSubmit(TrackedFile file)
+        {
+            lock (sync)
+            {
+                queuedFiles[file.Id] = file;
+            }
+            serviceLocator.Sync.NumUnsubmittedFilesChanged.Publish(null);
+            submitChannel.Publish(null);
+        }
+
+        private void QueueToSubmit(TrackedFolder folder)
+        {
+            lock (sync)
+            {
+                queuedFolders[folder.Id] = folder;
+            }
+            serviceLocator.Sync.NumUnsubmittedDirectoriesChanged.Publish(null);
+            submitChannel.Publish(null);
+        }
+
+        /// <summary>
+        /// A file with the content of one already waiting here needs no upload either: it joins the
+        /// queue.
+        /// </summary>
+        public bool AddToSubmitQueueIfHashAlreadyInQueue(TrackedFile trackedFile, HashAndLengthAndStorageEndpointId hashAndLengthAndStorageEndpointId)
+        {
+            bool found;
+            lock (sync)
+            {
+                found = queuedFiles.Values.Any(f => f.Hash == hashAndLengthAndStorageEndpointId.Hash && f.Length == hashAndLengthAndStorageEndpointId.Length
+                    && StorageEndpointIdOf(f) == hashAndLengthAndStorageEndpointId.StorageEndpointId);
+            }
+            if (found)
+            {
+                QueueToSubmit(trackedFile);
+            }
+            return found;
+        }
+
+        private Guid? StorageEndpointIdOf(TrackedItem trackedItem)
+        {
+            return serviceLocator.Sync.SyncPointSet.GetSyncPointForPathForUploadAndSubmit(trackedItem.SyncPath)?.StorageEndpointId;
+        }
+
+        private void Submit()
+        {
+            TrackedFolder[] folders;
+            TrackedFile[] files;
+            lock (sync)
+            {
+                var max = MaxBatchSize ?? int.MaxValue;
+                folders = queuedFolders.Values.Take(max).ToArray();
+                files = queuedFiles.Values.Take(max).ToArray();
+                foreach (var folder in folders) queuedFolders.Remove(folder.Id);
+                foreach (var file in files) queuedFiles.Remove(file.Id);
+                numSubmittingDirectories = folders.Length;
+                numSubmittingFiles = files.Length;
+            }
+            try
+            {
+                // Folders first, so files in new folders find their parent's cloud id.
+                foreach (var folder in folders)
+                {
+                    SubmitFolder(folder);
+                }
+                foreach (var group in files.Select(Refresh).Where(f => f != null)
+                                           .GroupBy(f => serviceLocator.Sync.SyncPointSet.GetSyncPointForPathForUploadAndSubmit(f.SyncPath)))
+                {
+                    if (group.Key == null)
+                    {
+                        log.WarnFormat("No sync point takes {0}", group.Select(f => f.SyncPath).GetPathsForLogging());
+                        continue;
+                    }
+                    SubmitFiles(group.Key, group.Where(f => f.SyncState.IsDeleted()).ToArray(), true);
+                    SubmitFiles(group.Key, group.Where(f => !f.SyncState.IsDeleted()).ToArray(), false);
+                }
+            }
+            finally
+            {
+                lock (sync)
+                {
+                    numSubmittingDirectories = numSubmittingFiles = 0;
+                    if (queuedFiles.Count + queuedFolders.Count > 0)
+                    {
+                        submitChannel.Publish(null);
+                    }
+                }
+                serviceLocator.Sync.NumUnsubmittedFilesChanged.Publish(null);
+                serviceLocator.Sync.NumUnsubmittedDirectoriesChanged.Publish(null);
+            }
+        }
+
+        private TrackedFile Refresh(TrackedFile trackedFile)
+        {
+            return serviceLocator.Cache.SyncDataCache.TryRefresh(ref trackedFile)
+                   && trackedFile.SyncState.IsAny(SyncState.Added, SyncState.Updated, SyncState.Downloaded, SyncState.Removed, SyncState.ConfirmRemoved)
+                ? trackedFile
+                : null;
+        }
+
+        private void SubmitFiles(SyncPoint syncPoint, TrackedFile[] files, bool deletion)
+        {
+            if (files.Length == 0)
+            {
+                return;
+            }
+            var toSend = new List<Tuple<TrackedFile, Rest.File>>();
+            foreach (var file in files)
+            {
+                TrackedFolder parent;
+                if (!serviceLocator.Cache.SyncDataCache.TryGetById(file.ParentId, out parent) || !parent.CloudFolderId.HasValue)
+                {
+                    // The parent is not in the cloud yet: the file waits for it.
+                    Resubmit(new[] { file }, null);
+                    continue;
+                }
+                toSend.Add(Tuple.Create(file, file.ToRest(syncPoint, parent, deletion)));
+            }
+            if (toSend.Count == 0)
+            {
+                return;
+            }
+
+            Rest.File[] replies = null;
+            try
+            {
+                var restFiles = toSend.Select(t => t.Item2).ToArray();
+                if (deletion)
+                {
+                    serviceLocator.Sync.Session.DeleteFiles(syncPoint.Id, restFiles);
+                }
+                else
+                {
+                    replies = serviceLocator.Sync.Session.PostFiles(syncPoint.Id, restFiles);
+                }
+            }
+            catch (Exception ex)
+            {
+                Resubmit(toSend.Select(t => t.Item1), ex);
+                return;
+            }
+
+            serviceLocator.IO.Fiber.LockAndRun("Submitter.FilesSubmitted", () => serviceLocator.Cache.SyncDataCache.ModifySyncData(modifier =>
+            {
+                for (var i = 0; i < toSend.Count; i++)
+                {
+                    var submitted = toSend[i].Item1;
+                    var before = submitted;
+                    // A file changed while the request was under way keeps its new state.
+                    if (!modifier.TryRefresh(ref submitted) || submitted.SyncState != before.SyncState || submitted.Hash != before.Hash)
+                    {
+                        continue;
+                    }
+                    if (deletion)
+                    {
+                        modifier.DeleteFileRecord(syncPoint, submitted.SyncPath);
+                    }
+                    else
+                    {
+                        var reply = replies != null && i < replies.Length ? replies[i] : null;
+                        long? cloudFileId = reply != null && reply.FileId != 0 ? reply.FileId : submitted.CloudFileId;
+                        long? versionId = reply != null && reply.LatestVersionId != 0 ? reply.LatestVersionId : submitted.CloudVersionId;
+                        submitted = modifier.UpdateRecord(submitted.Set(syncState: SyncState.Synchronized, cantChangeReason: (CantChangeReason?)null,
+                            cloudFileId: cloudFileId, versionId: versionId, cloudVersionId: versionId, cloudHash: submitted.Hash,
+                            cloudLength: submitted.Length, cloudLastWriteTimeUtc: submitted.LastWriteTimeUtc));
+                    }
+                    modifier.PublishAfterCommit(serviceLocator.Sync.FileSubmitted, new FileSubmittedMessage(before.SyncState, submitted));
+                }
+            }));
+        }
+
+        private void SubmitFolder(TrackedFolder folder)
+        {
+            if (!serviceLocator.Cache.SyncDataCache.TryRefresh(ref folder) || folder.CloudFolderId.HasValue
+                || !folder.SyncDirState.IsAny(SyncDirState.Added, SyncDirState.ParentDeletedInTheCloud))
+            {
+                return;
+            }
+            TrackedFolder parent;
+            var syncPoint = serviceLocator.Sync.SyncPointSet.GetSyncPointForPathForUploadAndSubmit(folder.SyncPath);
+            if (syncPoint == null || !folder.ParentId.HasValue || !serviceLocator.Cache.SyncDataCache.TryGetById(folder.ParentId.Value, out parent)
+                || !parent.CloudFolderId.HasValue)
+            {
+                Resubmit(null, null, folder);
+                return;
+            }
+
+            Rest.Folder[] replies;
+            try
+            {
+                replies = serviceLocator.Sync.Session.PostFolder_Folders(syncPoint.Id, parent.CloudFolderId.Value,
+                    new[] { new Rest.Folder { SyncpointId = syncPoint.Id.RegionalSyncpointId, Name = folder.SyncPath.OriginalName, Status = Rest.FolderStatus.Added } });
+            }
+            catch (Exception ex)
+            {
+                Resubmit(null, ex, folder);
+                return;
+            }
+            var reply = replies?.FirstOrDefault();
+            if (reply == null || reply.FolderId == 0)
+            {
+                Resubmit(null, null, folder);
+                return;
+            }
+
+            serviceLocator.IO.Fiber.LockAndRun("Submitter.FolderSubmitted", () => serviceLocator.Cache.SyncDataCache.ModifySyncData(modifier =>
+            {
+                var before = folder;
+                if (modifier.TryRefresh(ref folder))
+                {
+                    folder = modifier.UpdateRecord(folder.Set(syncDirState: SyncDirState.Synchronized, cantChangeDirReason: (CantChangeDirReason?)null, cloudFolderId: reply.FolderId));
+                    modifier.PublishAfterCommit(serviceLocator.Sync.FolderSubmitted, new FolderSubmittedMessage(before.SyncDirState, folder));
+                }
+            }));
+        }
+
+        private void Resubmit(IEnumerable<TrackedFile> files, Exception exception, TrackedFolder folder = null)
+        {
+            if (exception != null)
+            {
+                log.Warn($"Submitting failed, trying again in {RESUBMITDELAY}", exception);
+            }
+            var filesToResubmit = files?.ToArray() ?? new TrackedFile[0];
+            fiber.Schedule(() =>
+            {
+                foreach (var file in filesToResubmit) QueueToSubmit(file);
+                if (folder != null) QueueToSubmit(folder);
+            }, RESUBMITDELAY);
+        }
+    }
+}
