@@ -10,18 +10,21 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
     /// </summary>
     public class ActualResharingSettings
     {
-        public ActualResharingSettings(SyncPointResharingPermission resharingPermission, bool? notifyOnReshare, List<Participant> participantsIntentionallyExcluded)
+        public ActualResharingSettings(SyncPointResharingPermission resharingPermission, bool? notifyOnReshare, List<Participant> updatedParticipants)
         {
             this.ResharingPermission = resharingPermission;
             this.NotifyOnReshare = notifyOnReshare;
-            this.ParticipantsIntentionallyExcluded = participantsIntentionallyExcluded;
+            this.UpdatedParticipants = updatedParticipants;
         }
 
         public SyncPointResharingPermission ResharingPermission { get; }
 
         public bool? NotifyOnReshare { get; }
 
-        public List<Participant> ParticipantsIntentionallyExcluded { get; }
+        /// <summary>
+        /// Participants whose own resharing flag had to change to fit the new settings.
+        /// </summary>
+        public List<Participant> UpdatedParticipants { get; }
     }
 
     /// <summary>

@@ -60,10 +60,10 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
             // The resharing policy is worked out once and is given only to explicit entries.
             // Inherited entries get null.
             var resharingPolicy = SyncPointResharingPermissionConverter.ComputeEffectiveResharingSettings(
-                    resharingPolicy: syncPoint.ResharingPermission,
-                    notifyAboutResharing: syncPoint.NotifyAboutResharing,
+                    actualResharingPermission: syncPoint.ResharingPermission,
+                    actualNotifyOnReshare: syncPoint.NotifyAboutResharing,
                     participants: participantsFromService,
-                    clientDefaultResharingPermission: SyncPointClientResharingPermission.AllowAll);
+                    defaultClientPermission: SyncPointClientResharingPermission.AllowAll);
             var viewModels = new List<ParticipantViewModel>();
             foreach (var participant in participantsFromService)
             {

@@ -320,7 +320,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 
 			// A company policy value of null or false counts as resharing forbidden. This default
 			// is only shown while SyncPoint is null, meaning the folder is not yet shared.
-			this.defaultResharingPermission = this.uiLocator.SyncService.GetCompanyPolicy().IsFolderResharingAllowedByDefault == true ? SyncPointClientResharingPermission.ReshareAllowed : SyncPointClientResharingPermission.ReshareForbidden;
+			this.defaultResharingPermission = this.uiLocator.SyncService.GetCompanyPolicy().IsFolderResharingAllowedByDefault == true ? SyncPointClientResharingPermission.AllowAll : SyncPointClientResharingPermission.OwnerOnly;
 			this.UpdateResharingSettingsPanelViewModel();
 
 			// Only an existing sync point listens for modifications. A subfolder instead listens
@@ -688,12 +688,12 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 				users.Select(user => new Participant(user: user,
 													 permission: this.SharingPermission,
 													 note: this.Message,
-													 resharingPolicy: SyncPointParticipantResharingPolicy.Inherit)));
+													 resharingPolicy: SyncPointParticipantResharingPolicy.None)));
 			result.AddRange(
 				groups.Select(group => new Participant(group: group,
 													   permission: this.SharingPermission,
 													   note: this.Message,
-													   resharingPolicy: SyncPointParticipantResharingPolicy.Inherit)));
+													   resharingPolicy: SyncPointParticipantResharingPolicy.None)));
 
 			return result;
 		}

@@ -18,28 +18,28 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
         /// </summary>
         /// <param name="effectiveSyncPointResharingPermission">Effective permission override, overriding the environment effective permission</param>
         /// <param name="notifyOnResharing">Whether to notify owner if participant re-shares.</param>
-        public static ActualResharingSettings ComputeActualResharingSettings(SyncPointClientResharingPermission effectiveSyncPointResharingPermission, bool? notifyOnResharing, IEnumerable<Participant> participants)
+        public static ActualResharingSettings ComputeActualResharingSettings(SyncPointClientResharingPermission effectiveSyncPointResharingPermission, bool? notifyOnResharing, IEnumerable<Participant> participants = null)
         {
             List<Participant> participantsIntentionallyExcluded = null;
-            SyncPointResharingPermission resharingPermission = SyncPointResharingPermission.NotSet;
+            SyncPointResharingPermission resharingPermission = SyncPointResharingPermission.None;
             bool? notifyReshare = notifyOnResharing;
 
-            // AllowIntended and OwnerOnly both map to ExplicitParticipants on the server; only the
+            // AllowIntended and OwnerOnly both map to AllowIntended on the server; only the
             // per-participant flags and the notify value tell them apart.
             switch (effectiveSyncPointResharingPermission)
             {
                 case SyncPointClientResharingPermission.AllowAll:
-                    resharingPermission = SyncPointResharingPermission.All;
+                    resharingPermission = SyncPointResharingPermission.AllowAll;
                     break;
                 case SyncPointClientResharingPermission.AllowIntended:
-                    resharingPermission = SyncPointResharingPermission.ExplicitParticipants;
+                    resharingPermission = SyncPointResharingPermission.AllowIntended;
                     break;
                 case SyncPointClientResharingPermission.OwnerOnly:
-                    resharingPermission = SyncPointResharingPermission.ExplicitParticipants;
+                    resharingPermission = SyncPointResharingPermission.AllowIntended;
                     // OwnerOnly forces notification off whatever the caller passed, because no
                     // participant is left who could reshare.
                     notifyReshare = false;
-                    // With null participants OwnerOnly still maps to ExplicitParticipants but no
+                    // With null participants OwnerOnly still maps to AllowIntended but no
                     // exclusion list is produced, so the excluded list stays null rather than
                     // empty.
                     if (participants != null)
@@ -49,14 +49,14 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
                                 p.IsExplicit && !p.IsOwner && p.ResharingAllowed.GetValueOrDefault(false))
                             .Select(p =>
                                 // Selected participants are set to exclude future shares.
-                                p.SetResharingPolicy(SyncPointParticipantResharingPolicy.Exclude, resharingAllowed: false))
+                                p.SetResharingPolicy(SyncPointParticipantResharingPolicy.Disallow, resharingAllowed: false))
                             .ToList();
                     }
                     break;
-                // Any unmapped client value, including None, is sent as NotSet so the server
+                // Any unmapped client value, including None, is sent as None so the server
                 // applies its own default.
                 default:
-                    resharingPermission = SyncPointResharingPermission.NotSet;
+                    resharingPermission = SyncPointResharingPermission.None;
                     break;
             }
 
@@ -80,10 +80,10 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
             bool? effectiveNotifyReshare = actualNotifyOnReshare;
             switch (actualResharingPermission)
             {
-                case SyncPointResharingPermission.All:
+                case SyncPointResharingPermission.AllowAll:
                     effectivePermission = SyncPointClientResharingPermission.AllowAll;
                     break;
-                case SyncPointResharingPermission.ExplicitParticipants:
+                case SyncPointResharingPermission.AllowIntended:
                     // Uses the same filter as the OwnerOnly exclusion above: an explicit,
                     // non-owner participant with resharing allowed means AllowIntended. If none
                     // qualifies, including a null or empty list, the result is OwnerOnly.
@@ -100,7 +100,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
                     }
                     break;
                 default:
-                    // NotSet and any unknown server value read back as None, not as the
+                    // None and any unknown server value read back as None, not as the
                     // environment default.
                     effectivePermission = SyncPointClientResharingPermission.None;
                     break;
