@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using Dordalor.Client;
 using Dordalor.Client.Service;
+using Dordalor.Client.UI.WPF.UserSettings;
 using Microsoft.Win32;
 using Retlang.Channels;
 using Xunit;
@@ -12,8 +13,7 @@ namespace Dordalor.Tests.Engine
 {
     /// <summary>
     /// The engine's start as the program makes it (003 App.Application_Startup): a ServiceLocator,
-    /// the core Module, then StartupSequence.StartInternalService (the user settings, 009's
-    /// UserXmlSettings, are not read before the sync status runs and are left unset). Its files go
+    /// the user settings, the core Module, then StartupSequence.StartInternalService. Its files go
     /// to a folder of the test's own; its settings are the registry's (Mono's own here), where the
     /// computer is not registered and the service address is this machine's.
     /// </summary>
@@ -52,6 +52,7 @@ namespace Dordalor.Tests.Engine
         public void AnUnregisteredComputerStartsItsEngineAndWaitsForSetUp()
         {
             var serviceLocator = new ServiceLocator();
+            serviceLocator.Settings.UserSettings = new UserXmlSettings();
             new Module().Load(serviceLocator);
             var startupSequence = new StartupSequence(serviceLocator);
             var finished = false;
@@ -90,6 +91,7 @@ namespace Dordalor.Tests.Engine
             // A computer set up before: its id and token are in the registry, as SyncService.UpdateCredentials leaves them.
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.ROOT_SYNC_POINT_FOLDER_NAME, Path.Combine(this.dataFolder, "Dordalor"));
             var serviceLocator = new ServiceLocator();
+            serviceLocator.Settings.UserSettings = new UserXmlSettings();
             new Module().Load(serviceLocator);
             serviceLocator.Settings.RegistrySettings.MachineId = Guid.NewGuid();
             var token = new System.Security.SecureString();
