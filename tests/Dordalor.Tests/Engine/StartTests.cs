@@ -85,7 +85,7 @@ namespace Dordalor.Tests.Engine
             }
         }
 
-        [Fact(Skip = "waits for the engine's workers: ApplicationState.StartState takes Upload.UploadChecker, which nothing builds yet (UploadChecker.cs is left out)")]
+        [Fact]
         public void ARegisteredComputerStartsItsStateAndLogsIn()
         {
             // A computer set up before: its id and token are in the registry, as SyncService.UpdateCredentials leaves them.
