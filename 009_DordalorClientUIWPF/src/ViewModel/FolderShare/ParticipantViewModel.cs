@@ -44,7 +44,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
             else if (participant.Group != null)
             {
                 // Groups have no e-mail, so Email stays null for them.
-                Name = UserNameFormatter.GetUserName(participant.Group.Name);
+                Name = UserNameFormatter.GetUserName(participant.Group.Name, null);
                 Initials = UserNameFormatter.GetFirstInitial(participant.Group.Name);
                 DisplayName = Name;
             }
@@ -53,7 +53,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
             // holds another value.
             Permissions = new[]
             {
-                SharingPermission.ViewOnly, SharingPermission.ViewAndOrganize
+                SharingPermission.ReadOnly, SharingPermission.Contributor
             };
         }
 
