@@ -203,6 +203,7 @@ namespace Dordalor.Client
             serviceLocator.Drive.ThumbnailsService = new ThumbnailsService(serviceLocator);
             serviceLocator.Drive.ShellWatcher = new DisabledShellWatcher();
             serviceLocator.Drive.FileReadWriterProvider = new FileReadWriterProvider(serviceLocator);
+            serviceLocator.Drive.FileChunkService = new FileChunkService(serviceLocator);
 
             // In-use notifications
             serviceLocator.InUseNotifications.InUseTracker = settings.DisableInUseNotifications ? new DisabledInUseTracker() : new InUseTracker();
