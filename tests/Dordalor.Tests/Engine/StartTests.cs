@@ -15,7 +15,7 @@ namespace Dordalor.Tests.Engine
     /// The engine's start as the program makes it (003 App.Application_Startup): a ServiceLocator,
     /// the user settings, the core Module, then StartupSequence.StartInternalService. Its files go
     /// to a folder of the test's own; its settings are the registry's (Mono's own here), where the
-    /// computer is not registered and the service address is this machine's.
+    /// service address is this machine's and the computer is registered only where a test says so.
     /// </summary>
     [Collection("Registry")]
     public class StartTests : IDisposable
