@@ -5,6 +5,7 @@ using log4net;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Sync;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+using Participant = Dordalor.Client.Sync.Participant;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 {
@@ -52,7 +53,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
             // A failed lookup returns before any view model is built and hands back an empty
             // sequence with the service's result.
             var canViewParticipants = uiLocator.SyncService.TryGetSyncPointParticipants(syncPoint.Id, out var participantsFromService);
-            if (canViewParticipants != CanViewParticipantsResult.Success)
+            if (canViewParticipants != CanViewParticipantsResult.True)
             {
                 participants = Enumerable.Empty<ParticipantViewModel>();
                 return canViewParticipants;
@@ -121,7 +122,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
             
             participants = viewModels.AsEnumerable();
 
-            return CanViewParticipantsResult.Success;
+            return CanViewParticipantsResult.True;
         }
 
         /// <summary>
@@ -140,7 +141,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
                                 syncPoint.OwnerEmailAddress,
                                 syncPoint.OwnerFirstName,
                                 syncPoint.OwnerLastName,
-                                AccountStatus.Active,
+                                AccountStatus.Enabled
+,
                                 userid: null);
             var effectivePermission = SharingPermission.Owner;
             string inviteLink = string.Empty;

@@ -17,6 +17,10 @@ using SyncPointModified = Dordalor.Client.SyncPointModified;
 using Dordalor.Client.Rest;
 using Participant = Dordalor.Client.Sync.Participant;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+using StorageEndpoint = Dordalor.Client.Sync.StorageEndpoint;
+using Group = Dordalor.Client.Sync.Group;
+using Messages = Dordalor.Client.Resources.Messages;
+using TitleMessages = Dordalor.Client.UI.WPF.Resources.TitleMessages;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 {
@@ -426,7 +430,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 
 			// If the path can still be shared, the dialog is refreshed in place. Otherwise the
 			// user is told and the dialog closes.
-			if (uiLocator.SyncService.CanShare(deletedSyncPoint.SyncPath.CalculateOriginalPath(), true, out SyncPoint parentSyncPoint) == CanShareSyncPathStatus.OK)
+			if (uiLocator.SyncService.CanShare(deletedSyncPoint.SyncPath.CalculateOriginalPath(), true, out SyncPoint parentSyncPoint) == CanShareSyncPathStatus.True)
 			{
 				Task.Run(UpdateAfterSyncPointDeleted);
 			}
@@ -513,7 +517,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 					syncPointParticipants = Enumerable.Empty<ParticipantViewModel>();
 					var result = await Task.Run(() => ParticipantsViewModelHelper.TryGetSyncPointParticipantsViewModels(SyncPoint, this.uiLocator, out syncPointParticipants));
 
-					if (result == CanViewParticipantsResult.Success)
+					if (result == CanViewParticipantsResult.True)
 					{
 						// The owner is excluded. Top3Participants and OtherParticipantsCount are
 						// derived from this array.
@@ -676,7 +680,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 				}
 				else
 				{
-					users.Add(new ParticipantUser(status: AccountStatus.Active, email: contact.ContactId));
+					users.Add(new ParticipantUser(status: AccountStatus.Enabled
+, email: contact.ContactId));
 				}
 			}
 
