@@ -24,6 +24,8 @@ using System.Linq;
 
 namespace Dordalor.Client.App
 {
+	using Application = System.Windows.Application;
+
 	/// <summary>
 	/// Interaction logic for App.xaml
 	/// </summary>
