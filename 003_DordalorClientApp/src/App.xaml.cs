@@ -244,7 +244,7 @@ namespace Dordalor.Client.App
                                                 new ConfirmationDialogViewModel(
                                                         Messages.RebootRequired_Text,
                                                         TitleMessages.RebootRequired_Caption,
-                                                        DialogButtonsType.OkCancel))
+                                                        DialogButtonsType.OKCancel))
                                             ).ShowDialog();
 
                 // Only an explicit Cancel (false) skips the reboot; a dialog closed without an
