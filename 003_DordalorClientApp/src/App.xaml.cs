@@ -24,6 +24,8 @@ using System.Linq;
 
 namespace Dordalor.Client.App
 {
+	using Application = System.Windows.Application;
+
 	/// <summary>
 	/// Interaction logic for App.xaml
 	/// </summary>
@@ -242,7 +244,7 @@ namespace Dordalor.Client.App
                                                 new ConfirmationDialogViewModel(
                                                         Messages.RebootRequired_Text,
                                                         TitleMessages.RebootRequired_Caption,
-                                                        DialogButtonsType.OkCancel))
+                                                        DialogButtonsType.OKCancel))
                                             ).ShowDialog();
 
                 // Only an explicit Cancel (false) skips the reboot; a dialog closed without an
