@@ -52,7 +52,25 @@ namespace Dordalor.Client.UI.WPF.Framework
             }
         }
 
+        /// <summary>
+        /// The same as SetValue above, for the property named.
+        /// </summary>
+        protected void SetValue<TValue>(ref TValue target, TValue value, string propertyName)
+        {
+            SetValue(ref target, value, null, null, propertyName);
+        }
+
+        /// <summary>
+        /// The same, naming the property by an expression such as () => this.Name.
+
+        /// </summary>
+        protected void RaisePropertyChanged<T>(System.Linq.Expressions.Expression<System.Func<T>> property)
+        {
+            RaisePropertyChanged(Model.BaseModel.GetPropertyNameFromExpression(property));
+        }
+
         protected void RaisePropertyChanged([CallerMemberName] string propertyName = null)
+
         {
             if (propertyName == null)
             {
