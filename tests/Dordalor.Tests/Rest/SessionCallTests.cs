@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -9,6 +10,7 @@ using Dordalor.Client.Rest.Error;
 using Dordalor.Client.Serializers;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
+using Retlang.Channels;
 using Retlang.Fibers;
 using Xunit;
 using Serialized = Dordalor.Client.Sync.Serialized;
@@ -28,6 +30,7 @@ namespace Dordalor.Tests.Rest
         private readonly RegistrySettings settings = new RegistrySettings();
         private readonly System.Security.SecureString previousMachineToken;
         private int logins;
+        private ServiceLocator serviceLocator;
 
         public SessionCallTests()
         {
@@ -46,7 +49,7 @@ namespace Dordalor.Tests.Rest
 
         private Session Start(LoopbackService service)
         {
-            var serviceLocator = new ServiceLocator();
+            var serviceLocator = this.serviceLocator = new ServiceLocator();
             var previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.dataFolder);
             serviceLocator.Paths = new Paths();
@@ -238,6 +241,31 @@ namespace Dordalor.Tests.Rest
                 Assert.Equal(new[] { AuthenticationMethod.HasConfirmationCode, AuthenticationMethod.None }, endpoints.Select(e => e.AuthenticationMethod).ToArray());
                 Assert.All(endpoints, e => Assert.Equal(HomeLayer, e.RegionalOrchestrationLayerId));
                 Assert.Equal("http://storage.localhost/v5/files?syncpoint_id=7&file_version_id=3", endpoints[0].GetDownloadUrl(new SyncPointId(7, HomeLayer), 3));
+            }
+        }
+
+        [Fact]
+        public void ALoginRefusedForTheMachineTellsThatItIsUnlinkedOrThatItsCredentialsExpired()
+        {
+            var refusals = new[] { ResponseTextConstants.InvalidMachineCredentials, ResponseTextConstants.DEVICE_TOKEN_EXPIRED };
+            var refused = 0;
+            using (var service = new LoopbackService(request =>
+                new LoopbackService.Reply { Status = 401, Description = refusals[Interlocked.Increment(ref refused) - 1] }))
+            {
+                var session = Start(service);
+                var unlinked = new BlockingCollection<InvalidMachineMessage>();
+                var expired = new BlockingCollection<object>();
+                this.serviceLocator.Events.InvalidMachineMessage.SubscribeOnProducerThreads(m => unlinked.Add(m));
+                this.serviceLocator.Events.CredentialsExpired.SubscribeOnProducerThreads(m => expired.Add(new object()));
+
+                session.ReLogin();
+                Assert.Equal(this.settings.MachineId, Assert.Single(unlinked).Guid);
+                Assert.Empty(expired);
+
+                session.ReLogin();
+                Assert.Single(expired);
+                Assert.Single(unlinked);
+                Assert.False(session.Connected);
             }
         }
     }
