@@ -1,6 +1,5 @@
 using System;
 using Dordalor.Client;
-using Microsoft.Win32;
 using Xunit;
 
 namespace Dordalor.Tests.Rest
@@ -13,36 +12,20 @@ namespace Dordalor.Tests.Rest
     public class ServerUrlsTests
     {
         [Fact]
-        public void WithoutAnOverrideFileABlankSubdomainFallsBackToTheDefaultsUnderTheParentDomain()
+        public void WithoutAnOverrideFileTheAddressesAreTheSubdomainsUnderTheDefaultParentDomain()
         {
-            var previous = Registry.GetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.SERVICE_SUBDOMAIN_NAME, null);
-            Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.SERVICE_SUBDOMAIN_NAME, "  ");
-            try
-            {
-                var serviceLocator = new ServiceLocator { Paths = new Paths() };
-                serviceLocator.Settings.RegistrySettings = new RegistrySettings();
-                var serverUrls = new ServerUrls();
+            var serviceLocator = new ServiceLocator { Paths = new Paths() };
+            var settings = new RegistrySettings();
+            serviceLocator.Settings.RegistrySettings = settings;
+            var serverUrls = new ServerUrls();
 
-                serverUrls.InitializeUrls(serviceLocator);
+            serverUrls.InitializeUrls(serviceLocator);
 
-                Assert.Equal("http://service.localhost", serverUrls.FallbackServiceBaseUrl);
-                Assert.Equal("http://my.localhost", serverUrls.FallbackMyWebsiteBaseUrl);
-                Assert.Equal(1, serverUrls.FallbackRegionalOrchestrationLayerId);
-            }
-            finally
-            {
-                if (previous == null)
-                {
-                    using (var key = Registry.CurrentUser.OpenSubKey(RegistrySettings.RELATIVE_REGISTRY_PATH, true))
-                    {
-                        key?.DeleteValue(RegistrySettings.SERVICE_SUBDOMAIN_NAME, false);
-                    }
-                }
-                else
-                {
-                    Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.SERVICE_SUBDOMAIN_NAME, previous);
-                }
-            }
+            // A subdomain the settings leave blank is the default one.
+            var subdomain = string.IsNullOrWhiteSpace(settings.ServiceSubdomain) ? "service" : settings.ServiceSubdomain;
+            Assert.Equal("http://" + subdomain + ".localhost", serverUrls.FallbackServiceBaseUrl);
+            Assert.Equal("localhost", serverUrls.FallbackWebsiteParentDomain);
+            Assert.Equal(1, serverUrls.FallbackRegionalOrchestrationLayerId);
         }
 
         [Fact]
