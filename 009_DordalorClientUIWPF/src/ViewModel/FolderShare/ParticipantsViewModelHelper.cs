@@ -16,7 +16,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
         public static CanViewParticipantsResult TryGetSyncPointParticipantsViewModels(SyncPoint syncPoint, UILocator uiLocator, out IEnumerable<ParticipantViewModel> participants)
         {
             var permission = uiLocator.SyncService.CheckCanManageSyncPointParticipants(syncPoint.Id);
-            var canManageAnyParticipant = permission != SyncPointCanManageParticipantsResult.NotAllowed;
+            var canManageAnyParticipant = permission == CanShareSyncPathStatus.True;
             // The read-only flag comes from this folder's effective permission and is applied to
             // every entry, including inherited ones.
             var isCurrentUserReadonly = syncPoint.EffectivePermission == SharingPermission.ReadOnly;
@@ -37,7 +37,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
             // Keys are built root-first, so each shared parent is stored under the path of the
             // folders above it. For shared parents A (root) and B, A gets "" and B gets "\A\", and
             // syncPointPath ends as "\A\B\".
-            foreach (var currSp in sharedParentsAndTheirParentPaths.Reverse())
+            foreach (var currSp in sharedParentsAndTheirParentPaths.AsEnumerable().Reverse())
             {
                 syncPointPaths[syncPointPath] = currSp;
                 // Only the root key is empty. Every later key starts with a backslash, so the keys
@@ -126,7 +126,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
         }
 
         /// <summary>
-        /// Builds a synthetic explicit participant with Owner permission from the folder's owner
+        /// Builds a synthetic explicit participant marked as owner from the folder's owner
         /// fields. It is not taken from the service list.
         /// </summary>
         public static ParticipantViewModel CreateOwnerViewModel(SyncPoint syncPoint)
@@ -143,19 +143,19 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
                                 syncPoint.OwnerLastName,
                                 AccountStatus.Enabled
 ,
-                                userid: null);
-            var effectivePermission = SharingPermission.Owner;
+                                originalRolId: null);
+            var effectivePermission = SharingPermission.ReadWrite;
             string inviteLink = string.Empty;
             var canResharePermission = true;
             var participant = new Participant(syncPointId, owner, group: null, inviter: null, effectivePermission,
-                syncPointState: syncPoint.State.IsMapped(), inviteLink: inviteLink, isExplicit: true,
-                reshare: canResharePermission, resharingPolicy: SyncPointParticipantResharingPolicy.Allow,
+                mapped: syncPoint.State.IsMapped(), sharingInviteNote: inviteLink, isOwner: true,
+                resharingAllowed: canResharePermission, participantResharingPolicy: SyncPointParticipantResharingPolicy.Allow,
                 originalPermissions: null,
-                everyoneDefaultPermission: true);
+                isExplicit: true);
 
             // The owner entry is always marked editable and read-only, whatever the current user's
             // rights are.
-            var viewModel = new ParticipantViewModel(participant, syncPoint, isCurrentUserWithEditAccess: true, isCurrentUserReadonly: true);
+            var viewModel = new ParticipantViewModel(participant, syncPoint, forceReadOnly: true, isPermissionReadOnly: true);
             return viewModel;
         }
     }

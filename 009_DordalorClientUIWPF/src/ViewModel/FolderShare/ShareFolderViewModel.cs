@@ -283,7 +283,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 			{
 				doesSPSAccountRequireAdForSharingPermissionSettings =
 					endpoint.RequiresStorageAuthentication &&
-					endpoint.AuthenticationMethod == AuthenticationMethod.ActiveDirectory;
+					endpoint.AuthenticationMethod == AuthenticationMethod.Password;
 			}
 
 			// A folder that is not yet its own sync point is identified by its original path. An
@@ -495,7 +495,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 		private void DisplaySuccessNotification()
 		{
 			var alertMessage = new AlertMessage(
-				AlertType.FolderShared, this.SyncPoint.SyncPath, new[] { this.DisplayedFolderName});
+				AlertType.FolderSuccessfullyShared, this.SyncPoint.SyncPath, new[] { this.DisplayedFolderName});
 			this.uiLocator.AlertManager.DisplayAlert(alertMessage);
 		}
 
@@ -621,7 +621,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 			}
 			catch (CantCreateSyncpointException ex)
 			{
-				if (ex.Reason == CanMapAtPathStatus.NotFound)
+				if (ex.Reason == CanMapAtPathStatus.NotConfirmedByService)
 				{
 					//it usually happens when share without confirmation from XMLservice
 					log.Warn($"The sharing of a folder \"{this.FolderPath}\" was not confirmed by XML service.", ex);
@@ -629,7 +629,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 				else
 				{
 					log.Warn(ex.Message, ex);
-					this.AddShareError(ex.UserFriendlyMessage);
+					this.AddShareError(ex.Reason.GetUserFriendlyMessage(ex.SyncPath, ex.Exclusion, ex.ConflictingSyncPoints));
 				}
 			}
 			catch (Exception ex)
@@ -680,8 +680,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 				}
 				else
 				{
-					users.Add(new ParticipantUser(status: AccountStatus.Enabled
-, email: contact.ContactId));
+					users.Add(new ParticipantUser(Guid.Empty, contact.ContactId, null, null, AccountStatus.Enabled, null));
 				}
 			}
 
@@ -690,15 +689,11 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 			// Users are listed before groups. Every participant gets the same permission and note,
 			// and inherits resharing from the sync point.
 			result.AddRange(
-				users.Select(user => new Participant(user: user,
-													 permission: this.SharingPermission,
-													 note: this.Message,
-													 resharingPolicy: SyncPointParticipantResharingPolicy.None)));
+				users.Select(user => new Participant(default, user, null, null, this.SharingPermission, false,
+													 this.Message, false, null, SyncPointParticipantResharingPolicy.None, null, true)));
 			result.AddRange(
-				groups.Select(group => new Participant(group: group,
-													   permission: this.SharingPermission,
-													   note: this.Message,
-													   resharingPolicy: SyncPointParticipantResharingPolicy.None)));
+				groups.Select(group => new Participant(default, null, group, null, this.SharingPermission, false,
+													   this.Message, false, null, SyncPointParticipantResharingPolicy.None, null, true)));
 
 			return result;
 		}
