@@ -26,7 +26,6 @@ namespace Dordalor.Tests.Programs
     public class ArgumentProcessorTests : IDisposable
     {
         private readonly SyncServiceDouble syncService = new SyncServiceDouble();
-        private readonly IDisposable registryLock = MachineRegistryLock.Take();
         private readonly ThriftServiceListener listener;
 
         public ArgumentProcessorTests()
@@ -47,7 +46,6 @@ namespace Dordalor.Tests.Programs
         public void Dispose()
         {
             this.listener.Dispose();
-            this.registryLock.Dispose();
         }
 
         [Fact]

@@ -1,24 +1,29 @@
 using System;
 using System.IO;
 using System.Threading;
+using Xunit;
 
 namespace Dordalor.Tests.Programs
 {
     /// <summary>
-    /// Mono's registry is one store for every process on this machine (the overlay keys, and the
-    /// ports and token the sync service publishes): test runs that write there take turns.
+    /// Mono's registry is one store for every process of this user on this machine (the overlay
+    /// keys, the ports and token the sync service publishes, the settings): the tests of the
+    /// Registry collection hold this lock while they run, so that test runs of several checkouts
+    /// take turns.
     /// </summary>
-    internal static class MachineRegistryLock
+    public sealed class MachineRegistryLock : IDisposable
     {
-        public static IDisposable Take()
+        private readonly FileStream lockFile;
+
+        public MachineRegistryLock()
         {
             var path = Path.Combine(Path.GetTempPath(), "dordalor-tests-machine-registry.lock");
-            var deadline = DateTime.UtcNow.AddMinutes(1);
-            while (true)
+            var deadline = DateTime.UtcNow.AddMinutes(2);
+            while (this.lockFile == null)
             {
                 try
                 {
-                    return new FileStream(path, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
+                    this.lockFile = new FileStream(path, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
                 }
                 catch (IOException) when (DateTime.UtcNow < deadline)
                 {
@@ -28,9 +33,19 @@ namespace Dordalor.Tests.Programs
                 {
                     // A run that died left the lock behind.
                     File.Delete(path);
-                    deadline = DateTime.UtcNow.AddMinutes(1);
+                    deadline = DateTime.UtcNow.AddMinutes(2);
                 }
             }
         }
+
+        public void Dispose()
+        {
+            this.lockFile.Dispose();
+        }
+    }
+
+    [CollectionDefinition("Registry")]
+    public class RegistryCollection : ICollectionFixture<MachineRegistryLock>
+    {
     }
 }

@@ -17,6 +17,7 @@ namespace Dordalor.Tests.Programs
     /// says on Windows when the product's key falls past slot 15. Explorer does not run here, so the
     /// fixer's restart of it fails after the keys have moved; the test checks the keys' new order.
     /// </summary>
+    [Collection("Registry")]
     public class ShellIconsFixTests
     {
         private sealed class FixRequired : IShellIconOverlay
@@ -43,46 +44,44 @@ namespace Dordalor.Tests.Programs
             var tag = Guid.NewGuid().ToString("N").Substring(0, 8);
             string[] written = { "  AAA Other " + tag, "Dordalor Icon Overlay1 " + tag, " 0 Other " + tag, "Dordalor Icon Overlay2 " + tag };
 
-            // Mono's machine registry is shared by every test run on this machine: one at a time.
-            using (MachineRegistryLock.Take())
+            // Mono's machine registry is shared by every test run on this machine: the Registry
+            // collection's lock (MachineRegistryLock) lets one run at a time in.
+            using (var parent = OverlayKeys())
+            {
+                foreach (var name in written)
+                {
+                    using (var key = parent.CreateSubKey(name))
+                    {
+                        key.SetValue(null, "{" + name.Trim() + "}");
+                    }
+                }
+            }
+
+            // Mono shares one handle per key within a process: the fixer's closing of it
+            // closes ours, so the key is opened anew after the fix.
+            try
+            {
+                new ShellIconsFixer(new FixRequired()).FixShellIcons();
+
+                using (var parent = OverlayKeys())
+                {
+                    var ordered = parent.GetSubKeyNames().Where(n => n.EndsWith(tag)).OrderBy(n => n, StringComparer.Ordinal).ToArray();
+                    Assert.Equal(
+                        new[] { " dordalor icon overlay1 " + tag, " dordalor icon overlay2 " + tag, "0 other " + tag, "aaa other " + tag },
+                        ordered);
+                    using (var moved = parent.OpenSubKey(ordered[0]))
+                    {
+                        Assert.Equal("{Dordalor Icon Overlay1 " + tag + "}", moved.GetValue(null));
+                    }
+                }
+            }
+            finally
             {
                 using (var parent = OverlayKeys())
                 {
-                    foreach (var name in written)
+                    foreach (var name in parent.GetSubKeyNames().Where(n => n.EndsWith(tag)))
                     {
-                        using (var key = parent.CreateSubKey(name))
-                        {
-                            key.SetValue(null, "{" + name.Trim() + "}");
-                        }
-                    }
-                }
-
-                // Mono shares one handle per key within a process: the fixer's closing of it
-                // closes ours, so the key is opened anew after the fix.
-                try
-                {
-                    new ShellIconsFixer(new FixRequired()).FixShellIcons();
-
-                    using (var parent = OverlayKeys())
-                    {
-                        var ordered = parent.GetSubKeyNames().Where(n => n.EndsWith(tag)).OrderBy(n => n, StringComparer.Ordinal).ToArray();
-                        Assert.Equal(
-                            new[] { " dordalor icon overlay1 " + tag, " dordalor icon overlay2 " + tag, "0 other " + tag, "aaa other " + tag },
-                            ordered);
-                        using (var moved = parent.OpenSubKey(ordered[0]))
-                        {
-                            Assert.Equal("{Dordalor Icon Overlay1 " + tag + "}", moved.GetValue(null));
-                        }
-                    }
-                }
-                finally
-                {
-                    using (var parent = OverlayKeys())
-                    {
-                        foreach (var name in parent.GetSubKeyNames().Where(n => n.EndsWith(tag)))
-                        {
-                            parent.DeleteSubKeyTree(name);
-                        }
+                        parent.DeleteSubKeyTree(name);
                     }
                 }
             }
