@@ -24,6 +24,7 @@ namespace Dordalor.Tests.Engine
     /// data store (SQLite in memory), scan strategy, exclusions and sync point set. The test thread
     /// stands for the IO thread.
     /// </summary>
+    [Collection("Registry")]
     public class ScannerTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-scan-" + Guid.NewGuid().ToString("N"));
