@@ -262,7 +262,7 @@ namespace Dordalor.Client.IO
 
 					CREATE INDEX idxDirectoryTreesParentId ON DirectoryTrees (ParentId ASC);
 					CREATE INDEX idxDirectoryTreesCloudFolderId ON DirectoryTrees (CloudFolderId ASC);
-                    CREATE UNIQUE INDEX IF NOT EXISTS [idx_Dir_SyncState] ON DirectoryTrees (SyncPointId, RegionalOrchestrationId);
+                    CREATE INDEX IF NOT EXISTS [idx_Dir_SyncState] ON DirectoryTrees (SyncPointId, RegionalOrchestrationId);
 
                     CREATE UNIQUE INDEX IF NOT EXISTS [idx_SyncPointCurrent] ON SyncPoints(IsCurrent) WHERE IsCurrent=1;
                     CREATE INDEX IF NOT EXISTS[idxObjectActionColumnEventTypePointId] ON[States]([Table],[Column],[Action],[EventType],[SyncPointId],[Id] DESC,[Applied]);

@@ -179,5 +179,16 @@ namespace Dordalor.Tests.Engine
             Assert.Null(TrackedFile("local.txt"));
             Assert.Equal(new[] { "changed kept.txt", "deleted gone.txt" }, this.announced.OrderBy(a => a).ToArray());
         }
+
+        [Fact]
+        public void Files_in_subfolders_are_recorded_under_their_folder()
+        {
+            Write("docs/b.txt", "hi");
+
+            Scan();
+
+            Assert.Equal(SyncDirState.Added, TrackedFolder("docs").SyncDirState);
+            Assert.Equal(SyncState.Added_NeedsHash, TrackedFile("docs/b.txt").SyncState);
+        }
     }
 }
