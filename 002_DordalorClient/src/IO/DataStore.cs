@@ -191,8 +191,8 @@ namespace Dordalor.Client.IO
 				// The text goes through string.Format, so any literal brace added to the SQL must
 				// be doubled. Only {1} is used, and it stamps user_version with the schema number
 				// of this layout. The partial unique index allows at most one SyncPoints row with
-				// IsCurrent = 1. DirectoryTrees allows one row per SyncPointId and
-				// RegionalOrchestrationId pair.
+				// IsCurrent = 1. DirectoryTrees is indexed by SyncPointId and
+				// RegionalOrchestrationId; a sync point holds many folder rows.
 				command.CommandText = string.Format(@"
 					CREATE TABLE Items (
 						Id INTEGER PRIMARY KEY,
