@@ -60,11 +60,12 @@ namespace Dordalor.Client.CloudEvents
                     {
                         continue;
                     }
-                    cache.ModifySyncData(modifier =>
+                    // The cache is modified on the IO thread only.
+                    this.serviceLocator.IO.Fiber.LockAndRun("CloudEventTracker.ProcessEvents", () => cache.ModifySyncData(modifier =>
                     {
                         this.serviceLocator.CloudEvents.CloudEventProcessor.ProcessEvents(modifier, syncPoint, events, updatedTrackedFiles, updatedTrackedFolders);
                         modifier.SetNewestEventId(syncPoint.Id, events[events.Length - 1].Id);
-                    });
+                    }));
                     lastKnownEventId = events[events.Length - 1].Id;
                     log.DebugFormat("{0} cloud events of {1} processed, newest {2}", events.Length, syncPoint, lastKnownEventId);
                 }
