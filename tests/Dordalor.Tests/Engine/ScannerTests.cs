@@ -24,6 +24,7 @@ namespace Dordalor.Tests.Engine
     /// data store (SQLite in memory), scan strategy, exclusions and sync point set. The test thread
     /// stands for the IO thread.
     /// </summary>
+    [Collection("Registry")]
     public class ScannerTests : IDisposable
     {
         private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-scan-" + Guid.NewGuid().ToString("N"));
@@ -177,6 +178,17 @@ namespace Dordalor.Tests.Engine
             // Never in the cloud: its record is simply dropped.
             Assert.Null(TrackedFile("local.txt"));
             Assert.Equal(new[] { "changed kept.txt", "deleted gone.txt" }, this.announced.OrderBy(a => a).ToArray());
+        }
+
+        [Fact]
+        public void Files_in_subfolders_are_recorded_under_their_folder()
+        {
+            Write("docs/b.txt", "hi");
+
+            Scan();
+
+            Assert.Equal(SyncDirState.Added, TrackedFolder("docs").SyncDirState);
+            Assert.Equal(SyncState.Added_NeedsHash, TrackedFile("docs/b.txt").SyncState);
         }
     }
 }
