@@ -95,16 +95,16 @@ namespace Dordalor.Client.UI.WPF.Handlers
         }
 
         /// <summary>
-        /// Returns true only for OK or for a policy-inspected folder that passes or is confirmed;
+        /// Returns true only for True or for a policy-inspected folder that passes or is confirmed;
         /// every other status shows an alert and returns false.
         /// </summary>
         private async static Task<bool> CheckFolderCanShareResult(UILocator uiLocator, CanShareSyncPathStatus canShare, SyncPath syncPath)
         {
-            if (canShare == CanShareSyncPathStatus.OK)
+            if (canShare == CanShareSyncPathStatus.True)
             {
                 return true;
             }
-            else if (canShare.IsAny(CanShareSyncPathStatus.AllowedByPolicyWithDlpInspection, CanShareSyncPathStatus.AllowedByPolicyWithAntivirusScan))
+            else if (canShare.IsAny(CanShareSyncPathStatus.DlpProtected, CanShareSyncPathStatus.AvsProtected))
             {
                 PolicyProtectionStatusResult policyProtection;
                 try
@@ -116,7 +116,7 @@ namespace Dordalor.Client.UI.WPF.Handlers
                 catch (Exception e)
                 {
                     log.Error($"Error getting policy status for '{syncPath}'", e);
-                    uiLocator.ShowCanNotShareSyncPointAlertWindow(CanShareSyncPathStatus.FailedToGetPolicyProtectionStatus.GetUserFriendlyMessage(syncPath), CanShareSyncPathStatus.FailedToGetPolicyProtectionStatus);
+                    uiLocator.ShowCanNotShareSyncPointAlertWindow(CanShareSyncPathStatus.Unknown.GetUserFriendlyMessage(syncPath, null), CanShareSyncPathStatus.Unknown);
                     return false;
                 }
 
@@ -137,7 +137,7 @@ namespace Dordalor.Client.UI.WPF.Handlers
 
             // The first exclusion matching the path, or null, is passed so the message can name
             // the rule that blocks sharing.
-            Exclusion exclusion = uiLocator.SyncService.GetExclusions().FirstOrDefault(e => e.Excludes(syncPath));
+            Exclusion exclusion = uiLocator.SyncService.GetExclusions().FirstOrDefault(e => e.Excludes(syncPath, true));
             uiLocator.ShowCanNotShareSyncPointAlertWindow(canShare.GetUserFriendlyMessage(syncPath, exclusion), canShare);
             return false;
         }
@@ -148,11 +148,11 @@ namespace Dordalor.Client.UI.WPF.Handlers
         /// </summary>
         private async static Task<bool> CheckSyncPointCanShareResult(UILocator uiLocator, CanShareSyncPathStatus canShare, SyncPoint syncPoint)
         {
-            if (canShare == CanShareSyncPathStatus.OK)
+            if (canShare == CanShareSyncPathStatus.True)
             {
                 return true;
             }
-            else if (canShare.IsAny(CanShareSyncPathStatus.AllowedByPolicyWithDlpInspection, CanShareSyncPathStatus.AllowedByPolicyWithAntivirusScan))
+            else if (canShare.IsAny(CanShareSyncPathStatus.DlpProtected, CanShareSyncPathStatus.AvsProtected))
             {
                 PolicyProtectionStatusResult policyProtection;
                 try
@@ -162,7 +162,7 @@ namespace Dordalor.Client.UI.WPF.Handlers
                 catch (Exception e)
                 {
                     log.Error($"Error getting policy status for '{syncPoint}'", e);
-                    uiLocator.ShowCanNotShareSyncPointAlertWindow(CanShareSyncPathStatus.FailedToGetPolicyProtectionStatus.GetUserFriendlyMessage(syncPoint), CanShareSyncPathStatus.FailedToGetPolicyProtectionStatus);
+                    uiLocator.ShowCanNotShareSyncPointAlertWindow(CanShareSyncPathStatus.Unknown.GetUserFriendlyMessage(syncPoint), CanShareSyncPathStatus.Unknown);
                     return false;
                 }
 
@@ -175,7 +175,7 @@ namespace Dordalor.Client.UI.WPF.Handlers
                 return false;
             }
 
-            uiLocator.ShowCanNotShareSyncPointAlertWindow(canShare.GetUserFriendlyMessage(syncPoint.SyncPath), canShare);
+            uiLocator.ShowCanNotShareSyncPointAlertWindow(canShare.GetUserFriendlyMessage(syncPoint.SyncPath, null), canShare);
             return false;
         }
 
