@@ -36,8 +36,6 @@ namespace Dordalor.Tests.Engine
             }
             Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.SERVICE_SUBDOMAIN_NAME, "service");
-            // The virtual drive needs its Windows driver; its setting switches it off.
-            Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.IS_DRIVE_ENABLED_NAME, 0, RegistryValueKind.DWord);
         }
 
         public void Dispose()
