@@ -259,6 +259,8 @@ namespace Dordalor.Client.UI.WPF
 
         public IInUseBadgePresenter InUseBadgePresenter { get; set; }
         public IUnlockFileHandler UnlockFileHandler { get; set; }
+        public Dordalor.Client.Events.SystemSettingsManager SystemSettingsManager { get; set; }
+        public Dordalor.Client.Windows.SystemLocaleSettingsManager SystemLocaleSettingsManager { get; set; }
 
         /// <summary>
         /// Check whether can we create an out share link in current configuration of Dordalor.
@@ -381,6 +383,7 @@ namespace Dordalor.Client.UI.WPF
                 yield return LogFilesManager;
                 yield return InUseBadgePresenter;
                 yield return InUsePopupPresenter;
+                yield return SystemLocaleSettingsManager;
                 yield return SpaceInDriveProvider;
                 yield return ApplicationStartedHandler;
                 yield return XmlToRegistryMigrator;

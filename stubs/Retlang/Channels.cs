@@ -288,10 +288,17 @@ namespace Retlang.Channels
         {
             return channel.SubscribeOnProducerThreads(new KeyedBatchSubscription<K, T>(scheduler, keyResolver, receive, intervalInMs));
         }
+    }
+}
 
-        public static IUnsubscriber SubscribeToLast<T>(this ISubscriber<T> channel, IScheduler scheduler, Action<T> receive, int intervalInMs)
-        {
-            return channel.SubscribeOnProducerThreads(new LastSubscription<T>(scheduler, receive, intervalInMs));
-        }
+/// <summary>
+/// Retlang declares SubscribeToLast on ISubscriber itself, so its callers reach it without importing
+/// Retlang.Channels; as an extension it stands in the global namespace for the same reach.
+/// </summary>
+public static class RetlangSubscribeToLastExtension
+{
+    public static Retlang.Core.IUnsubscriber SubscribeToLast<T>(this Retlang.Channels.ISubscriber<T> channel, Retlang.Core.IScheduler scheduler, System.Action<T> onMessage, int timeoutMs)
+    {
+        return channel.SubscribeOnProducerThreads(new Retlang.Channels.LastSubscription<T>(scheduler, onMessage, timeoutMs));
     }
 }

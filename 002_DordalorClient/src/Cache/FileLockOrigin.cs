@@ -9,6 +9,10 @@ namespace Dordalor.Client.Cache
         MeOnOtherDevice,
         OfficeOnline,
         OtherUser,
-        OtherApplication
+        OtherApplication,
+        /// <summary>
+        /// A lock set by an administrator; the in-use badge shows it in its alert colour.
+        /// </summary>
+        Admin
     }
 }

@@ -30,7 +30,7 @@ namespace Dordalor.Client.UI.WPF.Handlers
             {
                 this.uiLocator.SyncService.UnlockFile(path, triggeringAction);
             }
-            catch (CantUnlockFileException e) when (e.Reason == CanChangeFileLock.UnlockNotSynced)
+            catch (CantUnlockFileException e) when (e.Reason == CanChangeFileLock.FileNotSynced)
             {
                 this.uiLocator.Events.DisplayCantUnlockFile.Publish(Messages.FileUnlock_CantUnlockNotSyncedFile);
             }

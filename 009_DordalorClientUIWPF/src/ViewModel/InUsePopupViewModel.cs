@@ -8,12 +8,14 @@ using System.Windows.Input;
 using Retlang.Channels;
 using Retlang.Fibers;
 using Dordalor.Client.Cache;
+using Dordalor.Client.Events;
 using Dordalor.Client.InUseNotifications;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Service;
 using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Formatters;
 using Dordalor.Client.UI.WPF.Framework;
+using Dordalor.Client.UI.WPF.Helpers;
 using Dordalor.Client.UI.WPF.Resources;
 using Dordalor.Client.UI.WPF.View;
 using Dordalor.Client.WOPI;
@@ -150,7 +152,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 			// Policy is read once now and again on every policy update, so the initial state does
 			// not wait for an event.
 			subscribers.Add(serviceLocator.Events.CompanyPolicyUpdated.Subscribe(backgroundWorkFiber, _ => UpdateIsOpenInOfficeEnabledByPolicy()));
-			SyncPoint syncPoint = serviceLocator.Sync.SyncPointSet.GetSyncPointForPath(syncPath);
+			Sync.SyncPoint syncPoint = serviceLocator.Sync.SyncPointSet.GetSyncPointForPath(syncPath);
 			// A path outside any sync point gets only company-wide policy updates.
 			if (syncPoint != null)
 			{
@@ -352,7 +354,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
 			DateTime timestampLocal = timestamp.ToLocalTime();
 			DateTime nowLocal = serviceLocator.GetUtcNow().ToLocalTime();
-			string day = DateTimeFormatter.GetRelativeDay(nowLocal, timestampLocal, culture);
+			string day = Formatters.DateTimeFormatter.GetRelativeDay(nowLocal, timestampLocal, culture);
 			string time = timestampLocal.ToString("t", culture);
 			// Example: a file changed yesterday at 14:05 in en-US gives the relative day from the
 			// formatter and "2:05 PM" as the time.
@@ -393,7 +395,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
 			uiLocator.Fiber.Enqueue(() =>
 			{
-				bool localMACHINEEditing = fileInUseLocal != null && fileInUseLocal.Status == FileInUseStatus.Syncing; // fileInUseLocal.Status == FileInUseStatus.Syncing means that user is "Editing File"
+				bool localMACHINEEditing = fileInUseLocal != null && fileInUseLocal.Status == FileInUseStatus.Edited;
 
 				// The choice made on an existing unresolved-edits item is carried to new items so
 				// it is not reset by a refresh.
@@ -414,10 +416,10 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 					var user = pair.User;
 
 					// An entry counts as having remote edits only when it refers to the current
-					// cloud version and that version is not yet taken locally (ignored, awaiting
-					// download, or blocked by an edit).
+					// cloud version and that version is not yet taken locally (only visible in the drive, awaiting
+					// download, or branched).
 					bool hasRemoteEdits = trackedFile.CloudVersionId.HasValue && pair.FileInUse.FileVersionId == trackedFile.CloudVersionId &&
-						(trackedFile.SyncState == SyncState.Ignored || trackedFile.ShouldDownload || (trackedFile.CantChangeReason == CantChangeReason.FileIsEdited));
+						(trackedFile.SyncState == SyncState.VisibleInSyncDrive || trackedFile.ShouldDownload || (trackedFile.CantChangeReason == CantChangeReason.Branched));
 
 					// Matching includes the remote-edit flag, so a change in that flag replaces
 					// the item rather than updating it.
@@ -469,7 +471,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 							{
 								// Guid.Empty for both ids and the false flag mark this as a
 								// synthetic entry, not a real machine.
-								FileInUse localBranchFileInUse = new FileInUse(fileInUseLocal.SyncPath, fileInUseLocal.AppType, FileInUseStatus.Warning, false, Guid.Empty, Guid.Empty,
+								FileInUse localBranchFileInUse = new FileInUse(fileInUseLocal.SyncPath, fileInUseLocal.AppType, FileInUseStatus.Edited, false, Guid.Empty, Guid.Empty,
 									trackedFile.CloudLastWriteTimeUtc ?? trackedFile.LastWriteTimeUtc ?? serviceLocator.GetUtcNow(),
 									trackedFile.CloudVersionId);
 								var newItem = new FileInUseViewModel(serviceLocator, uiLocator, localBranchFileInUse, null, localMACHINEEditing, true, updatePending, culture, timestamp) { SaveLocalEdits = saveLocalEdits };
@@ -564,19 +566,19 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 				case InUseState.Syncing:
 					result = Messages.InUsePopup_Status_Syncing;
 					break;
-				case InUseState.Edited:
+				case InUseState.EditedLocally:
 					result = Messages.InUsePopup_Status_Edited;
 					break;
-				case InUseState.Locked:
+				case InUseState.EditedRemotely:
 					result = Messages.InUsePopup_Status_Locked;
 					break;
 				case InUseState.Warning:
 					result = Messages.InUsePopup_Status_Warning;
 					break;
-				case InUseState.IssueUpdate:
+				case InUseState.Issue:
 					// Update issue while this machine is editing becomes a conflict, since local
 					// and cloud changes both exist.
-					if (fileInUseLocal != null && fileInUseLocal.Status == FileInUseStatus.Syncing)
+					if (fileInUseLocal != null && fileInUseLocal.Status == FileInUseStatus.Edited)
 					{
 						result = Messages.InUsePopup_Status_Issue_Conflict;
 					}
@@ -609,11 +611,11 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 			if (((trackedFile.VersionId ?? int.MinValue) < trackedFile.CloudVersionId) && trackedFile.CloudVersionId != null)
 			{
 				// For a local sync point a newer version is only pending while the update is
-				// blocked because the file is open or edited; otherwise it is always pending.
+				// blocked because the file is in use; otherwise it is always pending.
 				if (uiLocator.SyncService.GetSyncPoint(trackedFile.SyncPointId).State.IsLocal())
 				{
-					updatePending = (trackedFile.SyncState == SyncState.UpdatePending) &&
-									trackedFile.CantChangeReason.IsAny(CantChangeReason.FileIsOpen, CantChangeReason.FileIsEdited);
+					updatePending = (trackedFile.SyncState == SyncState.CanNotDownload) &&
+									trackedFile.CantChangeReason == CantChangeReason.FileInUse;
 				}
 				else
 				{
@@ -656,7 +658,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 		/// <param name="parameter">Parameter.</param>
 		private void OnCommandOpenInOfficeOnline(object parameter)
 		{
-			uiLocator.SyncService.OpenFileInOfficeOnline(syncPath.CalculateOriginalPath());
+			uiLocator.SyncService.RequestOpenFileInOfficeOnline(syncPath.CalculateOriginalPath(), WopiOpenFileAction.OpenAppTab);
 		}
 
 		/// <summary>

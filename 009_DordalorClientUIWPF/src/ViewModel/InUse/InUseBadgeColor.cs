@@ -23,6 +23,11 @@ namespace Dordalor.Client.UI.WPF.ViewModel.InUse
         /// <summary>
         /// Alert
         /// </summary>
-        Alert
+        Alert,
+
+        /// <summary>
+        /// A file locked by anyone but an administrator (the badge's lock colour).
+        /// </summary>
+        Issue
     }
 }

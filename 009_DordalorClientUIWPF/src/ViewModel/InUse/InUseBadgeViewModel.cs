@@ -133,7 +133,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 
 		/// <summary>
 		/// Runs on the background fiber. A lock found in the cache takes priority over every state
-		/// except Offline and NotDordalor. An admin lock shows Alert, and any other lock shows
+		/// except Offline and NotInDordalor. An admin lock shows Alert, and any other lock shows
 		/// Issue.
 		/// </summary>
 		private void RefreshData()
@@ -163,12 +163,12 @@ namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 					this.Icon = InUseBadgeIcon.Issue;
 					this.Color = InUseBadgeColor.Inactive;
 				break;
-				case InUseState.NotDordalor:
+				case InUseState.NotInDordalor:
 					this.Status = Messages.InUsePopup_Status_NotInDordalor;
 					this.Icon = InUseBadgeIcon.Issue;
 					this.Color = InUseBadgeColor.Inactive;
 				break;
-				case InUseState.Normal:
+				case InUseState.Synced:
 					this.Color = InUseBadgeColor.Normal;
 					// In the Normal state a lock replaces the Synced status.
 					if (origin != null)
@@ -184,7 +184,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 						this.Color = hasUploaders ? InUseBadgeColor.Caution : InUseBadgeColor.Normal;
 					}
 				break;
-				case InUseState.Downloading:
+				case InUseState.Syncing:
 					this.Status = Messages.InUsePopup_Status_Syncing;
 					this.Icon = InUseBadgeIcon.Syncing;
 					// While downloading, the Syncing icon stays even when the file is locked. Only
@@ -198,7 +198,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 						this.Color = hasUploaders ? InUseBadgeColor.Caution : InUseBadgeColor.Normal;
 					}
 				break;
-				case InUseState.LocalChange:
+				case InUseState.EditedLocally:
 					if (origin != null)
 					{
 						this.Status = Messages.InUsePopup_Status_FileLocked;
@@ -214,7 +214,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 							: InUseBadgeColor.Normal;
 					}
 				break;
-				case InUseState.RemoteChange:
+				case InUseState.EditedRemotely:
 					if (origin != null)
 					{
 						this.Status = Messages.InUsePopup_Status_FileLocked;
@@ -242,7 +242,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 						this.Color = InUseBadgeColor.Caution;
 					}
 				break;
-				case InUseState.Error:
+				case InUseState.Issue:
 					if (origin != null)
 					{
 						this.Status = Messages.InUsePopup_Status_FileLocked;
@@ -253,12 +253,12 @@ namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 					{
 						// Conflict is reported only when the local in-use record says so.
 						// Otherwise the error is shown as an update issue.
-						this.Status = localInUse != null && localInUse.Status == FileInUseStatus.Conflict ? Messages.InUsePopup_Status_Issue_Conflict : Messages.InUsePopup_Status_Issue_Update;
+						this.Status = localInUse != null && localInUse.Status == FileInUseStatus.Edited ? Messages.InUsePopup_Status_Issue_Conflict : Messages.InUsePopup_Status_Issue_Update;
 						this.Icon = InUseBadgeIcon.Issue;
 						this.Color = InUseBadgeColor.Alert;
 					}
 				break;
-				case InUseState.Branch:
+				case InUseState.Branching:
 					if (origin != null)
 					{
 						this.Status = Messages.InUsePopup_Status_FileLocked;
@@ -295,7 +295,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 		public string Status { get; private set; }
 
 		/// <summary>
-		/// True only for the Syncing icon, so it stays true only while the state is Downloading.
+		/// True only for the Syncing icon, so it stays true only while the state is Syncing.
 		/// </summary>
 		public bool IsAnimatedState => Icon == InUseBadgeIcon.Syncing;
 	}

@@ -128,7 +128,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 
 		private void OnOpenInOfficeOnlineCommand(object obj)
 		{
-			this.uiLocator.SyncService.RequestOpenFileInOfficeOnline(this.syncPath.CalculateOriginalPath(), WopiOpenFileAction.View);
+			this.uiLocator.SyncService.RequestOpenFileInOfficeOnline(this.syncPath.CalculateOriginalPath(), WopiOpenFileAction.OpenAppTab);
 		}
 
 		private void OnHideOpenInOfficeOnlineLinkCommand(object parameter)
