@@ -56,7 +56,7 @@ namespace Dordalor.Client.UI.WPF
             {
                 try
                 {
-                    uiLocator.SyncService.ExcludeWithErrorNotification(Dordalor.Client.Exclude.ExclusionType.Folder, excludePath);
+                    uiLocator.SyncService.ExcludeWithErrorNotification(Dordalor.Client.Exclude.ExclusionType.IndividualFolder, excludePath);
                 }
                 catch (Exception exception)
                 {

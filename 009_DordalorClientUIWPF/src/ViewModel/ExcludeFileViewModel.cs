@@ -32,13 +32,13 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             switch (this.ExcludeFileType)
             {
                 case ExcludeFileType.FileName:
-                    this.uiLocator.SyncService.ExcludeWithErrorNotification(Client.Exclude.ExclusionType.FileExtension, Path);
+                    this.uiLocator.SyncService.ExcludeWithErrorNotification(Client.Exclude.ExclusionType.FilesWithSameName, Path);
                     break;
                 case ExcludeFileType.FileType:
-                    this.uiLocator.SyncService.ExcludeWithErrorNotification(Client.Exclude.ExclusionType.AllSimilarFilesExtension, Path);
+                    this.uiLocator.SyncService.ExcludeWithErrorNotification(Client.Exclude.ExclusionType.FilesOfSameType, Path);
                     break;
                 case ExcludeFileType.FileOnly:
-                    this.uiLocator.SyncService.ExcludeWithErrorNotification(Client.Exclude.ExclusionType.SpecificFile, Path);
+                    this.uiLocator.SyncService.ExcludeWithErrorNotification(Client.Exclude.ExclusionType.IndividualFile, Path);
                     break;
             }
         }

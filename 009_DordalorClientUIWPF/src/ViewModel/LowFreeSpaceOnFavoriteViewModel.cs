@@ -29,7 +29,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 				// The parameter must be a bool (true marks, false unmarks); any other value throws
 				// an invalid cast inside the task. The sync call runs off the UI thread so the
 				// dialog stays responsive.
-				await Task.Run(() => uiLocator.SyncService.SetFavorite(Path, (bool)parameter, ignoreDialogs: false));
+				await Task.Run(() => uiLocator.SyncService.SetFavorite(Path, (bool)parameter));
 				// Reached only when the call succeeds; on either caught exception the dialog stays
 				// open after the message is shown.
 				RequestClosePresenter?.Invoke();

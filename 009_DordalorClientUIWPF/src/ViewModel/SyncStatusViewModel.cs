@@ -67,7 +67,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             this.TypeItems.Add(new SyncStatusReasonTypeViewModel(this.uiLocator.UIEvents, SyncStatusItemTypeFilter.UserExclusions, Messages.SyncStatus_TypeFilter_UserExclusions));
             this.TypeItems.Add(new SyncStatusReasonTypeViewModel(this.uiLocator.UIEvents, SyncStatusItemTypeFilter.AdminExclusions, Messages.SyncStatus_TypeFilter_AdminExclusions));
 
-            this.OperationItems.Add(NameValueItem.Create(SyncStatusItemOperationFilter.Both, Messages.SyncStatus_OperationFilter_DownloadAndUpload));
+            this.OperationItems.Add(NameValueItem.Create(SyncStatusItemOperationFilter.DownloadAndUpload, Messages.SyncStatus_OperationFilter_DownloadAndUpload));
             this.OperationItems.Add(NameValueItem.Create(SyncStatusItemOperationFilter.Download, Messages.SyncStatus_OperationFilter_Download));
             this.OperationItems.Add(NameValueItem.Create(SyncStatusItemOperationFilter.Upload, Messages.SyncStatus_OperationFilter_Upload));
 
@@ -112,14 +112,14 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             
             var uiEvents = this.uiLocator.UIEvents;
 
-            if (this.selectedOperationItem.IsAny(SyncStatusItemOperationFilter.Both, SyncStatusItemOperationFilter.Download))
+            if (this.selectedOperationItem.IsAny(SyncStatusItemOperationFilter.DownloadAndUpload, SyncStatusItemOperationFilter.Download))
             {
                 foreach (SyncIssueReason reason in this.syncStatusManager.DownloadSyncIssueReasons)
                 {
                     errorTypeItems.Add(new SyncStatusErrorTypeViewModel(uiEvents, reason, SyncStatusItemOperation.Download));
                 }
             }
-            if (this.selectedOperationItem.IsAny(SyncStatusItemOperationFilter.Both, SyncStatusItemOperationFilter.Upload))
+            if (this.selectedOperationItem.IsAny(SyncStatusItemOperationFilter.DownloadAndUpload, SyncStatusItemOperationFilter.Upload))
             {
                 foreach (SyncIssueReason reason in this.syncStatusManager.UploadSyncIssueReasons)
                 {
@@ -410,7 +410,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 }
                 this.source.Clear();
 
-                if (this.selectedOperationItem.IsAny(SyncStatusItemOperationFilter.Both, SyncStatusItemOperationFilter.Download))
+                if (this.selectedOperationItem.IsAny(SyncStatusItemOperationFilter.DownloadAndUpload, SyncStatusItemOperationFilter.Download))
                 {
                     foreach (SyncIssueItem item in this.syncStatusManager.GetDownloadSyncIssueItems(downloadSyncIssueReasons))
                     {
@@ -436,7 +436,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                     }
                 }
 
-                if (this.selectedOperationItem.IsAny(SyncStatusItemOperationFilter.Both, SyncStatusItemOperationFilter.Upload))
+                if (this.selectedOperationItem.IsAny(SyncStatusItemOperationFilter.DownloadAndUpload, SyncStatusItemOperationFilter.Upload))
                 {
                     foreach (SyncIssueItem item in this.syncStatusManager.GetUploadSyncIssueItems(uploadSyncIssueReasons))
                     {
