@@ -48,6 +48,7 @@ namespace Dordalor.Client.App
 
     using Application = System.Windows.Application;
     using Messages = Dordalor.Client.Resources.Messages;
+    using TitleMessages = Dordalor.Client.UI.WPF.Resources.TitleMessages;
 
     /// <summary>
     /// Wires every UI factory, interaction and app-event subscription onto the UI locator, and must
@@ -264,7 +265,7 @@ namespace Dordalor.Client.App
                         // The first Quit(false) call only reports open files, and the reason is
                         // checked here. For any other reason the quit is treated as done and true
                         // is returned.
-                        if (quitResult.Reason == Events.CancelExitReason.OpenFilesFound)
+                        if (quitResult.Reason == Client.Events.CancelExitReason.SyncDriveFilesOpened)
                         {
                             showQuitNotificationWindowDialogResult = uiLocator.ShowNotifyOpenFilesWindow(
                                 new NotifyOpenFilesWindowViewModel(TitleMessages.QuitClientTitle,
@@ -466,7 +467,7 @@ namespace Dordalor.Client.App
             ConvertSyncPointsToSyncDriveViewModel convertSyncPointsToSyncDriveViewModel = null;
             uiLocator.MoveLocalSyncPointsToSyncDrive = isDisplayedBySystemAdministrator =>
             {
-                List<SyncPoint> nonMappedSps = serviceLocator.Sync.FolderMigrator.GetLocalSyncPointsAvailableForSyncDriveMigration().OrderBy(x => x.DisplayName).ToList();
+                List<Sync.SyncPoint> nonMappedSps = serviceLocator.Sync.FolderMigrator.GetLocalSyncPointsAvailableForSyncDriveMigration().OrderBy(x => x.DisplayName).ToList();
 
                 // A new view is built only when none is open and there is at least one candidate
                 // for migration.
@@ -568,7 +569,7 @@ namespace Dordalor.Client.App
                         log.Info("Shell overlay Icons are consistent.");
                         break;
                     case ShellIconFixRequiredResult.Error:
-                        Application.Current.Dispatcher.Invoke(() => { uiLocator.AlertManager.DisplayAlert(new AlertMessage(AlertType.ShellIconsNotFixed)); });
+                        Application.Current.Dispatcher.Invoke(() => { uiLocator.AlertManager.DisplayAlert(new AlertMessage(AlertType.UpdateSyncIconsFailure)); });
                         log.Warn(isShellIconsFixNeededMessage);
                         break;
                     default:
@@ -585,12 +586,12 @@ namespace Dordalor.Client.App
                             AlertType alertType;
                             if (uiLocator.Launcher.LaunchShellIconsFixApp())
                             {
-                                alertType = AlertType.ShellIconsFixed;
+                                alertType = AlertType.UpdateSyncIconsSuccess;
                                 log.Info("Overlay icons have been fixed.");
                             }
                             else
                             {
-                                alertType = AlertType.ShellIconsNotFixed;
+                                alertType = AlertType.UpdateSyncIconsFailure;
                                 log.Warn("Unable to restore overlay icons.");
                             }
 

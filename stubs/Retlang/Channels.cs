@@ -27,6 +27,9 @@ namespace Retlang.Channels
         IUnsubscriber Subscribe(IDisposingExecutor fiber, Action<T> receive);
 
         IUnsubscriber SubscribeOnProducerThreads(IProducerThreadSubscriber<T> subscriber);
+
+        /// <summary>Runs receive on the publishing thread.</summary>
+        IUnsubscriber SubscribeOnProducerThreads(Action<T> receive);
     }
 
     public interface IChannel<T> : ISubscriber<T>, IPublisher<T>
@@ -65,6 +68,11 @@ namespace Retlang.Channels
         public IUnsubscriber Subscribe(IDisposingExecutor fiber, Action<T> receive)
         {
             return SubscribeOnProducerThreads(new ChannelSubscription<T>(fiber, receive));
+        }
+
+        public IUnsubscriber SubscribeOnProducerThreads(Action<T> receive)
+        {
+            return SubscribeOnProducerThreads(new ActionSubscription<T>(receive));
         }
 
         public void ClearSubscribers()
@@ -274,11 +282,6 @@ namespace Retlang.Channels
     /// <summary>The ways to subscribe, each built on SubscribeOnProducerThreads.</summary>
     public static class SubscriberExtensions
     {
-        public static IUnsubscriber SubscribeOnProducerThreads<T>(this ISubscriber<T> channel, Action<T> receive)
-        {
-            return channel.SubscribeOnProducerThreads(new ActionSubscription<T>(receive));
-        }
-
         public static IUnsubscriber SubscribeToBatch<T>(this ISubscriber<T> channel, IScheduler scheduler, Action<IList<T>> receive, int intervalInMs)
         {
             return channel.SubscribeOnProducerThreads(new BatchSubscription<T>(scheduler, receive, intervalInMs));

@@ -24,5 +24,11 @@ namespace Dordalor.Client.Rest
 		/// </summary>
         [EnumMember]
 		WinClientShellMenu = 0x02,
+
+		/// <summary>
+		/// Lock files from the in-use popup, at the user's request
+		/// </summary>
+        [EnumMember]
+		UserRequested = 0x03,
 	}
 }

@@ -28,6 +28,10 @@ namespace Dordalor.Client.Threading {
             return this.channel.Subscribe(fiber, receive);
         }
 
+        public IUnsubscriber SubscribeOnProducerThreads(System.Action<T> receive) {
+            return this.channel.SubscribeOnProducerThreads(receive);
+        }
+
         public void ClearSubscribers() {
             this.channel.ClearSubscribers();
         }

@@ -13,5 +13,6 @@ namespace Dordalor.Client.Service.Thrift.Generated
     Unknown = 0,
     WinClientAppTab = 1,
     WinClientShellMenu = 2,
+    UserRequested = 3,
   }
 }
