@@ -66,5 +66,10 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         public bool HasLearnMore => LearnMoreCommand != null;
 
         public Window Owner { get; }
+
+        /// <summary>
+        /// False for a dialog shown without its icon.
+        /// </summary>
+        public bool DisplayIcon { get; set; } = true;
     }
 }

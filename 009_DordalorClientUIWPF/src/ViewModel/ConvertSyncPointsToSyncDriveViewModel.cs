@@ -126,7 +126,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
             // A modified sync point that can still be migrated stays in the list. Any other
             // migration status removes its row.
-            if (serviceLocator.Sync.SyncPointStrategy.CanMigrateSyncPoint(syncPoint.Modified) is SyncPointMigrationStatus.OK)
+            if (serviceLocator.Sync.SyncPointStrategy.CanMigrateSyncPoint(syncPoint.Modified) is SyncPointMigrationStatus.Success)
             {
                 return;
             }
@@ -344,7 +344,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                         {
                             migrationResults = serviceLocator.Sync.FolderMigrator.MigrateLocalSyncPointsToSyncDrive(spIdsForConversion, cancellationTokenSource.Token).ToList();
 
-                            failedResults = migrationResults.Where(fr => fr.Status != SyncPointMigrationStatus.OK).ToArray();
+                            failedResults = migrationResults.Where(fr => fr.Status != SyncPointMigrationStatus.Success).ToArray();
                         }
                     });
                     if (failedResults.Any())

@@ -59,18 +59,18 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         {
             switch (storageEndpoint.AuthenticationMethod)
             {
-                case AuthenticationMethod.ConfirmationCode:
+                case AuthenticationMethod.RequiresConfirmationCode:
                     // Sends the code e-mail first; the switch to the code screen happens only
                     // after the send succeeds.
                     SendConfirmationCodeAndSwitch();
                     break;
-                case AuthenticationMethod.ConfirmationCodeAuth:
+                case AuthenticationMethod.HasConfirmationCode:
                     if (SwitchToConfirmationCodeAuthControl != null)
                     {
                         SwitchToConfirmationCodeAuthControl(this, EventArgs.Empty);
                     }
                     break;
-                case AuthenticationMethod.PasswordAuth:
+                case AuthenticationMethod.Password:
                     if (SwitchToPasswordAuthControl != null)
                     {
                         SwitchToPasswordAuthControl(this, EventArgs.Empty);
@@ -497,7 +497,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             {
                 // Builds a fresh, already validated sample on each get so the designer shows the
                 // requirement states.
-                var viewModel = new PasswordRequirementsViewModel(ShareLinkPasswordComplexity.NumbersAndLetters, 7)
+                var viewModel = new PasswordRequirementsViewModel(ShareLinkPasswordComplexity.Default, 7)
                 {
                     PasswordDelegate = () => "1234567Q"
                 };
