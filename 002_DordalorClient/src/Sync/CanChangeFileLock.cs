@@ -21,6 +21,14 @@ namespace Dordalor.Client.Sync
         FileLockingDisabledForSyncPoint,
         FileNotSynced,
         NetworkError,
-        SyncPointReadonly
+        SyncPointReadonly,
+        /// <summary>
+        /// The server answered with an error (the owner's lock window shows "try again later").
+        /// </summary>
+        ServerCommunicationError,
+        /// <summary>
+        /// Synchronization of the sync point is paused.
+        /// </summary>
+        SyncPointPaused
     }
 }

@@ -53,7 +53,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
 		public bool IsUserDataAvailable => user != null;
 
-		public string UserName => user == null ? null : $"{user.FirstName} {user.LastName}".Trim();
+		public string UserName => user?.ToFullUserNameString();
 
 		public string UserEmailAddress => user?.EmailAddress;
 

@@ -31,49 +31,4 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
         }
     }
 
-    public class LockFileDialogViewModel : FileLockWindowViewModelBase
-    {
-        public LockFileDialogViewModel(UILocator uiLocator, string path, FileLockTriggeringAction triggeringAction)
-            : base(uiLocator, path)
-        {
-            TriggeringAction = triggeringAction;
-        }
-
-        public FileLockTriggeringAction TriggeringAction { get; }
-    }
-
-    public class NonOwnerFileLockDetailsViewModel : FileLockWindowViewModelBase
-    {
-        public NonOwnerFileLockDetailsViewModel(UILocator uiLocator, ServiceLocator serviceLocator, string path, FileLock fileLock)
-            : base(uiLocator, path)
-        {
-            FileLock = fileLock;
-        }
-
-        public FileLock FileLock { get; }
-    }
-
-    public class OwnerFileLockDetailsViewModel : FileLockWindowViewModelBase
-    {
-        public OwnerFileLockDetailsViewModel(UILocator uiLocator, ServiceLocator serviceLocator, string path, FileLock fileLock, FileLockTriggeringAction triggeringAction)
-            : base(uiLocator, path)
-        {
-            FileLock = fileLock;
-            TriggeringAction = triggeringAction;
-        }
-
-        public FileLock FileLock { get; }
-        public FileLockTriggeringAction TriggeringAction { get; }
-    }
-
-    public class OpeningLockedFileInOfficeOnlineViewModel : FileLockWindowViewModelBase
-    {
-        public OpeningLockedFileInOfficeOnlineViewModel(UILocator uiLocator, ServiceLocator serviceLocator, string path, WopiOpenFileAction action)
-            : base(uiLocator, path)
-        {
-            Action = action;
-        }
-
-        public WopiOpenFileAction Action { get; }
-    }
 }

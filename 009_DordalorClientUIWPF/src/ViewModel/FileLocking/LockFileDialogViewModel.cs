@@ -12,6 +12,7 @@ using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Framework;
 using Dordalor.Client.UI.WPF.Resources;
 using ClientMessages = Dordalor.Client.Resources.Messages;
+using FileLock = Dordalor.Client.Cache.FileLock;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
 {
@@ -126,7 +127,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                     // if the file is locked close the dialog and display info
                     CloseRequested?.Invoke();
 
-                    if (this.FileLockTriggeringAction == FileLockTriggeringAction.ClickOpenOnLocked)
+                    if (this.FileLockTriggeringAction == FileLockTriggeringAction.WinClientAppTab)
                     {
                         uiLocator.SyncService.DisplayLockSettingsDialog(filePath, fileLock);
                     }

@@ -42,7 +42,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
 
             WindowTitle = string.Format(TitleMessages.WindowTitle_NonOwnerFileLockDetails, Path.GetFileName(this.filePath));
 
-            // LockOwner is only set for SharePoint locks, so running this without a resolved owner
+            // LockOwner is only set for another user's locks, so running this without a resolved owner
             // throws; CanExecuteSendEmailCommand is the guard for that.
             OpenDefaultEmailAppCommand = new RelayCommand(_ => uiLocator.LaunchMail(LockOwner.EmailAddress));
 
@@ -51,7 +51,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                 // Closes the details dialog first so the file opens in the browser without this
                 // window left behind.
                 CloseRequested?.Invoke();
-                uiLocator.SyncService.RequestOpenFileInOfficeOnline(this.filePath, WopiOpenFileAction.OpenLockedRead);
+                uiLocator.SyncService.RequestOpenFileInOfficeOnline(this.filePath, WopiOpenFileAction.OpenRightClickSubMenu);
             });
 
             BrowseToFileLockingPageCommand = new RelayCommand(_ => uiLocator.LaunchUrl(Urls.FileLocking_Documentation_Url));
@@ -77,7 +77,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
         }
 
         /// <summary>
-        /// Fills the dialog texts according to who holds the lock. Only the SharePoint branch
+        /// Fills the dialog texts according to who holds the lock. Only the other-user branch
         /// awaits, resolving the owner off the UI thread.
         /// </summary>
         internal async Task UpdateLockedInformation()
@@ -85,7 +85,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
             var lockOrigin = uiLocator.SyncService.GetFileLockOrigin(fileLock);
             switch (lockOrigin)
             {
-                case FileLockOrigin.News:
+                case FileLockOrigin.OfficeOnline:
                     IsLockedByOfficeOnline = true;
                     // Both stay empty unless the file can be opened online, so the details text
                     // then ends in a trailing space and no hyperlink shows.
@@ -93,7 +93,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                     string openInOfficeOnlineHyperlinkText = string.Empty;
                     var expiresAtFormatted = serviceLocator.OS.DateTimeFormatter.ToLocalShortTimeString(fileLock.ExpiresAtUtc);
                     var fileLockedInfoMessage = string.Format(Messages.LockFile_FileLockedUntilByOwnerApp, expiresAtFormatted, fileLock.OwnerAppName);
-                    if (uiLocator.SyncService.CanOpenFileInOfficeOnline(filePath) == CanOpenFileInOfficeOnlineResult.Yes)
+                    if (uiLocator.SyncService.CanOpenFileInOfficeOnline(filePath) == CanOpenFileInOfficeOnlineResult.True)
                     {
                         offlineWarning = Messages.FileLockingDetails_EditNowInOfficeOnline;
                         openInOfficeOnlineHyperlinkText = Messages.FileLockingDetails_EditNowInOfficeOnlineHyperlink;
@@ -110,13 +110,13 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                     this.OpenInOfficeOnlineHyperlinkText = openInOfficeOnlineHyperlinkText;
 
                     break;
-                case FileLockOrigin.Sync:
+                case FileLockOrigin.MeOnOtherDevice:
                     var newUntil = serviceLocator.OS.DateTimeFormatter.ToLocalShortTimeString(fileLock.ExpiresAtUtc);
                     var lockedByUserTextSync = string.Format(Messages.LockFile_LockedOnOtherDeviceUntilByYou, newUntil);
                     var lockInfo = Messages.LockFileDetails_LockInfoMsg;
                     UpdateMessages(string.Empty, string.Empty, lockedByUserTextSync, lockInfo);
                     break;
-                case FileLockOrigin.Sharepoint:
+                case FileLockOrigin.OtherUser:
                     var until = serviceLocator.OS.DateTimeFormatter.ToLocalShortTimeString(fileLock.ExpiresAtUtc);
                     var lockedByUserText = string.Format(Messages.LockFile_LockedUntil, until);
                     // The generic text is shown first so the dialog has content while the owner
@@ -145,7 +145,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                     }
                     else
                     {
-                        log.Error($"FileLock.OwnerUserId cannot be null when lock origin is {FileLockOrigin.Sharepoint}.");
+                        log.Error($"FileLock.OwnerUserId cannot be null when lock origin is {FileLockOrigin.OtherUser}.");
                     }
 
                     break;

@@ -34,7 +34,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
         /// Defaults to the not-owner case, so "open read-only" pressed before lock details load
         /// still opens as a non-owner.
         /// </summary>
-        private WopiFileLockCase fileLockCase = WopiFileLockCase.Locked_NotOwner;
+        private WopiFileLockCase fileLockCase = WopiFileLockCase.NonLockOwnerViewOnly;
 
         private bool isLockOwner;
 
@@ -199,12 +199,12 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
             // locked and the dialog closes before any text is set.
             if (!this.uiLocator.SyncService.TryGetCachedFileLock(this.filePath, out var fileLock))
             {
-                this.CloseDialogAndOpenFile(WopiFileLockCase.NotLocked);
+                this.CloseDialogAndOpenFile(WopiFileLockCase.Unlocked);
                 return;
             }
             // Only a Yes answer counts as ownership; any other CanChangeFileLock value leaves
             // IsLockOwner false.
-            this.IsLockOwner = this.uiLocator.SyncService.CanUpdateFileLock(this.filePath) == CanChangeFileLock.Yes;
+            this.IsLockOwner = this.uiLocator.SyncService.CanUpdateFileLock(this.filePath) == CanChangeFileLock.True;
 
             var lockExpirationTimeString = this.serviceLocator.OS.DateTimeFormatter.ToLocalShortTimeString(fileLock.ExpiresAtUtc);
 
@@ -212,21 +212,21 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
             {
                 // Locked by this user on this device: the owner case, so unlocking here is
                 // offered.
-                case FileLockOrigin.ApplicationByUser:
+                case FileLockOrigin.MeOnThisDevice:
                     this.LockInformationText = string.Format(
                         Messages.LockFile_FileLockedUntilByYou,
                         lockExpirationTimeString);
                     this.SecondaryText = Messages.LockFile_UnlockAndOpenInfo;
-                    this.fileLockCase = WopiFileLockCase.Locked_Owner;
+                    this.fileLockCase = WopiFileLockCase.LockOwnerViewOnly;
                     break;
                 // Same user but another device: still the owner case, yet no user lookup is needed
                 // since the holder is the current user.
-                case FileLockOrigin.ApplicationByOtherDevice:
+                case FileLockOrigin.MeOnOtherDevice:
                     this.LockInformationText = string.Format(
                         Messages.LockFile_FileLockedOnOtherDeviceUntilByYou,
                         lockExpirationTimeString);
                     this.SecondaryText = Messages.LockFile_CollaborativeEditingInOfficeOnline_NoUserInfo;
-                    this.fileLockCase = WopiFileLockCase.Locked_Owner;
+                    this.fileLockCase = WopiFileLockCase.LockOwnerViewOnly;
                     break;
                 // Any other origin is treated as someone else's lock; the generic texts stay if
                 // the owner id is missing or the lookup finds nothing.
@@ -325,22 +325,22 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                 // this and leaves the dialog open with an error.
                 await Task.Run(() => this.uiLocator.SyncService.UnlockFile(
                     this.filePath,
-                    FileLockTriggeringAction.Manually));
+                    FileLockTriggeringAction.UserRequested));
 
-                this.CloseDialogAndOpenFile(WopiFileLockCase.UnlockedByUser);
+                this.CloseDialogAndOpenFile(WopiFileLockCase.LockOwnerUnlockAndOpen);
             }
-            catch (CantUnlockFileException e) when (e.Reason == CanChangeFileLock.FileNeverLocked)
+            catch (CantUnlockFileException e) when (e.Reason == CanChangeFileLock.NotLocked)
             {
                 log.Info("File '" + this.filePath + "' was not locked.");
-                this.CloseDialogAndOpenFile(WopiFileLockCase.NotLocked);
+                this.CloseDialogAndOpenFile(WopiFileLockCase.Unlocked);
             }
-            catch (CantUnlockFileException e) when(e.Reason == CanChangeFileLock.SyncPointClosed)
+            catch (CantUnlockFileException e) when(e.Reason == CanChangeFileLock.FileNotSynced)
             {
                 log.Warn("File '" + this.filePath + "' cannot be unlocked as it is not synced.");
                 this.ErrorMessage = Client.Resources.Messages.FileUnlock_CantUnlockNotSyncedFile;
             }
             catch (FileLockException e)
-                when(e.Reason == CanChangeFileLock.NetworkCommunicationError)
+                when(e.Reason == CanChangeFileLock.NetworkError)
             {
                 this.ErrorMessage = Client.Resources.Messages.CantUnlockFile_NetworkError;
                 log.Warn("A network error occurred while unlocking a file '" + this.filePath + "'", e);

@@ -89,7 +89,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
             this.UpdateLockedInformation();
 
             // Computed once when the dialog opens; it is not refreshed after later lock changes.
-            this.CanUnlock = this.uiLocator.SyncService.CanUnlockFile(this.filePath) == CanChangeFileLock.Yes;
+            this.CanUnlock = this.uiLocator.SyncService.CanUnlockFile(this.filePath) == CanChangeFileLock.True;
         }
 
         private void UpdateLockedInformation()
@@ -317,12 +317,12 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
 
                 this.CloseRequested?.Invoke();
             }
-            catch (CantUnlockFileException e) when (e.Reason == CanChangeFileLock.SyncPointClosed)
+            catch (CantUnlockFileException e) when (e.Reason == CanChangeFileLock.FileNotSynced)
             {
                 log.Warn("File '" + this.filePath + "' cannot be unlocked as it is not synced.");
                 this.ErrorMessage = Client.Resources.Messages.FileUnlock_CantUnlockNotSyncedFile;
             }
-            catch (CantUnlockFileException e) when(e.Reason == CanChangeFileLock.FileNeverLocked)
+            catch (CantUnlockFileException e) when(e.Reason == CanChangeFileLock.NotLocked)
             {
                 log.Info("File '" + this.filePath + "' was not locked.");
                 this.CloseRequested?.Invoke();
@@ -343,7 +343,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
             }
             catch (FileLockException e)
             {
-                this.ShowCloudError(FileLockOperation.Unlock, e);
+                this.ShowCloudError(FileLockOperation.UnlockFile, e);
             }
             catch (Exception e)
             {
@@ -387,7 +387,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                             this.SelectedInterval.Interval,
                             this.FileLockTriggeringAction);
                     }
-                    catch (CantUpdateFileLockException e) when (e.Reason == CanChangeFileLock.FileNeverLocked)
+                    catch (CantUpdateFileLockException e) when (e.Reason == CanChangeFileLock.NotLocked)
                     {
                         log.Info($"Trying to lock a file \"{this.filePath}\" after the lock update failed.");
 
@@ -423,7 +423,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
             }
             catch (FileLockException e)
             {
-                this.ShowCloudError(FileLockOperation.Lock, e);
+                this.ShowCloudError(FileLockOperation.LockFile, e);
             }
             catch (Exception e)
             {
@@ -451,51 +451,51 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
         {
             switch (exception.Reason)
             {
-                case CanChangeFileLock.NetworkCommunicationError when fileLockOperation == FileLockOperation.Lock:
+                case CanChangeFileLock.NetworkError when fileLockOperation == FileLockOperation.LockFile:
                     this.ErrorMessage = Client.Resources.Messages.CantLockFile_NetworkError;
                     break;
-                case CanChangeFileLock.NetworkCommunicationError when fileLockOperation == FileLockOperation.Unlock:
+                case CanChangeFileLock.NetworkError when fileLockOperation == FileLockOperation.UnlockFile:
                     this.ErrorMessage = Client.Resources.Messages.CantUnlockFile_NetworkError;
                     break;
                 // A network error with an operation other than Lock or Unlock shows nothing.
-                case CanChangeFileLock.NetworkCommunicationError:
+                case CanChangeFileLock.NetworkError:
                     break;
                 case CanChangeFileLock.ServerCommunicationError:
                     this.ErrorMessage = Client.Resources.Messages.FileLockingError_TryAgainLater;
 
-                    if (fileLockOperation == FileLockOperation.Lock)
+                    if (fileLockOperation == FileLockOperation.LockFile)
                         this.ErrorMessageCaption =
                             Client.Resources.Messages.FileLockingErrorCaption_UnableToUpdateLock_UnknownError;
-                    else if (fileLockOperation == FileLockOperation.Unlock)
+                    else if (fileLockOperation == FileLockOperation.UnlockFile)
                         this.ErrorMessageCaption =
                             Client.Resources.Messages.FileLockingErrorCaption_UnableToUnlock_UnknownError;
 
                     break;
 
-                case CanChangeFileLock.FileNotFoundOnCloud:
+                case CanChangeFileLock.FileNotInCloud:
                     this.ErrorMessage = Client.Resources.Messages.FileLockingError_FileRemoved;
 
-                    if (fileLockOperation == FileLockOperation.Lock)
+                    if (fileLockOperation == FileLockOperation.LockFile)
                         this.ErrorMessageCaption = Client.Resources.Messages.FileLockingErrorCaption_UnableToUpdateLock;
-                    else if (fileLockOperation == FileLockOperation.Unlock)
+                    else if (fileLockOperation == FileLockOperation.UnlockFile)
                         this.ErrorMessageCaption = Client.Resources.Messages.FileLockingErrorCaption_UnableToUnlock;
 
                     break;
 
                 // A read-only folder also disables further updates for the rest of this dialog's
                 // life, and always uses the update caption, whatever the operation.
-                case CanChangeFileLock.ReadOnlySyncPoint:
+                case CanChangeFileLock.SyncPointReadonly:
                     this.CanUpdateLock = false;
                     this.ErrorMessage = Client.Resources.Messages.FileLockingError_FileInReadonlyFolder;
                     this.ErrorMessageCaption = Client.Resources.Messages.FileLockingErrorCaption_UnableToUpdateLock;
                     break;
 
-                case CanChangeFileLock.NotInSyncPoint:
+                case CanChangeFileLock.NotPartOfASyncPoint:
                     this.ErrorMessage = Client.Resources.Messages.FileLockingError_NotDordalorFolder;
 
-                    if (fileLockOperation == FileLockOperation.Lock)
+                    if (fileLockOperation == FileLockOperation.LockFile)
                         this.ErrorMessageCaption = Client.Resources.Messages.FileLockingErrorCaption_UnableToUpdateLock;
-                    else if (fileLockOperation == FileLockOperation.Unlock)
+                    else if (fileLockOperation == FileLockOperation.UnlockFile)
                         this.ErrorMessageCaption = Client.Resources.Messages.FileLockingErrorCaption_UnableToUnlock;
 
                     break;
@@ -503,17 +503,17 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                 // Paused sync sets only a caption; ErrorMessage stays at the null set at the start
                 // of the operation.
                 case CanChangeFileLock.SyncPointPaused:
-                    if (fileLockOperation == FileLockOperation.Lock)
+                    if (fileLockOperation == FileLockOperation.LockFile)
                         this.ErrorMessageCaption =
                             Client.Resources.Messages.FileLockingErrorCaption_UnableToUpdateLock_UnknownError;
-                    else if (fileLockOperation == FileLockOperation.Unlock)
+                    else if (fileLockOperation == FileLockOperation.UnlockFile)
                         this.ErrorMessageCaption =
                             Client.Resources.Messages.FileLockingErrorCaption_UnableToUnlock_UnknownError;
                     break;
                 default:
-                    if (fileLockOperation == FileLockOperation.Lock)
+                    if (fileLockOperation == FileLockOperation.LockFile)
                         this.ShowUnexpectedUpdateLockError(exception);
-                    else if (fileLockOperation == FileLockOperation.Unlock)
+                    else if (fileLockOperation == FileLockOperation.UnlockFile)
                         this.ShowUnexpectedUnlockError(exception);
 
 
