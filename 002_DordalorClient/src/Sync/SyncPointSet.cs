@@ -95,6 +95,7 @@ namespace Dordalor.Client.Sync
             }
             var currentUserId = CurrentUserId();
             var received = result.SyncPoints.Select(r => new SyncPoint(r, currentUserId)).ToArray();
+            var newestEventIds = result.SyncPoints.Zip(received, (r, sp) => new { sp.Id, r.NewestEventId }).ToDictionary(e => e.Id, e => e.NewestEventId ?? 0);
             var receivedIds = new HashSet<SyncPointId>(received.Select(sp => sp.Id));
 
             foreach (var gone in this.Where(sp => sp.Id.RegionalOrchestrationLayerId == regionalOrchestrationLayerId && !receivedIds.Contains(sp.Id)).ToArray())
@@ -110,7 +111,7 @@ namespace Dordalor.Client.Sync
                 }
                 else
                 {
-                    AddLocally(syncPoint);
+                    AddLocally(syncPoint, newestEventIds[syncPoint.Id]);
                 }
             }
             this.serviceLocator.Sync.SyncPointsRecieved.Publish(new SyncPointsRecieved(received));
@@ -128,7 +129,7 @@ namespace Dordalor.Client.Sync
                 new Rest.SyncPoint { Name = name, Type = type ?? SyncPointType.Custom, Path = syncPath.CalculateOriginalPath(), Mapped = true }
             }).Single();
             var syncPoint = new SyncPoint(created, CurrentUserId()).SetState(state, syncPath);
-            AddLocally(syncPoint);
+            AddLocally(syncPoint, created.NewestEventId ?? 0);
             PostParticipants(syncPoint.Id, participants);
             return syncPoint;
         }
@@ -147,7 +148,7 @@ namespace Dordalor.Client.Sync
             }).Single();
             var state = parent.State.IsDrive() ? SyncPointState.ImplicitlyMappedInDrive : SyncPointState.ImplicitlyMappedLocally;
             var syncPoint = new SyncPoint(created, CurrentUserId()).SetState(state, syncPath);
-            AddLocally(syncPoint);
+            AddLocally(syncPoint, created.NewestEventId ?? 0);
             PostParticipants(syncPoint.Id, participants);
             return syncPoint;
         }
@@ -178,6 +179,12 @@ namespace Dordalor.Client.Sync
             channels.SyncPointModifying.Publish(original);
             var rootFolder = RootFolder(original);
             Store(updatedSyncPoint);
+            long newestEventId;
+            if (!original.State.IsMappedOrImplicitlyMapped() && updatedSyncPoint.State.IsMappedOrImplicitlyMapped())
+            {
+                var cache = this.serviceLocator.Cache.SyncDataCache;
+                AddRootFolder(updatedSyncPoint, cache != null && cache.TryGetNewestEventId(updatedSyncPoint.Id, out newestEventId) ? newestEventId : 0, false);
+            }
 
             if (!original.State.IsMapped() && updatedSyncPoint.State.IsMapped())
             {
@@ -373,9 +380,13 @@ namespace Dordalor.Client.Sync
                 .FirstOrDefault();
         }
 
-        private void AddLocally(SyncPoint syncPoint)
+        private void AddLocally(SyncPoint syncPoint, long newestEventId = 0)
         {
             Store(syncPoint);
+            if (syncPoint.State.IsMappedOrImplicitlyMapped())
+            {
+                AddRootFolder(syncPoint, newestEventId, true);
+            }
             this.serviceLocator.Sync.SyncPointAdded.Publish(syncPoint);
             if (syncPoint.State.IsMapped())
             {
@@ -415,6 +426,21 @@ namespace Dordalor.Client.Sync
         {
             var stored = this.syncPoints.Values.Select(sp => sp.ToSerialized()).ToArray();
             this.persistedState.Save(stream => serializer.Serialize(stream, stored));
+        }
+
+        /// <summary>
+        /// A sync point mapped here gets its root folder in the sync data before anyone hears that
+        /// it was mapped.
+        /// </summary>
+        private void AddRootFolder(SyncPoint syncPoint, long newestEventId, bool isNewSyncPoint)
+        {
+            var cache = this.serviceLocator.Cache.SyncDataCache;
+            if (cache == null || RootFolder(syncPoint) != null)
+            {
+                return;
+            }
+            this.serviceLocator.IO.Fiber.LockAndRun(nameof(AddRootFolder), () =>
+                cache.ModifySyncData(modifier => cache.HandleSyncPointMapped(modifier, syncPoint, newestEventId, isNewSyncPoint)));
         }
 
         private TrackedFolder RootFolder(SyncPoint syncPoint)

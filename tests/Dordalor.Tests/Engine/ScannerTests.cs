@@ -49,7 +49,7 @@ namespace Dordalor.Tests.Engine
             var executor = new Executor();
             sl.Threading.CreateNewFiber = owner => new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
             sl.IO.Thread = Thread.CurrentThread;
-            sl.IO.Fiber = new StateFiberWrapper(new ThreadFiber(executor, "IO", true, ThreadPriority.Normal), "IO");
+            sl.IO.Fiber = new StateFiberWrapper(new StubFiber(), "IO");
             sl.IO.FileSystem = new Dordalor.Client.IO.FileSystem();
             this.connection.Open();
             DataStore.CreateLastVersionDatabase(this.connection);
@@ -86,7 +86,6 @@ namespace Dordalor.Tests.Engine
             };
             this.syncPoint = new SyncPoint(rest).SetState(SyncPointState.MappedLocally, new SyncPath(folder));
             ((SyncPointSet)sl.Sync.SyncPointSet).UpdateSyncPoint(this.syncPoint);
-            sl.Cache.SyncDataCache.ModifySyncData(m => sl.Cache.SyncDataCache.HandleSyncPointMapped(m, this.syncPoint, 0, true));
 
             sl.IO.FileCreatedOrModified.SubscribeOnProducerThreads(f => this.announced.Add("changed " + f.SyncPath.OriginalName));
             sl.IO.FileDeleted.SubscribeOnProducerThreads(f => this.announced.Add("deleted " + f.SyncPath.OriginalName));
