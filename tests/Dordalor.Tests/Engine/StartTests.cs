@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using Dordalor.Client;
+using Dordalor.Client.OS;
 using Dordalor.Client.Service;
 using Dordalor.Client.UI.WPF.UserSettings;
 using Microsoft.Win32;
@@ -116,6 +117,46 @@ namespace Dordalor.Tests.Engine
             {
                 serviceLocator.StopLogger();
             }
+        }
+
+        [Fact]
+        public void TheProgramsOwnStartOpensNoEventPages()
+        {
+            // 003's StartupSequence (the one App starts) leaves the engine's event pages (add
+            // computer, credentials expired, unlinked) to the UI's own windows.
+            var serviceLocator = new ServiceLocator();
+            serviceLocator.Settings.UserSettings = new UserXmlSettings();
+            new Module().Load(serviceLocator);
+            var launched = new ProcessUtilRecorder(serviceLocator.OS.ProcessUtil);
+            serviceLocator.OS.ProcessUtil = launched;
+
+            new Dordalor.Client.App.StartupSequence(serviceLocator).StartInternalService();
+
+            try
+            {
+                serviceLocator.Events.CredentialsExpired.Publish(null);
+                Assert.Empty(launched.Started);
+            }
+            finally
+            {
+                serviceLocator.StopLogger();
+            }
+        }
+
+        /// <summary>Records the processes the engine starts; the rest goes to the real one.</summary>
+        private sealed class ProcessUtilRecorder : IProcessUtil
+        {
+            private readonly IProcessUtil real;
+
+            public ProcessUtilRecorder(IProcessUtil real) => this.real = real;
+
+            public List<string> Started { get; } = new List<string>();
+
+            public void StartAndForget(string processName) => this.Started.Add(processName);
+            public bool IsFileLockedByApplication(Exception ex) => this.real.IsFileLockedByApplication(ex);
+            public ApplicationInfo[] GetApplicationsLockingTheFile(Dordalor.Client.Cache.SyncPath syncPath) => this.real.GetApplicationsLockingTheFile(syncPath);
+            public ApplicationInfo GetApplicationInfo(int pid) => this.real.GetApplicationInfo(pid);
+            public string GetProcessName(int? processId) => this.real.GetProcessName(processId);
         }
 
         private static string ReadShared(string path)
