@@ -27,6 +27,9 @@ namespace Retlang.Channels
         IUnsubscriber Subscribe(IDisposingExecutor fiber, Action<T> receive);
 
         IUnsubscriber SubscribeOnProducerThreads(IProducerThreadSubscriber<T> subscriber);
+
+        /// <summary>Runs receive on the publishing thread.</summary>
+        IUnsubscriber SubscribeOnProducerThreads(Action<T> receive);
     }
 
     public interface IChannel<T> : ISubscriber<T>, IPublisher<T>
@@ -65,6 +68,11 @@ namespace Retlang.Channels
         public IUnsubscriber Subscribe(IDisposingExecutor fiber, Action<T> receive)
         {
             return SubscribeOnProducerThreads(new ChannelSubscription<T>(fiber, receive));
+        }
+
+        public IUnsubscriber SubscribeOnProducerThreads(Action<T> receive)
+        {
+            return SubscribeOnProducerThreads(new ActionSubscription<T>(receive));
         }
 
         public void ClearSubscribers()
@@ -274,11 +282,6 @@ namespace Retlang.Channels
     /// <summary>The ways to subscribe, each built on SubscribeOnProducerThreads.</summary>
     public static class SubscriberExtensions
     {
-        public static IUnsubscriber SubscribeOnProducerThreads<T>(this ISubscriber<T> channel, Action<T> receive)
-        {
-            return channel.SubscribeOnProducerThreads(new ActionSubscription<T>(receive));
-        }
-
         public static IUnsubscriber SubscribeToBatch<T>(this ISubscriber<T> channel, IScheduler scheduler, Action<IList<T>> receive, int intervalInMs)
         {
             return channel.SubscribeOnProducerThreads(new BatchSubscription<T>(scheduler, receive, intervalInMs));
@@ -288,10 +291,17 @@ namespace Retlang.Channels
         {
             return channel.SubscribeOnProducerThreads(new KeyedBatchSubscription<K, T>(scheduler, keyResolver, receive, intervalInMs));
         }
+    }
+}
 
-        public static IUnsubscriber SubscribeToLast<T>(this ISubscriber<T> channel, IScheduler scheduler, Action<T> receive, int intervalInMs)
-        {
-            return channel.SubscribeOnProducerThreads(new LastSubscription<T>(scheduler, receive, intervalInMs));
-        }
+/// <summary>
+/// Retlang declares SubscribeToLast on ISubscriber itself, so its callers reach it without importing
+/// Retlang.Channels; as an extension it stands in the global namespace for the same reach.
+/// </summary>
+public static class RetlangSubscribeToLastExtension
+{
+    public static Retlang.Core.IUnsubscriber SubscribeToLast<T>(this Retlang.Channels.ISubscriber<T> channel, Retlang.Core.IScheduler scheduler, System.Action<T> onMessage, int timeoutMs)
+    {
+        return channel.SubscribeOnProducerThreads(new Retlang.Channels.LastSubscription<T>(scheduler, onMessage, timeoutMs));
     }
 }
