@@ -19,6 +19,11 @@ namespace Dordalor.Client.UI.WPF
             }
         }
 
+        public static void SafeCall(this System.Action action)
+        {
+            action?.Invoke();
+        }
+
 
 		/// <summary>
 		/// Add a menu-item

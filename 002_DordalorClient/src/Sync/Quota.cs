@@ -228,6 +228,18 @@ namespace Dordalor.Client.Sync
         }
 
         /// <summary>
+        /// Space used: active, previous-version and deleted bytes together (as in the other
+        /// version's Quota, which the status window's caller reads).
+        /// </summary>
+        public long StorageUsage
+        {
+            get
+            {
+                return this.activeBytes + this.previousVersionBytes + this.deletedBytes;
+            }
+        }
+
+        /// <summary>
         /// Once true, the flag stays true for this instance. Otherwise it is recomputed from
         /// AvailableBytes on each read. Zero or negative available bytes counts as over; for
         /// example, 0 gives true and 1 gives false.

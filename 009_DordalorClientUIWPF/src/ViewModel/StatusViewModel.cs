@@ -7,17 +7,20 @@ using System.Windows;
 using System.ComponentModel;
 using Dordalor.Client.IO;
 using Dordalor.Client.Service;
+using Dordalor.Client.SyncStatus;
+using Dordalor.Client.UI.WPF.Framework;
 using Dordalor.Client.UI.WPF.Helpers;
 using Dordalor.Client.UI.WPF.Model;
 
 namespace Dordalor.Client.UI.WPF.ViewModel
 {
-    public class StatusVM : IStatusVM
+    public class StatusViewModel : IStatusViewModel
     {
 
-        private static readonly log4net.ILog log = log4net.LogManager.GetLogger(typeof (StatusVM));
+        private static readonly log4net.ILog log = log4net.LogManager.GetLogger(typeof (StatusViewModel));
 
         private readonly UILocator uiLocator;
+        private readonly SyncStatusLocator syncStatus;
         private UpdateAvailable availableUpdateInfo;
         private bool notPaused;
         private SynchronizationState currentState;
@@ -27,10 +30,13 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         private long processedByteCount = 0;
         private readonly ICollection<System.IDisposable> subscriptions = new List<System.IDisposable>();
         
-        public StatusVM(UILocator uiLocator)
+        /// <summary>
+        /// The status window subscribes when it is shown and unsubscribes when it hides.
+        /// </summary>
+        public StatusViewModel(UILocator uiLocator, SyncStatusLocator syncStatus)
         {
-            this.uiLocator = uiLocator;
-            Subscribe();
+            this.uiLocator = uiLocator ?? throw new ArgumentNullException(nameof(uiLocator));
+            this.syncStatus = syncStatus ?? throw new ArgumentNullException(nameof(syncStatus));
         }
 
         public void Subscribe()
@@ -38,7 +44,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             // The current state is applied before subscribing, so the panel has values before the
             // first event arrives. Event handlers run on uiLocator.Fiber.
             GetInitialState();
-            subscriptions.Add(uiLocator.Events.ApplicationStateChanged.Subscribe(uiLocator.Fiber, UpdateStateAndMessage));
+            subscriptions.Add(uiLocator.Events.ApplicationStateChanged.Subscribe(uiLocator.Fiber, _ => GetInitialState()));
             subscriptions.Add(uiLocator.Events.UpdateAvailable.Subscribe(uiLocator.Fiber, UpdateStateAndMessage));
         }
 
@@ -56,6 +62,11 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         public void Dispose()
         {
             Unsubscribe();
+        }
+
+        public void UpdateProperties()
+        {
+            GetInitialState();
         }
 
         void GetInitialState()
@@ -266,9 +277,9 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 string capMeasurement;
                 var usedAdj = SizeUtil.AdjustToStorageFormat(used, out usedMeasurement);
                 var capAdj = SizeUtil.AdjustToStorageFormat(cap, out capMeasurement);
-                // Only the Unlimited allocation type uses the format that shows both used and
+                // Only a quota on the storage vault uses the format that shows both used and
                 // capacity; every other type shows usage alone.
-                if (defaultStorageEndpointQuota.QuotaAllocationType == Rest.QuotaAllocationType.Unlimited)
+                if (defaultStorageEndpointQuota.QuotaAllocationType == Rest.QuotaAllocationType.StorageVaultQuota)
                 {
                     return string.Format(
                         Resources.Messages.SynchronizationSubState_SyncedFormat,
@@ -364,7 +375,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
         public void OpenFolder()
         {
-            uiLocator.ShowDordalorFolder();
+            uiLocator.OpenDordalorFolder();
         }
 
         public void BrowseOnline()
@@ -391,6 +402,23 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             {
                 uiLocator.SyncService.Pause();
             }
+        }
+
+        /// <summary>
+        /// While a last-supported update is known the client stays paused and PauseResume shows
+        /// the update instead of resuming.
+        /// </summary>
+        public bool IsInRestrictedMode => availableUpdateInfo != null && availableUpdateInfo.LastSupported;
+
+        public event EventHandler HideRequested;
+
+        /// <summary>
+        /// Opens a recently changed file (the window hands on its path); the panel then hides.
+        /// </summary>
+        public void Navigate(string uri)
+        {
+            uiLocator.OpenFile(uri);
+            HideRequested?.Invoke(this, EventArgs.Empty);
         }
 
         public void OpenSettings()
@@ -432,8 +460,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         public event PropertyChangedEventHandler PropertyChanged;
 
 
-        private Helpers.RelayCommand<object> openStorageVaultDetailsCommand;
-        public Helpers.RelayCommand<object> OpenStorageVaultDetailsCommand
+        private RelayCommand<object> openStorageVaultDetailsCommand;
+        public RelayCommand<object> OpenStorageVaultDetailsCommand
         {
             get
             {
