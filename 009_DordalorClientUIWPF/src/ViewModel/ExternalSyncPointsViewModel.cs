@@ -5,7 +5,7 @@ using Dordalor.Client.Sync;
 
 namespace Dordalor.Client.UI.WPF.ViewModel
 {
-	public class ExternalSyncPointsVM : IExternalSyncPointsVM
+	public class ExternalSyncPointsViewModel : IExternalSyncPointsViewModel
 	{
 		private readonly UILocator uiLocator;
 		private readonly IEnumerable<ExternalSyncPointsModel> syncpointsListOnExternalDrives;
@@ -15,7 +15,12 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 		/// Both lists are built from the same input and sorted by name without regard to case.
 		/// Enumerating the input twice needs a source that can be enumerated more than once.
 		/// </summary>
-		public ExternalSyncPointsVM(IEnumerable<SyncPoint> syncpointsListOnExternalDrives, UILocator uiLocator)
+		public ExternalSyncPointsViewModel(IEnumerable<SyncPoint> syncpointsListOnExternalDrives)
+			: this(syncpointsListOnExternalDrives, null)
+		{
+		}
+
+		public ExternalSyncPointsViewModel(IEnumerable<SyncPoint> syncpointsListOnExternalDrives, UILocator uiLocator)
 		{
 			this.uiLocator = uiLocator;
 			this.syncpointsListOnExternalDrives = syncpointsListOnExternalDrives.Select(esp => new ExternalSyncPointsModel(esp, uiLocator)).OrderBy(o => o.Name.ToLower()).ToArray();
