@@ -173,6 +173,7 @@ namespace Dordalor.Client
 
             // Cloud events, metadata, events, certificates
             serviceLocator.CloudEvents.CloudEventTracker = new CloudEventTracker();
+            serviceLocator.CloudEvents.CloudEventProcessor = new CloudEventProcessor();
             serviceLocator.MetaData.MetaDataStreamingController = new MetaDataStreamingController();
             serviceLocator.MetaData.MetaDataVerifierController = new MetaDataVerifierController();
             serviceLocator.Events.WebSocketClientManager = new WebSocketClientManager();

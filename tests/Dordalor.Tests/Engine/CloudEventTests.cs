@@ -1,0 +1,308 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Dordalor.Client;
+using Dordalor.Client.Cache;
+using Dordalor.Client.CloudEvents;
+using Dordalor.Client.IO;
+using Dordalor.Client.Rest;
+using Dordalor.Client.Serializers;
+using Dordalor.Client.Sync;
+using Dordalor.Client.Threading;
+using Dordalor.Tests.Rest;
+using Retlang.Channels;
+using Retlang.Fibers;
+using Xunit;
+using Serialized = Dordalor.Client.Sync.Serialized;
+using SyncDataCache = Dordalor.Client.Cache.SyncDataCache;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+
+namespace Dordalor.Tests.Engine
+{
+    /// <summary>
+    /// The service's news feed events taken into the engine's own cache and data store (SQLite in
+    /// memory) for a locally mapped sync point, by the cloud event processor, and once through the
+    /// tracker over the session answered on this machine's loopback. The test thread stands for
+    /// the IO thread.
+    /// </summary>
+    [Collection("Registry")]
+    public class CloudEventTests : IDisposable
+    {
+        private const int HomeLayer = 3;
+        private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-events-" + Guid.NewGuid().ToString("N"));
+        private readonly SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:");
+        private readonly ServiceLocator serviceLocator;
+        private readonly SyncPoint syncPoint;
+        private readonly CloudEventProcessor processor = new CloudEventProcessor();
+        private readonly List<string> announced = new List<string>();
+
+        public CloudEventTests()
+        {
+            var folder = Path.Combine(this.root, "Team");
+            Directory.CreateDirectory(folder);
+            var previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(this.root, "data"));
+            var sl = this.serviceLocator = new ServiceLocator { Paths = new Paths(), Platform = new Platform() };
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
+
+            var settings = new RegistrySettings();
+            sl.Settings.RegistrySettings = settings;
+            settings.Initialize(sl);
+            var executor = new Executor();
+            sl.Threading.CreateNewFiber = owner =>
+            {
+                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
+                fiber.Start();
+                return fiber;
+            };
+            sl.IO.Thread = Thread.CurrentThread;
+            sl.IO.Fiber = new StateFiberWrapper(new StubFiber(), "IO");
+            this.connection.Open();
+            DataStore.CreateLastVersionDatabase(this.connection);
+            var dataStore = new DataStore();
+            dataStore.Initialize(sl);
+            dataStore.connection = this.connection;
+            sl.IO.DataStore = dataStore;
+            sl.Cache.SyncDataCache = new SyncDataCache();
+            sl.Cache.ConstructReadableCacheFromDatabase = (out Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFolder, long> folders, out Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFile, long> files) =>
+                new DatabaseLoaderReadableCache(sl, out folders, out files);
+            sl.Cache.ConstructSyncDataCacheModifier = (Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFolder, long> folders, Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFile, long> files,
+                System.Collections.Immutable.ImmutableDictionary<SyncPointId, long> newestEventIds, Action<IReadableCache> accept, out Action commit, out IDataStoreModifier dataStoreModifier) =>
+                new SyncDataCacheModifier(sl, folders, files, newestEventIds, accept, out commit, out dataStoreModifier);
+            sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
+            sl.Sync.SyncPointSet = new SyncPointSet();
+            sl.CloudEvents.CloudEventProcessor = this.processor;
+
+            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
+            ((SyncPointSet)sl.Sync.SyncPointSet).Initialize(sl);
+            this.processor.Initialize(sl);
+            sl.Cache.SyncDataCache.StartState();
+            ((SyncPointSet)sl.Sync.SyncPointSet).StartState();
+
+            var rest = new Dordalor.Client.Rest.SyncPoint
+            {
+                Id = 12, RegionalOrchestrationLayerId = HomeLayer, Name = "Team", Type = SyncPointType.Custom,
+                StorageEndpointId = Guid.NewGuid(), OwnerId = Guid.NewGuid(), RootFolderId = 120,
+            };
+            this.syncPoint = new SyncPoint(rest).SetState(SyncPointState.MappedLocally, new SyncPath(folder));
+            ((SyncPointSet)sl.Sync.SyncPointSet).UpdateSyncPoint(this.syncPoint);
+
+            sl.Download.DownloadsAvailable.SubscribeOnProducerThreads(m => this.announced.Add("download " + string.Join(",",
+                m.TrackedFolders.Select(f => f.SyncPath.OriginalName).Concat(m.TrackedFiles.Select(f => f.SyncPath.OriginalName)))));
+            sl.MoveRename.MovesAvailable.SubscribeOnProducerThreads(m => this.announced.Add("move " + string.Join(",",
+                m.TrackedFolders.Select(f => f.SyncPath.OriginalName).Concat(m.TrackedFiles.Select(f => f.SyncPath.OriginalName)))));
+            sl.Delete.DeletesAvailable.SubscribeOnProducerThreads(m => this.announced.Add("delete " + string.Join(",",
+                m.TrackedFolders.Select(f => f.SyncPath.OriginalName).Concat(m.TrackedFiles.Select(f => f.SyncPath.OriginalName)))));
+            sl.IO.FileCreatedOrModified.SubscribeOnProducerThreads(f => this.announced.Add("check " + f.SyncPath.OriginalName));
+        }
+
+        public void Dispose()
+        {
+            this.connection.Dispose();
+            Directory.Delete(this.root, true);
+        }
+
+        private SyncPath At(string relative)
+        {
+            return relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Aggregate(this.syncPoint.SyncPath, (p, name) => p.Append(name));
+        }
+
+        private TrackedFile TrackedFile(string relative)
+        {
+            TrackedFile trackedFile;
+            return this.serviceLocator.Cache.SyncDataCache.TryGetFile(this.syncPoint, At(relative), out trackedFile) ? trackedFile : null;
+        }
+
+        private TrackedFolder TrackedFolder(string relative)
+        {
+            TrackedFolder trackedFolder;
+            return this.serviceLocator.Cache.SyncDataCache.TryGetDirectory(this.syncPoint, At(relative), out trackedFolder) ? trackedFolder : null;
+        }
+
+        /// <summary>A file the cache already tracks, in the cloud as cloudId at version 1.</summary>
+        private void SeedFile(string relative, SyncState syncState, long cloudId)
+        {
+            this.serviceLocator.Cache.SyncDataCache.ModifySyncData(m => m.CreateFileRecord(this.syncPoint, At(relative), syncState, 1, null, 5,
+                ActiveState.True, DateTime.UtcNow, DateTime.UtcNow, null, cloudId, 1, 5, null, null, null, null));
+        }
+
+        private void SeedFolder(string relative, SyncDirState syncDirState, long cloudId)
+        {
+            this.serviceLocator.Cache.SyncDataCache.ModifySyncData(m => m.CreateFolderRecord(this.syncPoint, At(relative), cloudId, ActiveState.True,
+                syncDirState, null, null, DateTime.UtcNow));
+        }
+
+        private static Event FileEvent(EventType type, long cloudId, string folder, string name, long version = 1)
+        {
+            return new Event { Type = type.ToString(), File = new Dordalor.Client.Rest.File { FileId = cloudId, VirtualPath = folder, Filename = name, LatestVersionId = version, Length = 7 } };
+        }
+
+        private static Event FolderEvent(EventType type, long cloudId, string virtualPath)
+        {
+            return new Event { Type = type.ToString(), Folder = new Folder { FolderId = cloudId, VirtualPath = virtualPath } };
+        }
+
+        private void Process(params Event[] events)
+        {
+            this.announced.Clear();
+            this.serviceLocator.Cache.SyncDataCache.ModifySyncData(m =>
+                this.processor.ProcessEvents(m, this.syncPoint, events, new Dictionary<SyncPath, TrackedFile>(), new Dictionary<SyncPath, TrackedFolder>()));
+        }
+
+        [Fact]
+        public void The_news_feed_brings_new_changed_and_deleted_cloud_items_and_its_newest_event_id_into_the_cache()
+        {
+            SeedFile("kept.txt", SyncState.Synchronized, 501);
+            SeedFile("gone.txt", SyncState.VisibleInSyncDrive, 502);
+            var previousMachineToken = this.serviceLocator.Settings.RegistrySettings.MachineToken;
+            this.serviceLocator.Settings.RegistrySettings.MachineToken = "machine-secret".ConvertStringToSecureString();
+            var events = new[]
+            {
+                FolderEvent(EventType.DirCreated, 130, @"\docs\"),
+                FileEvent(EventType.FileCreated, 503, @"\docs\", "a.txt"),
+                FileEvent(EventType.FileUpdated, 501, @"\", "kept.txt", 2),
+                FileEvent(EventType.FileDeleted, 502, @"\", "gone.txt"),
+            };
+            for (var i = 0; i < events.Length; i++)
+            {
+                events[i].Id = i + 1;
+            }
+            using (var service = new LoopbackService(request =>
+            {
+                if (request.Url.AbsolutePath.StartsWith("/tokens/machine/"))
+                {
+                    return new LoopbackService.Reply { Body = LoopbackService.Xml(new[] { new Dordalor.Client.Rest.Token { Id = "t1", Duration = 60 } }, "ArrayOfToken") };
+                }
+                if (request.Url.AbsolutePath == "/syncpoints/12/newsfeed" && request.QueryString["since"] == "0")
+                {
+                    return new LoopbackService.Reply { Body = LoopbackService.Xml(events, "ArrayOfEvent") };
+                }
+                return new LoopbackService.Reply { Body = LoopbackService.Xml(new Dordalor.Client.Rest.Policy()) };
+            }))
+            {
+                try
+                {
+                    var sl = this.serviceLocator;
+                    sl.Application = new Dordalor.Client.Application();
+                    ((Dordalor.Client.Application)sl.Application).Initialize(sl);
+                    var serverUrls = new ServerUrls();
+                    serverUrls.InitializeUrls(sl);
+                    sl.ServerUrls = serverUrls;
+                    Directory.CreateDirectory(Path.GetDirectoryName(sl.Paths.RegionalOrchestrationLayersPath));
+                    using (var stream = System.IO.File.Create(sl.Paths.RegionalOrchestrationLayersPath))
+                    {
+                        new XmlSerializer<Serialized.RegionalOrchestrationLayer[]>().Serialize(stream, new[]
+                        {
+                            new Serialized.RegionalOrchestrationLayer { Id = HomeLayer, Name = "home", ServiceBaseUrl = service.BaseUrl, IsHome = true },
+                        });
+                    }
+                    var client = new Dordalor.Client.WebServicesClient(new Dordalor.Client.Sync.WebServicesClient());
+                    sl.Sync.WebServicesClient = client;
+                    sl.Sync.RegionalOrchestrationLayerSet = new RegionalOrchestrationLayerSet();
+                    var session = new Session();
+                    sl.Sync.Session = session;
+                    client.Initialize(sl);
+                    ((RegionalOrchestrationLayerSet)sl.Sync.RegionalOrchestrationLayerSet).Initialize(sl);
+                    session.Initialize(sl);
+                    sl.Sync.RegionalOrchestrationLayerSet.StartState();
+                    session.ReLogin();
+                    var tracker = new CloudEventTracker();
+                    tracker.Initialize(sl);
+                    this.announced.Clear();
+
+                    tracker.GetEventsForSyncPoint(this.syncPoint, new Dictionary<SyncPath, TrackedFile>(), new Dictionary<SyncPath, TrackedFolder>());
+                }
+                finally
+                {
+                    this.serviceLocator.Settings.RegistrySettings.MachineToken = previousMachineToken;
+                }
+            }
+
+            Assert.Equal(SyncDirState.AddedInCloud, TrackedFolder("docs").SyncDirState);
+            Assert.Equal(130L, TrackedFolder("docs").CloudFolderId);
+            Assert.Equal(SyncState.AddedInCloud, TrackedFile("docs/a.txt").SyncState);
+            Assert.True(TrackedFile("docs/a.txt").ShouldDownload);
+            // The cloud's new version of a synchronized file is fetched over it.
+            Assert.Equal(2L, TrackedFile("kept.txt").CloudVersionId);
+            Assert.True(TrackedFile("kept.txt").ShouldDownload);
+            // Only in the cloud: nothing is left of it here.
+            Assert.Null(TrackedFile("gone.txt"));
+            long newestEventId;
+            Assert.True(this.serviceLocator.Cache.SyncDataCache.TryGetNewestEventId(this.syncPoint.Id, out newestEventId));
+            Assert.Equal(4L, newestEventId);
+            Assert.Equal(new[] { "download docs,a.txt,kept.txt" }, this.announced.ToArray());
+        }
+
+        [Fact]
+        public void Events_under_untracked_folders_and_the_clients_own_changes_coming_back_change_nothing()
+        {
+            SeedFile("kept.txt", SyncState.Synchronized, 501);
+
+            Process(FileEvent(EventType.FileCreated, 503, @"\nope\", "a.txt"),
+                FolderEvent(EventType.DirCreated, 131, @"\nope\deep\"),
+                FileEvent(EventType.FileUpdated, 501, @"\", "kept.txt"),
+                FileEvent(EventType.FileMoved, 501, @"\", "kept.txt"),
+                new Event { Type = "SomethingNew", File = new Dordalor.Client.Rest.File { FileId = 501 } });
+
+            Assert.Null(TrackedFolder("nope"));
+            Assert.Equal(SyncState.Synchronized, TrackedFile("kept.txt").SyncState);
+            Assert.False(TrackedFile("kept.txt").ShouldDownload);
+            Assert.False(TrackedFile("kept.txt").IsMovedInCloud);
+            Assert.Empty(this.announced);
+        }
+
+        [Fact]
+        public void Cloud_moves_are_recorded_for_items_on_disk_and_applied_to_items_only_in_the_cloud()
+        {
+            SeedFolder("docs", SyncDirState.Synchronized, 130);
+            SeedFolder("new", SyncDirState.AddedInCloud, 131);
+            SeedFile("kept.txt", SyncState.Synchronized, 501);
+            SeedFile("cloud.txt", SyncState.VisibleInSyncDrive, 502);
+
+            Process(FileEvent(EventType.FileMovedAndRenamed, 501, @"\docs\", "k2.txt"),
+                FileEvent(EventType.FileRenamed, 502, @"\", "c2.txt"),
+                FolderEvent(EventType.DirMoved, 131, @"\docs\new\"),
+                FolderEvent(EventType.DirRenamed, 130, @"\papers\"),
+                FileEvent(EventType.FileMoved, 504, @"\docs\", "from-elsewhere.txt"));
+
+            // On disk: where the cloud put it is kept for the move follower; the path stays.
+            Assert.Equal(TrackedFolder("docs").Id, TrackedFile("kept.txt").CloudMovedParentId);
+            Assert.Equal("k2.txt", TrackedFile("kept.txt").CloudMovedName);
+            Assert.Equal("papers", TrackedFolder("docs").CloudMovedName);
+            Assert.Null(TrackedFile("cloud.txt"));
+            Assert.Equal(502L, TrackedFile("c2.txt").CloudFileId);
+            Assert.Equal(131L, TrackedFolder("docs/new").CloudFolderId);
+            Assert.Equal(SyncState.AddedInCloud, TrackedFile("docs/from-elsewhere.txt").SyncState);
+            Assert.Equal(new[] { "download from-elsewhere.txt", "move docs,kept.txt" }, this.announced.ToArray());
+        }
+
+        [Fact]
+        public void Cloud_deletes_drop_what_is_only_in_the_cloud_and_hand_copies_on_disk_to_the_hasher()
+        {
+            SeedFolder("docs", SyncDirState.Synchronized, 130);
+            SeedFolder("docs/new", SyncDirState.AddedInCloud, 131);
+            SeedFile("docs/a.txt", SyncState.Synchronized, 601);
+            SeedFile("docs/b.txt", SyncState.VisibleInSyncDrive, 602);
+            SeedFile("docs/new/c.txt", SyncState.AddedInCloud, 603);
+            SeedFile("docs/edited.txt", SyncState.Updated, 604);
+
+            Process(FolderEvent(EventType.DirDeleted, 130, @"\docs\"), FolderEvent(EventType.DirDeleted, 120, @"\"));
+
+            Assert.Equal(ActiveState.False, TrackedFile("docs/a.txt").Active);
+            Assert.Equal(SyncState.CheckIfUpdated, TrackedFile("docs/a.txt").SyncState);
+            Assert.Null(TrackedFile("docs/b.txt"));
+            Assert.Null(TrackedFolder("docs/new"));
+            Assert.Null(TrackedFile("docs/new/c.txt"));
+            // A local change on its way up is left to it.
+            Assert.Equal(SyncState.Updated, TrackedFile("docs/edited.txt").SyncState);
+            Assert.True(TrackedFile("docs/edited.txt").IsActive);
+            Assert.Equal(ActiveState.False, TrackedFolder("docs").Active);
+            // The sync point's own root is not deleted by an event.
+            Assert.True(TrackedFolder("").IsActive);
+            Assert.Equal(new[] { "check a.txt", "delete docs" }, this.announced.ToArray());
+        }
+    }
+}
