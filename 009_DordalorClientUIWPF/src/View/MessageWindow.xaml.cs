@@ -1,13 +1,12 @@
 using System;
-using System.Diagnostics;
 using System.Windows;
 using Dordalor.Client.UI.WPF.ViewModel;
 
 namespace Dordalor.Client.UI.WPF.View
 {
     /// <summary>
-    /// Shows a message to the user, with a help button that opens the message's help page where
-    /// it has one.
+    /// Shows a message to the user, with a help button (the view model's HelpCommand) that opens
+    /// the message's help page where it has one.
     /// </summary>
     public partial class MessageWindow : Window, IMessageWindow
     {
@@ -19,14 +18,6 @@ namespace Dordalor.Client.UI.WPF.View
             InitializeComponent();
             DataContext = viewModel;
             helpButton.Visibility = viewModel.ShowHelpButton ? Visibility.Visible : Visibility.Collapsed;
-        }
-
-        private void OnHelpClick(object sender, RoutedEventArgs e)
-        {
-            if (!string.IsNullOrEmpty(viewModel.HelpUrl))
-            {
-                Process.Start(viewModel.HelpUrl);
-            }
         }
 
         private void OnOkClick(object sender, RoutedEventArgs e)

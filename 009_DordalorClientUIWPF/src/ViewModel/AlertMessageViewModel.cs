@@ -90,9 +90,9 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         {
             get
             {
-                // The icon is looked up at most once per instance, and only for CacheFileChanged
+                // The icon is looked up at most once per instance, and only for FileDownloaded
                 // alerts; every other type binds a null image.
-                if ( this.alertMessage.Type == AlertType.CacheFileChanged )
+                if ( this.alertMessage.Type == AlertType.FileDownloaded )
                 {
                     if ( !this.imageExtracted )
                     {
@@ -186,7 +186,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         public void OnClick()
         {
             // Connectivity alerts have no file to open, so they always go to the sync status view.
-            if ( this.AlertMessage.Type == AlertType.ConnectivityChanged )
+            if ( this.AlertMessage.Type == AlertType.NetworkConnectivityError )
             {
                 this.uiLocator.ShowSyncStatusWindow();
                 return;

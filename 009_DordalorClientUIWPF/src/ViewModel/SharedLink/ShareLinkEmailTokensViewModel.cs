@@ -20,6 +20,19 @@ namespace Dordalor.Client.UI.WPF.ViewModel.SharedLink
 
         private readonly ShareLinkPolicy? shareLinkPolicy;
 
+        /// <summary>
+        /// Written for issue 8 from SharedLinkViewModel, its caller: recipients are checked against
+        /// the file at filePath, and the company policy is read again whenever the service updates it.
+        /// </summary>
+        public ShareLinkEmailTokensViewModel(UILocator uiLocator, ServiceLocator serviceLocator, string filePath,
+            bool allowExternalUsers, ShareLinkPolicy? shareLinkPolicy = null)
+            : base(uiLocator, serviceLocator, allowExternalUsers)
+        {
+            this.filePath = filePath;
+            this.shareLinkPolicy = shareLinkPolicy;
+            uiLocator.Events?.CompanyPolicyUpdated.Subscribe(uiLocator.Fiber, this.OnCompanyPolicyUpdated);
+        }
+
         public ShareLinkPolicy ShareLinkPolicy
         {
             get
@@ -151,9 +164,9 @@ namespace Dordalor.Client.UI.WPF.ViewModel.SharedLink
         {
             foreach (var contact in ContactTokens)
             {
-                // Under the Users policy, only names found among known contacts are allowed;
+                // Under the InternalOnly policy, only names found among known contacts are allowed;
                 // otherwise a known group name or a well-formed email address passes.
-                if (shareLinkPolicy == ShareLinkPolicy.Users)
+                if (shareLinkPolicy == ShareLinkPolicy.InternalOnly)
                 {
                     if (!dordalorContacts.ContainsKey(contact.Name))
                     {
