@@ -216,6 +216,8 @@ namespace Dordalor.Client
             // Move and rename
             serviceLocator.MoveRename.MoveRenameStrategy = new MoveRenameStrategy();
             serviceLocator.MoveRename.MoveRenamer = new MoveRenamerWithCacheSupport();
+            serviceLocator.MoveRename.RemoteMoveRenamer = new RemoteMoveRenamer();
+            serviceLocator.MoveRename.UnableToMoveTrackedItemHandler = new UnableToMoveTrackedItemHandler();
 
             // Sync status, bandwidth
             serviceLocator.SyncStatus.SyncStatusManager = settings.IsSyncStatusEnabled ? (ISyncStatusManager)new SyncStatusManager() : new DisabledSyncStatusManager();

@@ -1,8 +1,8 @@
 namespace Dordalor.Client.MoveRename
 {
     /// <summary>
-    /// Carries out on the server the moves and renames made locally, as the MoveRenameLocator
-    /// holds it.
+    /// Follows on disk the moves and renames made in the cloud (RemoteMoveRenamer, fed by
+    /// MovesAvailable).
     /// </summary>
     public interface IRemoteMoveRenamer
     {

@@ -39,7 +39,7 @@ namespace Dordalor.Client.MoveRename
 
         /// <summary>
         /// A cloud-only or excluded file has nothing local to re-add, so its record is deleted. Any
-        /// other file is reset to Added_NeedsHash, with all cloud-move, lock and local-move state
+        /// other file is reset to Added_NeedsHash, with its cloud-move state
         /// cleared, so it is rehashed and treated as new.
         /// </summary>
         public bool TryRestoreUnableToMoveFile(ISyncDataCacheModifier syncDataCacheModifier, SyncPoint syncPoint, TrackedFile file)
@@ -55,40 +55,8 @@ namespace Dordalor.Client.MoveRename
                  syncState: SyncState.Added_NeedsHash,
                  cantChangeReason: null,
                  cloudMovedParentId: null,
-                 cloudMovedLocalParentPath: null,
-                 cloudMovedMTime: null,
-                 cloudMovedCTime: null,
-                 cloudMovedVersion: null,
-                 cloudMovedSize: null,
-                 cloudMovedLocalHash: null,
-                 cloudMovedContentHash: null,
                  cloudMovedName: null,
-                 cloudMovedGroupSecurityTimeStamp: default,
-                 cloudMovedFileAttributes: default,
-                 cloudMovedCreatedAt: default,
-                 cloudMovedModifiedAt: default,
-                 cloudMovedLinkedStorageKey: default,
-                 cloudMovedStorageKey: default,
-                 cloudMovedLinkedCollaborationKey: default,
-                 cloudMovedLinkedVaultKey: default,
-                 activeState: default,
-                 localMovedName: default,
-                 lastLocalWriteTimestampCheck: default,
-                 lockVersion: null,
-                 restorablePath: default,
-                 od4bMMode: default,
-                 lastAttemptedSyncState: default,
-                 usn: default,
-                 indexState: default,
-                 modifiedAt: default,
-                 favorite: default,
-                 lastKnownActiveState: default,
-                 lastKnownHash: default,
-                 linkedCollaborationKey: default,
-                 linkedVaultKey: default,
-                 localHalState: default,
-                 localRawHash: default,
-                 localRawSize: default));
+                 favorite: default));
 
             // Listeners are notified only once the update is committed, so they never see a record
             // the cache has not stored.
@@ -124,27 +92,11 @@ namespace Dordalor.Client.MoveRename
             }
 
             var restoredFolder = syncDataCacheModifier.UpdateRecord(folder.Set(
-                activeState: ActiveState.True,
+                active: ActiveState.True,
                 cloudMovedParentId: null,
-                cloudMovedLocalParentPath: null,
                 cloudMovedName: null,
-                cloudMovedGroupSecurityTimeStamp: default,
-                cloudMovedFileAttributes: default,
-                cloudMovedCreatedAt: default,
-                cloudMovedModifiedAt: default,
-                cloudMovedLinkedStorageKey: default,
-                cloudMovedLinkedCollaborationKey: default,
-                ticks: default,
-                cloudMovedCompletedRemotely: false,
                 syncDirState: SyncDirState.Added,
                 cantChangeDirReason: null,
-                metaDataRecoveryReason: default,
-                localMovedName: default,
-                od4bMMode: default,
-                lastAttemptedSyncState: default,
-                usn: default,
-                indexState: default,
-                modifiedAt: default,
                 favorite: default));
 
             syncDataCacheModifier.PublishAfterCommit(this.serviceLocator.IO.FolderCreated, restoredFolder);

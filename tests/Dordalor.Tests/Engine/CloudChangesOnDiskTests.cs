@@ -1,0 +1,334 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Dordalor.Client;
+using Dordalor.Client.Cache;
+using Dordalor.Client.CloudEvents;
+using Dordalor.Client.Delete;
+using Dordalor.Client.Exclude;
+using Dordalor.Client.IO;
+using Dordalor.Client.MoveRename;
+using Dordalor.Client.Rest;
+using Dordalor.Client.Sync;
+using Dordalor.Client.Threading;
+using Retlang.Channels;
+using Retlang.Fibers;
+using Xunit;
+using SyncDataCache = Dordalor.Client.Cache.SyncDataCache;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+
+namespace Dordalor.Tests.Engine
+{
+    /// <summary>
+    /// Cloud moves and deletes carried out on disk, from the cloud event processor through the
+    /// engine's own channels to the remote move renamer and the deleter on their fibers, over a
+    /// locally mapped sync point in a temp folder with the engine's cache and data store (SQLite
+    /// in memory).
+    /// </summary>
+    [Collection("Registry")]
+    public class CloudChangesOnDiskTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-apply-" + Guid.NewGuid().ToString("N"));
+        private readonly SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:");
+        private readonly ServiceLocator serviceLocator;
+        private readonly SyncPoint syncPoint;
+        private readonly CloudEventProcessor processor = new CloudEventProcessor();
+        private readonly BlockingCollection<string> announced = new BlockingCollection<string>();
+
+        public CloudChangesOnDiskTests()
+        {
+            var folder = Path.Combine(this.root, "Team");
+            Directory.CreateDirectory(folder);
+            var previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(this.root, "data"));
+            var sl = this.serviceLocator = new ServiceLocator { Paths = new Paths(), Platform = new Platform() };
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
+
+            var settings = new RegistrySettings();
+            sl.Settings.RegistrySettings = settings;
+            settings.Initialize(sl);
+            var executor = new Executor();
+            sl.Threading.CreateNewFiber = owner =>
+            {
+                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
+                fiber.Start();
+                return fiber;
+            };
+            var ioFiber = new ThreadFiber(executor, "IO", true, ThreadPriority.Normal);
+            ioFiber.Start();
+            sl.IO.Fiber = new StateFiberWrapper(ioFiber, "IO");
+            sl.IO.Fiber.LockAndRun("IO thread", () => sl.IO.Thread = Thread.CurrentThread);
+            sl.IO.FileSystem = new Dordalor.Client.IO.FileSystem();
+            sl.IO.FileSystemAdapter = new PortableFileSystemAdapter();
+            this.connection.Open();
+            DataStore.CreateLastVersionDatabase(this.connection);
+            var dataStore = new DataStore();
+            dataStore.Initialize(sl);
+            dataStore.connection = this.connection;
+            sl.IO.DataStore = dataStore;
+            sl.Cache.SyncDataCache = new SyncDataCache();
+            sl.Cache.ConstructReadableCacheFromDatabase = (out Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFolder, long> folders, out Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFile, long> files) =>
+                new DatabaseLoaderReadableCache(sl, out folders, out files);
+            sl.Cache.ConstructSyncDataCacheModifier = (Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFolder, long> folders, Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFile, long> files,
+                System.Collections.Immutable.ImmutableDictionary<SyncPointId, long> newestEventIds, Action<IReadableCache> accept, out Action commit, out IDataStoreModifier dataStoreModifier) =>
+                new SyncDataCacheModifier(sl, folders, files, newestEventIds, accept, out commit, out dataStoreModifier);
+            sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
+            sl.Exclude.ExclusionSet = new ExclusionSet();
+            sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
+            sl.Exclude.FoldersToExcludeSet = new FoldersToExcludeSet();
+            sl.Sync.SyncPointSet = new SyncPointSet();
+            sl.MoveRename.MoveRenameStrategy = new MoveRenameStrategy();
+            sl.MoveRename.UnableToMoveTrackedItemHandler = new UnableToMoveTrackedItemHandler();
+            sl.MoveRename.RemoteMoveRenamer = new RemoteMoveRenamer();
+            sl.Delete.Deleter = new Deleter();
+
+            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
+            ((ExclusionSet)sl.Exclude.ExclusionSet).Initialize(sl);
+            ((SyncPointSet)sl.Sync.SyncPointSet).Initialize(sl);
+            ((MoveRenameStrategy)sl.MoveRename.MoveRenameStrategy).Initialize(sl);
+            ((UnableToMoveTrackedItemHandler)sl.MoveRename.UnableToMoveTrackedItemHandler).Initialize(sl);
+            ((RemoteMoveRenamer)sl.MoveRename.RemoteMoveRenamer).Initialize(sl);
+            ((Deleter)sl.Delete.Deleter).Initialize(sl);
+            this.processor.Initialize(sl);
+            Io(() =>
+            {
+                sl.Cache.SyncDataCache.StartState();
+                ((ExclusionSet)sl.Exclude.ExclusionSet).StartState();
+                ((SyncPointSet)sl.Sync.SyncPointSet).StartState();
+            });
+
+            var rest = new Dordalor.Client.Rest.SyncPoint
+            {
+                Id = 12, RegionalOrchestrationLayerId = 3, Name = "Team", Type = SyncPointType.Custom,
+                StorageEndpointId = Guid.NewGuid(), OwnerId = Guid.NewGuid(), RootFolderId = 120,
+            };
+            this.syncPoint = new SyncPoint(rest).SetState(SyncPointState.MappedLocally, new SyncPath(folder));
+            Io(() => ((SyncPointSet)sl.Sync.SyncPointSet).UpdateSyncPoint(this.syncPoint));
+
+            sl.MoveRename.RemoteFileMoveProcessed.SubscribeOnProducerThreads(m => this.announced.Add("moved " + m.OriginalSyncPath.OriginalName + ">" + m.TrackedItem.SyncPath.OriginalName));
+            sl.Delete.RemoteFileDeletedProcessed.SubscribeOnProducerThreads(f => this.announced.Add("deleted " + f.SyncPath.OriginalName));
+            sl.Delete.RemoteFolderDeletedProcessed.SubscribeOnProducerThreads(f => this.announced.Add("deleted " + f.SyncPath.OriginalName));
+            sl.IO.FileCreatedOrModified.SubscribeOnProducerThreads(f => this.announced.Add("check " + f.SyncPath.OriginalName));
+        }
+
+        private void Io(Action action)
+        {
+            this.serviceLocator.IO.Fiber.LockAndRun("test", action);
+        }
+
+        private void Modify(Action<ISyncDataCacheModifier> change)
+        {
+            Io(() => this.serviceLocator.Cache.SyncDataCache.ModifySyncData(change));
+        }
+
+        public void Dispose()
+        {
+            this.connection.Dispose();
+            Directory.Delete(this.root, true);
+        }
+
+        private SyncPath At(string relative)
+        {
+            return relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Aggregate(this.syncPoint.SyncPath, (p, name) => p.Append(name));
+        }
+
+        private string OnDisk(string relative)
+        {
+            return At(relative).CalculateOriginalPath();
+        }
+
+        private TrackedFile TrackedFile(string relative)
+        {
+            TrackedFile trackedFile;
+            return this.serviceLocator.Cache.SyncDataCache.TryGetFile(this.syncPoint, At(relative), out trackedFile) ? trackedFile : null;
+        }
+
+        private TrackedFolder TrackedFolder(string relative)
+        {
+            TrackedFolder trackedFolder;
+            return this.serviceLocator.Cache.SyncDataCache.TryGetDirectory(this.syncPoint, At(relative), out trackedFolder) ? trackedFolder : null;
+        }
+
+        /// <summary>A synchronized file on disk and in the cloud as cloudId.</summary>
+        private void SeedFile(string relative, long cloudId)
+        {
+            System.IO.File.WriteAllText(OnDisk(relative), "hello");
+            var lastWrite = System.IO.File.GetLastWriteTimeUtc(OnDisk(relative));
+            Modify(m => m.CreateFileRecord(this.syncPoint, At(relative), SyncState.Synchronized, 1, null, 5,
+                ActiveState.True, DateTime.UtcNow, lastWrite, null, cloudId, 1, 5, null, lastWrite, null, null));
+        }
+
+        private void SeedFolder(string relative, long cloudId)
+        {
+            Directory.CreateDirectory(OnDisk(relative));
+            Modify(m => m.CreateFolderRecord(this.syncPoint, At(relative), cloudId, ActiveState.True,
+                SyncDirState.Synchronized, null, null, DateTime.UtcNow));
+        }
+
+        private void Process(params Event[] events)
+        {
+            Modify(m =>
+                this.processor.ProcessEvents(m, this.syncPoint, events, new Dictionary<SyncPath, TrackedFile>(), new Dictionary<SyncPath, TrackedFolder>()));
+        }
+
+        private string Next(int seconds = 5)
+        {
+            string message;
+            return this.announced.TryTake(out message, TimeSpan.FromSeconds(seconds)) ? message : "nothing";
+        }
+
+        private static Event FileMoved(long cloudId, string folder, string name)
+        {
+            return new Event { Type = EventType.FileMovedAndRenamed.ToString(), File = new Dordalor.Client.Rest.File { FileId = cloudId, VirtualPath = folder, Filename = name, LatestVersionId = 1, Length = 5 } };
+        }
+
+        [Fact]
+        public void A_cloud_move_of_a_file_on_disk_moves_it_here()
+        {
+            SeedFolder("docs", 130);
+            SeedFile("kept.txt", 501);
+
+            Process(FileMoved(501, @"\docs\", "k2.txt"));
+
+            Assert.Equal("moved kept.txt>k2.txt", Next());
+            Assert.False(System.IO.File.Exists(OnDisk("kept.txt")));
+            Assert.Equal("hello", System.IO.File.ReadAllText(OnDisk("docs/k2.txt")));
+            Assert.Null(TrackedFile("kept.txt"));
+            Assert.False(TrackedFile("docs/k2.txt").IsMovedInCloud);
+            Assert.Equal(501L, TrackedFile("docs/k2.txt").CloudFileId);
+        }
+
+        [Fact]
+        public void A_file_locked_on_this_device_follows_its_cloud_move_once_unlocked()
+        {
+            SeedFolder("docs", 130);
+            SeedFile("kept.txt", 501);
+            var settings = this.serviceLocator.Settings.RegistrySettings;
+            var fileLock = new Dordalor.Client.Cache.FileLock(DateTime.UtcNow, DateTime.UtcNow.AddHours(1), settings.UserId, settings.MachineId);
+            Modify(m => m.UpdateRecord(TrackedFile("kept.txt").SetLock(fileLock)));
+
+            Process(FileMoved(501, @"\docs\", "k2.txt"));
+
+            Assert.Equal("nothing", Next(1));
+            Assert.True(System.IO.File.Exists(OnDisk("kept.txt")));
+            Assert.True(TrackedFile("kept.txt").IsMovedInCloud);
+
+            Modify(m => m.UpdateRecord(TrackedFile("kept.txt").SetLock(null)));
+            this.serviceLocator.Sync.FileUnlocked.Publish(new FileUnlockedMessage(TrackedFile("kept.txt"), fileLock));
+
+            Assert.Equal("moved kept.txt>k2.txt", Next(15));
+            Assert.True(System.IO.File.Exists(OnDisk("docs/k2.txt")));
+        }
+
+        [Fact]
+        public void A_cloud_delete_removes_unchanged_files_and_then_their_emptied_folders_here()
+        {
+            SeedFolder("docs", 130);
+            SeedFolder("docs/empty", 131);
+            SeedFile("docs/a.txt", 601);
+
+            Process(new Event { Type = EventType.DirDeleted.ToString(), Folder = new Folder { FolderId = 130, VirtualPath = @"\docs\" } });
+
+            // The file goes to the hasher; the empty folder goes at once, its parent waits.
+            Assert.Equal(new[] { "check a.txt", "deleted empty" }, new[] { Next(), Next() });
+            Assert.False(Directory.Exists(OnDisk("docs/empty")));
+            Assert.True(System.IO.File.Exists(OnDisk("docs/a.txt")));
+            Assert.NotNull(TrackedFolder("docs"));
+
+            // The hasher's verdict, unchanged, as it hands it on.
+            TrackedFile unchanged = null;
+            Modify(m => unchanged = m.UpdateRecord(TrackedFile("docs/a.txt").SetSyncState(SyncState.Synchronized)));
+            this.serviceLocator.Delete.DeletesAvailable.Publish(new TrackedFoldersAndFiles(new[] { TrackedFolder("docs") }, new[] { unchanged }));
+
+            Assert.Equal(new[] { "deleted a.txt", "deleted docs" }, new[] { Next(), Next() });
+            Assert.False(Directory.Exists(OnDisk("docs")));
+            Assert.Null(TrackedFile("docs/a.txt"));
+            Assert.Null(TrackedFolder("docs"));
+        }
+
+        [Fact]
+        public void A_cloud_deleted_file_changed_here_since_it_was_hashed_is_kept_and_rechecked()
+        {
+            SeedFile("a.txt", 601);
+            TrackedFile inactive = null;
+            Modify(m => inactive = m.UpdateRecord(TrackedFile("a.txt").SetActive(ActiveState.False)));
+            System.IO.File.WriteAllText(OnDisk("a.txt"), "hello, edited");
+
+            this.serviceLocator.Delete.DeletesAvailable.Publish(new TrackedFoldersAndFiles(inactive));
+
+            Assert.Equal("check a.txt", Next());
+            Assert.Equal("hello, edited", System.IO.File.ReadAllText(OnDisk("a.txt")));
+            Assert.Equal(SyncState.CheckIfUpdated, TrackedFile("a.txt").SyncState);
+            Assert.Equal(13L, TrackedFile("a.txt").Length);
+        }
+
+        /// <summary>
+        /// The client's file adapters call Windows; under Mono the same calls go to System.IO.
+        /// Only what the move and delete workers and the strategy use.
+        /// </summary>
+        private sealed class PortableFileSystemAdapter : IFileSystemAdapter
+        {
+            public IFileAdapter GetFile(SyncPath syncPath) => new Item(syncPath);
+
+            public IDirectoryAdapter GetDirectory(SyncPath syncPath) => new Item(syncPath);
+
+            public bool TryGetFileSystemItemAdapter(SyncPath syncPath, out IFileSystemItemAdapter fileSystemItemAdapter)
+            {
+                fileSystemItemAdapter = new Item(syncPath);
+                return fileSystemItemAdapter.Exists;
+            }
+
+            public void RestrictDirectoryPermissions(SyncPath syncPath) => throw new NotSupportedException();
+
+            public bool FixSyncpointFolderPermissions(SyncPath syncPath) => throw new NotSupportedException();
+
+            private sealed class Item : IFileAdapter, IDirectoryAdapter
+            {
+                private readonly string path;
+
+                public Item(SyncPath syncPath)
+                {
+                    this.SyncPath = syncPath;
+                    this.path = syncPath.CalculateOriginalPath();
+                }
+
+                public SyncPath SyncPath { get; }
+                public bool Exists => System.IO.File.Exists(this.path) || Directory.Exists(this.path);
+                public bool ExistsInCache => this.Exists;
+                public long Length => new FileInfo(this.path).Length;
+                public DateTime LastWriteTimeUtc => System.IO.File.GetLastWriteTimeUtc(this.path);
+                public void Delete()
+                {
+                    if (Directory.Exists(this.path)) Directory.Delete(this.path); else System.IO.File.Delete(this.path);
+                }
+                public void Move(SyncPath destSyncPath)
+                {
+                    if (Directory.Exists(this.path)) Directory.Move(this.path, destSyncPath.CalculateOriginalPath()); else System.IO.File.Move(this.path, destSyncPath.CalculateOriginalPath());
+                }
+                public FileAttributes FileAttributes => throw new NotSupportedException();
+                public DateTime CreationTimeUtc => throw new NotSupportedException();
+                public DateTime LastAccessTimeUtc => throw new NotSupportedException();
+                public bool IsReparsePoint => throw new NotSupportedException();
+                public int BufferSize => throw new NotSupportedException();
+                public void Create() => throw new NotSupportedException();
+                public void SoftDelete() => throw new NotSupportedException();
+                public Stream GetStream(FileMode mode, FileAccess access, FileShare share) => throw new NotSupportedException();
+                public void SetAttributes(FileAttributes attributes) => throw new NotSupportedException();
+                public void SetReadOnly() => throw new NotSupportedException();
+                public void SetWritable() => throw new NotSupportedException();
+                public void SetTimes(DateTime creationTimeUtc, DateTime lastWriteTimeUtc) => throw new NotSupportedException();
+                public void Refresh() => throw new NotSupportedException();
+                public void MoveWithReplace(SyncPath destSyncPath) => throw new NotSupportedException();
+                public string GetFullPath() => throw new NotSupportedException();
+                public IList<string> GetFiles() => throw new NotSupportedException();
+                public IList<string> GetDirectories() => throw new NotSupportedException();
+                public IEnumerable<IFileSystemItemAdapter> GetFileSystemItems() => throw new NotSupportedException();
+                public void RecursiveDelete() => throw new NotSupportedException();
+            }
+        }
+    }
+}
