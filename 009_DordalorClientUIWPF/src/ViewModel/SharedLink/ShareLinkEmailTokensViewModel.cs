@@ -9,8 +9,10 @@ namespace Dordalor.Client.UI.WPF.ViewModel.SharedLink
     /// Email recipient picker for a shared link; enables sending only when every recipient passes
     /// the share checks and the link-sharing policy.
     /// </summary>
-    public class ShareLinkEmailTokensViewModel : EmailTokensViewModelBase
+    public class ShareLinkEmailTokensViewModel : EmailTokensViewModelBase, System.IDisposable
     {
+        private readonly System.IDisposable companyPolicySubscription;
+
         private const int MAX_EMAILS_NUM = 3;
         private const string CONTACTS_SEPARATOR = ", ";
 
@@ -30,7 +32,12 @@ namespace Dordalor.Client.UI.WPF.ViewModel.SharedLink
         {
             this.filePath = filePath;
             this.shareLinkPolicy = shareLinkPolicy;
-            uiLocator.Events?.CompanyPolicyUpdated.Subscribe(uiLocator.Fiber, this.OnCompanyPolicyUpdated);
+            companyPolicySubscription = uiLocator.Events?.CompanyPolicyUpdated.Subscribe(uiLocator.Fiber, this.OnCompanyPolicyUpdated);
+        }
+
+        public void Dispose()
+        {
+            companyPolicySubscription?.Dispose();
         }
 
         public ShareLinkPolicy ShareLinkPolicy
