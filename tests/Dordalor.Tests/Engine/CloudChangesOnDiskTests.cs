@@ -225,6 +225,22 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
+        public void A_file_whose_cloud_move_lands_on_another_tracked_file_stays_and_syncs_again()
+        {
+            SeedFolder("docs", 130);
+            SeedFile("docs/k2.txt", 502);
+            SeedFile("kept.txt", 501);
+
+            Process(FileMoved(501, @"\docs\", "k2.txt"));
+
+            Assert.Equal("check kept.txt", Next());
+            Assert.True(System.IO.File.Exists(OnDisk("kept.txt")));
+            Assert.Equal(502L, TrackedFile("docs/k2.txt").CloudFileId);
+            Assert.False(TrackedFile("kept.txt").IsMovedInCloud);
+            Assert.Equal(SyncState.Added_NeedsHash, TrackedFile("kept.txt").SyncState);
+        }
+
+        [Fact]
         public void A_cloud_delete_removes_unchanged_files_and_then_their_emptied_folders_here()
         {
             SeedFolder("docs", 130);
