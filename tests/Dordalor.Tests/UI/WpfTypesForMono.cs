@@ -3,6 +3,14 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
+    }
+}
+
 namespace Dordalor.Tests.UI
 {
     /// <summary>
@@ -17,8 +25,10 @@ namespace Dordalor.Tests.UI
         private static bool installed;
 
         /// <summary>
-        /// Call before the first view model type loads (SetupRig's static constructor does).
+        /// Runs as the tests load, before any test touches a view model type (a failed load of
+        /// WPF is not retried).
         /// </summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Install()
         {
             if (installed || Type.GetType("Mono.Runtime") == null)
