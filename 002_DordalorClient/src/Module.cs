@@ -175,6 +175,7 @@ namespace Dordalor.Client
             serviceLocator.CloudEvents.CloudEventTracker = new CloudEventTracker();
             serviceLocator.MetaData.MetaDataStreamingController = new MetaDataStreamingController();
             serviceLocator.MetaData.MetaDataVerifierController = new MetaDataVerifierController();
+            serviceLocator.MetaData.MetaDataVerifier = new MetaDataVerifier();
             serviceLocator.Events.WebSocketClientManager = new WebSocketClientManager();
             serviceLocator.Events.EventConnection = new EventConnection();
             serviceLocator.Events.UnlinkHandler = new UnlinkHandler();

@@ -13,8 +13,8 @@ namespace Dordalor.Client.Sync
     /// <summary>
     /// Tells the cloud service of local changes whose content needs no transfer, through the
     /// session: files whose content the storage endpoint already holds (UploadNotNeeded) or that
-    /// were downloaded and confirmed (FileDownloaded) are posted; removed files are deleted; folders
-    /// ready to submit are created under their parent's cloud folder. Each change reaches the cache
+    /// were downloaded and confirmed (FileDownloaded) are posted; removed files and folders are deleted;
+    /// folders ready to submit are created under their parent's cloud folder. Each change reaches the cache
     /// once the service has taken it (cloud ids, Synchronized; a removed file's record dropped) and
     /// is announced on FileSubmitted / FolderSubmitted. A batch the service refuses is queued again
     /// after RESUBMITDELAY. Changes queue for NAGLE_DELAY and go in batches of at most MaxBatchSize.
@@ -55,6 +55,7 @@ namespace Dordalor.Client.Sync
             serviceLocator.IO.FileDownloaded.SubscribeOnProducerThreads(QueueToSubmit);
             serviceLocator.IO.FileDeleted.SubscribeOnProducerThreads(QueueToSubmit);
             serviceLocator.IO.FolderReadyToSubmit.SubscribeOnProducerThreads(QueueToSubmit);
+            serviceLocator.IO.FolderDeleted.SubscribeOnProducerThreads(QueueToSubmit);
         }
 
         public void QueueToSubmit(TrackedFile file)
@@ -120,7 +121,8 @@ namespace Dordalor.Client.Sync
                 // Folders first, so files in new folders find their parent's cloud id.
                 foreach (var folder in folders)
                 {
-                    SubmitFolder(folder);
+                    if (folder.SyncDirState.IsDeleted()) DeleteFolder(folder);
+                    else SubmitFolder(folder);
                 }
                 foreach (var group in files.Select(Refresh).Where(f => f != null)
                                            .GroupBy(f => serviceLocator.Sync.SyncPointSet.GetSyncPointForPathForUploadAndSubmit(f.SyncPath)))
@@ -268,6 +270,40 @@ namespace Dordalor.Client.Sync
                 if (modifier.TryRefresh(ref folder))
                 {
                     folder = modifier.UpdateRecord(folder.Set(syncDirState: SyncDirState.Synchronized, cantChangeDirReason: (CantChangeDirReason?)null, cloudFolderId: reply.FolderId));
+                    modifier.PublishAfterCommit(serviceLocator.Sync.FolderSubmitted, new FolderSubmittedMessage(before.SyncDirState, folder));
+                }
+            }));
+        }
+
+        /// <summary>
+        /// A folder removed here is deleted in the cloud with its contents; then its record and its
+        /// contents' records are dropped.
+        /// </summary>
+        private void DeleteFolder(TrackedFolder folder)
+        {
+            var syncPoint = serviceLocator.Sync.SyncPointSet.GetSyncPointForPathForUploadAndSubmit(folder.SyncPath);
+            if (syncPoint == null || !serviceLocator.Cache.SyncDataCache.TryRefresh(ref folder) || !folder.SyncDirState.IsDeleted() || !folder.CloudFolderId.HasValue)
+            {
+                return;
+            }
+            try
+            {
+                serviceLocator.Sync.Session.DeleteFolders(syncPoint.Id, new[] { new Rest.Folder { SyncpointId = syncPoint.Id.RegionalSyncpointId,
+                    FolderId = folder.CloudFolderId.Value, Name = folder.SyncPath.OriginalName, Status = folder.SyncDirState.ToRestFolderStatus() } });
+            }
+            catch (Exception ex)
+            {
+                Resubmit(null, ex, folder);
+                return;
+            }
+
+            serviceLocator.IO.Fiber.LockAndRun("Submitter.FolderDeleted", () => serviceLocator.Cache.SyncDataCache.ModifySyncData(modifier =>
+            {
+                var before = folder;
+                if (modifier.TryRefresh(ref folder) && folder.SyncDirState.IsDeleted())
+                {
+                    modifier.RecursiveDeleteDirectoryContents(syncPoint, folder.SyncPath);
+                    modifier.DeleteFolderRecord(syncPoint, folder.SyncPath);
                     modifier.PublishAfterCommit(serviceLocator.Sync.FolderSubmitted, new FolderSubmittedMessage(before.SyncDirState, folder));
                 }
             }));
