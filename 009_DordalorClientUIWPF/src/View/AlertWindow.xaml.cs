@@ -7,8 +7,8 @@ namespace Dordalor.Client.UI.WPF.View
 {
     /// <summary>
     /// A low-priority alert near the notification area. The view model decides when it shows and
-    /// closes (it closes on its own after its delay unless the mouse is over it); the window only
-    /// follows its events and reports the mouse.
+    /// when it starts closing (on its own after its delay unless the mouse is over it); the window
+    /// follows its events, reports the mouse and tells it when it has closed.
     /// </summary>
     public partial class AlertWindow : Window
     {
@@ -20,27 +20,25 @@ namespace Dordalor.Client.UI.WPF.View
             InitializeComponent();
             DataContext = viewModel;
             viewModel.Show += OnViewModelShow;
-            viewModel.Closed += OnViewModelClosed;
+            viewModel.StartClosing += OnViewModelStartClosing;
         }
 
         private void OnViewModelShow(object sender, EventArgs e)
         {
-            Dispatcher.BeginInvoke(new Action(() =>
-            {
-                Show();
-                viewModel.OnShow();
-            }));
+            Dispatcher.BeginInvoke(new Action(Show));
         }
 
-        private void OnViewModelClosed(object sender, EventArgs e)
+        private void OnViewModelStartClosing(object sender, EventArgs e)
         {
             Dispatcher.BeginInvoke(new Action(Close));
         }
 
+        /// <summary>The view model learns that its alert is gone, and its manager with it.</summary>
         protected override void OnClosed(EventArgs e)
         {
             viewModel.Show -= OnViewModelShow;
-            viewModel.Closed -= OnViewModelClosed;
+            viewModel.StartClosing -= OnViewModelStartClosing;
+            viewModel.OnClosed();
             base.OnClosed(e);
         }
 
