@@ -22,6 +22,8 @@ using ClientTitleMessages = Dordalor.Client.Resources.TitleMessages;
 
 namespace Dordalor.Client.UI.WPF
 {
+    using Application = System.Windows.Application;
+
     /// <summary>
     /// Provides UI side integration of shell extension.
     /// </summary>
@@ -179,7 +181,7 @@ namespace Dordalor.Client.UI.WPF
                                                   {
                                                       log.Warn(string.Format("Can not unmap {0}", path), cantunmapException);
 
-                                                      uiLocator.ShowCanNotUnmapSyncPointAlertWindow(cantunmapException.UserFiendlyMessage, cantunmapException.Reason);
+                                                      uiLocator.ShowCanNotUnmapSyncPointAlertWindow(cantunmapException.Reason.GetUserFiendlyMessage(cantunmapException.SyncPoint), cantunmapException.Reason);
                                                   }
                                                   catch (Exception e)
                                                   {
@@ -394,20 +396,20 @@ namespace Dordalor.Client.UI.WPF
                                     // every other result proceeds to build the URL.
                                     switch (canOpenFileInOfficeOnlineResult)
                                     {
-                                        case CanOpenFileInOfficeOnlineResult.FileNotInSyncRoot:
+                                        case CanOpenFileInOfficeOnlineResult.FileNotSynced:
                                             uiLocator.ShowMessageWindow(ClientMessages.OpenFileInOfficeOnline_FileUnsyncedMessage, ClientTitleMessages.OpenFileInOfficeOnline_Info_Title);
                                             return;
-                                        case CanOpenFileInOfficeOnlineResult.FileModified:
+                                        case CanOpenFileInOfficeOnlineResult.FileHasUnsavedEdits:
                                             uiLocator.ShowMessageWindow(ClientMessages.OpenFileInOfficeOnline_FileHasUnsavedEditsMessage, ClientTitleMessages.OpenFileInOfficeOnline_Info_Title);
                                             return;
                                     }
 
                                     var url = uiLocator.SyncService.GetOpenFileInOfficeOnlineUrl(args.Path, args.Action, args.FileLockCase);
 
-                                    // For desktop editing the file is closed in Office first, via
-                                    // its reload URL, before the URL is launched.
+                                    // For desktop editing the file is closed in Office first, before
+                                    // the URL is launched.
                                     if (args.Action == WopiOpenFileAction.EditViaDesktopApplication)
-                                        uiLocator.SyncService.CloseFileInOffice(args.Path, closeViaReloadUrl: true);
+                                        uiLocator.SyncService.CloseFileInOffice(args.Path, closeAppIfNoOpenFiles: true);
 
                                     uiLocator.Launcher.LaunchUrl(url);
                                 }

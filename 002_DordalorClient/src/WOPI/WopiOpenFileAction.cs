@@ -4,6 +4,8 @@ namespace Dordalor.Client.WOPI
   {
     OpenAppTab,
     OpenRightClickTopLevel,
-    OpenRightClickSubMenu
+    OpenRightClickSubMenu,
+    /// <summary>Editing in the desktop application: ExplorerIntegration closes the file in Office first.</summary>
+    EditViaDesktopApplication
   }
 }

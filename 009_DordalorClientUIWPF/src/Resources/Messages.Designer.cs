@@ -115,6 +115,7 @@ namespace Dordalor.Client.UI.WPF.Resources {
         public static string ManageFolders_StorageVaultUnknown => ResourceManager.GetString("ManageFolders_StorageVaultUnknown", Culture);
         public static string ManageFolders_StorageVaultUnknownTitle => ResourceManager.GetString("ManageFolders_StorageVaultUnknownTitle", Culture);
         public static string ManageFolders_UnmapConfirmationMessage => ResourceManager.GetString("ManageFolders_UnmapConfirmationMessage", Culture);
+        public static string MappingUnmappingErrorMessageFormat => ResourceManager.GetString("MappingUnmappingErrorMessageFormat", Culture);
         public static string MappingUnmappingErrorTitle => ResourceManager.GetString("MappingUnmappingErrorTitle", Culture);
         public static string MessageBoxTitle_UpgradeFailure => ResourceManager.GetString("MessageBoxTitle_UpgradeFailure", Culture);
         public static string MigrateNestedSyncPoints_Error => ResourceManager.GetString("MigrateNestedSyncPoints_Error", Culture);
