@@ -13,6 +13,7 @@ using Dordalor.Client.UI.WPF;
 using Dordalor.Client.UI.WPF.Handlers;
 using Dordalor.Client.UI.WPF.Resources;
 using Dordalor.Client.UI.WPF.ViewModel;
+using Dordalor.Client.UI.WPF.ViewModel.FileLocking;
 using Dordalor.Client.UI.WPF.ViewModel.InUse;
 using Dordalor.Client.WOPI;
 using Retlang.Fibers;
@@ -191,6 +192,28 @@ namespace Dordalor.Tests.UI
             var notSynced = new NoLockContentViewModel(this.uiLocator, InUseState.Syncing, this.local, false, FileLockTriggeringAction.UserRequested);
             notSynced.Initialize();
             Assert.False(notSynced.LockCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public void TheLockDialogLocksForTheChosenIntervalAndALockHeldElsewhereClosesIt()
+        {
+            var closed = new System.Threading.SemaphoreSlim(0);
+            var path = File.CalculateOriginalPath();
+            this.syncService.On("GetTransferInformation", a => new TransferInformation(false, false, false, false, true, true, false, false, false, false, new TransferItem[0], 0, 0, 0, 0, new TransferItem[0], 0, 0, 0, 0, 0, 0, 0, false, false));
+            var dialog = new LockFileDialogViewModel(this.uiLocator, path, FileLockTriggeringAction.WinClientShellMenu);
+            dialog.CloseRequested += () => closed.Release();
+            dialog.SelectedInterval = dialog.Intervals.Last();
+
+            dialog.LockFileCommand.Execute(null);
+            Assert.True(closed.Wait(TimeSpan.FromSeconds(10)));
+            Assert.Equal(new object[] { path, TimeSpan.FromHours(2), FileLockTriggeringAction.WinClientShellMenu }, this.syncService.CallsTo("LockFile").Single());
+
+            // Someone else locked it first: the cached lock closes the dialog without an error.
+            this.syncService.On("LockFile", a => throw FileLockException.ConstructException(FileLockOperation.LockFile, File, CanChangeFileLock.LockedByOtherDevice))
+                .On("TryGetCachedFileLock", a => { a[1] = new FileLock(Now, Now.AddMinutes(20), Guid.NewGuid(), Guid.NewGuid()); return true; });
+            dialog.LockFileCommand.Execute(null);
+            Assert.True(closed.Wait(TimeSpan.FromSeconds(10)));
+            Assert.True(string.IsNullOrEmpty(dialog.ErrorMessage));
         }
     }
 }
