@@ -14,6 +14,7 @@ using Dordalor.Client.UI.WPF.ViewModel.InUse;
 using System;
 using Dordalor.Client.Rest;
 using System.Security;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.UI.WPF
 {
@@ -67,7 +68,7 @@ namespace Dordalor.Client.UI.WPF
             uiLocator.CreateManageBandwidthWindow = () => new ManageBandwidthWindow(new ManageBandwidthViewModel(uiLocator));
             uiLocator.CreateInUsePopupView = () => new InUsePopupView(uiLocator);
             uiLocator.CreateInUsePopupViewModel =
-                (syncPath => new InUsePopupViewModel(uiLocator, serviceLocator.Threading.CreateNewFiber, syncPath));
+                (syncPath => new InUsePopupViewModel(serviceLocator, uiLocator, syncPath));
             
             // Repeats the assignment above with the same value.
             uiLocator.ShowManageFolderWindow = manageFoldersPresenter.ShowWindow;

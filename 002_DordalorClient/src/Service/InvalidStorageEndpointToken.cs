@@ -1,0 +1,16 @@
+using System;
+
+namespace Dordalor.Client.Service
+{
+    /// <summary>
+    /// The storage endpoint refused its token: the service-layer form of
+    /// StorageEndpointWebServicesClient.InvalidStorageEndpointToken, into which the UI's share-link
+    /// call (009 Module) rewraps it. Written for issue 8 from that caller.
+    /// </summary>
+    public class InvalidStorageEndpointToken : Exception
+    {
+        public InvalidStorageEndpointToken(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+    }
+}
