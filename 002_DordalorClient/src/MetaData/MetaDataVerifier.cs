@@ -188,9 +188,9 @@ namespace Dordalor.Client.MetaData
                         addedFolders.Add(subFolder = modifier.CreateFolderRecord(syncPoint, syncPath, cloudFolder.FolderId, ActiveState.True,
                             SyncDirState.AddedInCloud, null, null, serviceLocator.GetUtcNow()));
                     }
-                    else if (subFolder.CloudFolderId != cloudFolder.FolderId)
+                    else if (subFolder.CloudFolderId != cloudFolder.FolderId || !subFolder.IsActive)
                     {
-                        subFolder = modifier.UpdateRecord(subFolder.SetCloudFolderId(cloudFolder.FolderId));
+                        subFolder = modifier.UpdateRecord(subFolder.Set(cloudFolderId: cloudFolder.FolderId, active: ActiveState.True));
                     }
                     seen.Add(subFolder.FileSystemFileId);
                 }
@@ -232,17 +232,18 @@ namespace Dordalor.Client.MetaData
         }
 
         /// <summary>
-        /// Takes the cloud's fields when the cloud's file or version differs or a missing hash has
-        /// come, then the policy status. True when the file changed.
+        /// Takes the cloud's fields when the cloud's file or version differs, a missing hash has come
+        /// or the cloud lists an inactive file again (restored), then the policy status. True when
+        /// the file changed.
         /// </summary>
         private bool UpdateFromCloud(SyncPoint syncPoint, ref TrackedFile trackedFile, File restFile)
         {
             var cloudHash = Sha256Hash.FromStringToNullable(restFile.Hash);
             var changed = trackedFile.CloudFileId != restFile.FileId || trackedFile.CloudVersionId != restFile.LatestVersionId
-                || (trackedFile.IsCloudHashNeeded && cloudHash != null);
+                || (trackedFile.IsCloudHashNeeded && cloudHash != null) || !trackedFile.IsActive;
             if (changed)
             {
-                trackedFile = trackedFile.Set(cloudFileId: restFile.FileId, cloudVersionId: restFile.LatestVersionId, cloudLength: restFile.Length,
+                trackedFile = trackedFile.Set(active: ActiveState.True, cloudFileId: restFile.FileId, cloudVersionId: restFile.LatestVersionId, cloudLength: restFile.Length,
                     cloudHash: cloudHash, cloudLastWriteTimeUtc: new FileNeeded(restFile).LastWriteTimeUtc,
                     cantChangeReason: cloudHash == null ? CantChangeReason.CloudHashMissing : trackedFile.IsCloudHashNeeded ? null : trackedFile.CantChangeReason);
             }

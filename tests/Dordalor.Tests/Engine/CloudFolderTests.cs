@@ -13,6 +13,7 @@ using Dordalor.Client.Drive;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.IO;
 using Dordalor.Client.MetaData;
+using Dordalor.Client.Rest.DAS;
 using Dordalor.Client.Scan;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
@@ -198,6 +199,42 @@ namespace Dordalor.Tests.Engine
             Assert.Equal(ActiveState.False, TrackedFile("a.txt").Active);
             Assert.Equal(9, TrackedFile("docs/b.txt").CloudVersionId);
             Assert.True(TrackedFolder("docs").IsActive);
+
+            // Restored in the cloud, a.txt is active again.
+            this.cloud.Files[120] = new[] { CloudFile(501, "a.txt", 7) };
+            this.serviceLocator.Cache.SyncDataCache.ModifySyncData(m =>
+                this.serviceLocator.MetaData.MetaDataVerifierController.Recover(MetaDataRecoveryReason.FolderRestored, TrackedFolder(""), m));
+            Pump(() => TrackedFolder("").MetaDataRecoveryReason == null);
+            Assert.True(TrackedFile("a.txt").IsActive);
+        }
+
+        [Fact]
+        public void TheSyncPointsDlpPolicyHoldsBackWhatTheScanFoundOrHasNotClassifiedYet()
+        {
+            this.syncPoint.DlpSettings.Enabled = true;
+            this.syncPoint.DlpSettings.AccessViaFolder = new PolicyRestriction { Restricted = PolicyReaction.Disallow, Unclassified = PolicyReaction.Disallow };
+            Func<long, string, DasScanResultType, RestFile> scanned = (id, name, result) =>
+            {
+                var file = CloudFile(id, name, 1);
+                file.DasScanResults = new[] { new SyncScanResult { DasTypeId = DasType.DLP, DasScanResultType = result } };
+                return file;
+            };
+            this.cloud.Files[120] = new[] { scanned(501, "secret.txt", DasScanResultType.Sensitive), scanned(502, "new.txt", DasScanResultType.Unclassified),
+                scanned(503, "plain.txt", DasScanResultType.Insensitive) };
+
+            Map(known: true);
+            Pump(() => TrackedFolder("").MetaDataRecoveryReason == null);
+
+            Assert.Equal(CantChangeReason.DLPProhibited, TrackedFile("secret.txt").CantChangeReason);
+            Assert.Equal(CantChangeReason.InDLPScanQueue, TrackedFile("new.txt").CantChangeReason);
+            Assert.Null(TrackedFile("plain.txt").CantChangeReason);
+
+            // Once classified as not sensitive, new.txt is no longer held.
+            this.cloud.Files[120][1] = scanned(502, "new.txt", DasScanResultType.Insensitive);
+            this.serviceLocator.Cache.SyncDataCache.ModifySyncData(m =>
+                this.serviceLocator.MetaData.MetaDataVerifierController.Recover(MetaDataRecoveryReason.MetadataError, TrackedFolder(""), m));
+            Pump(() => TrackedFolder("").MetaDataRecoveryReason == null);
+            Assert.Null(TrackedFile("new.txt").CantChangeReason);
         }
 
         [Fact]
