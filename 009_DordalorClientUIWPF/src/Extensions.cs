@@ -24,6 +24,11 @@ namespace Dordalor.Client.UI.WPF
             action?.Invoke();
         }
 
+        public static void SafeCall(this System.EventHandler eventHandler, object sender, System.EventArgs e)
+        {
+            eventHandler?.Invoke(sender, e);
+        }
+
 
 		/// <summary>
 		/// Add a menu-item

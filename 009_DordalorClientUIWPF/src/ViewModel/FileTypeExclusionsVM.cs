@@ -12,13 +12,15 @@ namespace Dordalor.Client.UI.WPF.ViewModel
     using log4net;
 
     using Dordalor.Client.Exclude;
+    using Dordalor.Client.Service;
+    using Dordalor.Client.UI.WPF.Framework;
     using Dordalor.Client.UI.WPF.Helpers;
     using Dordalor.Client.UI.WPF.Model;
     using Dordalor.Client.UI.WPF.Resources;
 
     #endregion
 
-    public class FileTypeExclusionsVM : MonitorStateViewModel, IFileTypeExclusionsVM, IDisposable
+    public class FileTypeExclusionsViewModel : MonitorStateViewModel, IFileTypeExclusionsViewModel, IDisposable
     {
         #region Private Fields
 
@@ -26,7 +28,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
         private readonly UILocator uiLocator;
 
-        private static ILog log = LogManager.GetLogger(typeof(FileTypeExclusionsVM));
+        private static ILog log = LogManager.GetLogger(typeof(FileTypeExclusionsViewModel));
 
         private string errorMessage;
 
@@ -47,7 +49,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
         #region Constructors and Destructors
 
-        public FileTypeExclusionsVM(UILocator uiLocator)
+        public FileTypeExclusionsViewModel(UILocator uiLocator)
             : base(uiLocator)
         {
             this.uiLocator = uiLocator;
@@ -65,7 +67,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             }
         }
 
-        public FileTypeExclusionsVM()
+        public FileTypeExclusionsViewModel()
         {
         }
 
@@ -76,7 +78,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         private void ExclusionAdded(FileTypeExclusion fileTypeExclusion)
         {
             FileTypeExclusionModel existingFileTypeExclusion;
-            int indexOf = this.FindExclusionOrInsertionIndex(fileTypeExclusion.ComparisonExtension, fileTypeExclusion.Mandatory, out existingFileTypeExclusion);
+            int indexOf = this.FindExclusionOrInsertionIndex(fileTypeExclusion.Extension, fileTypeExclusion.Mandatory, out existingFileTypeExclusion);
 
             // remove the existing exclusion first
             if (null != existingFileTypeExclusion)
@@ -321,7 +323,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 try
                 {
                     // extension is of type .blah
-                    this.uiLocator.SyncService.Exclude(ExclusionType.UserFileTypeExclusion, "." + fileTypeExclusionModel.Extension);
+                    this.uiLocator.SyncService.Exclude(ExclusionType.FilesOfSameType, "." + fileTypeExclusionModel.Extension);
                 }
                 catch (Exception exp)
                 {
