@@ -162,6 +162,7 @@ namespace Dordalor.Client.UI.WPF.Resources {
         public static string SetupConfiguration_FolderLocationInsideSpecialSyncPointPath => ResourceManager.GetString("SetupConfiguration_FolderLocationInsideSpecialSyncPointPath", Culture);
         public static string SetupConfiguration_FolderLocationInvalid => ResourceManager.GetString("SetupConfiguration_FolderLocationInvalid", Culture);
         public static string SetupConfiguration_MachineNameInvalid => ResourceManager.GetString("SetupConfiguration_MachineNameInvalid", Culture);
+        public static string Settings_UnlinkAccountWarning => ResourceManager.GetString("Settings_UnlinkAccountWarning", Culture);
         public static string SetupLogin_EmailInvalid => ResourceManager.GetString("SetupLogin_EmailInvalid", Culture);
         public static string SetupLogin_InvalidCredentials => ResourceManager.GetString("SetupLogin_InvalidCredentials", Culture);
         public static string SetupLogin_PasswordEmpty => ResourceManager.GetString("SetupLogin_PasswordEmpty", Culture);

@@ -333,7 +333,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Setup
             AddCustomDataError(GetLoginErrorMessage(e));
         }
 
-        private static string GetLoginErrorMessage(Exception e)
+        internal static string GetLoginErrorMessage(Exception e)
         {
             if (e is LoginException)
             {
