@@ -10,7 +10,6 @@ namespace Dordalor.Tests.UI
     /// <summary>
     /// The sync-status list's filter as SyncStatusPresenter keeps it: the reasons the policy
     /// hides, the user's choice saved in the user settings on closing and restored on opening.
-    /// (The view model itself holds a UILocator, which needs WPF and does not load under Mono.)
     /// </summary>
     public class SyncStatusFilterTests
     {
