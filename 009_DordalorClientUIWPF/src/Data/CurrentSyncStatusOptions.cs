@@ -86,6 +86,7 @@ namespace Dordalor.Client.UI.WPF.Data
             foreach (var reason in reasons)
             {
                 ReasonsSelectionStates[new ReasonKey(operation, reason)] = false;
+                policyHiddenReasons.Add(new ReasonKey(operation, reason));
             }
         }
 
@@ -104,7 +105,8 @@ namespace Dordalor.Client.UI.WPF.Data
             {
                 foreach (var kvp in GetDefault().ReasonsSelectionStates)
                 {
-                    ReasonsSelectionStates[kvp.Key] = kvp.Value;
+                    // A reason the policy hides stays unselected whatever was saved before.
+                    ReasonsSelectionStates[kvp.Key] = kvp.Value && !policyHiddenReasons.Contains(kvp.Key);
                 }
 
                 foreach (var unselectedReason in settings.UnselectedReasons)
@@ -135,6 +137,8 @@ namespace Dordalor.Client.UI.WPF.Data
         public IEnumerable<SyncStatusItemTypeFilter> SelectedTypes { get; set; }
         public SyncStatusItemOperationFilter SelectedOperation { get; set; }
         public IDictionary<ReasonKey, bool> ReasonsSelectionStates { get; } = new Dictionary<ReasonKey, bool>();
+
+        private readonly HashSet<ReasonKey> policyHiddenReasons = new HashSet<ReasonKey>();
 
         public bool Equals(SyncStatusOptions other)
         {

@@ -53,7 +53,8 @@ namespace Dordalor.Tests.UI
             right.Close += (s, e) => closed++;
             Run(right.AuthenticateWithPasswordCommand, right);
             Assert.True(right.SuccessfullyAuthenticated);
-            Assert.Equal(1, closed);
+            // The window is told to close just after the sign-in stops being in progress.
+            Assert.True(SpinWait.SpinUntil(() => closed == 1, 10000));
             Assert.Equal(vault.Id, rig.SyncService.CallsTo("ObtainAndSetStorageEndpointTokenViaPassword")[1][0]);
         }
 

@@ -63,6 +63,8 @@ namespace Dordalor.Tests.UI
             var options = Opened(saved);
             Assert.Equal(SyncStatusItemOperationFilter.DownloadAndUpload, options.SelectedOperation);
             Assert.Equal(3, System.Linq.Enumerable.Count(options.SelectedTypes));
+            // A reason the policy hid after the filter was saved stays hidden.
+            Assert.False(options.ReasonsSelectionStates[new SyncStatusOptions.ReasonKey(Download, SyncIssueReason.NetworkErrors)]);
             // The window looks up every reason the manager lists, in both directions.
             foreach (var reason in new[] { SyncIssueReason.PathTooLong, SyncIssueReason.Unanticipated, SyncIssueReason.UserModifiedFolderInReadOnlySyncPoint })
             {
