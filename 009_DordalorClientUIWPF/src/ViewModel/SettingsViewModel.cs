@@ -141,8 +141,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 return;
             }
             var machineId = serviceLocator.Settings.RegistrySettings.MachineId;
-            var unlinkingWindow = UILocator.CreateUnlinkingWindow?.Invoke();
-            unlinkingWindow?.Show();
+            var closeUnlinkingWindow = UILocator.CreateUnlinkingWindow == null ? null : ShowUnlinkingWindow();
             try
             {
                 await Task.Run(() => SyncService.UnlinkAccount());
@@ -155,10 +154,21 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             }
             finally
             {
-                unlinkingWindow?.Close();
+                closeUnlinkingWindow?.Invoke();
             }
             RequestCloseWindow?.Invoke(this, EventArgs.Empty);
             serviceLocator.Events.InvalidMachineMessage.Publish(new InvalidMachineMessage(machineId));
+        }
+
+        /// <summary>
+        /// The window is handled here alone: held across the await above it would be a field of
+        /// the unlinking's state, which the tests under Mono (WPF's types only) can't lay out.
+        /// </summary>
+        private Action ShowUnlinkingWindow()
+        {
+            var window = UILocator.CreateUnlinkingWindow();
+            window.Show();
+            return window.Close;
         }
 
         private static void Try(string failure, Action action)
