@@ -66,6 +66,9 @@ namespace Dordalor.Client.UI.WPF
             uiLocator.CreateSettingsViewModel = () => new SettingsViewModel(uiLocator, serviceLocator);
             uiLocator.CreateFileTypeExclusionsViewModel = () => new FileTypeExclusionsViewModel(uiLocator);
             uiLocator.CreateManageBandwidthWindow = () => new ManageBandwidthWindow(new ManageBandwidthViewModel(uiLocator));
+            // The in-use popup follows the system's and the locale's settings changes.
+            uiLocator.SystemSettingsManager = (SystemSettingsManager)serviceLocator.SystemSettingsManager;
+            uiLocator.SystemLocaleSettingsManager = new Dordalor.Client.Windows.SystemLocaleSettingsManager(uiLocator.SystemSettingsManager);
             uiLocator.CreateInUsePopupView = () => new InUsePopupView(uiLocator);
             uiLocator.CreateInUsePopupViewModel =
                 (syncPath => new InUsePopupViewModel(serviceLocator, uiLocator, syncPath));

@@ -277,7 +277,7 @@ namespace Dordalor.Client.Service
         /// </summary>
         public void LaunchCredentialsExpiredUrl()
         {
-            LaunchUrl("/-Manage/baz/my-computers-unlinked");
+            LaunchUrl("/-Manage/baz/my-computers-credentials-expired");
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace Dordalor.Client.Service
         /// </summary>
         public void LaunchUnlinkedUrl()
         {
-            LaunchUrl("/-Manage/baz/my-computers-credentials-expired");
+            LaunchUrl("/-Manage/baz/my-computers-unlinked");
         }
 
         /// <summary>
