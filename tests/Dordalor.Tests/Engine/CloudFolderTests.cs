@@ -50,14 +50,7 @@ namespace Dordalor.Tests.Engine
         {
             var folder = Path.Combine(this.root, "Team");
             Directory.CreateDirectory(folder);
-            var previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(this.root, "data"));
-            var sl = this.serviceLocator = new ServiceLocator { Paths = new Paths(), Platform = new Platform() };
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
-
-            var settings = new RegistrySettings();
-            sl.Settings.RegistrySettings = settings;
-            settings.Initialize(sl);
+            var sl = this.serviceLocator = EngineRig.NewLocator(this.root);
             var executor = new Executor();
             sl.Threading.CreateNewFiber = owner =>
             {
@@ -69,18 +62,7 @@ namespace Dordalor.Tests.Engine
             sl.IO.Thread = System.Threading.Thread.CurrentThread;
             sl.IO.Fiber = new StateFiberWrapper(new StubFiber(), "IO");
             sl.IO.FileSystem = new Dordalor.Client.IO.FileSystem();
-            this.connection.Open();
-            DataStore.CreateLastVersionDatabase(this.connection);
-            var dataStore = new DataStore();
-            dataStore.Initialize(sl);
-            dataStore.connection = this.connection;
-            sl.IO.DataStore = dataStore;
-            sl.Cache.SyncDataCache = new SyncDataCache();
-            sl.Cache.ConstructReadableCacheFromDatabase = (out Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFolder, long> folders, out Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFile, long> files) =>
-                new DatabaseLoaderReadableCache(sl, out folders, out files);
-            sl.Cache.ConstructSyncDataCacheModifier = (Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFolder, long> folders, Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFile, long> files,
-                System.Collections.Immutable.ImmutableDictionary<SyncPointId, long> newestEventIds, Action<IReadableCache> accept, out Action commit, out IDataStoreModifier dataStoreModifier) =>
-                new SyncDataCacheModifier(sl, folders, files, newestEventIds, accept, out commit, out dataStoreModifier);
+            EngineRig.UseDataStore(sl, this.connection);
             sl.Drive.DriveHandler = new DisabledDriveHandler();
             sl.Exclude.ExclusionSet = new ExclusionSet();
             sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
