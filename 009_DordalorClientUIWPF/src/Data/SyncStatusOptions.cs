@@ -17,7 +17,7 @@ namespace Dordalor.Client.UI.WPF.Data
         /// Reasons listed here get no entry in the defaults, so Reset, and Import when it restores
         /// defaults, never add them as selected.
         /// </summary>
-        private static readonly IImmutableSet<SyncIssueReason> UNUSED_REASONS = ImmutableHashSet.Create(SyncIssueReason.Error);
+        private static readonly IImmutableSet<SyncIssueReason> UNUSED_REASONS = ImmutableHashSet.Create(SyncIssueReason.Excluded);
 
         #region Construction
 
@@ -79,8 +79,7 @@ namespace Dordalor.Client.UI.WPF.Data
         }
 
         /// <summary>
-        /// Every reason except UNUSED_REASONS starts selected for both Synchronization and Sharing.
-        /// With five enum members, that gives 2 × 4 = 8 entries.
+        /// Every reason except UNUSED_REASONS starts selected for both Download and Upload.
         /// </summary>
         public static SyncStatusOptions GetDefault()
         {
@@ -88,18 +87,18 @@ namespace Dordalor.Client.UI.WPF.Data
                        {
                            SelectedTypes = new[]
                                            {
-                                               SyncStatusItemTypeFilter.File,
-                                               SyncStatusItemTypeFilter.Other,
-                                               SyncStatusItemTypeFilter.Folder
+                                               SyncStatusItemTypeFilter.Errors,
+                                               SyncStatusItemTypeFilter.UserExclusions,
+                                               SyncStatusItemTypeFilter.AdminExclusions
                                            },
-                           SelectedOperation = SyncStatusItemOperationFilter.Sharing
+                           SelectedOperation = SyncStatusItemOperationFilter.DownloadAndUpload
                        };
 
             foreach (var syncIssueReason in ((SyncIssueReason[])Enum.GetValues(typeof(SyncIssueReason)))
                 .Where(syncIssueReason => !UNUSED_REASONS.Contains(syncIssueReason)))
             {
-                options.ReasonsSelectionStates[new ReasonKey(SyncStatusItemOperation.Synchronization, syncIssueReason)] = true;
-                options.ReasonsSelectionStates[new ReasonKey(SyncStatusItemOperation.Sharing, syncIssueReason)] = true;
+                options.ReasonsSelectionStates[new ReasonKey(SyncStatusItemOperation.Download, syncIssueReason)] = true;
+                options.ReasonsSelectionStates[new ReasonKey(SyncStatusItemOperation.Upload, syncIssueReason)] = true;
             }
 
             return options;

@@ -51,10 +51,6 @@ namespace Dordalor.Client.UI.WPF.Presenters
                 var settings = this.uiLocator.UserSettings.SyncStatusSettings;
                 var syncStatusManager = this.serviceLocator.SyncStatus.SyncStatusManager;
 
-                // check if downloads/uploads are excluded by policy
-                this.syncStatusOptions.ApplyPolicy(SyncStatusItemOperation.Download, syncStatusManager.DownloadSyncIssueTypeExcluded);
-                this.syncStatusOptions.ApplyPolicy(SyncStatusItemOperation.Upload, syncStatusManager.UploadSyncIssueTypeExcluded);
-
                 if (settings != null)
                     this.syncStatusOptions.Import(settings);
                 else
@@ -64,6 +60,11 @@ namespace Dordalor.Client.UI.WPF.Presenters
                     settings = new SyncStatusSettings();
                     this.syncStatusOptions.Export(settings);
                 }
+
+                // check if downloads/uploads are excluded by policy; after Import, which turns
+                // the saved reasons back on (SyncStatusOptions.ApplyPolicy)
+                this.syncStatusOptions.ApplyPolicy(SyncStatusItemOperation.Download, syncStatusManager.DownloadSyncIssueTypeExcluded);
+                this.syncStatusOptions.ApplyPolicy(SyncStatusItemOperation.Upload, syncStatusManager.UploadSyncIssueTypeExcluded);
 
                 syncStatusWindow = new SyncStatusView {
                     DataContext = new SyncStatusViewModel(this.uiLocator, this.serviceLocator.SyncStatus.SyncStatusManager, this.serviceLocator.Settings.RegistrySettings, this.syncStatusOptions)

@@ -18,9 +18,9 @@ namespace Dordalor.Tests.UI
         private static SyncStatusOptions Opened(SyncStatusSettings saved)
         {
             var options = SyncStatusOptions.GetDefault();
-            options.ApplyPolicy(Download, HiddenByPolicy);
             if (saved != null)
                 options.Import(saved);
+            options.ApplyPolicy(Download, HiddenByPolicy);
             return options;
         }
 
