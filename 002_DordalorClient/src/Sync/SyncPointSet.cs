@@ -179,11 +179,10 @@ namespace Dordalor.Client.Sync
             channels.SyncPointModifying.Publish(original);
             var rootFolder = RootFolder(original);
             Store(updatedSyncPoint);
-            long newestEventId;
             if (!original.State.IsMappedOrImplicitlyMapped() && updatedSyncPoint.State.IsMappedOrImplicitlyMapped())
             {
                 var cache = this.serviceLocator.Cache.SyncDataCache;
-                AddRootFolder(updatedSyncPoint, cache != null && cache.TryGetNewestEventId(updatedSyncPoint.Id, out newestEventId) ? newestEventId : 0, false);
+                AddRootFolder(updatedSyncPoint, cache != null && cache.TryGetNewestEventId(updatedSyncPoint.Id, out var newestEventId) ? newestEventId : 0, false);
             }
 
             if (!original.State.IsMapped() && updatedSyncPoint.State.IsMapped())
