@@ -88,7 +88,7 @@ namespace Dordalor.Client.Sync
         /// </summary>
         public void GetSyncPoints(int regionalOrchestrationLayerId)
         {
-            var result = this.serviceLocator.Sync.Session.GetSyncPoints(regionalOrchestrationLayerId, false, true, true, true, null);
+            var result = this.serviceLocator.Sync.Session.GetSyncPoints(regionalOrchestrationLayerId, false, true, true, true, (Rest.SyncPointType[])Enum.GetValues(typeof(Rest.SyncPointType)));
             if (result == null || result.SyncPoints == null)
             {
                 return;
