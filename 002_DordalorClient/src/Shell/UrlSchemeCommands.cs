@@ -16,8 +16,8 @@ namespace Dordalor.Client.Shell
 
         public static byte[] CreateSyncPointBrowseCommandContent(Sync.SyncPointId syncPointId)
         {
-            // The result has the form syncp:browse/<RegionalOrchestrationLayerId>/<Id>.
-            return CreateUrlCommandContent($"{SCHEME_NAME}:{SYNCPOINT_BROWSE_COMMAND}/{syncPointId.RegionalOrchestrationLayerId}/{syncPointId.Id}");
+            // The result has the form syncp://browse/<RegionalOrchestrationLayerId>/<Id>/.
+            return CreateUrlCommandContent($"{SCHEME_NAME}://{SYNCPOINT_BROWSE_COMMAND}/{syncPointId.RegionalOrchestrationLayerId}/{syncPointId.Id}/");
         }
 
         private static byte[] CreateUrlCommandContent(string commandUrl)

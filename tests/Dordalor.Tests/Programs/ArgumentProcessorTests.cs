@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Text;
 using System.Threading;
 using Dordalor.Client;
 using Dordalor.Client.App;
 using Dordalor.Client.Service;
 using Dordalor.Client.Service.Thrift;
+using Dordalor.Client.Shell;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
 using Retlang.Fibers;
@@ -48,10 +51,17 @@ namespace Dordalor.Tests.Programs
             this.listener.Dispose();
         }
 
+        /// <summary>
+        /// The link the client writes into the drive for a sync point not mapped here; the shell
+        /// hands its URL to a second start of the program.
+        /// </summary>
         [Fact]
-        public void ABrowseLinkOpensTheSyncPointOnline()
+        public void TheDriveLinkOfASyncPointOpensItOnline()
         {
-            Assert.True(ArgumentProcessor.TryProcessCommandArguments(new[] { "syncp://browse/3/42" }));
+            var content = Encoding.Default.GetString(UrlSchemeCommands.CreateSyncPointBrowseCommandContent(new SyncPointId(42, 3)));
+            var url = content.Split(new[] { "\r\n" }, StringSplitOptions.None).Single(line => line.StartsWith("URL=")).Substring(4);
+
+            Assert.True(ArgumentProcessor.TryProcessCommandArguments(new[] { url }));
 
             Assert.True(this.syncService.Calls.TryDequeue(out var call));
             Assert.Equal("BrowseSyncPointOnlineById", call.MethodName);
