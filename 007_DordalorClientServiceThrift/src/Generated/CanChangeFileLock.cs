@@ -27,5 +27,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
     FileNotSynced = 14,
     NetworkError = 15,
     SyncPointReadonly = 16,
+    ServerCommunicationError = 17,
+    SyncPointPaused = 18,
   }
 }

@@ -15,5 +15,6 @@ namespace Dordalor.Client.Service.Thrift.Generated
     OfficeOnline = 2,
     OtherUser = 3,
     OtherApplication = 4,
+    Admin = 5,
   }
 }

@@ -15,5 +15,6 @@ namespace Dordalor.Client.Service.Thrift.Generated
     Unknown = 0,
     OverQuota = 1,
     PaymentRequired = 2,
+    InsufficientRightsForVersion = 3,
   }
 }

@@ -16,5 +16,6 @@ namespace Dordalor.Client.Service.Thrift.Generated
     OpenAppTab = 0,
     OpenRightClickTopLevel = 1,
     OpenRightClickSubMenu = 2,
+    EditViaDesktopApplication = 3,
   }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Dordalor.Client;
@@ -114,6 +115,64 @@ namespace Dordalor.Tests.Thrift
                 Assert.Equal(new[] { "/data/drafts" }, paths);
             }
             fiber.Dispose();
+        }
+
+        /// <summary>
+        /// Every EnumConverter pair that 007's code calls, found in its IL, converts each member of
+        /// its source enum: a member without a counterpart of the same name makes the pair's static
+        /// constructor throw, and with it every call and event that converts that enum.
+        /// </summary>
+        [Fact]
+        public void EachEnumConvertedOverThriftHasEveryMemberOnTheOtherSide()
+        {
+            var module = typeof(EnumConverter<,>).Module;
+            var pairs = new HashSet<Type>();
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            foreach (var type in module.GetTypes())
+            {
+                foreach (var method in type.GetMethods(all).Cast<MethodBase>().Concat(type.GetConstructors(all)))
+                {
+                    var il = method.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+                    for (var i = 0; i + 4 < il.Length; i++)
+                    {
+                        // call <member reference>
+                        if (il[i] == 0x28 && il[i + 4] == 0x0A)
+                        {
+                            try
+                            {
+                                var callee = module.ResolveMethod(BitConverter.ToInt32(il, i + 1));
+                                if (callee.DeclaringType.IsGenericType && callee.DeclaringType.GetGenericTypeDefinition() == typeof(EnumConverter<,>))
+                                {
+                                    pairs.Add(callee.DeclaringType);
+                                }
+                            }
+                            catch (ArgumentException)
+                            {
+                                // Bytes that only look like a call.
+                            }
+                        }
+                    }
+                }
+            }
+
+            Assert.Contains(typeof(EnumConverter<CanChangeFileLock, Dordalor.Client.Service.Thrift.Generated.CanChangeFileLock>), pairs);
+            var unmatched = new List<string>();
+            foreach (var pair in pairs)
+            {
+                foreach (var value in Enum.GetValues(pair.GetGenericArguments()[0]))
+                {
+                    try
+                    {
+                        pair.GetMethod("Convert").Invoke(null, new[] { value });
+                    }
+                    catch (TargetInvocationException e)
+                    {
+                        unmatched.Add(e.InnerException.InnerException?.Message ?? e.InnerException.Message);
+                        break;
+                    }
+                }
+            }
+            Assert.Empty(unmatched);
         }
 
         /// <summary>
