@@ -13,7 +13,7 @@ namespace Dordalor.Client.IRM {
         private log4net.ILog log;
         private readonly ServiceLocator serviceLocator;
         private readonly Dordalor.Client.UI.WPF.UILocator uiLocator;
-        private readonly Dordalor.Client.UI.WPF.ViewModel.IRegisterVM registerVM;
+        private readonly Dordalor.Client.UI.WPF.ViewModel.Setup.ISetupViewModel registerVM;
         private Dordalor.Client.UI.WPF.ViewModel.RegistrationStep currentStep;
         private Dordalor.Client.UI.WPF.ViewModel.RegistrationStep initialStep;
         private bool alreadyInstalled;
@@ -29,25 +29,26 @@ namespace Dordalor.Client.IRM {
             this.initialStep = initialStep;
             this.serviceLocator = serviceLocator;
             this.uiLocator = uiLocator;
-            this.registerVM = new RegisterVM(serviceLocator, uiLocator);
+            this.registerVM = new Dordalor.Client.UI.WPF.ViewModel.Setup.SetupViewModel(serviceLocator, uiLocator, false, initialStep);
             this.alreadyInstalled = false;
 
             // check if already installed and autoassign to a step in that case
-            string token = this.serviceLocator.Settings.MachineToken;
+            var token = this.serviceLocator.Settings.RegistrySettings.MachineToken;
             // A stored machine token that the service still accepts means this computer is already
-            // registered, so setup jumps straight to Summary and closes.
+            // registered, so setup jumps straight to Done and closes.
             try
             {
-                if (token != null && token != String.Empty)
+                if (token != null && token.Length != 0)
                 {
                     // The result is not used; the call only checks whether the token is still
                     // valid.
-                    this.serviceLocator.Sync.WebServicesClient.GetTokens(token, this.serviceLocator.DomainInfo.DomainName, null);
+                    this.serviceLocator.Sync.WebServicesClient.GetTokens(this.serviceLocator.Sync.RegionalOrchestrationLayerSet.HomeRegionalOrchestrationLayer.Id, token, this.serviceLocator.DomainInfo.DomainName, null);
                     alreadyInstalled = true;
-                    this.initialStep = Dordalor.Client.UI.WPF.ViewModel.RegistrationStep.Summary;
+                    this.initialStep = Dordalor.Client.UI.WPF.ViewModel.RegistrationStep.Done;
                 }
             } catch(Exception e) {
-                var webex = e as System.Net.WebException;
+                // The client hands HTTP failures on as a WebErrorException around the WebException.
+                var webex = e as System.Net.WebException ?? e.InnerException as System.Net.WebException;
                 if (webex != null)
                 {
                     var resp = webex.Response as System.Net.HttpWebResponse;
@@ -57,7 +58,7 @@ namespace Dordalor.Client.IRM {
                         // failure keeps the settings and starts at the requested step.
                         if (resp.StatusCode == (System.Net.HttpStatusCode)420)
                         {
-                            this.serviceLocator.Settings.Reset();
+                            this.serviceLocator.Settings.RegistrySettings.Reset();
                         }
                     }
                 }
@@ -73,7 +74,7 @@ namespace Dordalor.Client.IRM {
 
         void ProcessState(object sender, EventArgs<Dordalor.Client.UI.WPF.ViewModel.RegistrationStep> e)
         {
-            // Sets a default title; the Login and MachineConfiguration cases then replace it with
+            // Sets a default title; the Login and MapMachine cases then replace it with
             // their own.
             this.Title = Dordalor.Client.UI.WPF.Resources.Messages.WindowTitle_Install;
             this.currentStep = e.Item;
@@ -85,23 +86,32 @@ namespace Dordalor.Client.IRM {
                     this.Title = Dordalor.Client.UI.WPF.Resources.Messages.WindowTitle_Install_Login;
                     this.Topmost = false;
                     break;
-                case Dordalor.Client.UI.WPF.ViewModel.RegistrationStep.MachineConfiguration:
+                case Dordalor.Client.UI.WPF.ViewModel.RegistrationStep.MapMachine:
                     Dordalor.Client.UI.WPF.View.Setup.MachineMappingPage mapping = new Dordalor.Client.UI.WPF.View.Setup.MachineMappingPage(registerVM);
                     SetupFrame.Navigate(mapping);
                     this.Title = Dordalor.Client.UI.WPF.Resources.Messages.WindowTitle_Install_Configuration;
                     break;
-                case Dordalor.Client.UI.WPF.ViewModel.RegistrationStep.Summary:
+                case Dordalor.Client.UI.WPF.ViewModel.RegistrationStep.Done:
                     // A computer that was already registered keeps its stored installation type;
-                    // only a fresh registration is recorded as Manual.
+                    // only a fresh registration is recorded as the IRM edition's.
                     if (!alreadyInstalled)
                     {
-                        serviceLocator.Settings.InstallationType = Dordalor.Client.InstallType.Manual;
+                        serviceLocator.Settings.RegistrySettings.InstallationType = Dordalor.Client.InstallType.InstallIRM;
                     }
-                    // Reaching Summary finishes setup, so the window closes and the Closed handler
+                    // Reaching Done finishes setup, so the window closes and the Closed handler
                     // disposes the view model.
                     this.Close();
                     break;
+                // The folders to sync and the tutorial.
+                default:
+                    SetupFrame.Navigate(Dordalor.Client.UI.WPF.Windows.SetupWindowsManager.CreateSetupPage(e.Item, registerVM));
+                    break;
             }
+        }
+
+        private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            registerVM.HandleClosingWindow(e);
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)

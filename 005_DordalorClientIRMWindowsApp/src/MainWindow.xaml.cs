@@ -5,6 +5,8 @@ using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
 using Dordalor.Client.UI.WPF;
 using System.Windows.Threading;
+using System.Threading;
+using Dordalor.Client.UI.WPF.UserSettings;
 using Dordalor.Client.UI.WPF.ViewModel;
 using Dordalor.Client.UI.WPF.View.Setup;
 using Dordalor.Client.Windows;
@@ -34,24 +36,8 @@ namespace Dordalor.Client.IRM.WindowsApp
             this.Hide();
 			// instantiate new service locator
 			var serviceLocator = new ServiceLocator();
-			serviceLocator.DomainInfo = new DomainInfo();
-			serviceLocator.Sync.WebServicesClient = new Dordalor.Client.Sync.WebServicesClient();
-			serviceLocator.ServerUrls = new ServerUrls();
-			serviceLocator.Application = new Dordalor.Client.Application();
-			// Wraps the client assigned above, so that assignment must come first.
-			serviceLocator.Sync.WebServicesClient = new Dordalor.Client.WebServicesClient(serviceLocator.Sync.WebServicesClient);
-
-			var executor = serviceLocator.Threading.Executor = new Executor();
-			// Each fiber shares the one executor and is started before return, so callers can
-			// enqueue at once.
-			serviceLocator.Threading.CreateNewFiber = owner => {
-				var fiber = new PoolFiber(executor);
-				fiber.Start();
-				return fiber;
-			};
-			serviceLocator.Settings.RegistrySettings = new RegistrySettings();
-            serviceLocator.Paths = new Dordalor.Client.Paths();
-            serviceLocator.Platform = new Dordalor.Client.Platform();
+			serviceLocator.Settings.UserSettings = new UserXmlSettings();
+			new Dordalor.Client.Module().Load(serviceLocator);
 			var uiLocator = new Dordalor.Client.UI.WPF.UILocator();
 			uiLocator.CreateSsoViewModel = tryLoginSilently => {
 				return new SsoViewModel(uiLocator, tryLoginSilently);
@@ -59,16 +45,19 @@ namespace Dordalor.Client.IRM.WindowsApp
 			uiLocator.CreateSSODialog = (ISsoViewModel ssoVM, string title) => {
 				return new SSOWindow(ssoVM, title);
 			};
+			uiLocator.RunInBackground = action => ThreadPool.QueueUserWorkItem(_ => serviceLocator.Threading.Executor.Execute(action));
+			uiLocator.Launcher = new Launcher();
 
 			uiLocator.UISettings = new UISettings(serviceLocator.Settings.RegistrySettings);
 			var startupSequence = new StartupSequence(serviceLocator);
 			uiLocator.Events = startupSequence.Events;
-			uiLocator.SyncService = startupSequence.SyncService;
 			// UI fiber work runs on this window's dispatcher thread.
 			uiLocator.Fiber = new BaseFiber(new DispatcherAdapter(this.Dispatcher),
 				serviceLocator.Threading.Executor);
 			uiLocator.Fiber.Start();
-			serviceLocator.Initialize();
+			// Creates the sync service, which the setup's view model calls.
+			startupSequence.StartInternalService();
+			uiLocator.SyncService = startupSequence.SyncService;
 			uiLocator.UIPlatform = new UIPlatform(serviceLocator.Platform, serviceLocator.Paths);
 
 			var setupWindow = new SetupWindow(serviceLocator, uiLocator);
