@@ -165,10 +165,12 @@ namespace Dordalor.Client
 
             // Upgrade
             serviceLocator.Upgrade.UpgradeTracker = new UpgradeTracker();
+            serviceLocator.Upgrade.SyncPointStateXmlUpgrade = new SyncPointStateXmlUpgrade();
             serviceLocator.Upgrade.StorageEndPointSetUpgrade = new StorageEndPointSetUpgrade();
             serviceLocator.Upgrade.QuotaSetUpgrade = new QuotaSetUpgrade();
             serviceLocator.Upgrade.SetCantUpload = new SetCantUpload();
             serviceLocator.Upgrade.BandwidthControlSettingsUpgrade = new BandwidthControlSettingsUpgrade(settings);
+            serviceLocator.Upgrade.UpgradeExclusionsState = new UpgradeExclusionsState();
             serviceLocator.Upgrade.PlatformSpecificUpgraders.Add(new Windows.UpgradeFromNestedSyncpoints());
 
             // Cloud events, metadata, events, certificates

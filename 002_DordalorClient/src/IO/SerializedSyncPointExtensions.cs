@@ -16,7 +16,7 @@ namespace Dordalor.Client.IO
         {
             SyncPoint nearestAncestor = null;
 
-            foreach( var sp in syncPoints.Where( sp => sp.Mapped ) )
+            foreach( var sp in syncPoints.Where( sp => Sync.SyncPointStateEx.IsMapped(sp.State) ) )
             {
                 if( syncPath.Flatten(sp => sp.ParentSyncPath).Contains( sp.SyncPath() ) )
                 {

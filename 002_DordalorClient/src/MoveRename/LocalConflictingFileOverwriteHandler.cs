@@ -48,7 +48,7 @@ namespace Dordalor.Client.MoveRename {
 				// The cloud version id is cleared along with deactivation, so the inactive record
 				// no longer claims a cloud version.
 				var deletedLocalFile = syncDataCacheModifier.UpdateRecord(trackedFile
-					.Set(activeState: ActiveState.False)
+					.Set(active: ActiveState.False)
 					.Set_CloudFields_VersionId_ToNull()
 					);
 				// Queued only after commit so the delete step never sees a deactivation that was
@@ -58,21 +58,16 @@ namespace Dordalor.Client.MoveRename {
 					new TrackedFoldersAndFiles(new TrackedItem[] { deletedLocalFile }));
 
 				// A record already at the destination is reused and given the moved file's cloud
-				// fields as its next version, so a second record is never created for the same
-				// path.
+				// fields, so a second record is never created for the same path.
 				if (syncDataCacheModifier.TryGetFile(syncPoint.Id, destinationSyncPath, out var trackedFileAtDestinationPath)) {
-					// Download sequence and file name are cleared so a download already in
-					// progress for the old next version is not continued.
 					return syncDataCacheModifier.UpdateRecord(trackedFileAtDestinationPath
 								.Set(
-									nextCloudFileId: trackedFile.CloudFileId,
-									nextCloudVersionId: trackedFile.CloudVersionId,
-									nextCloudLength: trackedFile.CloudLength,
-									nextCloudHash: trackedFile.CloudHash,
-									nextCloudLastWriteTimeUtc: trackedFile.CloudLastWriteTimeUtc,
-									nextCloudDateAddedUtc: trackedFile.CloudDateAddedUtc,
-									currentDownloadFetchSequence: (long?)null,
-									currentFileName: null)
+									cloudFileId: trackedFile.CloudFileId,
+									cloudVersionId: trackedFile.CloudVersionId,
+									cloudLength: trackedFile.CloudLength,
+									cloudHash: trackedFile.CloudHash,
+									cloudLastWriteTimeUtc: trackedFile.CloudLastWriteTimeUtc,
+									cloudDateAddedUtc: trackedFile.CloudDateAddedUtc)
 							);
 				}
 
@@ -122,7 +117,7 @@ namespace Dordalor.Client.MoveRename {
 				updateTrackedItem = true;
 
 				var deletedLocalFile = syncDataCacheModifier.UpdateRecord(trackedFile
-					.Set(activeState: ActiveState.False)
+					.Set(active: ActiveState.False)
 					.Set_CloudFields_VersionId_ToNull()
 					);
 				syncDataCacheModifier.PublishAfterCommit(
@@ -133,7 +128,7 @@ namespace Dordalor.Client.MoveRename {
 				// path, so it is blocked from syncing with the cloud.
 				if (trackedFolder.SyncDirState.IsAny(SyncDirState.Added, SyncDirState.Moved, SyncDirState.Unscanned)) {
 					trackedFolder = trackedFolder.Set(
-						cantChangeReason: CantChangeDirReason.ConflictingFile,
+						cantChangeDirReason: CantChangeDirReason.ConflictingFile,
 						syncDirState: SyncDirState.CantSyncWithCloud);
 					trackedFolder = syncDataCacheModifier.UpdateRecord(trackedFolder);
 				}

@@ -88,14 +88,12 @@ namespace Dordalor.Client.MoveRename
             List<TrackedItem> trackedItemsToDelete = new List<TrackedItem>();
             List<TrackedItem> trackedItemsToMove = new List<TrackedItem>();
 
-            // The moved folder is retired: it is made inactive and its cloud id, parent and
-            // original name are cleared. Its Id is kept, so its children can still be found by it
-            // below.
+            // The moved folder is retired: it is made inactive and its cloud id and parent are
+            // cleared. Its Id is kept, so its children can still be found by it below.
             TrackedFolder trackedFolder_Deleted = syncDataCacheModifier.UpdateRecord(trackedFolder.Set(
-                activeState: ActiveState.False,
+                active: ActiveState.False,
                 cloudFolderId: null,
-                parentFolderId: null,
-                syncPathOriginalName: null));
+                parentId: null));
 
             trackedItemsToDelete.Add(trackedFolder_Deleted);
 
@@ -126,22 +124,20 @@ namespace Dordalor.Client.MoveRename
             List<TrackedItem> trackedItemsToDelete = new List<TrackedItem>();
             List<TrackedItem> trackedItemsToDownload = new List<TrackedItem>();
 
-            // Unlike the directory case, this also resets the state and clears cloudDateAdded. The
-            // folder is retired before its content is recreated under the file's path.
+            // Unlike the directory case, this also resets the state. The folder is retired before
+            // its content is recreated under the file's path.
             TrackedFolder trackedFolder_Deleted = syncDataCacheModifier.UpdateRecord(trackedFolder.Set(
                 syncDirState: SyncDirState.Synchronized,
                 cantChangeDirReason: null,
-                activeState: ActiveState.False,
+                active: ActiveState.False,
                 cloudFolderId: null,
-                parentFolderId: null,
-                syncPathOriginalName: null,
-                cloudDateAdded: null));
+                parentId: null));
 
             trackedItemsToDelete.Add(trackedFolder_Deleted);
 
             // The new folder takes the conflicting file's path and is marked CloudUpdatesNeedSync.
             // That marking is what puts it on the download list below.
-            TrackedFolder newParentFolder = syncDataCacheModifier.CreateFolderRecord(syncPoint, conflictingFile.SyncPath, trackedFolder.CloudFolderId, ActiveState.True, SyncDirState.AddedInCloud, cantChangeDirReason: null, metaDataRecoveryReason: null, creationTimeUtc: trackedFolder.CreationTimeUtc, lastWriteTimeUtc: trackedFolder.LastWriteTimeUtc, cloudFolderId: null, cloudParentFolderId: default(long?), cloudVersionId: default(long?), needsWritePermission: null, fileAttributes: ItemFileAttributes.None, cloudDateAddedUtc: serviceLocator.GetUtcNow(), inboundMovedAwayUtc: default(DateTime?), inboundLastModifierUpdateUtc: default(DateTime?));
+            TrackedFolder newParentFolder = syncDataCacheModifier.CreateFolderRecord(syncPoint, conflictingFile.SyncPath, trackedFolder.CloudFolderId, ActiveState.True, SyncDirState.AddedInCloud, cantChangeDirReason: null, metaDataRecoveryReason: null, creationTimeUtc: trackedFolder.CreationTimeUtc, lastWriteTimeUtc: trackedFolder.LastWriteTimeUtc, attributes: ItemFileAttributes.None);
 
             trackedItemsToDownload.Add(newParentFolder);
 
@@ -169,8 +165,8 @@ namespace Dordalor.Client.MoveRename
                 // The record is re-saved with its original-case name and the new parent Id.
                 TrackedFile destinationFile = syncDataCacheModifier
                     .UpdateRecord(sourceFile
-                        .Set(syncPathOriginalName: sourceFile.SyncPath.OriginalName, 
-                            parentFolderId: destinationTrackedFolder.Id));
+                        .Set(syncPath: destinationTrackedFolder.SyncPath.Append(sourceFile.SyncPath.OriginalName), 
+                            parentId: destinationTrackedFolder.Id));
                 
                 // We need to update the tracked item for each file that needs to be moved, because the parent folder id needs to be changed AND that the sync filename has to be changed because the case is different
                 trackedItemsToMove.Add(destinationFile);
@@ -186,10 +182,9 @@ namespace Dordalor.Client.MoveRename
                 {
                     // Deactivate the source folder, because the destination already contains this folder
                     TrackedFolder sourceSubDirectoryDeleted = syncDataCacheModifier.UpdateRecord(sourceSubDirectory.Set(
-                        activeState: ActiveState.False,
+                        active: ActiveState.False,
                         cloudFolderId: null,
-                        parentFolderId: null,
-                        syncPathOriginalName: null));
+                        parentId: null));
 
                     trackedItemsToDelete.Add(sourceSubDirectoryDeleted);
                     
@@ -210,8 +205,8 @@ namespace Dordalor.Client.MoveRename
                 {
                     TrackedFolder destinationSubDirectory = syncDataCacheModifier.UpdateRecord(sourceSubDirectory 
                         .Set(
-                            syncPathOriginalName: sourceSubDirectoryOriginalName,
-                            parentFolderId: destinationTrackedFolder.Id));
+                            syncPath: destinationTrackedFolder.SyncPath.Append(sourceSubDirectoryOriginalName),
+                            parentId: destinationTrackedFolder.Id));
 
                     // We need to update the tracked item for each folder that needs to be moved, because the parent folder id needs to be changed AND that the sync filename has to be changed because the case is different
                     trackedItemsToMove.Add(destinationSubDirectory);
@@ -234,7 +229,7 @@ namespace Dordalor.Client.MoveRename
                 // Delete source file
                 TrackedFile deletedTrackedFile = syncDataCacheModifier.UpdateRecord(sourceFile
                     .Set(
-                        activeState: ActiveState.False).Set_CloudFields_VersionId_ToNull());
+                        active: ActiveState.False).Set_CloudFields_VersionId_ToNull());
 
                 trackedItemsToDelete.Add(deletedTrackedFile);
 
@@ -249,14 +244,14 @@ namespace Dordalor.Client.MoveRename
             foreach (TrackedFolder sourceSubDirectory in syncDataCacheModifier.GetSubDirectoriesInFolder(sourceTrackedFolder.Id))
             {
                 // Delete folder
-                TrackedFolder deletedSubDirectoryTracked = syncDataCacheModifier.UpdateRecord(sourceSubDirectory.Set(cloudFolderId: null, activeState: ActiveState.False, parentFolderId: null, syncPathOriginalName: null));
+                TrackedFolder deletedSubDirectoryTracked = syncDataCacheModifier.UpdateRecord(sourceSubDirectory.Set(cloudFolderId: null, active: ActiveState.False, parentId: null));
 
                 trackedItemsToDelete.Add(deletedSubDirectoryTracked);
 
                 SyncPath newSyncPath = destinationParentFolder.SyncPath.Append(sourceSubDirectory.SyncPath.OriginalName);
 
                 // Create folder at new location
-                TrackedFolder newParentFolder = syncDataCacheModifier.CreateFolderRecord(syncPoint, newSyncPath, sourceSubDirectory.CloudFolderId, ActiveState.True, SyncDirState.AddedInCloud, cantChangeDirReason: null, metaDataRecoveryReason: null, creationTimeUtc: serviceLocator.GetUtcNow(), lastWriteTimeUtc: null, cloudFolderId: null, cloudParentFolderId: default(long?), cloudVersionId: default(long?), needsWritePermission: null, fileAttributes: ItemFileAttributes.None, cloudDateAddedUtc: serviceLocator.GetUtcNow(), inboundMovedAwayUtc: default(DateTime?), inboundLastModifierUpdateUtc: default(DateTime?));
+                TrackedFolder newParentFolder = syncDataCacheModifier.CreateFolderRecord(syncPoint, newSyncPath, sourceSubDirectory.CloudFolderId, ActiveState.True, SyncDirState.AddedInCloud, cantChangeDirReason: null, metaDataRecoveryReason: null, creationTimeUtc: serviceLocator.GetUtcNow(), lastWriteTimeUtc: null, attributes: ItemFileAttributes.None);
 
                 trackedItemsToDownload.Add(newParentFolder);
 

@@ -11,9 +11,10 @@ namespace Dordalor.Client.MoveRename
     /// <summary>
     /// Follows on disk the moves and renames made in the cloud (MovesAvailable), as the strategy's
     /// CanRemoteMove allows: the item is moved on disk and in the cache and the move announced as
-    /// processed. An item blocked by a lock on this device, or in use, waits for the retry handler; one that
-    /// cannot follow (no new parent, moves unsupported, another item at the destination) is
-    /// restored in place to sync again.
+    /// processed. An item blocked by a lock on this device, or in use, waits for the retry handler; a local
+    /// item in the way at the destination goes to the conflicting-item overwrite handlers; one that
+    /// cannot follow (no new parent, moves unsupported, another item at the destination that those
+    /// handlers leave) is restored in place to sync again.
     /// </summary>
     public class RemoteMoveRenamer : IRemoteMoveRenamer, IInitializable
     {
@@ -21,11 +22,15 @@ namespace Dordalor.Client.MoveRename
 
         private ServiceLocator serviceLocator;
         private ILockedItemsRemoteMoveRetryHandler lockedItemsRetryHandler;
+        private ILocalConflictingItemOverwriteHandler<TrackedFile> fileOverwriteHandler;
+        private ILocalConflictingItemOverwriteHandler<TrackedFolder> folderOverwriteHandler;
 
         public void Initialize(ServiceLocator serviceLocator)
         {
             this.serviceLocator = serviceLocator;
             this.lockedItemsRetryHandler = new LockedItemsRemoteMoveRetryHandler(serviceLocator);
+            this.fileOverwriteHandler = new LocalConflictingFileOverwriteHandler(serviceLocator);
+            this.folderOverwriteHandler = new LocalConflictingFolderOverwriteHandler(serviceLocator);
             serviceLocator.MoveRename.MovesAvailable.Subscribe(serviceLocator.Threading.CreateNewFiber(this), this.HandleMovesAvailable);
         }
 
@@ -70,6 +75,10 @@ namespace Dordalor.Client.MoveRename
                 log.InfoFormat("Cloud move of {0} waits for its lock", item);
                 return false;
             }
+            if (result.CanRemoteMove == CanRemoteMove.True && result.DestinationItemExists && this.OverwriteLocalConflictingItem(modifier, syncPoint, item, newParent, result))
+            {
+                return true;
+            }
             if (result.CanRemoteMove != CanRemoteMove.True || result.DestinationItemExists)
             {
                 log.WarnFormat("Cannot follow the cloud move of {0} ({1}); restoring it in place", item, result);
@@ -104,6 +113,27 @@ namespace Dordalor.Client.MoveRename
                     break;
             }
             return true;
+        }
+
+        /// <summary>
+        /// True when the handler has settled the destination: it hands back another record than
+        /// the item, which it has retired. The item itself comes back when it is left as it is.
+        /// </summary>
+        private bool OverwriteLocalConflictingItem(ISyncDataCacheModifier modifier, SyncPoint syncPoint, TrackedItem item, TrackedFolder newParent, CanRemoteMoveResult result)
+        {
+            TrackedItem settled;
+            switch (item)
+            {
+                case TrackedFile file:
+                    settled = this.fileOverwriteHandler.HandleOverwriteLocalConflictingItem(modifier, syncPoint, file, newParent, result.DestinationSyncPath, result.DestinationFileSystemItem, out _);
+                    break;
+                case TrackedFolder folder:
+                    settled = this.folderOverwriteHandler.HandleOverwriteLocalConflictingItem(modifier, syncPoint, folder, newParent, result.DestinationSyncPath, result.DestinationFileSystemItem, out _);
+                    break;
+                default:
+                    return false;
+            }
+            return !ReferenceEquals(settled, item);
         }
     }
 }

@@ -26,6 +26,9 @@ namespace Dordalor.Client.Upgrade
         public void Initialize(ServiceLocator serviceLocator)
         {
             this.serviceLocator = serviceLocator;
+            // ReadyForUpgrade comes once the tracker has its state, before the sync point set
+            // reads the file.
+            this.serviceLocator.ReadyForUpgrade += _ => PerformUpgrades();
         }
 
         public void PerformUpgrades()
@@ -81,9 +84,9 @@ namespace Dordalor.Client.Upgrade
                                         XmlNode relativePathNode = sharedFolder.SelectSingleNode("BasePath");
                                         XmlNode syncPoint = xmlDocument.CreateNode(XmlNodeType.Element, "SyncPoint", xmlDocument.NamespaceURI);
 
-                                        XmlNode sharedIdNew = xmlDocument.CreateNode(XmlNodeType.Element, nameof(SyncPoint.SharedId), xmlDocument.NamespaceURI);
+                                        XmlNode sharedIdNew = xmlDocument.CreateNode(XmlNodeType.Element, "SharedId", xmlDocument.NamespaceURI);
                                         sharedIdNew.InnerText = sharedIdNode.InnerText;
-                                        XmlNode basePath = xmlDocument.CreateNode(XmlNodeType.Element, nameof(SyncPoint.BasePath), xmlDocument.NamespaceURI);
+                                        XmlNode basePath = xmlDocument.CreateNode(XmlNodeType.Element, "BasePath", xmlDocument.NamespaceURI);
                                         basePath.InnerText = relativePathNode.InnerText;
 
                                         XmlNode path = xmlDocument.CreateNode(XmlNodeType.Element, nameof(SyncPoint.Path), xmlDocument.NamespaceURI);
@@ -92,10 +95,10 @@ namespace Dordalor.Client.Upgrade
                                         // or made only of separators makes Last() throw.
                                         path.InnerText = relativePathNode.InnerText.Split(new[] {Constants.WINDOWS_PATH_SEPARATOR}, StringSplitOptions.RemoveEmptyEntries).Last();
 
-                                        XmlNode collectionName = xmlDocument.CreateNode(XmlNodeType.Element, nameof(SyncPoint.CollectionName), xmlDocument.NamespaceURI);
+                                        XmlNode collectionName = xmlDocument.CreateNode(XmlNodeType.Element, "CollectionName", xmlDocument.NamespaceURI);
                                         collectionName.InnerText = namePath;
 
-                                        XmlNode direction = xmlDocument.CreateNode(XmlNodeType.Element, nameof(SyncPoint.Direction), xmlDocument.NamespaceURI);
+                                        XmlNode direction = xmlDocument.CreateNode(XmlNodeType.Element, "Direction", xmlDocument.NamespaceURI);
                                         direction.InnerText = "Both";
 
                                         // The two Drive elements are added only when the
@@ -104,11 +107,11 @@ namespace Dordalor.Client.Upgrade
                                         // children.
                                         if(syncPointBasePathNode != null && collectionLocationNode != null)
                                         {
-                                            XmlNode DriveCollectionId = xmlDocument.CreateNode(XmlNodeType.Element, nameof(SyncPoint.DriveCollectionId), xmlDocument.NamespaceURI);
+                                            XmlNode DriveCollectionId = xmlDocument.CreateNode(XmlNodeType.Element, "DriveCollectionId", xmlDocument.NamespaceURI);
                                             DriveCollectionId.InnerText = syncPointBasePathNode.InnerText;
                                             syncPoint.AppendChild(DriveCollectionId);
 
-                                            XmlNode driveRelativePath = xmlDocument.CreateNode(XmlNodeType.Element, nameof(SyncPoint.DriveRelativePath), xmlDocument.NamespaceURI);
+                                            XmlNode driveRelativePath = xmlDocument.CreateNode(XmlNodeType.Element, "DriveRelativePath", xmlDocument.NamespaceURI);
                                             driveRelativePath.InnerText = PathUtil.GetPath(collectionLocationNode.InnerText, relativePathNode.InnerText);
                                             syncPoint.AppendChild(driveRelativePath);
                                         }
@@ -181,7 +184,7 @@ namespace Dordalor.Client.Upgrade
                         // Both flags are read and removed before the state is chosen. Mapped takes
                         // precedence over mounted, and when neither is set the state is Unmapped.
                         bool mappedLocally = ReadBoolChildNodeValueAndRemove(syncPoint, "IsMappedLocally");
-                        bool mounted = ReadBoolChildNodeValueAndRemove(syncPoint, nameof(SyncPoint.IsMountedLocally));
+                        bool mounted = ReadBoolChildNodeValueAndRemove(syncPoint, "IsMountedLocally");
                      
                         SyncPointState state;
                         if(mappedLocally)
@@ -197,15 +200,15 @@ namespace Dordalor.Client.Upgrade
                             state = SyncPointState.Unmapped;
                         }
 
-                        ConvertNodeToAttribute(syncPoint, nameof(SyncPoint.DriveCollectionId));
-                        ConvertNodeToAttribute(syncPoint, nameof(SyncPoint.DriveRelativePath));
-                        ConvertNodeToAttribute(syncPoint, nameof(SyncPoint.DriveRootPath));
-                        ConvertNodeToAttribute(syncPoint, nameof(SyncPoint.Direction));
-                        ConvertNodeToAttribute(syncPoint, nameof(SyncPoint.DriveNoTestPath));
+                        ConvertNodeToAttribute(syncPoint, "DriveCollectionId");
+                        ConvertNodeToAttribute(syncPoint, "DriveRelativePath");
+                        ConvertNodeToAttribute(syncPoint, "DriveRootPath");
+                        ConvertNodeToAttribute(syncPoint, "Direction");
+                        ConvertNodeToAttribute(syncPoint, "DriveNoTestPath");
                         ConvertNodeToAttribute(syncPoint, nameof(SyncPoint.Path));
-                        ConvertNodeToAttribute(syncPoint, nameof(SyncPoint.CollectionName));
-                        ConvertNodeToAttribute(syncPoint, nameof(SyncPoint.BasePath));
-                        ConvertNodeToAttribute(syncPoint, nameof(SyncPoint.PathSeparator));
+                        ConvertNodeToAttribute(syncPoint, "CollectionName");
+                        ConvertNodeToAttribute(syncPoint, "BasePath");
+                        ConvertNodeToAttribute(syncPoint, "PathSeparator");
                         // New attributes are appended in call order, so this call order fixes the
                         // attribute order in the saved file.
                         syncPoint.SetAttribute(nameof(SyncPoint.State), state.ToString());
@@ -347,8 +350,8 @@ namespace Dordalor.Client.Upgrade
                     string eventIdValue = oldNewestEventIdNode.InnerText;
                     if(eventIdValue != null)
                     {
-                        string driveCollectionIdValue = syncPointNode.Attributes[nameof(SyncPoint.DriveCollectionId)]?.Value;
-                        string driveSharedIdValue = syncPointNode.Attributes[nameof(SyncPoint.DriveSharedId)]?.Value;
+                        string driveCollectionIdValue = syncPointNode.Attributes["DriveCollectionId"]?.Value;
+                        string driveSharedIdValue = syncPointNode.Attributes["DriveSharedId"]?.Value;
                         SyncPointState state;
                         // Only MappedInDrive and MappedLocally sync points keep their id. A
                         // missing or unknown State fails TryParse, so that id is dropped.

@@ -49,14 +49,14 @@ namespace Dordalor.Client.Upgrade
 
                 serviceLocator.IO.Execute(() => serviceLocator.Cache.SyncDataCache.ModifySyncData(syncDataModifier =>
                 {
-                    foreach (var trackedFile in serviceLocator.Cache.SyncDataCache.AllCachedFiles)
+                    foreach (var trackedFile in serviceLocator.Cache.SyncDataCache.AllTrackedFiles)
                     {
                         IExclusionSet exclusionSet = serviceLocator.Exclude.ExclusionSet;
 
                         // Only excluded files that are not already synchronized get reset, to an
                         // empty-file hash, zero length, the current time and no ETag, so they no
                         // longer look like pending content.
-                        if (exclusionSet.Excludes(trackedFile.SyncPath) && trackedFile.SyncState != SyncState.Synchronized)
+                        if (exclusionSet.Excludes(trackedFile.SyncPath, false) && trackedFile.SyncState != SyncState.Synchronized)
                         {
                             syncDataModifier.UpdateRecord(trackedFile.SetHash(Sha256Hash.ZERO_LENGTH_FILE)
                                 .SetLength(0)

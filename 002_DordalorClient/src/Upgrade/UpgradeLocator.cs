@@ -25,6 +25,8 @@ namespace Dordalor.Client.Upgrade
 
         public IBandwidthControlSettingsUpgrade BandwidthControlSettingsUpgrade { get; set; }
 
+        public IUpgradeExclusionsState UpgradeExclusionsState { get; set; }
+
         /// <summary>
         /// Platform-specific upgraders are not yielded by Objects.
         /// </summary>
@@ -44,6 +46,7 @@ namespace Dordalor.Client.Upgrade
                 yield return StorageEndPointSetUpgrade;
                 yield return QuotaSetUpgrade;
                 yield return BandwidthControlSettingsUpgrade;
+                yield return UpgradeExclusionsState;
             }
         }
     }

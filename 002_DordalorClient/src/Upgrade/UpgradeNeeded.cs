@@ -23,6 +23,7 @@ namespace Dordalor.Client.Upgrade
         UpgradeNewestEventId = 19,
         RemoveSyncPointStateAddedToDrive = 20,
         UpgradeFromNestedSyncPoints = 21,
-        UpgradeToPolicyExclusions = 22
+        UpgradeToPolicyExclusions = 22,
+        FixStateOfExcludeFiles = 23
     }
 }

@@ -223,6 +223,26 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
+        public void A_file_whose_cloud_move_lands_on_a_local_folder_comes_down_beside_it_and_the_folder_waits()
+        {
+            SeedFolder("docs", 130);
+            Directory.CreateDirectory(OnDisk("docs/k2.txt"));
+            Modify(m => m.CreateFolderRecord(this.syncPoint, At("docs/k2.txt"), null, ActiveState.True,
+                SyncDirState.Added, null, null, DateTime.UtcNow));
+            SeedFile("kept.txt", 501);
+
+            Process(FileMoved(501, @"\docs\", "k2.txt"));
+
+            Assert.Equal("deleted kept.txt", Next());
+            Assert.False(System.IO.File.Exists(OnDisk("kept.txt")));
+            Assert.Null(TrackedFile("kept.txt"));
+            Assert.Equal(SyncDirState.CantSyncWithCloud, TrackedFolder("docs/k2.txt").SyncDirState);
+            Assert.Equal(CantChangeDirReason.ConflictingFile, TrackedFolder("docs/k2.txt").CantChangeDirReason);
+            Assert.Equal(SyncState.AddedInCloud, TrackedFile("docs/k2.txt").SyncState);
+            Assert.Equal(501L, TrackedFile("docs/k2.txt").CloudFileId);
+        }
+
+        [Fact]
         public void A_cloud_delete_removes_unchanged_files_and_then_their_emptied_folders_here()
         {
             SeedFolder("docs", 130);
@@ -270,21 +290,31 @@ namespace Dordalor.Tests.Engine
         /// </summary>
         private sealed class PortableFileSystemAdapter : IFileSystemAdapter
         {
-            public IFileAdapter GetFile(SyncPath syncPath) => new Item(syncPath);
+            public IFileAdapter GetFile(SyncPath syncPath) => new FileItem(syncPath);
 
-            public IDirectoryAdapter GetDirectory(SyncPath syncPath) => new Item(syncPath);
+            public IDirectoryAdapter GetDirectory(SyncPath syncPath) => new FolderItem(syncPath);
 
             public bool TryGetFileSystemItemAdapter(SyncPath syncPath, out IFileSystemItemAdapter fileSystemItemAdapter)
             {
-                fileSystemItemAdapter = new Item(syncPath);
+                fileSystemItemAdapter = Directory.Exists(syncPath.CalculateOriginalPath()) ? (IFileSystemItemAdapter)new FolderItem(syncPath) : new FileItem(syncPath);
                 return fileSystemItemAdapter.Exists;
+            }
+
+            private sealed class FileItem : Item, IFileAdapter
+            {
+                public FileItem(SyncPath syncPath) : base(syncPath) { }
+            }
+
+            private sealed class FolderItem : Item, IDirectoryAdapter
+            {
+                public FolderItem(SyncPath syncPath) : base(syncPath) { }
             }
 
             public void RestrictDirectoryPermissions(SyncPath syncPath) => throw new NotSupportedException();
 
             public bool FixSyncpointFolderPermissions(SyncPath syncPath) => throw new NotSupportedException();
 
-            private sealed class Item : IFileAdapter, IDirectoryAdapter
+            private class Item : IFileSystemItemAdapter
             {
                 private readonly string path;
 

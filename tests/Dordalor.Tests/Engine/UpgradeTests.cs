@@ -1,0 +1,124 @@
+using System;
+using System.Data.SQLite;
+using System.IO;
+using Dordalor.Client;
+using Dordalor.Client.Cache;
+using Dordalor.Client.Exclude;
+using Dordalor.Client.Hash;
+using Dordalor.Client.Sync;
+using Dordalor.Client.Threading;
+using Dordalor.Client.Upgrade;
+using Retlang.Fibers;
+using Xunit;
+using SyncDataCache = Dordalor.Client.Cache.SyncDataCache;
+using SyncPoint = Dordalor.Client.Sync.SyncPoint;
+
+namespace Dordalor.Tests.Engine
+{
+    /// <summary>
+    /// One-time upgrades of an older version's data, as Module places them in the upgrade locator:
+    /// the data store lists what is still to do, the upgrade tracker reads it, every fiber runs its
+    /// work at once.
+    /// </summary>
+    [Collection("Registry")]
+    public class UpgradeTests : IDisposable
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-upgrade-" + Guid.NewGuid().ToString("N"));
+        private readonly SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:");
+        private readonly ServiceLocator serviceLocator;
+
+        public UpgradeTests()
+        {
+            var sl = this.serviceLocator = EngineRig.NewLocator(this.root);
+            sl.Threading.CreateNewFiber = owner =>
+            {
+                var fiber = new StubFiber();
+                fiber.Start();
+                return fiber;
+            };
+            sl.IO.Fiber = new StateFiberWrapper(sl.Threading.CreateNewFiber(sl.IO), "IO");
+            sl.IO.Thread = System.Threading.Thread.CurrentThread;
+            EngineRig.UseDataStore(sl, this.connection);
+            sl.Upgrade.UpgradeTracker = new UpgradeTracker();
+            ((UpgradeTracker)sl.Upgrade.UpgradeTracker).Initialize(sl);
+            sl.Sync.SyncPointSet = new SyncPointSet();
+            ((SyncPointSet)sl.Sync.SyncPointSet).Initialize(sl);
+        }
+
+        public void Dispose()
+        {
+            this.connection.Dispose();
+            if (Directory.Exists(this.root))
+            {
+                Directory.Delete(this.root, true);
+            }
+        }
+
+        private void Needed(UpgradeNeeded upgrade)
+        {
+            using (var modifier = this.serviceLocator.IO.DataStore.GetModifier())
+            {
+                modifier.InsertUpgradeNeeded(upgrade);
+                modifier.Commit();
+            }
+            this.serviceLocator.Upgrade.UpgradeTracker.StartState();
+        }
+
+        [Fact]
+        public void A_sync_point_stored_in_a_state_gone_since_loads_as_unmapped()
+        {
+            Needed(UpgradeNeeded.RemoveSyncPointStateAddedToDrive);
+            Directory.CreateDirectory(Path.GetDirectoryName(this.serviceLocator.Paths.SyncPointsPath));
+            File.WriteAllText(this.serviceLocator.Paths.SyncPointsPath,
+                "<ArrayOfSyncPoint><SyncPoint Id=\"7\" RegionalOrchestrationLayerId=\"1\" Name=\"Team\" State=\"AddedToDrive\" /></ArrayOfSyncPoint>");
+            var upgrade = new SyncPointStateXmlUpgrade();
+            upgrade.Initialize(this.serviceLocator);
+
+            // What the start does once the tracker has its state: the upgrades, then the sync points.
+            upgrade.PerformUpgrades();
+            this.serviceLocator.Sync.SyncPointSet.StartState();
+
+            Assert.Equal(SyncPointState.Unmapped, Assert.Single(this.serviceLocator.Sync.SyncPointSet).State);
+            Assert.False(this.serviceLocator.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.RemoveSyncPointStateAddedToDrive));
+        }
+
+        [Fact]
+        public void Excluded_files_not_synchronized_lose_their_pending_content_once_both_exclusion_sets_are_ready()
+        {
+            var sl = this.serviceLocator;
+            Needed(UpgradeNeeded.FixStateOfExcludeFiles);
+            sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
+            sl.Sync.Session = new Session();
+            sl.Exclude.ExclusionSet = new ExclusionSet();
+            sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
+            sl.Exclude.FoldersToExcludeSet = new FoldersToExcludeSet();
+            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
+            sl.Cache.SyncDataCache.StartState();
+            var folder = Path.Combine(this.root, "Team");
+            Directory.CreateDirectory(folder);
+            var syncPoint = new SyncPoint(new Dordalor.Client.Rest.SyncPoint { Id = 12, RegionalOrchestrationLayerId = 3, Name = "Team", Type = Dordalor.Client.Rest.SyncPointType.Custom, RootFolderId = 120 })
+                .SetState(SyncPointState.MappedLocally, new SyncPath(folder));
+            sl.Sync.SyncPointSet.UpdateSyncPoint(syncPoint);
+            sl.Cache.SyncDataCache.ModifySyncData(m =>
+            {
+                m.CreateFileRecord(syncPoint, syncPoint.SyncPath.Append("Thumbs.db"), SyncState.Added, null, null, 5, ActiveState.True, DateTime.UtcNow, DateTime.UtcNow, null, null, null, null, null, null, null, null, eTag: "e1");
+                m.CreateFileRecord(syncPoint, syncPoint.SyncPath.Append("notes.txt"), SyncState.Added, null, null, 5, ActiveState.True, DateTime.UtcNow, DateTime.UtcNow, null, null, null, null, null, null, null, null, eTag: "e2");
+            });
+            new UpgradeExclusionsState().Initialize(sl);
+
+            // As the start does: the policy's set, then the user's, each telling it is ready.
+            ((PolicyExclusionSet)sl.Exclude.PolicyExclusionSet).Initialize(sl);
+            ((PolicyExclusionSet)sl.Exclude.PolicyExclusionSet).StartState();
+            ((ExclusionSet)sl.Exclude.ExclusionSet).Initialize(sl);
+            ((ExclusionSet)sl.Exclude.ExclusionSet).StartState();
+
+            sl.Cache.SyncDataCache.TryGetFile(syncPoint, syncPoint.SyncPath.Append("Thumbs.db"), out var excluded);
+            Assert.Equal(Sha256Hash.ZERO_LENGTH_FILE, excluded.Hash);
+            Assert.Equal(0L, excluded.Length);
+            Assert.Null(excluded.ETag);
+            sl.Cache.SyncDataCache.TryGetFile(syncPoint, syncPoint.SyncPath.Append("notes.txt"), out var kept);
+            Assert.Equal("e2", kept.ETag);
+            Assert.False(sl.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.FixStateOfExcludeFiles));
+        }
+    }
+}
