@@ -12,12 +12,12 @@ namespace Dordalor.Client.UI.WPF.Converters
     {
         public override ImageSource Convert(InUseState value, object parameter, CultureInfo culture)
         {
-            // The key comes from the enum member name, e.g. Paused gives
-            // "Images.InUseBadge.State.Paused". Renaming a member needs a matching resource.
+            // The key comes from the enum member name, e.g. Syncing gives
+            // "Images.InUseBadge.State.Syncing". Renaming a member needs a matching resource.
             var resourceName = string.Format(CultureInfo.InvariantCulture,
                 "Images.InUseBadge.State.{0}", value);
             // A missing resource gives null rather than an exception.
-            return Application.Current.TryFindResource(resourceName) as ImageSource;
+            return System.Windows.Application.Current.TryFindResource(resourceName) as ImageSource;
         }
     }
 }

@@ -22,12 +22,12 @@ namespace Dordalor.Client.UI.WPF.Converters
 
             switch (value.Value)
             {
-                case SharingPermission.Edit:
+                case SharingPermission.ReadWrite:
                     return Resources.Messages.RolePicker_EditorPermissions;
-                case SharingPermission.View:
+                case SharingPermission.ReadOnly:
                     return Resources.Messages.RolePicker_ReaderPermissions;
             }
-            // Roles other than Edit and View fall through to here.
+            // Roles other than ReadWrite and ReadOnly fall through to here.
             return null;
         }
     }

@@ -21,9 +21,9 @@ namespace Dordalor.Client.UI.WPF.Converters
 
             switch (value.Value)
             {
-                case SharingPermission.Edit:
+                case SharingPermission.ReadWrite:
                     return Resources.Messages.RolePicker_Editor;
-                case SharingPermission.View:
+                case SharingPermission.ReadOnly:
                     return Resources.Messages.RolePicker_Reader;
             }
             return null;
