@@ -9,8 +9,8 @@ namespace Dordalor.Client.MoveRename {
 	using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 	/// <summary>
-	/// Resolves a local move or rename of a tracked file onto a path that is already occupied; the
-	/// result and updateTrackedItem tell the caller which record now stands for the destination.
+	/// Resolves a move or rename of a tracked file onto a path that a local item already occupies;
+	/// the result and updateTrackedItem tell the caller which record now stands for the destination.
 	/// </summary>
 	internal class LocalConflictingFileOverwriteHandler : ILocalConflictingItemOverwriteHandler<TrackedFile> {
 		private readonly ServiceLocator serviceLocator;
