@@ -7,7 +7,10 @@ using Dordalor.Client;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Rest;
 using Dordalor.Client.UI.WPF.ViewModel;
+using CanMapAtPathStatus = Dordalor.Client.Sync.CanMapAtPathStatus;
+using SyncPointViewToMapViewModel = Dordalor.Client.UI.WPF.ViewModel.Common.SyncPointViewToMapViewModel;
 using Dordalor.Client.UI.WPF.ViewModel.Setup;
+using Dordalor.Client.UI.WPF.Windows;
 using Xunit;
 using Messages = Dordalor.Client.UI.WPF.Resources.Messages;
 using ClientMessages = Dordalor.Client.Resources.Messages;
@@ -101,6 +104,39 @@ namespace Dordalor.Tests.UI
             Assert.False(setup.CanLogin);
             setup.SSO = true;
             Assert.True(setup.CanLogin);
+        }
+
+        [Fact]
+        public void TheLogInButtonIsAskedAgainWhenThePasswordIsTyped()
+        {
+            var setup = NewSetup();
+            var typed = "";
+            setup.PasswordDelegate = () => SetupRig.Secure(typed);
+            var changed = new List<string>();
+            setup.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            typed = "s";
+            setup.ClearPasswordErrors();
+            Assert.Contains(nameof(setup.CanLogin), changed);
+            Assert.True(setup.CanLogin);
+        }
+
+        [Fact]
+        public void AFolderToSyncMovesOnlyToAPickedFolderWhereItCanBeMapped()
+        {
+            string shown = null;
+            rig.UILocator.ShowFolderBrowserDialog = (path, description) => new FolderBrowserDialogResult(true, Folder("picked"));
+            rig.UILocator.ShowCanNotMapAtPathAlertWindow = (message, reason) => shown = message;
+            rig.SyncService.On("CanMap", a => CanMapAtPathStatus.True);
+            var item = new SyncPointViewToMapViewModel(rig.UILocator, SetupRig.Folder(5, "Team"));
+            item.ChangeLocationCommand.Execute(null);
+            Assert.Equal(Folder("picked"), item.Location);
+            Assert.Null(shown);
+
+            rig.UILocator.ShowFolderBrowserDialog = (path, description) => new FolderBrowserDialogResult(true, Folder("other"));
+            rig.SyncService.On("CanMap", a => CanMapAtPathStatus.Invalid);
+            item.ChangeLocationCommand.Execute(null);
+            Assert.Equal(Folder("picked"), item.Location);
+            Assert.NotNull(shown);
         }
 
         [Fact]

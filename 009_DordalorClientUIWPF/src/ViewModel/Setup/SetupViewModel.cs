@@ -190,7 +190,15 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Setup
         public void RemovePasswordError(string message) => RemoveError(passwordErrors, message);
         public void RemoveCustomDataError(string message) => RemoveError(customDataErrors, message);
         public void ClearEmailErrors() => ClearErrors(emailErrors);
-        public void ClearPasswordErrors() => ClearErrors(passwordErrors);
+        /// <summary>
+        /// The sign-in page calls this on every change of the password, which the view model does
+        /// not hold, so the Log in button is told to look at it again.
+        /// </summary>
+        public void ClearPasswordErrors()
+        {
+            ClearErrors(passwordErrors);
+            RaisePropertyChanged(nameof(CanLogin));
+        }
         public void ClearCustomDataErrors() => ClearErrors(customDataErrors);
 
         private void AddError(List<string> errors, string message)
