@@ -157,8 +157,10 @@ namespace Dordalor.Client.App
 					this.uiLocator.IconView.Display();
 				});
 
-				SynchronizationStatusWindow statusWindow = new SynchronizationStatusWindow(
-					new StatusViewModel(this.uiLocator, this.serviceLocator.SyncStatus));
+				StatusViewModel statusViewModel = new StatusViewModel(this.uiLocator, this.serviceLocator.SyncStatus);
+				// Storage details (over quota) are shown in the settings window, which holds the storage used.
+				statusViewModel.ShowStorageDetails += () => this.uiLocator.ShowSettingsWindow();
+				SynchronizationStatusWindow statusWindow = new SynchronizationStatusWindow(statusViewModel);
 				this.uiLocator.StatusWindow = statusWindow;
 				Application.Current.MainWindow = statusWindow;
                 // With the silent argument the status window is still created and made the main

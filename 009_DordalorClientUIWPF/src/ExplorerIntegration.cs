@@ -209,6 +209,16 @@ namespace Dordalor.Client.UI.WPF
                                       });
                 });
 
+            uiLocator.Events.UnMapSyncPointWithConfirmation.Subscribe(uiLocator.Fiber,
+                syncPoint => UnMapWithConfirmation(uiLocator, syncPoint));
+
+            uiLocator.Events.DisplayManage.Subscribe(uiLocator.Fiber, _ => uiLocator.ShowManageFolderWindow());
+
+            uiLocator.Events.DisplayHelpUrl.Subscribe(uiLocator.Fiber, _ => uiLocator.GetHelp());
+
+            uiLocator.Events.DisplayNotConnectedToNetwork.Subscribe(uiLocator.Fiber,
+                _ => uiLocator.ShowMessageWindow(ClientMessages.UsrMsg_OfflineNetworkConnection, TitleMessages.OfflineNetworkConnection));
+
             uiLocator.Events.DisplayShareFolder.Subscribe(uiLocator.Fiber,
                 (shortcutOrFolderPath) =>
                 {
@@ -462,6 +472,36 @@ namespace Dordalor.Client.UI.WPF
 
             uiLocator.Events.ClientStarted.Subscribe(uiLocator.Fiber,
                 clientStartedMessage => uiLocator.ApplicationStartedHandler.HandleApplicationStarted(clientStartedMessage));
+        }
+
+        /// <summary>
+        /// Stops syncing a mapped folder once the user confirms (only an explicit No/Cancel keeps
+        /// it); the service's refusal or failure is shown.
+        /// </summary>
+        internal static void UnMapWithConfirmation(UILocator uiLocator, SyncPoint syncPoint)
+        {
+            var confirmed = uiLocator.ShowDialogWindow(new ConfirmationDialogViewModel(Messages.ManageFolders_UnmapConfirmationMessage, Messages.Dordalor, DialogButtonsType.OKCancel));
+            if (confirmed == false)
+            {
+                return;
+            }
+            uiLocator.RunInBackground(() =>
+            {
+                try
+                {
+                    uiLocator.SyncService.UnMap(syncPoint.Id);
+                }
+                catch (CantUnmapException e)
+                {
+                    log.Warn(string.Format("Can not unmap {0}", syncPoint), e);
+                    uiLocator.ShowCanNotUnmapSyncPointAlertWindow(e.Reason.GetUserFiendlyMessage(e.SyncPoint), e.Reason);
+                }
+                catch (Exception e)
+                {
+                    log.Warn(string.Format("Can not unmap {0}", syncPoint), e);
+                    uiLocator.ShowMessageWindow(string.Format(ClientMessages.RemoveFolderErrorMessageFormat, syncPoint.Name, e.Message), TitleMessages.RemoveFolderErrorTitle);
+                }
+            });
         }
 
         /// <summary>

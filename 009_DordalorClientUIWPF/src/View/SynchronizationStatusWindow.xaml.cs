@@ -113,6 +113,10 @@ namespace Dordalor.Client.UI.WPF.View
 
         private void OnSettingsClick(object sender, RoutedEventArgs e) => viewModel.OpenSettings();
 
+        private void OnExitClick(object sender, RoutedEventArgs e) => viewModel.Exit();
+
+        private void OnSyncErrorsClick(object sender, RoutedEventArgs e) => viewModel.ShowSyncErrors();
+
         private void OnRecentFileDoubleClick(object sender, MouseButtonEventArgs e)
         {
             var uri = recentFilesListBox.SelectedItem?.ToString();

@@ -7,8 +7,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel
     /// Shows the alerts the service publishes (Events.DisplayAlertMessage) and those the UI raises
     /// itself: a high-priority alert in its own window that stays until closed, a low-priority one
     /// as a passing alert stacked above the others in the corner of the work area. Sync error
-    /// alerts are not shown while the user hides them. Written for issue 8 from its callers (003
-    /// Module, ShareFolderViewModel) and UILocator, which initializes it.
+    /// alerts and downloaded-file alerts are not shown while the user hides them. UILocator
+    /// initializes it.
     /// </summary>
     public class AlertManager : IAlertManager, IUIInitializable
     {
@@ -25,6 +25,10 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         public void DisplayAlert(AlertMessage alertMessage)
         {
             if ((alertMessage.IsDownloadError || alertMessage.IsUploadError) && uiLocator.UISettings?.HideSyncErrorNotifications == true)
+            {
+                return;
+            }
+            if (alertMessage.Type == AlertType.FileDownloaded && uiLocator.UISettings?.HideDownloadNotifications == true)
             {
                 return;
             }

@@ -17,6 +17,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         void PauseResume();
         void OpenSettings();
         void OpenManageFolder();
+        void Exit();
+        void ShowSyncErrors();
 
         SynchronizationState CurrentState { get; }
         string StateMessage { get; }

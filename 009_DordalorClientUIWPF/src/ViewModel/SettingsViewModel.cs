@@ -63,7 +63,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         public bool HideSyncErrorNotifications
         {
             get { return UILocator.UISettings.HideSyncErrorNotifications; }
-            set { UILocator.UISettings.HideSyncErrorNotifications = value; RaisePropertyChanged(); }
+            set { UILocator.UISettings.HideSyncErrorNotifications = value; RaisePropertyChanged(); UILocator.UIEvents.HideSyncErrorNotifications_Changed.Publish(value); }
         }
 
         public RelayAsyncCommand<object> UnlinkAccountCommand { get; }

@@ -436,6 +436,15 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             uiLocator.Quit();
         }
 
+        /// <summary>
+        /// The sync-error link (ShowSyncErrorWindowLink) opens the sync status window, which lists
+        /// the errors.
+        /// </summary>
+        public void ShowSyncErrors()
+        {
+            uiLocator.ShowSyncStatusWindow();
+        }
+
         private bool paused;
         public bool Paused
         {

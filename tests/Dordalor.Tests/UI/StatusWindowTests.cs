@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
+using CantUnmapException = Dordalor.Client.CantUnmapException;
+using CanUnmap = Dordalor.Client.CanUnmap;
 using Dordalor.Client.Exclude;
 using Dordalor.Client.Service;
 using Dordalor.Client.Sync;
@@ -83,6 +86,28 @@ namespace Dordalor.Tests.UI
             FolderExcludeIncludeHandler.HandleDisplayExcludeFolder(rig.UILocator, folder);
             var call = Assert.Single(rig.SyncService.CallsTo("ExcludeWithErrorNotification"));
             Assert.Equal(new object[] { ExclusionType.IndividualFolder, folder }, call);
+        }
+
+        [Fact]
+        public void AFolderStopsSyncingOnlyAfterTheUserConfirmsAndARefusalIsShown()
+        {
+            var folder = SetupRig.Folder(5, "Team");
+            bool? answer = false;
+            var refused = new List<CanUnmap>();
+            rig.UILocator.ShowDialogWindow = dialog => answer;
+            rig.UILocator.ShowCanNotUnmapSyncPointAlertWindow = (message, reason) => refused.Add(reason);
+
+            ExplorerIntegration.UnMapWithConfirmation(rig.UILocator, folder);
+            Assert.Empty(rig.SyncService.CallsTo("UnMap"));
+
+            answer = true;
+            ExplorerIntegration.UnMapWithConfirmation(rig.UILocator, folder);
+            Assert.Equal(folder.Id, Assert.Single(rig.SyncService.CallsTo("UnMap"))[0]);
+            Assert.Empty(refused);
+
+            rig.SyncService.On("UnMap", a => { throw new CantUnmapException(folder, CanUnmap.CanNotUnmapBackupFolder); });
+            ExplorerIntegration.UnMapWithConfirmation(rig.UILocator, folder);
+            Assert.Equal(CanUnmap.CanNotUnmapBackupFolder, Assert.Single(refused));
         }
     }
 }
