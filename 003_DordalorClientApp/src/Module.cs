@@ -722,20 +722,24 @@ namespace Dordalor.Client.App
             //
             // shell UI session events subscribe
             //
+            // Mapping and unmapping run off the UI thread, so the alert window is made on it.
+            Action<MessageViewModel> showAlertWindow = vm =>
+                Application.Current.Dispatcher.Invoke(() => new MessageWindow(vm).ShowDialog());
+
             uiLocator.ShowCanNotCreateSyncPointAlertWindow = (e) =>
-                new MessageWindow(new MessageViewModel(uiLocator.Launcher, e)).ShowDialog();
+                showAlertWindow(new MessageViewModel(uiLocator.Launcher, e));
 
             uiLocator.ShowCanNotAddSyncPointAlertWindow = (userMessage, reason) =>
-                new MessageWindow(new MessageViewModel(uiLocator.Launcher, userMessage, reason)).ShowDialog();
+                showAlertWindow(new MessageViewModel(uiLocator.Launcher, userMessage, reason));
 
             uiLocator.ShowCanNotShareSyncPointAlertWindow = (userMessage, reason) =>
-                new MessageWindow(new MessageViewModel(uiLocator.Launcher, userMessage, reason)).ShowDialog();
+                showAlertWindow(new MessageViewModel(uiLocator.Launcher, userMessage, reason));
 
             uiLocator.ShowCanNotUnmapSyncPointAlertWindow = (userMessage, reason) =>
-                new MessageWindow(new MessageViewModel(uiLocator.Launcher, userMessage, reason)).ShowDialog();
+                showAlertWindow(new MessageViewModel(uiLocator.Launcher, userMessage, reason));
 
             uiLocator.ShowCanNotMapAtPathAlertWindow = (userMessage, reason) =>
-                new MessageWindow(new MessageViewModel(uiLocator.Launcher, userMessage, reason)).ShowDialog();
+                showAlertWindow(new MessageViewModel(uiLocator.Launcher, userMessage, reason));
 
             MessageWindowsManager messageWindowsManager = new MessageWindowsManager(uiLocator, dispatcher.Thread.ManagedThreadId);
 

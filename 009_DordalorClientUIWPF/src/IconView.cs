@@ -82,7 +82,11 @@ namespace Dordalor.Client.UI.WPF
                         filesWithSyncErrors.Remove(alerMessage.SyncPath);
                     }
                 }
-                UpdateTrayIconStatus(this.uiLocator.SyncService.GetTransferInformation());
+                // Before Display there is no tray icon to update; Display reads the state itself.
+                if (icon != null)
+                {
+                    UpdateTrayIconStatus(this.uiLocator.SyncService.GetTransferInformation());
+                }
             });
         }
 
