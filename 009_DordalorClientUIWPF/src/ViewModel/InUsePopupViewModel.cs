@@ -16,6 +16,7 @@ using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Formatters;
 using Dordalor.Client.UI.WPF.Framework;
 using Dordalor.Client.UI.WPF.Helpers;
+using Dordalor.Client.UI.WPF.ViewModel.InUse;
 using Dordalor.Client.UI.WPF.Resources;
 using Dordalor.Client.UI.WPF.View;
 using Dordalor.Client.WOPI;
@@ -47,6 +48,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 		private string status;
 		private string details;
 		private bool isOpenInOfficeEnabledByPolicy;
+		private InUsePopupContentViewModelBase content;
 
 		#endregion Fields
 
@@ -91,6 +93,22 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 		public bool IsOpenInOfficeEnabledByUserSettings => !uiLocator.UISettings.HideOpenInOfficeOnlineLinkInAppTab;
 
 		public bool IsOpenInOfficeOnlineSectionVisible => IsOpenInOfficeEnabledByPolicy && IsOpenInOfficeEnabledByUserSettings;
+
+		/// <summary>
+		/// The lock section, templated by InUseContentTemplateSelector; shown while the popup is, so
+		/// the one it replaces is stopped.
+		/// </summary>
+		public InUsePopupContentViewModelBase Content
+		{
+			get => content;
+			private set
+			{
+				content?.Uninitialize();
+				content = value;
+				content?.Initialize();
+				RaisePropertyChanged();
+			}
+		}
 
 		#endregion Properties
 
@@ -192,6 +210,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 					item.Uninitialize();
 				}
 				Items.Clear();
+				Content = null;
 			});
 			uiLocator.SystemSettingsManager.SettingsChanged -= OnSystemSettingsChanged;
 			uiLocator.SystemLocaleSettingsManager.SettingsChanged -= OnSystemLocaleSettingsChanged;
@@ -325,6 +344,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 			// Status is computed here on the background fiber but only published through property
 			// change on the UI fiber below.
 			status = GetInUseStateText(state, fileInUseLocal);
+			var newContent = CreateContent(fileInUseLocal, filesInUseRemote.Length > 0);
+			uiLocator.Fiber.Enqueue(() => Content = newContent);
 
 			DateTime timestamp = default(DateTime);
 
@@ -546,6 +567,21 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 					}
 				}
 			});
+		}
+
+		/// <summary>
+		/// A file nobody has locked may be locked from the popup; the owner of the lock on a file
+		/// open on this machine may unlock it. Another user's lock has no section.
+		/// </summary>
+		private InUsePopupContentViewModelBase CreateContent(FileInUse fileInUseLocal, bool isFileInUseRemotely)
+		{
+			if (!uiLocator.SyncService.TryGetCachedFileLock(syncPath.CalculateOriginalPath(), out Cache.FileLock fileLock) || fileLock == null)
+			{
+				return uiLocator.CreateNoLockContentViewModel(state, fileInUseLocal, isFileInUseRemotely);
+			}
+			FileLockOrigin origin = uiLocator.SyncService.GetFileLockOrigin(fileLock);
+			bool owner = origin == FileLockOrigin.MeOnThisDevice || origin == FileLockOrigin.MeOnOtherDevice;
+			return owner && fileInUseLocal != null ? uiLocator.CreateLockOwnerContentViewModel(state, fileInUseLocal, fileLock) : null;
 		}
 
 		/// <summary>

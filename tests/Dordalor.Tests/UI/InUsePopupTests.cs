@@ -70,6 +70,9 @@ namespace Dordalor.Tests.UI
             this.uiLocator.RunInBackground = action => action();
             this.uiLocator.SystemSettingsManager = new Dordalor.Client.Events.SystemSettingsManager();
             this.uiLocator.SystemLocaleSettingsManager = new Dordalor.Client.Windows.SystemLocaleSettingsManager(this.uiLocator.SystemSettingsManager);
+            // As 003's Module makes the popup's lock sections.
+            this.uiLocator.CreateLockOwnerContentViewModel = (state, fileInUse, fileLock) => new LockOwnerContentViewModel(this.uiLocator, this.serviceLocator, state, fileInUse, fileLock, FileLockTriggeringAction.UserRequested);
+            this.uiLocator.CreateNoLockContentViewModel = (state, fileInUse, remote) => new NoLockContentViewModel(this.uiLocator, state, fileInUse, remote, FileLockTriggeringAction.UserRequested);
         }
 
         private static IFiber Started()
@@ -146,6 +149,31 @@ namespace Dordalor.Tests.UI
             badge.Uninitialize();
             badge.Initialize();
             Assert.Equal((InUseBadgeIcon.Issue, InUseBadgeColor.Alert, Messages.InUsePopup_Status_Issue_Conflict), (badge.Icon, badge.Color, badge.Status));
+        }
+
+        [Fact]
+        public void ThePopupOffersTheLockOnAnUnlockedFileTheUnlockToTheLocksOwnerAndNothingOnAnotherUsersLock()
+        {
+            FileLock held = null;
+            var origin = FileLockOrigin.MeOnThisDevice;
+            this.tracker.On("GetFileInUseInformation", a => new[] { this.local });
+            this.syncService.On("TryGetCachedFileLock", a => { a[1] = held; return held != null; })
+                .On("GetFileLockOrigin", a => origin)
+                .On("CanLockFile", a => CanChangeFileLock.True);
+            var popup = new InUsePopupViewModel(this.serviceLocator, this.uiLocator, File);
+
+            popup.Initialize();
+            Assert.True(Assert.IsType<NoLockContentViewModel>(popup.Content).LockCommand.CanExecute(null));
+
+            held = new FileLock(Now, Now.AddMinutes(20), Guid.NewGuid(), Guid.NewGuid());
+            popup.Uninitialize();
+            popup.Initialize();
+            Assert.IsType<LockOwnerContentViewModel>(popup.Content);
+
+            origin = FileLockOrigin.OtherUser;
+            popup.Uninitialize();
+            popup.Initialize();
+            Assert.Null(popup.Content);
         }
 
         [Fact]
