@@ -59,6 +59,24 @@ namespace Dordalor.Tests.UI
         }
 
         [Fact]
+        public void OnlyAValidConfirmationCodeLeadsToTheNewPassword()
+        {
+            rig.SyncService.On("ValidateConfirmationCode", a => (string)a[1] == "777");
+            var switched = 0;
+            var viewModel = NewSignIn(null);
+            viewModel.SwitchToNewPasswordControl += (s, e) => switched++;
+            viewModel.ConfirmationCode = "111";
+            Run(viewModel.ValidateConfirmationCodeCommand, viewModel);
+            Assert.True(viewModel.InvalidConfirmationCode);
+            Assert.Equal(0, switched);
+
+            viewModel.ConfirmationCode = "777";
+            Run(viewModel.ValidateConfirmationCodeCommand, viewModel);
+            Assert.False(viewModel.InvalidConfirmationCode);
+            Assert.Equal(1, switched);
+        }
+
+        [Fact]
         public void ANewPasswordThatDoesNotMatchItsConfirmationIsNotSent()
         {
             var viewModel = NewSignIn("Secret-12345", "Secret-12346");
