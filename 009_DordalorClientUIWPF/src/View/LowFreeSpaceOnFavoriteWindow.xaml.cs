@@ -15,5 +15,7 @@ namespace Dordalor.Client.UI.WPF.View
 			// The view model closes the dialog through this event, which is never detached.
 			viewModel.RequestClosePresenter += () => this.Close();
 		}
+
+		private void Cancel_Click(object sender, System.Windows.RoutedEventArgs e) => this.Close();
 	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using Dordalor.Client.UI.WPF.ViewModel;
@@ -35,6 +36,17 @@ namespace Dordalor.Client.UI.WPF.View
         {
             // Focusing the list on load lets the space key toggle rows without a click first.
             syncPointsListView.Focus();
+        }
+
+        /// <summary>
+        /// Checks or unchecks every folder that may be synced.
+        /// </summary>
+        private void SelectAllCheckBox_Click(object sender, RoutedEventArgs e)
+        {
+            foreach (var item in syncPointsListView.Items.OfType<SyncPointViewToMapViewModel>().Where(vm => vm.Enabled))
+            {
+                item.IsChecked = selectAllCheckBox.IsChecked == true;
+            }
         }
 
         private void SyncPointsListView_KeyUp(object sender, KeyEventArgs e)

@@ -37,6 +37,24 @@ namespace Dordalor.Tests.UI
         }
 
         [Fact]
+        public void TheSettingsWindowsSaveHandsTheChoiceToTheShareWindowAndOwnerOnlyNotifiesNoOne()
+        {
+            var panel = new ResharingSettingsPanelViewModel(null, "Team", false, SyncPointClientResharingPermission.AllowAll, true);
+            ResharingSettingsViewModel window = null;
+            var saved = new System.Collections.Generic.List<(SyncPointClientResharingPermission, bool)>();
+            panel.EditSettings += settings => window = settings;
+            panel.SettingsChanged += (permission, notify) => saved.Add((permission, notify));
+
+            panel.EditSettingsCommand.Execute(null);
+            window.ResharingPermission = SyncPointClientResharingPermission.OwnerOnly;
+            window.SaveCommand.Execute(null);
+            window.ResharingPermission = SyncPointClientResharingPermission.AllowIntended;
+            window.SaveCommand.Execute(null);
+
+            Assert.Equal(new[] { (SyncPointClientResharingPermission.OwnerOnly, false), (SyncPointClientResharingPermission.AllowIntended, true) }, saved);
+        }
+
+        [Fact]
         public void IntendedParticipantsReadBackOnlyWhileOneOfThemMayReshare()
         {
             var mayReshare = new[] { Member(true, true, true), Member(false, true, true) };
