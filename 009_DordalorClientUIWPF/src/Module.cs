@@ -65,7 +65,7 @@ namespace Dordalor.Client.UI.WPF
             uiLocator.ShowManageFolderWindow = manageFoldersPresenter.ShowWindow;
             uiLocator.CreateSettingsViewModel = () => new SettingsViewModel(uiLocator, serviceLocator);
             uiLocator.CreateFileTypeExclusionsViewModel = () => new FileTypeExclusionsViewModel(uiLocator);
-            uiLocator.CreateManageBandwidthWindow = () => new ManageBandwidthWindow(new ManageBandwidthViewModel(uiLocator));
+            uiLocator.CreateManageBandwidthWindow = () => new ManageBandwidthWindow(new ManageBandwidthViewModel(uiLocator, serviceLocator));
             // The in-use popup follows the system's and the locale's settings changes.
             uiLocator.SystemSettingsManager = (SystemSettingsManager)serviceLocator.SystemSettingsManager;
             uiLocator.SystemLocaleSettingsManager = new Dordalor.Client.Windows.SystemLocaleSettingsManager(uiLocator.SystemSettingsManager);

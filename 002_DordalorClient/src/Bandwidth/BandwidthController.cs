@@ -162,6 +162,15 @@ namespace Dordalor.Client.Bandwidth
         }
 
         /// <summary>
+        /// The rates are read from the settings on each use; the pause choice of the current
+        /// network is checked again here.
+        /// </summary>
+        public void ApplySettings()
+        {
+            this.PauseResumeIfRequired(this.CurrentProfile?.NetworkType);
+        }
+
+        /// <summary>
         /// A null network type never asks for a pause. The pauser is called only when its current
         /// state differs from the wanted one.
         /// </summary>

@@ -11,5 +11,10 @@ namespace Dordalor.Client.Bandwidth
         double UploadBytesPerSecond { get; }
 
         BandwidthProfile CurrentProfile { get; }
+
+        /// <summary>
+        /// Applies the user's saved limits and pause choices to the current network at once.
+        /// </summary>
+        void ApplySettings();
     }
 }

@@ -5,7 +5,7 @@ using Dordalor.Client.UI.WPF.ViewModel;
 namespace Dordalor.Client.UI.WPF.View
 {
     /// <summary>
-    /// The upload and download rate limits; each is checked as the user leaves its box.
+    /// The user's bandwidth limits per network type; each rate is checked as the user leaves its box.
     /// </summary>
     public partial class ManageBandwidthWindow : Window, IManageBandwidthWindow
     {

@@ -1,43 +1,41 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Dordalor.Client.Bandwidth;
 using Dordalor.Client.UI.WPF.Framework;
 
 namespace Dordalor.Client.UI.WPF.ViewModel
 {
     /// <summary>
-    /// The bandwidth window's model: the upload and download limits, in megabits per second, that
-    /// the company policy gives for the current network (GetBandwidthProfile); empty is unlimited.
-    /// The program keeps no limits of the user's own (the policy alone sets them), so a rate the
-    /// user changes goes back to the policy's when it is checked.
+    /// The bandwidth window's model: the user's limits per network type (a row each, rates in
+    /// megabits per second, empty is unlimited), read from and saved to the settings, and the
+    /// company policy's limits for the current network (GetBandwidthProfile), which the user's own
+    /// can only lower. A save applies at once.
     /// </summary>
     public class ManageBandwidthViewModel : BindableObject, IManageBandwidthViewModel
     {
         private readonly UILocator uiLocator;
+        private readonly Bandwidth.IBandwidthController controller;
         private readonly IDisposable subscription;
         private BandwidthProfile profile;
-        private string uploadRate;
-        private string downloadRate;
 
-        public ManageBandwidthViewModel(UILocator uiLocator)
+        public ManageBandwidthViewModel(UILocator uiLocator, ServiceLocator serviceLocator)
         {
             this.uiLocator = uiLocator ?? throw new ArgumentNullException(nameof(uiLocator));
-            SaveCommand = new RelayCommand(_ => RequestCloseWindow?.Invoke(this, EventArgs.Empty));
+            controller = serviceLocator.Bandwidth.BandwidthController;
+            var settings = serviceLocator.Settings.RegistrySettings;
+            Networks = Enum.GetValues(typeof(NetworkType)).Cast<NetworkType>().Select(type => new NetworkBandwidthViewModel(type, settings)).ToArray();
+            SaveCommand = new RelayCommand(_ => Save());
             ShowProfile(uiLocator.SyncService.GetBandwidthProfile());
             subscription = uiLocator.Events.BandwidthProfileChanged.Subscribe(uiLocator.Fiber, ShowProfile);
         }
 
-        public string UploadRate
-        {
-            get { return uploadRate; }
-            set { SetValue(ref uploadRate, value); }
-        }
+        public IReadOnlyList<NetworkBandwidthViewModel> Networks { get; }
 
-        public string DownloadRate
-        {
-            get { return downloadRate; }
-            set { SetValue(ref downloadRate, value); }
-        }
+        public string PolicyUploadRate => Format(profile?.MaxUploadBytesPerSecond);
+
+        public string PolicyDownloadRate => Format(profile?.MaxDownloadBytesPerSecond);
 
         public RelayCommand SaveCommand { get; }
 
@@ -45,12 +43,28 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
         public void ValidateUploadRate()
         {
-            UploadRate = Format(profile?.MaxUploadBytesPerSecond);
+            foreach (var network in Networks)
+            {
+                network.ValidateUploadRate();
+            }
         }
 
         public void ValidateDownloadRate()
         {
-            DownloadRate = Format(profile?.MaxDownloadBytesPerSecond);
+            foreach (var network in Networks)
+            {
+                network.ValidateDownloadRate();
+            }
+        }
+
+        public void Save()
+        {
+            foreach (var network in Networks)
+            {
+                network.Save();
+            }
+            uiLocator.RunInBackground(controller.ApplySettings);
+            RequestCloseWindow?.Invoke(this, EventArgs.Empty);
         }
 
         public void Dispose()
@@ -61,15 +75,114 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         private void ShowProfile(BandwidthProfile bandwidthProfile)
         {
             profile = bandwidthProfile;
-            ValidateUploadRate();
-            ValidateDownloadRate();
+            RaisePropertyChanged(nameof(PolicyUploadRate));
+            RaisePropertyChanged(nameof(PolicyDownloadRate));
         }
 
-        private static string Format(double? bytesPerSecond)
+        internal static string Format(double? bytesPerSecond)
         {
             return bytesPerSecond == null || double.IsInfinity(bytesPerSecond.Value)
                 ? string.Empty
                 : (bytesPerSecond.Value / BandwidthProfile.MEGABITS_2_BYTES).ToString("0.##", CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// A rate in megabits per second as bytes per second; null unless it is a positive number.
+        /// </summary>
+        internal static double? Parse(string megabitsPerSecond)
+        {
+            return double.TryParse(megabitsPerSecond, NumberStyles.Float, CultureInfo.CurrentCulture, out var rate) && rate > 0 && !double.IsInfinity(rate)
+                ? rate * BandwidthProfile.MEGABITS_2_BYTES
+                : (double?)null;
+        }
+    }
+
+    /// <summary>
+    /// One network type's row: its download and upload limits and whether sync pauses on it
+    /// (never on an enterprise network). A rate that is not a positive number goes back to the
+    /// saved one when checked.
+    /// </summary>
+    public class NetworkBandwidthViewModel : BindableObject
+    {
+        private readonly ISettings settings;
+        private bool downloadLimitEnabled;
+        private string downloadRate;
+        private bool uploadLimitEnabled;
+        private string uploadRate;
+        private bool pauseSync;
+
+        public NetworkBandwidthViewModel(NetworkType type, ISettings settings)
+        {
+            Type = type;
+            this.settings = settings;
+            downloadLimitEnabled = settings.GetDownloadLimitEnabled(type);
+            downloadRate = ManageBandwidthViewModel.Format(settings.GetDownloadBytesPerSecond(type));
+            uploadLimitEnabled = settings.GetUploadLimitEnabled(type);
+            uploadRate = ManageBandwidthViewModel.Format(settings.GetUploadBytesPerSecond(type));
+            pauseSync = settings.GetPauseOnNetworkType(type);
+        }
+
+        public NetworkType Type { get; }
+
+        public bool CanPause => Type != NetworkType.Enterprise;
+
+        public bool DownloadLimitEnabled
+        {
+            get { return downloadLimitEnabled; }
+            set { SetValue(ref downloadLimitEnabled, value); }
+        }
+
+        public string DownloadRate
+        {
+            get { return downloadRate; }
+            set { SetValue(ref downloadRate, value); }
+        }
+
+        public bool UploadLimitEnabled
+        {
+            get { return uploadLimitEnabled; }
+            set { SetValue(ref uploadLimitEnabled, value); }
+        }
+
+        public string UploadRate
+        {
+            get { return uploadRate; }
+            set { SetValue(ref uploadRate, value); }
+        }
+
+        public bool PauseSync
+        {
+            get { return pauseSync; }
+            set { SetValue(ref pauseSync, value); }
+        }
+
+        public void ValidateDownloadRate()
+        {
+            DownloadRate = ManageBandwidthViewModel.Format(ManageBandwidthViewModel.Parse(DownloadRate) ?? settings.GetDownloadBytesPerSecond(Type));
+        }
+
+        public void ValidateUploadRate()
+        {
+            UploadRate = ManageBandwidthViewModel.Format(ManageBandwidthViewModel.Parse(UploadRate) ?? settings.GetUploadBytesPerSecond(Type));
+        }
+
+        public void Save()
+        {
+            ValidateDownloadRate();
+            ValidateUploadRate();
+            var download = ManageBandwidthViewModel.Parse(DownloadRate);
+            if (download != null)
+            {
+                settings.SetDownloadBytesPerSecond(Type, download.Value);
+            }
+            var upload = ManageBandwidthViewModel.Parse(UploadRate);
+            if (upload != null)
+            {
+                settings.SetUploadBytesPerSecond(Type, upload.Value);
+            }
+            settings.SetDownloadLimitEnabled(Type, DownloadLimitEnabled);
+            settings.SetUploadLimitEnabled(Type, UploadLimitEnabled);
+            settings.SetPauseOnNetworkType(Type, PauseSync);
         }
     }
 }

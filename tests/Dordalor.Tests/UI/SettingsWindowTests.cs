@@ -96,22 +96,39 @@ namespace Dordalor.Tests.UI
         }
 
         [Fact]
-        public void TheBandwidthWindowShowsThePolicysLimitsAndKeepsNoneOfTheUsersOwn()
+        public void TheBandwidthWindowSavesTheUsersLimitsPerNetworkTypeReadsThemBackAndAppliesThemAtOnce()
         {
-            var network = new BandwidthProfile("office", NetworkType.Private, double.PositiveInfinity, 5 * BandwidthProfile.MEGABITS_2_BYTES);
-            rig.SyncService.On("GetBandwidthProfile", a => network);
-            var bandwidth = new ManageBandwidthViewModel(rig.UILocator);
-            Assert.Equal("5", bandwidth.UploadRate);
-            Assert.Equal(string.Empty, bandwidth.DownloadRate);
+            var stored = new Dictionary<string, object>();
+            foreach (var name in new[] { "DownloadBytesPerSecond", "UploadBytesPerSecond", "DownloadLimitEnabled", "UploadLimitEnabled", "PauseOnNetworkType" })
+            {
+                rig.Settings.On("Set" + name, a => stored[name + a[0]] = a[1])
+                    .On("Get" + name, a => stored.TryGetValue(name + a[0], out var value) ? value : name.EndsWith("Second") ? (object)double.PositiveInfinity : false);
+            }
+            var controller = Fake<Dordalor.Client.Bandwidth.IBandwidthController>.New();
+            rig.ServiceLocator.Bandwidth.BandwidthController = controller.Object;
+            rig.SyncService.On("GetBandwidthProfile", a => new BandwidthProfile("office", NetworkType.Private, double.PositiveInfinity, 5 * BandwidthProfile.MEGABITS_2_BYTES));
+            var bandwidth = new ManageBandwidthViewModel(rig.UILocator, rig.ServiceLocator);
+            Assert.Equal(("5", string.Empty), (bandwidth.PolicyUploadRate, bandwidth.PolicyDownloadRate));
+            var closed = 0;
+            bandwidth.RequestCloseWindow += (sender, e) => closed++;
 
-            bandwidth.UploadRate = "50";
-            bandwidth.ValidateUploadRate();
-            Assert.Equal("5", bandwidth.UploadRate);
+            var metered = bandwidth.Networks.Single(n => n.Type == NetworkType.Metered);
+            metered.DownloadLimitEnabled = true;
+            metered.DownloadRate = "fast";
+            bandwidth.ValidateDownloadRate();
+            Assert.Equal(string.Empty, metered.DownloadRate);
+            metered.DownloadRate = "2";
+            metered.PauseSync = true;
+            bandwidth.SaveCommand.Execute(null);
 
-            rig.UILocator.Events.BandwidthProfileChanged.Publish(new BandwidthProfile("hotspot", NetworkType.Metered, 2 * BandwidthProfile.MEGABITS_2_BYTES, 1 * BandwidthProfile.MEGABITS_2_BYTES));
-            Assert.Equal("1", bandwidth.UploadRate);
-            Assert.Equal("2", bandwidth.DownloadRate);
-            bandwidth.Dispose();
+            Assert.Equal(2 * BandwidthProfile.MEGABITS_2_BYTES, stored["DownloadBytesPerSecondMetered"]);
+            Assert.Equal(true, stored["PauseOnNetworkTypeMetered"]);
+            Assert.Single(controller.CallsTo("ApplySettings"));
+            Assert.Equal(1, closed);
+
+            var reopened = new ManageBandwidthViewModel(rig.UILocator, rig.ServiceLocator).Networks.Single(n => n.Type == NetworkType.Metered);
+            Assert.Equal(("2", true, true), (reopened.DownloadRate, reopened.DownloadLimitEnabled, reopened.PauseSync));
+            Assert.False(bandwidth.Networks.Single(n => n.Type == NetworkType.Enterprise).CanPause);
         }
 
         [Fact]
