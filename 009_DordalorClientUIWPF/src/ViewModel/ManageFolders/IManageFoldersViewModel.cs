@@ -53,6 +53,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel.ManageFolders
 
         SharedOptionFilterType SelectedSharedOption { get; set; }
 
+        string SearchText { get; set; }
+
         /// <summary>
         /// Returns all three filters to All.
         /// </summary>

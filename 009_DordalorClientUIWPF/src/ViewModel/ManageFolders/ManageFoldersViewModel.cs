@@ -16,8 +16,8 @@ using Dordalor.Client.UI.WPF.ViewModel.Common;
 namespace Dordalor.Client.UI.WPF.ViewModel.ManageFolders
 {
     /// <summary>
-    /// The account's sync points in the manage folders window, narrowed by the three toolbar
-    /// filters the presenter keeps in ManageFoldersOptions, with the actions on the selected one
+    /// The account's sync points in the manage folders window, narrowed by the toolbar's search
+    /// text and the three filters the presenter keeps in ManageFoldersOptions, with the actions on the selected one
     /// (the list's current item). Written from its callers: ManageFoldersPresenter, which starts it
     /// on the window's Loaded and stops it on Closed, IManageFoldersViewModel and the window's
     /// bindings.
@@ -27,6 +27,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.ManageFolders
         private readonly UILocator uiLocator;
         private readonly ManageFoldersOptions options;
         private readonly ObservableCollection<SyncPointViewModel> syncPoints = new ObservableCollection<SyncPointViewModel>();
+        private string searchText;
 
         public ManageFoldersViewModel(UILocator uiLocator, ManageFoldersOptions options)
         {
@@ -34,7 +35,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.ManageFolders
             this.options = options ?? throw new ArgumentNullException(nameof(options));
 
             FilteredSyncPoints = CollectionViewSource.GetDefaultView(syncPoints);
-            FilteredSyncPoints.Filter = item => IsShown((SyncPointViewModel)item);
+            FilteredSyncPoints.Filter = item => IsShown(this.options, SearchText, (SyncPointViewModel)item);
             FilteredSyncPoints.CurrentChanged += (sender, e) => OnSelectionChanged();
 
             MapCommand = new RelayAsyncCommand<object>(_ => MapOrUnMapCurrentSyncPoint(), _ => SyncPointIsSelected && SelectedSyncPoint.CanMapOrUnmap);
@@ -74,6 +75,15 @@ namespace Dordalor.Client.UI.WPF.ViewModel.ManageFolders
         {
             get => options.SelectedSharedOption;
             set { options.SelectedSharedOption = value; OnFilterChanged(); }
+        }
+
+        /// <summary>
+        /// The toolbar's search box: only folders whose name holds the text are shown.
+        /// </summary>
+        public string SearchText
+        {
+            get => searchText;
+            set { SetValue(ref searchText, value); RefreshView(); }
         }
 
         public IAsyncCommand MapCommand { get; }
@@ -170,11 +180,16 @@ namespace Dordalor.Client.UI.WPF.ViewModel.ManageFolders
         }
 
         /// <summary>
-        /// A folder is shown when it passes all three filters: where it lives on this computer,
-        /// whether it is shared and who owns it.
+        /// A folder is shown when its name holds the search text (any case) and it passes all
+        /// three filters: where it lives on this computer, whether it is shared and who owns it.
         /// </summary>
-        private bool IsShown(SyncPointViewModel syncPoint)
+        internal static bool IsShown(ManageFoldersOptions options, string searchText, SyncPointViewModel syncPoint)
         {
+            if (!string.IsNullOrEmpty(searchText) && (syncPoint.Name ?? string.Empty).IndexOf(searchText, StringComparison.CurrentCultureIgnoreCase) < 0)
+            {
+                return false;
+            }
+
             switch (options.SelectedComputerOption)
             {
                 case ComputerOptionFilterType.Local when !syncPoint.MappedLocally:

@@ -12,6 +12,11 @@ namespace Dordalor.Client.UI.WPF.View.ManageFolders.UserControls
             this.DataContextChanged += OnDataContextChanged;
         }
 
+        private void OnResetClick(object sender, RoutedEventArgs e)
+        {
+            (this.DataContext as ViewModel.ManageFolders.IManageFoldersViewModel)?.ResetFilterOptions();
+        }
+
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // A DataContext that is null or not an IManageFoldersViewModel clears the locator to
