@@ -96,6 +96,25 @@ namespace Dordalor.Tests.UI
         }
 
         [Fact]
+        public void ADownloadedFileAlertIsNotShownWhileTheUserHidesDownloadNotifications()
+        {
+            var made = 0;
+            rig.UILocator.CreateAlertMessageViewModel = alert => { made++; throw new InvalidOperationException("shown"); };
+            rig.UILocator.CreateHighPriorityAlertWindow = alert => { made++; return null; };
+            var alerts = new AlertManager();
+            alerts.Initialize(rig.UILocator);
+            var downloaded = new AlertMessage(AlertType.FileDownloaded, new Dordalor.Client.Cache.SyncPath(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "plan.docx")));
+
+            new SettingsViewModel(rig.UILocator, rig.ServiceLocator).HideDownloadNotifications = true;
+            alerts.DisplayAlert(downloaded);
+            Assert.Equal(0, made);
+
+            rig.UISettings.Object.HideDownloadNotifications = false;
+            Record.Exception(() => alerts.DisplayAlert(downloaded));
+            Assert.Equal(1, made);
+        }
+
+        [Fact]
         public void TheBandwidthWindowSavesTheUsersLimitsPerNetworkTypeReadsThemBackAndAppliesThemAtOnce()
         {
             var stored = new Dictionary<string, object>();
