@@ -3,9 +3,9 @@ using Dordalor.Client.Rest;
 namespace Dordalor.Client.UI.WPF
 {
     /// <summary>
-    /// The user's name as the lock windows and the in-use popup show it. Written for issue 8 from
-    /// its callers (NonOwnerFileLockDetailsViewModel, OpeningLockedFileInOfficeOnlineViewModel),
-    /// which treat a blank result as "no name known".
+    /// The user's name as the lock windows and the in-use popup show it. Its
+    /// callers (NonOwnerFileLockDetailsViewModel, OpeningLockedFileInOfficeOnlineViewModel)
+    /// treat a blank result as "no name known".
     /// </summary>
     internal static class UserExtensions
     {

@@ -6,7 +6,6 @@ namespace Dordalor.Client.Service
     /// The storage endpoint refused its token: the service-layer form of
     /// StorageEndpointWebServicesClient.InvalidStorageEndpointToken, into which the UI's share-link
     /// call (009 Module) rewraps it and which ThriftSyncClient throws for the service's refusal.
-    /// Written for issue 8 from those callers.
     /// </summary>
     public class InvalidStorageEndpointToken : Exception
     {

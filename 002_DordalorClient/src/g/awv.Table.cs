@@ -4,7 +4,7 @@ using System.Globalization;
 namespace g
 {
     /// <summary>
-    /// The part of the hidden string table that the first commit lacks: its data is not there, so each
+    /// The part of the hidden string table that awv.cs lacks: its data is not in the sources, so each
     /// entry is a placeholder made from its index alone. The accessors below are the ones the code
     /// calls that awv.cs does not hold; their offsets are unknown, hence start and length 0.
     /// </summary>

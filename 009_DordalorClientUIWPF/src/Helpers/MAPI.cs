@@ -9,7 +9,7 @@ namespace Dordalor.Client.UI.WPF.Helpers
     /// <summary>
     /// Simple MAPI: hands a new mail with its recipients and attachments to the user's mail
     /// program (MAPISendMail of mapi32.dll), which shows it for the user to send. A failure other
-    /// than the user's cancelling is a MAPIException. Written for issue 8 from LogFilesManager.
+    /// than the user's cancelling is a MAPIException. LogFilesManager calls it.
     /// </summary>
     public class MAPI
     {

@@ -6,8 +6,8 @@ namespace Dordalor.Client.UI.WPF.Helpers
     /// <summary>
     /// A zip file on disk that files are added to one at a time, each under its own name (a file
     /// added again replaces its entry); every addition is written at once, so there is nothing to
-    /// close. Files another program still writes (the logs) are read as they are. Written for
-    /// issue 8 from LogFilesManager.
+    /// close. Files another program still writes (the logs) are read as they are. LogFilesManager
+    /// calls it.
     /// </summary>
     public class ZipArchive
     {

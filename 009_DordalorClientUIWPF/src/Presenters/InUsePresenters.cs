@@ -10,8 +10,8 @@ using Dordalor.Client.UI.WPF.View;
 using Dordalor.Client.UI.WPF.View.InUse;
 using Dordalor.Client.UI.WPF.ViewModel.InUse;
 
-// The in-use badge and popup presenters, which 009's Module creates and UILocator starts. Written
-// for issue 8 from their interfaces, their views and the channels the in-use tracker publishes on:
+// The in-use badge and popup presenters, which 009's Module creates and UILocator starts, after
+// their interfaces, their views and the channels the in-use tracker publishes on:
 // the tracker says beside which Office window a synced file's badge shows, the badge opens the
 // popup, and the tracker's mouse hooks close it.
 namespace Dordalor.Client.UI.WPF.Presenters

@@ -9,8 +9,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 {
 	/// <summary>
 	/// One entry of the in-use popup's list: a user holding the file, or (without user data) the
-	/// newer cloud version no listed user accounts for. Written for issue 8 from its caller,
-	/// InUsePopupViewModel, which matches, refreshes and orders the entries.
+	/// newer cloud version no listed user accounts for. Its caller,
+	/// InUsePopupViewModel, matches, refreshes and orders the entries.
 	/// </summary>
 	internal sealed class FileInUseViewModel : ActiveBindableObject
 	{

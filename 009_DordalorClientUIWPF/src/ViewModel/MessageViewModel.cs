@@ -8,7 +8,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
     /// <summary>
     /// What a MessageWindow shows: a message, its title (the program's name when none is given),
     /// an optional header, the text of its button and a help link, opened through the launcher.
-    /// Written for issue 8 from MessageWindowsManager and 003's Module, which build it from
+    /// MessageWindowsManager and 003's Module build it from
     /// message options or from the reason a folder could not be added, shared or unmapped.
     /// </summary>
     public class MessageViewModel : BindableObject, IMessageViewModel

@@ -7,8 +7,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel
     /// <summary>
     /// The window shown while Windows shuts down before sync has finished
     /// (UILocator.ShowShutdownConfirmation): the shutdown manager's message and, where excluded
-    /// files were noticed, a way to the sync status window that lists them. Written for issue 8
-    /// from 003's Module and ShutdownView.
+    /// files were noticed, a way to the sync status window that lists them. 003's Module and
+    /// ShutdownView use it.
     /// </summary>
     public class ShutdownViewModel : IErrorDialogViewModel
     {

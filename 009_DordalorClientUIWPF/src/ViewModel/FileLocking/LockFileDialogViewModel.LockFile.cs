@@ -5,8 +5,8 @@ using ClientMessages = Dordalor.Client.Resources.Messages;
 
 namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
 {
-    // The lock attempt of LockFileDialogViewModel (its LockFileCommand), which the first commit's
-    // partial class names and lacks; written for issue 8 after the owner's UpdateLockAsync.
+    // The lock attempt of LockFileDialogViewModel (its LockFileCommand), which the other part of
+    // the partial class names; it follows the owner's UpdateLockAsync.
     public partial class LockFileDialogViewModel
     {
         /// <summary>

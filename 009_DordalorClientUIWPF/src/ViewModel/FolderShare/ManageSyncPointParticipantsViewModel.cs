@@ -8,7 +8,7 @@ using Dordalor.Client.UI.WPF.Framework;
 namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 {
     /// <summary>
-    /// View model of the participants window of one sync point. Written for issue 8 from
+    /// View model of the participants window of one sync point, for
     /// ManageSyncPointParticipantsWindowsManager and ManageSyncPointParticipantsWindow, its callers:
     /// the manager asks CanManageParticipants before it shows the window, which lists Participants.
     /// </summary>

@@ -9,7 +9,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
     /// <summary>
     /// Email recipient picker of the share-folder window. A recipient is valid when the sync
     /// service says it can accept the folder (by path) or the sync point (by id) with the
-    /// permission being granted. Written for issue 8 from ShareFolderViewModel, its caller.
+    /// permission being granted. ShareFolderViewModel makes it.
     /// </summary>
     public class ShareFolderEmailTokensViewModel : EmailTokensViewModelBase
     {

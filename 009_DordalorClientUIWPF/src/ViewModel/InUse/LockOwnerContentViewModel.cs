@@ -10,8 +10,8 @@ using FileLock = Dordalor.Client.Cache.FileLock;
 namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 {
     /// <summary>
-    /// Popup section shown to the owner of a file lock (ViewTypeId.LockOwner). Written for issue 8
-    /// from 003's Module, which creates it through UILocator.CreateLockOwnerContentViewModel: it tells
+    /// Popup section shown to the owner of a file lock (ViewTypeId.LockOwner). 003's
+    /// Module creates it through UILocator.CreateLockOwnerContentViewModel: it tells
     /// until when the lock holds, unlocks the file through the UnlockFileHandler (as the shell menu
     /// does) when the owner may, and opens the lock's details window.
     /// </summary>

@@ -8,8 +8,8 @@ using Dordalor.Client.UI.WPF.Framework;
 namespace Dordalor.Client.UI.WPF.ViewModel.InUse
 {
     /// <summary>
-    /// Popup section for a file nobody has locked (ViewTypeId.NotLocked). Written for issue 8 from
-    /// 003's Module, which creates it through UILocator.CreateNoLockContentViewModel: for a file open
+    /// Popup section for a file nobody has locked (ViewTypeId.NotLocked). 003's
+    /// Module creates it through UILocator.CreateNoLockContentViewModel: for a file open
     /// on this machine that may be locked, it opens the lock dialog with the Module's triggering
     /// action.
     /// </summary>

@@ -8,7 +8,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.SharedLink
     /// <summary>
     /// Asks whether to share a file that its DLP or antivirus scan warns about
     /// (UILocator.ShowShareFileConfirmation); ConfirmationResult is true only once the user
-    /// confirms. Written for issue 8 from 003's Module and ShareFileConfirmationWindow.
+    /// confirms. 003's Module and ShareFileConfirmationWindow use it.
     /// </summary>
     public class ShareFileConfirmationViewModel : IConfirmationViewModel
     {

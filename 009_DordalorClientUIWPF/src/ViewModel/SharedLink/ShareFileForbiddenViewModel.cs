@@ -9,7 +9,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.SharedLink
     /// <summary>
     /// The dialog telling that a file's DLP or antivirus scan forbids sharing it
     /// (UILocator.ShowFileShareForbiddenDialog); its title and text name the scans that refused
-    /// it and their results. Written for issue 8 from 003's Module and FileSharingForbiddenWindow.
+    /// it and their results. 003's Module and FileSharingForbiddenWindow use it.
     /// </summary>
     public class ShareFileForbiddenViewModel : IErrorDialogViewModel
     {

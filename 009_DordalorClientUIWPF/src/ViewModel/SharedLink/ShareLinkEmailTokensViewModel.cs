@@ -23,7 +23,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.SharedLink
         private readonly ShareLinkPolicy? shareLinkPolicy;
 
         /// <summary>
-        /// Written for issue 8 from SharedLinkViewModel, its caller: recipients are checked against
+        /// Made by SharedLinkViewModel: recipients are checked against
         /// the file at filePath, and the company policy is read again whenever the service updates it.
         /// </summary>
         public ShareLinkEmailTokensViewModel(UILocator uiLocator, ServiceLocator serviceLocator, string filePath,

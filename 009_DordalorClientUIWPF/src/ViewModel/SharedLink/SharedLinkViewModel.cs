@@ -14,8 +14,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.SharedLink
 {
     /// <summary>
     /// View model of the shared-link windows for one file (UILocator.CreateShareLinkViewModel).
-    /// Written for issue 8 from ISharedLinkViewModel, the windows that take it and 009's Module,
-    /// which sets UILocator.CanGetShareFileUrl and GetShareFileUrl over 002's ShareStrategy: the
+    /// It serves ISharedLinkViewModel, the windows that take it and 009's Module, which sets UILocator.CanGetShareFileUrl and GetShareFileUrl over 002's ShareStrategy: the
     /// link's protection is checked first, then the link is made (with the password, expiry and
     /// IRM role the company policy and the user chose) and copied or mailed; a failure is reported
     /// to the window through ReportError.
