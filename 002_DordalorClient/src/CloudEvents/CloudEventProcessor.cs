@@ -8,6 +8,7 @@ using Dordalor.Client.Hash;
 using Dordalor.Client.Rest;
 using Dordalor.Client.Startup;
 using Dordalor.Client.Sync;
+using FileLock = Dordalor.Client.Cache.FileLock;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
 namespace Dordalor.Client.CloudEvents
@@ -18,7 +19,8 @@ namespace Dordalor.Client.CloudEvents
     /// version to fetch (both handed to the downloader), moves of items on disk as their cloud
     /// parent and name (handed to the move follower), and deletes as inactive items whose local
     /// copy the hasher checks before it is removed. Items only in the cloud are moved or dropped in
-    /// the cache at once. Events under a folder the cache does not track are skipped.
+    /// the cache at once. Lock events set or clear a tracked file's lock. Events under a folder
+    /// the cache does not track are skipped.
     /// </summary>
     public class CloudEventProcessor : ICloudEventProcessor, IInitializable
     {
@@ -88,6 +90,14 @@ namespace Dordalor.Client.CloudEvents
                         if (syncDataCacheModifier.TryGetByCloudId(syncPoint.Id, cloudEvent.Folder.FolderId, out trackedFolder) && trackedFolder.ParentId.HasValue)
                         {
                             this.DeleteFolder(batch, trackedFolder);
+                        }
+                        break;
+                    case EventType.FileLockAdded:
+                    case EventType.FileLockUpdated:
+                    case EventType.FileLockRemoved:
+                        if (syncDataCacheModifier.TryGetByCloudId(syncPoint.Id, cloudEvent.File.FileId, out trackedFile))
+                        {
+                            this.SetLock(batch, trackedFile, eventType == EventType.FileLockRemoved || cloudEvent.File.Lock == null ? null : new FileLock(cloudEvent.File.Lock));
                         }
                         break;
                 }
@@ -222,6 +232,28 @@ namespace Dordalor.Client.CloudEvents
             {
                 trackedFile = batch.Changed(batch.Modifier.UpdateRecord(trackedFile.Set(active: ActiveState.False, syncState: SyncState.CheckIfUpdated)));
                 batch.Modifier.PublishAfterCommit(this.serviceLocator.IO.FileCreatedOrModified, trackedFile);
+            }
+        }
+
+        /// <summary>
+        /// The lock as the cloud now holds it, announced once the change is committed. The
+        /// client's own lock coming back changes nothing.
+        /// </summary>
+        private void SetLock(Batch batch, TrackedFile trackedFile, FileLock fileLock)
+        {
+            var oldLock = trackedFile.Lock;
+            if (fileLock == oldLock)
+            {
+                return;
+            }
+            trackedFile = batch.Changed(batch.Modifier.UpdateRecord(trackedFile.SetLock(fileLock)));
+            if (fileLock == null)
+            {
+                batch.Modifier.PublishAfterCommit(this.serviceLocator.Sync.FileUnlocked, new FileUnlockedMessage(trackedFile, oldLock));
+            }
+            else
+            {
+                batch.Modifier.PublishAfterCommit(oldLock == null ? this.serviceLocator.Sync.FileLocked : this.serviceLocator.Sync.FileLockUpdated, trackedFile);
             }
         }
 

@@ -17,6 +17,8 @@ namespace Dordalor.Client.CloudEvents
     /// reported, the events after the newest one the cache has seen are read page by page, each
     /// page handed to the cloud event processor inside one cache modification that also records
     /// its newest event id. Processing is announced on the events' started and ended channels.
+    /// When the service no longer keeps the events after that id, the sync point's metadata is
+    /// recovered and the newest event id is taken from the sync point as the service gives it.
     /// </summary>
     public class CloudEventTracker : ICloudEventTracker, IInitializable
     {
@@ -53,7 +55,7 @@ namespace Dordalor.Client.CloudEvents
                 {
                     lastKnownEventId = 0;
                 }
-                foreach (var page in this.serviceLocator.Sync.Session.GetNewsFeed(syncPoint.Id, lastKnownEventId))
+                foreach (var page in this.serviceLocator.Sync.Session.GetNewsFeed(syncPoint.Id, lastKnownEventId, hash: true))
                 {
                     var events = page.Where(e => e.Id > lastKnownEventId).OrderBy(e => e.Id).ToArray();
                     if (events.Length == 0)
@@ -69,6 +71,22 @@ namespace Dordalor.Client.CloudEvents
                     lastKnownEventId = events[events.Length - 1].Id;
                     log.DebugFormat("{0} cloud events of {1} processed, newest {2}", events.Length, syncPoint, lastKnownEventId);
                 }
+            }
+            catch (EventIdOutdatedException)
+            {
+                // The service no longer keeps the events after ours: the sync point's metadata is
+                // recovered from the cloud, and the feed goes on from its newest event.
+                var newestEventId = this.serviceLocator.Sync.Session.GetSyncPoint(syncPoint.Id, lastnewsfeedevent: true).NewestEventId ?? 0;
+                log.WarnFormat("Cloud events of {0} are outdated: its metadata is recovered, newest event {1}", syncPoint, newestEventId);
+                this.serviceLocator.IO.Fiber.LockAndRun("CloudEventTracker.CatchUpMetadata", () => cache.ModifySyncData(modifier =>
+                {
+                    TrackedFolder rootFolder;
+                    if (modifier.TryGetDirectory(syncPoint.Id, syncPoint.SyncPath, out rootFolder))
+                    {
+                        this.serviceLocator.MetaData.MetaDataVerifierController.Recover(MetaDataRecoveryReason.CatchUpMetadata, rootFolder, modifier);
+                    }
+                    modifier.SetNewestEventId(syncPoint.Id, newestEventId);
+                }));
             }
             finally
             {

@@ -63,6 +63,9 @@ namespace Dordalor.Client.Rest
         [DataMember(Order = 16)]
         public SyncScanResult[] DasScanResults;
 
+        [DataMember(Order = 17)]
+        public FileLock Lock;
+
         public File()
             : base(null)
         {
@@ -90,6 +93,7 @@ namespace Dordalor.Client.Rest
                 {"ClientVersionId", () => ClientVersionId = xmlReader.ReadElementContentAsInt()},
                 {"DateAddedUtc", () => DateAddedUtc = xmlReader.ReadElementContentAsString()},
                 {"DasScanResults", () => DasScanResults = ReadEntities(xmlReader, "SyncScanResult", r => new SyncScanResult(r))},
+                {"Lock", () => Lock = new FileLock(xmlReader)},
             });
         }
 
@@ -119,6 +123,7 @@ namespace Dordalor.Client.Rest
                 XmlObjectWriter.WriteElement(xmlWriter, "ClientVersionId", ClientVersionId);
                 XmlObjectWriter.WriteElement(xmlWriter, "DateAddedUtc", DateAddedUtc);
                 if (DasScanResults != null) xmlWriter.WriteElementsArray(DasScanResults, "DasScanResults");
+                Lock?.WriteTo(xmlWriter, "Lock");
             }
         }
     }
