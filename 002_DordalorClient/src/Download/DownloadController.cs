@@ -1895,6 +1895,8 @@ namespace Dordalor.Client.Download
                 // The flag is cleared only when no drive that holds a mapped sync point is short
                 // of space.
                 PausedDueToFullDisk = false;
+                serviceLocator.Download.DiskIsFull.Publish(new DiskFullMessage());
+                serviceLocator.Events.DiskFullMessage.Publish(new DiskFullMessage());
             }
 
             // Free space is also checked on the drive that holds the database path. While it is

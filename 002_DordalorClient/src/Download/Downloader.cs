@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using log4net;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Hash;
@@ -24,6 +25,9 @@ namespace Dordalor.Client.Download
     public partial class Downloader : IDownloader, IInitializable
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(Downloader));
+
+        private const int ERROR_HANDLE_DISK_FULL = 0x27;
+        private const int ERROR_DISK_FULL = 0x70;
 
         private ServiceLocator serviceLocator;
 
@@ -125,6 +129,22 @@ namespace Dordalor.Client.Download
                 }
 
                 ProcessCompleteDownloads(new[] { new CompleteDownload(trackedFile, partFile, true) });
+            }
+            catch (IOException ex) when ((ex.HResult & 0xFFFF) == ERROR_DISK_FULL || (ex.HResult & 0xFFFF) == ERROR_HANDLE_DISK_FULL)
+            {
+                // Downloads pause until the download controller finds space again on the drives
+                // of the mapped sync points; the alert is raised when the pause begins.
+                download.ErrorLog.Error($"Downloading {trackedFile.SyncPath} failed: the disk is full", ex);
+                var pauseBegins = !download.DownloadController.PausedDueToFullDisk;
+                download.DownloadController.PausedDueToFullDisk = true;
+                var diskFull = new DiskFullMessage(true, serviceLocator.Sync.SyncPointSet.Where(sp => sp.State.IsMapped()).Select(sp => sp.SyncPath.GetPathRoot()).Distinct().Count() > 1);
+                download.DiskIsFull.Publish(diskFull);
+                serviceLocator.Events.DiskFullMessage.Publish(diskFull);
+                if (pauseBegins)
+                {
+                    serviceLocator.Events.AlertMessage.Publish(new AlertMessage(AlertType.DiskFull));
+                }
+                download.FileDownloadError.Publish(new FileDownloadErrorMessage(trackedFile, true));
             }
             catch (Exception ex)
             {
