@@ -171,7 +171,11 @@ namespace Dordalor.Client
             serviceLocator.Upgrade.SetCantUpload = new SetCantUpload();
             serviceLocator.Upgrade.BandwidthControlSettingsUpgrade = new BandwidthControlSettingsUpgrade(settings);
             serviceLocator.Upgrade.UpgradeExclusionsState = new UpgradeExclusionsState();
+            serviceLocator.Upgrade.UpgradeToPolicyExclusions = new UpgradeToPolicyExclusions();
             serviceLocator.Upgrade.PlatformSpecificUpgraders.Add(new Windows.UpgradeFromNestedSyncpoints());
+            serviceLocator.Upgrade.PlatformSpecificUpgraders.Add(new BandwidthControlSettingsRateLimitEnabledUpgrade());
+            serviceLocator.Upgrade.PlatformSpecificUpgraders.Add(new WebDriveUnmapper());
+            serviceLocator.Upgrade.PlatformSpecificUpgraders.Add(new WebDriveCacheCleaner());
 
             // Cloud events, metadata, events, certificates
             serviceLocator.CloudEvents.CloudEventTracker = new CloudEventTracker();

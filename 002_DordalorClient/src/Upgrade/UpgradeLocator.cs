@@ -27,6 +27,8 @@ namespace Dordalor.Client.Upgrade
 
         public IUpgradeExclusionsState UpgradeExclusionsState { get; set; }
 
+        public IUpgradeToPolicyExclusions UpgradeToPolicyExclusions { get; set; }
+
         /// <summary>
         /// Platform-specific upgraders are not yielded by Objects.
         /// </summary>
@@ -47,6 +49,7 @@ namespace Dordalor.Client.Upgrade
                 yield return QuotaSetUpgrade;
                 yield return BandwidthControlSettingsUpgrade;
                 yield return UpgradeExclusionsState;
+                yield return UpgradeToPolicyExclusions;
             }
         }
     }

@@ -1,6 +1,8 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
+using Dordalor.Client.Bandwidth;
 using Dordalor.Client;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Exclude;
@@ -8,6 +10,7 @@ using Dordalor.Client.Hash;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
 using Dordalor.Client.Upgrade;
+using Microsoft.Win32;
 using Retlang.Fibers;
 using Xunit;
 using SyncDataCache = Dordalor.Client.Cache.SyncDataCache;
@@ -119,6 +122,36 @@ namespace Dordalor.Tests.Engine
             sl.Cache.SyncDataCache.TryGetFile(syncPoint, syncPoint.SyncPath.Append("notes.txt"), out var kept);
             Assert.Equal("e2", kept.ETag);
             Assert.False(sl.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.FixStateOfExcludeFiles));
+        }
+
+        [Fact]
+        public void A_bandwidth_limit_kept_from_before_is_switched_on_by_the_upgrader_Module_adds()
+        {
+            var loaded = new ServiceLocator();
+            new Module().Load(loaded);
+            Assert.NotNull(loaded.Upgrade.UpgradeToPolicyExclusions);
+            Assert.Single(loaded.Upgrade.PlatformSpecificUpgraders.OfType<WebDriveUnmapper>());
+            Assert.Single(loaded.Upgrade.PlatformSpecificUpgraders.OfType<WebDriveCacheCleaner>());
+            var upgrade = loaded.Upgrade.PlatformSpecificUpgraders.OfType<BandwidthControlSettingsRateLimitEnabledUpgrade>().Single();
+
+            var settings = this.serviceLocator.Settings.RegistrySettings;
+            Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.BANDWIDTH_LIMITS_RELATIVE_PATH, false);
+            try
+            {
+                Needed(UpgradeNeeded.UpgradeBandwidthControlSettingsRateLimitEnabled);
+                settings.SetDownloadBytesPerSecond(NetworkType.Metered, 1000);
+                upgrade.Initialize(this.serviceLocator);
+                upgrade.UpgradeIfNeeded();
+
+                Assert.True(settings.GetDownloadLimitEnabled(NetworkType.Metered));
+                Assert.False(settings.GetUploadLimitEnabled(NetworkType.Metered));
+                Assert.False(settings.GetDownloadLimitEnabled(NetworkType.Public));
+                Assert.False(this.serviceLocator.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.UpgradeBandwidthControlSettingsRateLimitEnabled));
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.BANDWIDTH_LIMITS_RELATIVE_PATH, false);
+            }
         }
     }
 }
