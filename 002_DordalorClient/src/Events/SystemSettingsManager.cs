@@ -11,11 +11,13 @@ namespace Dordalor.Client.Events
     /// <summary>
     /// Listens on a window's message loop for Windows' setting-change broadcast (WM_SETTINGCHANGE)
     /// and publishes each change on Events.SystemSettingsChanged: the area changed (for example
-    /// "Policy" or "intl") and whether it is the computer's or the user's.
+    /// "Policy" or "intl") and whether it is the computer's or the user's. A change of the
+    /// machine's time (WM_TIMECHANGE) is published on Events.MachineTimeChanged.
     /// </summary>
     public sealed class SystemSettingsManager : ISystemSettingsManager, IInitializable
     {
         private const int WM_SETTINGCHANGE = 0x001A;
+        private const int WM_TIMECHANGE = 0x001E;
         private static readonly ILog log = LogManager.GetLogger(typeof(SystemSettingsManager));
 
         private ServiceLocator serviceLocator;
@@ -63,6 +65,11 @@ namespace Dordalor.Client.Events
                 var args = new SystemSettingsChangedEventArgs(policyType, area);
                 this.serviceLocator.Events.SystemSettingsChanged.Publish(args);
                 this.SettingsChanged?.Invoke(this, args);
+            }
+            else if (msg == WM_TIMECHANGE)
+            {
+                log.Debug("Machine time changed");
+                this.serviceLocator.Events.MachineTimeChanged.Publish(null);
             }
             return IntPtr.Zero;
         }
