@@ -433,7 +433,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths().FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             syncService.DisplayManageParticipants(path);
             SendSuccessResponse();
         }
@@ -461,7 +464,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             // path as the shell gave it.
             var path = ReadPaths(resolveSyncpointShortcut: false).FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             // The reply byte is decided by BrowseSyncPointOnlineByPath, sent after the lookup
             // completes.
             var fullPath = System.IO.Path.GetFullPath(path);
@@ -472,7 +478,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths().FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             syncService.RequestOpenFileInOfficeOnline(path, action);
             SendSuccessResponse();
         }
@@ -481,7 +490,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths().FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             SyncPoint syncPoint;
             // The lookup accepts either a shortcut or a folder path; only a found sync point opens
             // the map dialog, otherwise the reply is failure.
@@ -498,7 +510,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths(resolveSyncpointShortcut: false).FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             // the sync shortcut is still valid even if the folder is moved - try to handle that case!
             syncService.DisplayDeleteSyncPointUI(path);
             SendSuccessResponse();
@@ -508,7 +523,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths().FirstOrDefault();
             if (path == null)
+            {
                 SendSuccessResponse();
+                return;
+            }
             SendResponse(syncService.IsExcluded(path, isDirectory));
         }
 
@@ -519,7 +537,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             // ProcessShareDirectoryRequest.
             path = ResolveSyncpointShortcutSafe(path);
             if (path == null)
+            {
                 SendSuccessResponse();
+                return;
+            }
             var syncPath = new SyncPath(path);
             bool isFile;
             // Note that network issues, the paths may not get a chance to get refreshed
@@ -556,7 +577,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths().FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             var syncPath = new SyncPath(path);
             // True only for a mapped sync point whose own path equals the given path, not for
             // items beneath it.
@@ -576,7 +600,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths(resolveSyncpointShortcut: false).FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             var syncPoint = syncService.GetSyncPointByShortcutPath(path);
             SendResponse(syncPoint != null && syncPoint.State == SyncPointState.Unmapped);
         }
@@ -586,7 +613,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             var path = ReadString();
             path = ResolveSyncpointShortcutSafe(path);
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             SendResponse(syncService.CheckCanManageParticipants(path) == CanShareSyncPathStatus.True);
         }
 
@@ -683,6 +713,7 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             if (path == null)
             {
                 SendFailureResponse();
+                return;
             }
             var syncState = syncService.GetStatus(path, false);
             SendResponse((syncState & state) == state);
@@ -692,7 +723,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths().FirstOrDefault();
             if (path == null)
-                SendFailureResponse(); 
+            {
+                SendFailureResponse();
+                return;
+            }
             var state = syncService.GetStatus(path, false);
             // The request toggles: a Favorite item is made online-only and any other item is made
             // available offline.
@@ -708,7 +742,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths().FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             syncService.DisplayLockFileDialog(path);
             SendSuccessResponse();
         }
@@ -717,7 +754,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths().FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             syncService.RequestUnlockFile(path, FileLockTriggeringAction.WinClientShellMenu);
             SendSuccessResponse();
         }
@@ -726,10 +766,16 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths().FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             FileLock fileLock;
             if (!syncService.TryGetCachedFileLock(path, out fileLock))
+            {
                 SendFailureResponse();
+                return;
+            }
             syncService.DisplayLockSettingsDialog(path, fileLock);
             SendSuccessResponse();
         }
@@ -738,7 +784,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadPaths().FirstOrDefault();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             syncService.DisplayMigrateLocalFolderToSyncDriveDialog(path);
             SendSuccessResponse();
         }
@@ -747,7 +796,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         {
             var path = ReadString();
             if (path == null)
+            {
                 SendFailureResponse();
+                return;
+            }
             SendResponse(CanExecuteCommand(path, command));
         }
 
