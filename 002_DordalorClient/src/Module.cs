@@ -138,6 +138,7 @@ namespace Dordalor.Client
             serviceLocator.Startup.Resumer = new Resumer();
             serviceLocator.Delete.Deleter = new Deleter();
             serviceLocator.Delete.RemoteWipeStrategy = new RemoteWipeStrategy();
+            serviceLocator.Delete.RemoteWipe = new Windows.RemoteWipe();
             serviceLocator.Exclude.ExclusionSet = new ExclusionSet();
             serviceLocator.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
             serviceLocator.Exclude.FoldersToExcludeSet = new FoldersToExcludeSet();
@@ -203,13 +204,15 @@ namespace Dordalor.Client
             serviceLocator.Drive.OfficeFileThumbnailsCache = new OfficeFileThumbnailsCache(serviceLocator);
             // The service takes the image cache, the sets and the web services client when it is made.
             serviceLocator.Drive.ThumbnailsService = new ThumbnailsService(serviceLocator);
-            serviceLocator.Drive.ShellWatcher = new DisabledShellWatcher();
+            serviceLocator.Drive.ShellWatcher = new ShellWatcher();
             serviceLocator.Drive.FileReadWriterProvider = new FileReadWriterProvider(serviceLocator);
             serviceLocator.Drive.FileChunkService = new FileChunkService(serviceLocator);
 
             // In-use notifications
-            serviceLocator.InUseNotifications.InUseTracker = settings.DisableInUseNotifications ? new DisabledInUseTracker() : new InUseTracker();
-            serviceLocator.InUseNotifications.FileVersionController = new FileVersionController();
+            // The Office controller closes and reopens the files of the Office applications the tracker follows.
+            var inUseTracker = settings.DisableInUseNotifications ? null : new InUseTracker();
+            serviceLocator.InUseNotifications.InUseTracker = inUseTracker ?? (IInUseTracker)new DisabledInUseTracker();
+            serviceLocator.InUseNotifications.FileVersionController = inUseTracker == null ? new DisabledFileVersionController() : (FileVersionController)new OverFileVersionController(inUseTracker);
             serviceLocator.InUseNotifications.InUseMediator = new InUseMediator();
             // The input hooks are set by the tracker on the UI fiber, once the client has started.
             serviceLocator.InUseNotifications.InUseInputHooks = new InUseInputHooks(new Input.MouseEventSource(), new Input.KeyboardEventSource());

@@ -465,12 +465,13 @@ namespace Dordalor.Client.Sync
 
         public RemoteWipeEndpointConfirmation GetRemoteWipeEndpointConfirmation(Guid dataSourceGuid, bool autoRetry = true)
         {
-            return Call(t => client.GetRemoteWipeEndpointConfirmation(HomeRolId, dataSourceGuid), autoRetry);
+            // Asked and acknowledged without a session token: the computer's credentials may be refused.
+            return client.GetRemoteWipeEndpointConfirmation(HomeRolId, dataSourceGuid);
         }
 
         public void AckRemoteWipeEndpointConfirmation(RemoteWipeEndpointConfirmation confirmation, bool autoRetry = true)
         {
-            Call(t => client.PostRemoteWipeEndpointConfirmation(HomeRolId, confirmation), autoRetry);
+            client.PostRemoteWipeEndpointConfirmation(HomeRolId, confirmation);
         }
 
         /// <summary>

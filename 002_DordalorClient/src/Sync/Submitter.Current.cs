@@ -14,7 +14,9 @@ namespace Dordalor.Client.Sync
     /// Tells the cloud service of local changes whose content needs no transfer, through the
     /// session: files whose content the storage endpoint already holds (UploadNotNeeded) or that
     /// were downloaded and confirmed (FileDownloaded) are posted; removed files and folders are deleted;
-    /// folders ready to submit are created under their parent's cloud folder. Each change reaches the cache
+    /// folders ready to submit are created under their parent's cloud folder; files and folders moved
+    /// or renamed here are put at their new place (their new parent's cloud folder and name), and
+    /// a moved file's content change then goes on to hashing or upload. Each change reaches the cache
     /// once the service has taken it (cloud ids, Synchronized; a removed file's record dropped) and
     /// is announced on FileSubmitted / FolderSubmitted. A batch the service refuses is queued again
     /// after RESUBMITDELAY. Changes queue for NAGLE_DELAY and go in batches of at most MaxBatchSize.
@@ -56,6 +58,8 @@ namespace Dordalor.Client.Sync
             serviceLocator.IO.FileDeleted.SubscribeOnProducerThreads(QueueToSubmit);
             serviceLocator.IO.FolderReadyToSubmit.SubscribeOnProducerThreads(QueueToSubmit);
             serviceLocator.IO.FolderDeleted.SubscribeOnProducerThreads(QueueToSubmit);
+            serviceLocator.IO.FileMoved.SubscribeOnProducerThreads(QueueToSubmit);
+            serviceLocator.IO.FolderMoved.SubscribeOnProducerThreads(QueueToSubmit);
         }
 
         public void QueueToSubmit(TrackedFile file)
@@ -122,6 +126,7 @@ namespace Dordalor.Client.Sync
                 foreach (var folder in folders)
                 {
                     if (folder.SyncDirState.IsDeleted()) DeleteFolder(folder);
+                    else if (folder.SyncDirState == SyncDirState.Moved) MoveFolder(folder);
                     else SubmitFolder(folder);
                 }
                 foreach (var group in files.Select(Refresh).Where(f => f != null)
@@ -133,7 +138,11 @@ namespace Dordalor.Client.Sync
                         continue;
                     }
                     SubmitFiles(group.Key, group.Where(f => f.SyncState.IsDeleted()).ToArray(), true);
-                    SubmitFiles(group.Key, group.Where(f => !f.SyncState.IsDeleted()).ToArray(), false);
+                    SubmitFiles(group.Key, group.Where(f => !f.SyncState.IsDeleted() && !f.SyncState.IsMoved()).ToArray(), false);
+                    foreach (var file in group.Where(f => f.SyncState.IsMoved()))
+                    {
+                        MoveFile(group.Key, file);
+                    }
                 }
             }
             finally
@@ -154,7 +163,8 @@ namespace Dordalor.Client.Sync
         private TrackedFile Refresh(TrackedFile trackedFile)
         {
             return serviceLocator.Cache.SyncDataCache.TryRefresh(ref trackedFile)
-                   && trackedFile.SyncState.IsAny(SyncState.Added, SyncState.Updated, SyncState.Downloaded, SyncState.Removed, SyncState.ConfirmRemoved)
+                   && (trackedFile.SyncState.IsAny(SyncState.Added, SyncState.Updated, SyncState.Downloaded, SyncState.Removed, SyncState.ConfirmRemoved)
+                       || trackedFile.SyncState.IsMoved())
                 ? trackedFile
                 : null;
         }
@@ -271,6 +281,91 @@ namespace Dordalor.Client.Sync
                 {
                     folder = modifier.UpdateRecord(folder.Set(syncDirState: SyncDirState.Synchronized, cantChangeDirReason: (CantChangeDirReason?)null, cloudFolderId: reply.FolderId));
                     modifier.PublishAfterCommit(serviceLocator.Sync.FolderSubmitted, new FolderSubmittedMessage(before.SyncDirState, folder));
+                }
+            }));
+        }
+
+        /// <summary>
+        /// A file moved or renamed here is put in the cloud under its new name in its new parent's
+        /// cloud folder. Then it leaves the moved state: a content change still to send goes on to
+        /// hashing or upload, and a file its move replaced loses its record.
+        /// </summary>
+        private void MoveFile(SyncPoint syncPoint, TrackedFile file)
+        {
+            TrackedFolder parent;
+            if (!serviceLocator.Cache.SyncDataCache.TryGetById(file.ParentId, out parent) || !parent.CloudFolderId.HasValue)
+            {
+                Resubmit(new[] { file }, null);
+                return;
+            }
+            var moved = file.ToRest(syncPoint, parent, true);
+            moved.Status = Rest.FileStatus.MovedOrRenamed;
+            try
+            {
+                serviceLocator.Sync.Session.PutFile(syncPoint.Id, moved);
+            }
+            catch (Exception ex)
+            {
+                Resubmit(new[] { file }, ex);
+                return;
+            }
+
+            serviceLocator.IO.Fiber.LockAndRun("Submitter.FileMoved", () => serviceLocator.Cache.SyncDataCache.ModifySyncData(modifier =>
+            {
+                var submitted = file;
+                // Moved again while the request was under way: the newer move is sent next.
+                if (!modifier.TryRefresh(ref submitted) || submitted.SyncState != file.SyncState || submitted.SyncPath != file.SyncPath)
+                {
+                    return;
+                }
+                TrackedFile replaced;
+                if (submitted.ReplacedFileId.HasValue && modifier.TryGetById(submitted.ReplacedFileId.Value, out replaced))
+                {
+                    modifier.DeleteFileRecord(syncPoint, replaced.SyncPath);
+                }
+                submitted = modifier.UpdateRecord(submitted.Set(syncState: submitted.SyncState.DetermineSyncStateAfterMove(), cantChangeReason: (CantChangeReason?)null,
+                    oldName: (string)null, oldParentId: (long?)null, replacedFileId: (long?)null));
+                if (submitted.SyncState.IsReadyForUpload())
+                {
+                    modifier.PublishAfterCommit(serviceLocator.IO.FileReadyForUpload, submitted);
+                }
+                else if (submitted.SyncState.IsHashNeeded())
+                {
+                    modifier.PublishAfterCommit(serviceLocator.IO.FileCreatedOrModified, submitted);
+                }
+                modifier.PublishAfterCommit(serviceLocator.Sync.FileSubmitted, new FileSubmittedMessage(file.SyncState, submitted));
+            }));
+        }
+
+        /// <summary>
+        /// A folder moved or renamed here is posted with its new name and the virtual path of its
+        /// new parent; then it is Synchronized again.
+        /// </summary>
+        private void MoveFolder(TrackedFolder folder)
+        {
+            var syncPoint = serviceLocator.Sync.SyncPointSet.GetSyncPointForPathForUploadAndSubmit(folder.SyncPath);
+            if (syncPoint == null || !serviceLocator.Cache.SyncDataCache.TryRefresh(ref folder) || folder.SyncDirState != SyncDirState.Moved || !folder.CloudFolderId.HasValue)
+            {
+                return;
+            }
+            try
+            {
+                serviceLocator.Sync.Session.PostFolders(syncPoint.Id, new[] { new Rest.Folder { SyncpointId = syncPoint.Id.RegionalSyncpointId, FolderId = folder.CloudFolderId.Value,
+                    Name = folder.SyncPath.OriginalName, VirtualPath = PathUtil.GetVirtualPath(syncPoint, folder.SyncPath.ParentSyncPath), Status = Rest.FolderStatus.MovedOrRenamed } });
+            }
+            catch (Exception ex)
+            {
+                Resubmit(null, ex, folder);
+                return;
+            }
+
+            serviceLocator.IO.Fiber.LockAndRun("Submitter.FolderMoved", () => serviceLocator.Cache.SyncDataCache.ModifySyncData(modifier =>
+            {
+                var submitted = folder;
+                if (modifier.TryRefresh(ref submitted) && submitted.SyncDirState == SyncDirState.Moved && submitted.SyncPath == folder.SyncPath)
+                {
+                    submitted = modifier.UpdateRecord(submitted.SetSyncDirState(SyncDirState.Synchronized).SetOldLocation(null, null));
+                    modifier.PublishAfterCommit(serviceLocator.Sync.FolderSubmitted, new FolderSubmittedMessage(SyncDirState.Moved, submitted));
                 }
             }));
         }

@@ -69,7 +69,7 @@ namespace Dordalor.Client.Sync
             {
                 if (syncPoint.SyncPath.ParentSyncPath != driveSyncPath)
                 {
-                    UpdateSyncPoint(syncPoint.SetState(syncPoint.State, driveSyncPath.Append(syncPoint.SyncPath.OriginalName)));
+                    Replace(syncPoint.SetState(syncPoint.State, driveSyncPath.Append(syncPoint.SyncPath.OriginalName)));
                 }
             }
         }
@@ -97,17 +97,31 @@ namespace Dordalor.Client.Sync
             var received = result.SyncPoints.Select(r => new SyncPoint(r, currentUserId)).ToArray();
             var newestEventIds = result.SyncPoints.Zip(received, (r, sp) => new { sp.Id, r.NewestEventId }).ToDictionary(e => e.Id, e => e.NewestEventId ?? 0);
             var receivedIds = new HashSet<SyncPointId>(received.Select(sp => sp.Id));
+            var wipeIds = new HashSet<SyncPointId>(result.SyncPoints.Zip(received, (r, sp) => new { r.RemoteWipe, sp.Id }).Where(e => e.RemoteWipe).Select(e => e.Id));
+            var gone = this.Where(sp => sp.Id.RegionalOrchestrationLayerId == regionalOrchestrationLayerId && !receivedIds.Contains(sp.Id)).ToArray();
+            var remaining = this.Where(sp => !wipeIds.Contains(sp.Id) && !gone.Contains(sp)).ToArray();
+            var remoteWipe = this.serviceLocator.Delete.RemoteWipe;
 
-            foreach (var gone in this.Where(sp => sp.Id.RegionalOrchestrationLayerId == regionalOrchestrationLayerId && !receivedIds.Contains(sp.Id)).ToArray())
+            // The data of a sync point the service asks to wipe goes from this computer; unmapping
+            // it, which the service is told of, acknowledges the wipe.
+            if (remoteWipe != null)
             {
-                RemoveLocally(gone);
+                foreach (var wiped in remoteWipe.WipeRequestedSyncpoints(this.Where(sp => wipeIds.Contains(sp.Id)).ToArray(), remaining))
+                {
+                    UpdateSyncPoint(wiped.SetState(SyncPointState.Unmapped, null));
+                }
+            }
+            foreach (var syncPoint in gone)
+            {
+                remoteWipe?.WipeIfNeeded(syncPoint, remaining);
+                RemoveLocally(syncPoint);
             }
             foreach (var syncPoint in received)
             {
                 SyncPoint known;
                 if (TryGetById(syncPoint.Id, out known))
                 {
-                    UpdateSyncPoint(syncPoint.SetState(known.State, known.SyncPath).SetLastPollUtc(known.LastPollUtc));
+                    Replace(syncPoint.SetState(known.State, known.SyncPath).SetLastPollUtc(known.LastPollUtc));
                 }
                 else
                 {
@@ -159,10 +173,30 @@ namespace Dordalor.Client.Sync
         }
 
         /// <summary>
+        /// A change made here: what the server keeps of it (name, type, where it is mapped) is
+        /// sent to the server first, then the sync point is replaced here.
+        /// </summary>
+        public void UpdateSyncPoint(SyncPoint updatedSyncPoint, bool autoRetry, bool migration = false)
+        {
+            SyncPoint original;
+            if (TryGetById(updatedSyncPoint.Id, out original))
+            {
+                var before = ToRest(original);
+                var after = ToRest(updatedSyncPoint);
+                if (before.Name != after.Name || before.Type != after.Type || before.Path != after.Path
+                    || before.Mapped != after.Mapped || before.ImplicitlyMapped != after.ImplicitlyMapped)
+                {
+                    this.serviceLocator.Sync.Session.PutSyncPoint(updatedSyncPoint.Id.RegionalOrchestrationLayerId, updatedSyncPoint.Id.Id, after, autoRetry);
+                }
+            }
+            Replace(updatedSyncPoint);
+        }
+
+        /// <summary>
         /// Replaces the sync point with the same id and tells what changed: its mapping first, then
         /// the modification itself.
         /// </summary>
-        public void UpdateSyncPoint(SyncPoint updatedSyncPoint, bool autoRetry, bool migration = false)
+        private void Replace(SyncPoint updatedSyncPoint)
         {
             SyncPoint original;
             if (!TryGetById(updatedSyncPoint.Id, out original))
@@ -250,7 +284,7 @@ namespace Dordalor.Client.Sync
             var refreshed = new SyncPoint(fromServer, CurrentUserId())
                 .SetState(syncPoint.State, syncPoint.SyncPath)
                 .SetLastPollUtc(syncPoint.LastPollUtc);
-            UpdateSyncPoint(refreshed);
+            Replace(refreshed);
             return refreshed;
         }
 
@@ -263,7 +297,7 @@ namespace Dordalor.Client.Sync
             SyncPoint syncPoint;
             if (TryGetById(id, out syncPoint) && syncPoint.State.IsMappedOrImplicitlyMapped())
             {
-                UpdateSyncPoint(syncPoint.SetState(SyncPointState.Unmapped, null));
+                Replace(syncPoint.SetState(SyncPointState.Unmapped, null));
             }
         }
 
@@ -451,6 +485,20 @@ namespace Dordalor.Client.Sync
                 cache.TryGetDirectory(syncPoint, syncPoint.SyncPath, out rootFolder);
             }
             return rootFolder;
+        }
+
+        /// <summary>
+        /// The sync point in the form the server keeps: where this computer maps it, by name and
+        /// type.
+        /// </summary>
+        private static Rest.SyncPoint ToRest(SyncPoint syncPoint)
+        {
+            return new Rest.SyncPoint
+            {
+                Id = syncPoint.Id.Id, RegionalOrchestrationLayerId = syncPoint.Id.RegionalOrchestrationLayerId, ParentId = syncPoint.ParentId?.Id,
+                Name = syncPoint.Name, Type = syncPoint.Type, RootFolderId = syncPoint.RootFolderId, StorageEndpointId = syncPoint.StorageEndpointId,
+                Path = syncPoint.Path, Mapped = syncPoint.State.IsMapped(), ImplicitlyMapped = syncPoint.State.IsMappedImplicitly(),
+            };
         }
 
         private void PostParticipants(SyncPointId syncPointId, IEnumerable<Participant> participants)

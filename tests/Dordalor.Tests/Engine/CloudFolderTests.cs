@@ -304,6 +304,11 @@ namespace Dordalor.Tests.Engine
                 {
                     return new ReturnMessage(false, new object[] { null }, 1, call.LogicalCallContext, call);
                 }
+                if (call.MethodName == nameof(ISession.PutSyncPoint))
+                {
+                    // Mapping the sync point here is told to the service, which takes it.
+                    return new ReturnMessage(call.Args[2], null, 0, call.LogicalCallContext, call);
+                }
                 var detail = call.MethodName == nameof(ISession.DeleteFolders)
                     ? string.Join(",", ((RestFolder[])call.Args[1]).Select(f => f.FolderId + " " + f.Status))
                     : call.Args[1].ToString();
