@@ -121,7 +121,7 @@ namespace Dordalor.Client.Sync
                 SyncPoint known;
                 if (TryGetById(syncPoint.Id, out known))
                 {
-                    Replace(syncPoint.SetState(known.State, known.SyncPath).SetLastPollUtc(known.LastPollUtc));
+                    Replace(KeepLocal(syncPoint, known));
                 }
                 else
                 {
@@ -281,9 +281,7 @@ namespace Dordalor.Client.Sync
         public SyncPoint RefreshSyncPoint(SyncPoint syncPoint)
         {
             var fromServer = this.serviceLocator.Sync.Session.GetSyncPoint(syncPoint.Id, true, true, true);
-            var refreshed = new SyncPoint(fromServer, CurrentUserId())
-                .SetState(syncPoint.State, syncPoint.SyncPath)
-                .SetLastPollUtc(syncPoint.LastPollUtc);
+            var refreshed = KeepLocal(new SyncPoint(fromServer, CurrentUserId()), syncPoint);
             Replace(refreshed);
             return refreshed;
         }
@@ -485,6 +483,17 @@ namespace Dordalor.Client.Sync
                 cache.TryGetDirectory(syncPoint, syncPoint.SyncPath, out rootFolder);
             }
             return rootFolder;
+        }
+
+        /// <summary>
+        /// The server's copy of a known sync point, with what only this computer keeps of it: how
+        /// it is mapped here, its last poll, and its resharing settings, which the server's form
+        /// does not carry.
+        /// </summary>
+        private static SyncPoint KeepLocal(SyncPoint fromServer, SyncPoint known)
+        {
+            return fromServer.SetState(known.State, known.SyncPath).SetLastPollUtc(known.LastPollUtc)
+                .SetResharingSettings(known.ResharingPermission, known.NotifyAboutResharing);
         }
 
         /// <summary>
