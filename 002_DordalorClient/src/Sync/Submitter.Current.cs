@@ -287,8 +287,9 @@ namespace Dordalor.Client.Sync
 
         /// <summary>
         /// A file moved or renamed here is put in the cloud under its new name in its new parent's
-        /// cloud folder. Then it leaves the moved state: a content change still to send goes on to
-        /// hashing or upload, and a file its move replaced loses its record.
+        /// cloud folder; a cloud file it replaced there is deleted in the cloud first. Then it leaves
+        /// the moved state: a content change still to send goes on to hashing or upload, and the
+        /// replaced file loses its record.
         /// </summary>
         private void MoveFile(SyncPoint syncPoint, TrackedFile file)
         {
@@ -298,10 +299,18 @@ namespace Dordalor.Client.Sync
                 Resubmit(new[] { file }, null);
                 return;
             }
+            // Identity fields only: a move sends no content.
             var moved = file.ToRest(syncPoint, parent, true);
             moved.Status = Rest.FileStatus.MovedOrRenamed;
+            TrackedFile replaced = null;
             try
             {
+                if (file.ReplacedFileId.HasValue && serviceLocator.Cache.SyncDataCache.TryGetById(file.ReplacedFileId.Value, out replaced) && replaced.CloudFileId.HasValue)
+                {
+                    var deleted = replaced.ToRest(syncPoint, parent, true);
+                    deleted.Status = Rest.FileStatus.Removed;
+                    serviceLocator.Sync.Session.DeleteFiles(syncPoint.Id, new[] { deleted });
+                }
                 serviceLocator.Sync.Session.PutFile(syncPoint.Id, moved);
             }
             catch (Exception ex)
@@ -318,8 +327,7 @@ namespace Dordalor.Client.Sync
                 {
                     return;
                 }
-                TrackedFile replaced;
-                if (submitted.ReplacedFileId.HasValue && modifier.TryGetById(submitted.ReplacedFileId.Value, out replaced))
+                if (replaced != null && modifier.TryRefresh(ref replaced))
                 {
                     modifier.DeleteFileRecord(syncPoint, replaced.SyncPath);
                 }
