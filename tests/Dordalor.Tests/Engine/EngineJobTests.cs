@@ -34,6 +34,7 @@ namespace Dordalor.Tests.Engine
         private const int HomeLayer = 2;
         private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-jobs-" + Guid.NewGuid().ToString("N"));
         private readonly string previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        private readonly string previousDirectory = Environment.CurrentDirectory;
         private readonly StartTests.KeySnapshot previousSettings;
         private readonly Guid machineId = Guid.NewGuid();
         private readonly ITestOutputHelper output;
@@ -42,11 +43,12 @@ namespace Dordalor.Tests.Engine
         private ServiceLocator serviceLocator;
         private StartupSequence startupSequence;
 
-        // The service's state: the sync point's name and wipe request, the name of its file 501
-        // (in the root folder 120, once a test says so) and whether this computer's credentials
-        // are refused.
+        // The service's state: the sync point's name and wipe request, whether its news feed tells
+        // of a folder docs made in the cloud, the name the client gives its file 501 (in the root
+        // folder 120) and whether this computer's credentials are refused.
         private volatile string cloudName = "Team";
         private volatile bool wipeRequested;
+        private volatile bool docsMade;
         private volatile string file501;
         private volatile bool machineRefused;
 
@@ -54,6 +56,9 @@ namespace Dordalor.Tests.Engine
         {
             this.output = output;
             Directory.CreateDirectory(Team);
+            // Mono takes the long-path prefix (\\?\) the engine puts before the folders it makes
+            // for a folder's name: they land below the current folder, here the test's own.
+            Environment.CurrentDirectory = this.root;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(this.root, "data"));
             using (var key = Registry.CurrentUser.OpenSubKey(RegistrySettings.RELATIVE_REGISTRY_PATH))
             {
@@ -79,6 +84,7 @@ namespace Dordalor.Tests.Engine
                 this.output.WriteLine(request);
             }
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.previousDataHome);
+            Environment.CurrentDirectory = this.previousDirectory;
             Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
             this.previousSettings?.Restore(RegistrySettings.RELATIVE_REGISTRY_PATH);
             try
@@ -131,7 +137,7 @@ namespace Dordalor.Tests.Engine
                     return new LoopbackService.Reply { Body = LoopbackService.Xml(CloudSyncPoint()) };
                 case "GET /syncpoints/12/newsfeed":
                     var docs = new Event { Id = 1, Type = EventType.DirCreated.ToString(), SyncPointId = 12, Folder = new Folder { FolderId = 130, VirtualPath = @"\docs\" } };
-                    return new LoopbackService.Reply { Body = LoopbackService.Xml(request.QueryString["since"] == "0" ? new[] { docs } : new Event[0], "ArrayOfEvent") };
+                    return new LoopbackService.Reply { Body = LoopbackService.Xml(this.docsMade && request.QueryString["since"] == "0" ? new[] { docs } : new Event[0], "ArrayOfEvent") };
                 case "GET /syncpoints/12/folders/120/folders":
                 case "GET /syncpoints/12/folders/130/folders":
                     return new LoopbackService.Reply { Body = LoopbackService.Xml(new Folder[0], "ArrayOfFolder") };
@@ -206,10 +212,13 @@ namespace Dordalor.Tests.Engine
         [Fact]
         public void TheSyncPointListSetsTheMappedFoldersUpAndStartsTheirNewsFeed()
         {
+            this.docsMade = true;
+
             Start();
 
             Dordalor.Client.Cache.TrackedFolder docs = null;
-            WaitFor(() => this.serviceLocator.Cache.SyncDataCache.TryGetDirectory(SyncPoint, SyncPoint.SyncPath.Append("docs"), out docs), "the folder docs");
+            WaitFor(() => this.serviceLocator.Cache.SyncDataCache.TryGetDirectory(SyncPoint, SyncPoint.SyncPath.Append("docs"), out docs)
+                          && docs.SyncDirState == Dordalor.Client.Cache.SyncDirState.Synchronized, "the folder docs made here");
             Assert.Equal(130L, docs.CloudFolderId);
             Assert.Equal(1, Count("GET /syncpoints/12/newsfeed?include=&since=0"));
             var types = string.Join(",", Enum.GetValues(typeof(SyncPointType)).Cast<byte>());
@@ -238,11 +247,11 @@ namespace Dordalor.Tests.Engine
         {
             Start();
             var cache = this.serviceLocator.Cache.SyncDataCache;
-            WaitFor(() => cache.TryGetDirectory(SyncPoint, SyncPoint.SyncPath.Append("docs"), out _)
-                          && !this.serviceLocator.MetaData.MetaDataVerifierController.IsBackgroundRecoveryInProgress, "the folder docs");
+            WaitFor(() => Count("GET /syncpoints/12/folders/120/files") > 0 && !this.serviceLocator.MetaData.MetaDataVerifierController.IsBackgroundRecoveryInProgress,
+                "the root folder's recovery");
             var syncPoint = SyncPoint;
             var from = syncPoint.SyncPath.Append("a.txt");
-            var to = syncPoint.SyncPath.Append("docs").Append("b.txt");
+            var to = syncPoint.SyncPath.Append("b.txt");
             this.serviceLocator.IO.Fiber.LockAndRun("test", () => cache.ModifySyncData(m =>
                 m.CreateFileRecord(syncPoint, from, Dordalor.Client.Cache.SyncState.Synchronized, 1, null, 5, Dordalor.Client.Cache.ActiveState.True,
                     DateTime.UtcNow, DateTime.UtcNow, null, 501, 1, 5, null, null, null, null)));
@@ -253,7 +262,7 @@ namespace Dordalor.Tests.Engine
 
             WaitFor(() => this.file501 != null, "the move");
             Assert.Equal("b.txt", this.file501);
-            Assert.Contains(this.requests, r => r.StartsWith("PUT /syncpoints/12/files/501") && r.Contains("<FolderId>130</FolderId>") && r.Contains("MovedOrRenamed"));
+            Assert.Contains(this.requests, r => r.StartsWith("PUT /syncpoints/12/files/501") && r.Contains("<FolderId>120</FolderId>") && r.Contains("MovedOrRenamed"));
             WaitFor(() => cache.TryGetFile(syncPoint, to, out file) && file.SyncState == Dordalor.Client.Cache.SyncState.Synchronized, "the moved file synchronized");
             Assert.Null(file.OldName);
         }
