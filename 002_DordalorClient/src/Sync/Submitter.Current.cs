@@ -346,8 +346,8 @@ namespace Dordalor.Client.Sync
         }
 
         /// <summary>
-        /// A folder moved or renamed here is posted with its new name and the virtual path of its
-        /// new parent; then it is Synchronized again.
+        /// A folder moved or renamed here is posted with its new name and virtual path; then it is
+        /// Synchronized again.
         /// </summary>
         private void MoveFolder(TrackedFolder folder)
         {
@@ -359,7 +359,7 @@ namespace Dordalor.Client.Sync
             try
             {
                 serviceLocator.Sync.Session.PostFolders(syncPoint.Id, new[] { new Rest.Folder { SyncpointId = syncPoint.Id.RegionalSyncpointId, FolderId = folder.CloudFolderId.Value,
-                    Name = folder.SyncPath.OriginalName, VirtualPath = PathUtil.GetVirtualPath(syncPoint, folder.SyncPath.ParentSyncPath), Status = Rest.FolderStatus.MovedOrRenamed } });
+                    Name = folder.SyncPath.OriginalName, VirtualPath = PathUtil.GetVirtualPath(syncPoint, folder.SyncPath), Status = Rest.FolderStatus.MovedOrRenamed } });
             }
             catch (Exception ex)
             {
