@@ -67,6 +67,7 @@ namespace Dordalor.Client {
         long? DatabaseCacheSize { get; }
         void Reset();
         string ServiceSubdomain { get; }
+        string GlobalOrchestrationLayerUrl { get; }
         string MyWebsiteSubdomain { get; }
         string LogLevel { get; }
         bool LogToConsole { get; }

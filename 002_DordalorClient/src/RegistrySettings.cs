@@ -77,6 +77,7 @@ namespace Dordalor.Client
         }
         public const string MY_WEBSITE_SUBDOMAIN_NAME = "WebsiteSubdomain";
         public const string SERVICE_SUBDOMAIN_NAME = "ServiceSubdomain";
+        public const string GLOBAL_ORCHESTRATION_LAYER_URL_NAME = "GlobalOrchestrationLayerUrl";
         public const string LOG_LEVEL_NAME = "LogLevel";
         public const string LOG_TO_CONSOLE_NAME = "LogToConsole";
         public const string LOG_FILE_SIZE_NAME = "LogFileSize";
@@ -897,6 +898,17 @@ namespace Dordalor.Client
             get
             {
                 return GetRegistryValue(SERVICE_SUBDOMAIN_NAME) as string;
+            }
+        }
+
+        /// <summary>
+        /// Where the client asks for its regional orchestration layers, when set; else the built-in address.
+        /// </summary>
+        public string GlobalOrchestrationLayerUrl
+        {
+            get
+            {
+                return GetRegistryValue(GLOBAL_ORCHESTRATION_LAYER_URL_NAME) as string;
             }
         }
 

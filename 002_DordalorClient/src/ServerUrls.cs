@@ -114,7 +114,9 @@ namespace Dordalor.Client
 			this.fallbackServiceBaseUrl = string.Format(ApplicationSettings.FallbackServiceBaseUrlFormatString, this.fallbackWebsiteParentDomain, serviceSubdomain);
 			this.fallbackMyWebsiteBaseUrl = string.Format(ApplicationSettings.FallbackMyWebsiteBaseUrlFormatString, this.fallbackWebsiteParentDomain, myWebsiteSubdomain);
 			this.updateUrl = ApplicationSettings.DefaultGlobalUpdateUrl;
-			this.globalOrchestrationLayerUrl = ApplicationSettings.DefaultGlobalOrchestrationLayerUrl;
+			this.globalOrchestrationLayerUrl = string.IsNullOrWhiteSpace(serviceLocator.Settings.RegistrySettings.GlobalOrchestrationLayerUrl)
+				? ApplicationSettings.DefaultGlobalOrchestrationLayerUrl
+				: serviceLocator.Settings.RegistrySettings.GlobalOrchestrationLayerUrl;
 			fallbackRegionalOrchestrationLayerId = 1;
 			fallbackRegionalOrchestrationLayerName = ApplicationSettings.FallBackRegionalOrchestrationLayerName;
 		}

@@ -325,10 +325,24 @@ namespace Dordalor.Client.Sync
         public StorageEndpoint[] GetStorageEndpoints(int regionalOrchestrationLayerId, bool autoRetry = true)
         {
             var endpoints = Call(t => client.GetStorageEndpoints(t, regionalOrchestrationLayerId), autoRetry) ?? new Rest.Storage.StorageEndpoint[0];
-            return endpoints.Select(e => ToStorageEndpoint(e, regionalOrchestrationLayerId)).ToArray();
+            return endpoints.Select(e => ToStorageEndpoint(e, regionalOrchestrationLayerId, StorageSessionToken())).ToArray();
         }
 
-        private static StorageEndpoint ToStorageEndpoint(Rest.Storage.StorageEndpoint endpoint, int regionalOrchestrationLayerId)
+        /// <summary>
+        /// The token the storage endpoints take (the session's transferable token), valid as long as
+        /// the session token, renewed half way.
+        /// </summary>
+        private Token StorageSessionToken()
+        {
+            var sessionToken = Token;
+            if (sessionToken?.TransferableToken == null)
+                return null;
+            var now = serviceLocator.GetUtcNow();
+            var duration = TimeSpan.FromSeconds(sessionToken.Duration);
+            return new Token(sessionToken.TransferableToken, now, now + TimeSpan.FromTicks(duration.Ticks / 2), now + duration);
+        }
+
+        private static StorageEndpoint ToStorageEndpoint(Rest.Storage.StorageEndpoint endpoint, int regionalOrchestrationLayerId, Token storageSessionToken)
         {
             TransferHttpProtocolVersion version;
             var versionName = "v" + endpoint.ProtocolVersion.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture).Replace('.', '_');
@@ -363,7 +377,7 @@ namespace Dordalor.Client.Sync
                 endpoint.IrmRmsOption != Rest.Storage.StorageEndpointRms.Disabled,
                 null,
                 CertificateAuthenticationStatus.Unknown,
-                null,
+                storageSessionToken,
                 false);
         }
 

@@ -40,6 +40,12 @@ namespace Dordalor.Client.Sync
 
         public void SetStorageEndpointToken(StorageEndpoint storageEndpoint, SsoAuthResponse ssoAuthResponse)
         {
+            // No response (an endpoint that takes no storage token) clears the endpoint's token.
+            if (ssoAuthResponse == null)
+            {
+                SetStorageEndpointTokenFromTokenString(storageEndpoint, null);
+                return;
+            }
             if (!storageEndpoint.IsStorageAccessTokenSupported)
             {
                 this.serviceLocator.Settings.RegistrySettings.SetStorageEndpointToken(storageEndpoint, ssoAuthResponse.Token);
