@@ -122,7 +122,7 @@ namespace Dordalor.CloudService
 
         public string Disk(string path) => System.IO.Path.Combine(Root, path.Replace('/', System.IO.Path.DirectorySeparatorChar));
 
-        public string BlobPath(string hash) => System.IO.Path.Combine(IndexFolder, "blobs", hash);
+        public string BlobPath(string hash) => System.IO.Path.Combine(IndexFolder, "blobs", hash.ToUpperInvariant());
 
         public Item Find(long id) => State.Items.FirstOrDefault(i => i.Id == id && i.Active);
 

@@ -137,7 +137,9 @@ namespace Dordalor.Client.Sync
                 r.ShareLinkExpireInDays, r.SFSCreationPolicy, r.SyncpointSize,
                 r.ParentId.HasValue ? new SyncPointId(r.ParentId.Value, r.RegionalOrchestrationLayerId) : (SyncPointId?)null,
                 r.VirtualPath,
-                new SyncPointCapabilities(SyncpointMappingType.Local | SyncpointMappingType.DordalorDrive, false, true, true, false, false),
+                // The server's form names no file locking switch: locking is offered, and a server
+                // that has it switched off refuses the lock ("Feature Not Enabled").
+                new SyncPointCapabilities(SyncpointMappingType.Local | SyncpointMappingType.DordalorDrive, false, true, true, true, false),
                 new SyncPointPolicySettings((Serialized.SyncPointPolicySetting)null), new SyncPointPolicySettings((Serialized.SyncPointPolicySetting)null),
                 default(SyncPointResharingPermission), null, default(WopiPolicy))
         {

@@ -5,6 +5,7 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Dordalor.Client;
+using FileLockTriggeringAction = Dordalor.Client.Rest.FileLockTriggeringAction;
 using Machine = Dordalor.Client.Rest.Machine;
 using Dordalor.Client.Service;
 using Dordalor.Client.UI.WPF.UserSettings;
@@ -139,6 +140,28 @@ namespace Dordalor.Tests.Engine
 
             WaitFor(() => File.Exists(Path.Combine(local, "plan-v2.txt")) && !File.Exists(Path.Combine(local, "plan.txt")), "the rename");
             WaitFor(() => !File.Exists(Path.Combine(local, "Reports", "q1.txt")), "the delete");
+        }
+
+        [Fact]
+        public void AFileIsLockedOnTheServiceForThisComputerAndReleased()
+        {
+            var local = MapTeam();
+            File.WriteAllText(Cloud("budget.xlsx"), "numbers");
+            var path = Path.Combine(local, "budget.xlsx");
+            WaitFor(() => syncService.CanLockFile(path) == Dordalor.Client.Sync.CanChangeFileLock.True, "the file to be in sync");
+            var onService = service.Store.State.Items.Single(i => i.Active && i.Name == "budget.xlsx");
+
+            var fileLock = syncService.LockFile(path, TimeSpan.FromMinutes(5), FileLockTriggeringAction.UserRequested);
+
+            Assert.Equal(serviceLocator.Settings.RegistrySettings.MachineId, onService.LockDevice);
+            Assert.Equal(onService.LockExpires, fileLock.ExpiresAtUtc, TimeSpan.FromSeconds(1));
+            Assert.True(onService.LockExpires > DateTime.UtcNow);
+
+            WaitFor(() => syncService.CanUnlockFile(path) == Dordalor.Client.Sync.CanChangeFileLock.True, "the lock to be released");
+            syncService.UnlockFile(path, FileLockTriggeringAction.UserRequested);
+
+            Assert.True(onService.LockExpires < DateTime.UtcNow);
+            Assert.Equal(Dordalor.Client.Sync.CanChangeFileLock.True, syncService.CanLockFile(path));
         }
     }
 }
