@@ -161,7 +161,10 @@ namespace Dordalor.Client
             serviceLocator.Upload.ErrorLog = LogManager.GetLogger("UploadErrors");
             serviceLocator.Upload.Uploader = new Uploader();
             serviceLocator.Upload.UploadStrategy = new UploadStrategy();
-            serviceLocator.Upload.UploadChecker = new UploadChecker();
+            // The checker asks the service about at most Count contents a round, a round each Interval.
+            serviceLocator.Upload.UploadChecker = new UploadChecker { Count = 100, Interval = TimeSpan.FromSeconds(1) };
+            serviceLocator.Upload.UploadRequestAdapter = new UploadRequestAdapter();
+            serviceLocator.Upload.UploadTransfer = new UploadTransfer();
 
             // Upgrade
             serviceLocator.Upgrade.UpgradeTracker = new UpgradeTracker();

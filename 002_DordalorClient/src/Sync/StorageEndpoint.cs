@@ -32,6 +32,11 @@ namespace Dordalor.Client.Sync
         /// </summary>
         const string DOWNLOAD_URL_V1_PATTERN = @"{0}/retrieveFile.php?vToken={1}-{2}";
 
+        /// <summary>
+        /// A format string for constructing a file upload url; the same for every protocol version.
+        /// </summary>
+        private const string UPLOAD_URL_PATTERN = "{0}/files/upload?syncpoint_id={1}";
+
 
         /// <summary>
         /// Creates an instance of storage endpoint.
@@ -189,6 +194,15 @@ namespace Dordalor.Client.Sync
                                                                GetRandomUrl(), syncPointId.Id, cloudVersionId);
           }
 	    }
+
+        /// <summary>
+        /// Get the upload URL: where a file's content is posted in parts, and asked where an
+        /// interrupted upload goes on.
+        /// </summary>
+        public string GetUploadUrl(SyncPointId syncPointId)
+        {
+            return string.Format(CultureInfo.InvariantCulture, UPLOAD_URL_PATTERN, GetRandomUrlWithApiVersion(), syncPointId.Id);
+        }
 
         /// <summary>
         /// Returns the thumbnail URL.

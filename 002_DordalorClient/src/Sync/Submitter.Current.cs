@@ -104,6 +104,7 @@ namespace Dordalor.Client.Sync
 
         private void Submit()
         {
+            serviceLocator.Threading.Pauser.BlockWhilePaused();
             TrackedFolder[] folders;
             TrackedFile[] files;
             lock (sync)

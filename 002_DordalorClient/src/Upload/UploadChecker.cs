@@ -281,6 +281,7 @@ namespace Dordalor.Client.Upload
 
         void Check()
         {
+            serviceLocator.Threading.Pauser.BlockWhilePaused();
             // Stops the timer when idle, so an empty queue does not keep firing.
             if (CheckFileQueueCount == 0)
             {

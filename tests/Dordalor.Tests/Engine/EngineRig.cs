@@ -11,8 +11,9 @@ namespace Dordalor.Tests.Engine
 {
     /// <summary>
     /// The part of the engine the engine tests share: a ServiceLocator whose user data lie under
-    /// the test's folder, with its registry settings, and the data store (SQLite in memory) with
-    /// the sync data cache over it, joined as 002's Module joins them.
+    /// the test's folder, with its registry settings and the pauser the workers wait on, and the
+    /// data store (SQLite in memory) with the sync data cache over it, joined as 002's Module
+    /// joins them.
     /// </summary>
     internal static class EngineRig
     {
@@ -26,6 +27,9 @@ namespace Dordalor.Tests.Engine
             var settings = new RegistrySettings();
             sl.Settings.RegistrySettings = settings;
             settings.Initialize(sl);
+            var pauser = new Dordalor.Client.Threading.Pauser();
+            pauser.Initialize(sl);
+            sl.Threading.Pauser = pauser;
             return sl;
         }
 

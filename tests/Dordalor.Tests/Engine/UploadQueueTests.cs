@@ -29,6 +29,8 @@ namespace Dordalor.Tests.Engine
         public void Files_with_queued_content_join_it_for_the_same_storage_endpoint_only()
         {
             var serviceLocator = new ServiceLocator();
+            // A fiber never started: the queue is looked at without being drained.
+            serviceLocator.Threading.CreateNewFiber = owner => new Retlang.Fibers.ThreadFiber(new Dordalor.Client.Threading.Executor(), "Uploader", true, System.Threading.ThreadPriority.Normal);
             var uploader = new Uploader();
             uploader.Initialize(serviceLocator);
             var endpoint = Guid.NewGuid();
