@@ -215,8 +215,7 @@ namespace Dordalor.Client.Upload
             catch (Exception ex)
             {
                 upload.ErrorLog.Error($"Uploading {trackedFile.SyncPath} failed", ex);
-                upload.FileUploadFailed.Publish(new FileUploadFailed(ex.GetHttpStatusCode() ?? 0, storageEndpoint, syncPoint));
-                RetryLater(item);
+                Failed(item, new FileUploadFailed(ex.GetHttpStatusCode() ?? 0, storageEndpoint, syncPoint));
                 return;
             }
 
@@ -230,8 +229,7 @@ namespace Dordalor.Client.Upload
                     // The service dropped the upload: the next one starts anew.
                     SetETag(trackedFile, null);
                 }
-                upload.FileUploadFailed.Publish(new FileUploadFailed(response.StatusCode, storageEndpoint, syncPoint));
-                RetryLater(item);
+                Failed(item, new FileUploadFailed(response.StatusCode, storageEndpoint, syncPoint));
                 return;
             }
 
@@ -292,6 +290,13 @@ namespace Dordalor.Client.Upload
             }
         }
 
+        private void Failed(UploadItem item, FileUploadFailed fileUploadFailed)
+        {
+            serviceLocator.Upload.FileUploadFailed.Publish(fileUploadFailed);
+            serviceLocator.Upload.UploadError.Publish(new FilesForUploadByHash(item.StorageEndpointId, item.TrackedFiles));
+            RetryLater(item);
+        }
+
         private void RetryLater(UploadItem item)
         {
             var key = KeyOf(item);
@@ -305,7 +310,6 @@ namespace Dordalor.Client.Upload
                 retries[key] = Tuple.Create(delay, serviceLocator.GetUtcNow() + delay);
             }
             log.WarnFormat("The upload of {0} is tried again in {1}", item.TrackedFiles.Select(f => f.SyncPath).GetPathsForLogging(), delay);
-            serviceLocator.Upload.UploadError.Publish(new FilesForUploadByHash(item.StorageEndpointId, item.TrackedFiles));
             fiber.Schedule(Drain, delay);
         }
 
