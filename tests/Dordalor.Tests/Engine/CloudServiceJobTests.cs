@@ -39,6 +39,8 @@ namespace Dordalor.Tests.Engine
             Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.GLOBAL_ORCHESTRATION_LAYER_URL_NAME, service.BaseUrl);
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.ROOT_SYNC_POINT_FOLDER_NAME, Path.Combine(root, "Dordalor"));
+            // Local changes are found by the full scan, every second here.
+            Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.FILE_SYSTEM_SCAN_INTERVAL_NAME, 1, RegistryValueKind.DWord);
 
             serviceLocator = new ServiceLocator();
             serviceLocator.Settings.UserSettings = new UserXmlSettings();
@@ -162,6 +164,26 @@ namespace Dordalor.Tests.Engine
 
             Assert.True(onService.LockExpires < DateTime.UtcNow);
             Assert.Equal(Dordalor.Client.Sync.CanChangeFileLock.True, syncService.CanLockFile(path));
+        }
+
+        [Fact]
+        public void NewAndChangedLocalFilesAndANewFolderArriveInTheServicesFolderAndALocalDeleteRemovesOne()
+        {
+            var local = MapTeam();
+
+            File.WriteAllText(Path.Combine(local, "notes.txt"), "first notes");
+            Directory.CreateDirectory(Path.Combine(local, "Drafts"));
+            File.WriteAllText(Path.Combine(local, "Drafts", "draft.txt"), "a draft");
+
+            WaitFor(() => File.Exists(Cloud("notes.txt")) && File.Exists(Cloud("Drafts", "draft.txt")), "the upload");
+            Assert.Equal("first notes", File.ReadAllText(Cloud("notes.txt")));
+            Assert.Equal("a draft", File.ReadAllText(Cloud("Drafts", "draft.txt")));
+
+            File.WriteAllText(Path.Combine(local, "notes.txt"), "second notes, longer");
+            WaitFor(() => File.ReadAllText(Cloud("notes.txt")) == "second notes, longer", "the changed file");
+
+            File.Delete(Path.Combine(local, "Drafts", "draft.txt"));
+            WaitFor(() => !File.Exists(Cloud("Drafts", "draft.txt")), "the delete");
         }
     }
 }
