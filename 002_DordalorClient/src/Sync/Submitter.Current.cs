@@ -108,6 +108,7 @@ namespace Dordalor.Client.Sync
 
         private void Submit()
         {
+            serviceLocator.Threading.Pauser.BlockWhilePaused();
             TrackedFolder[] folders;
             TrackedFile[] files;
             lock (sync)

@@ -34,7 +34,6 @@ namespace Dordalor.Tests.Engine
         private const int HomeLayer = 2;
         private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-jobs-" + Guid.NewGuid().ToString("N"));
         private readonly string previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-        private readonly string previousDirectory = Environment.CurrentDirectory;
         private readonly StartTests.KeySnapshot previousSettings;
         private readonly Guid machineId = Guid.NewGuid();
         private readonly ITestOutputHelper output;
@@ -56,9 +55,6 @@ namespace Dordalor.Tests.Engine
         {
             this.output = output;
             Directory.CreateDirectory(Team);
-            // Mono takes the long-path prefix (\\?\) the engine puts before the folders it makes
-            // for a folder's name: they land below the current folder, here the test's own.
-            Environment.CurrentDirectory = this.root;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(this.root, "data"));
             using (var key = Registry.CurrentUser.OpenSubKey(RegistrySettings.RELATIVE_REGISTRY_PATH))
             {
@@ -84,7 +80,6 @@ namespace Dordalor.Tests.Engine
                 this.output.WriteLine(request);
             }
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.previousDataHome);
-            Environment.CurrentDirectory = this.previousDirectory;
             Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
             this.previousSettings?.Restore(RegistrySettings.RELATIVE_REGISTRY_PATH);
             try
@@ -220,6 +215,7 @@ namespace Dordalor.Tests.Engine
             WaitFor(() => this.serviceLocator.Cache.SyncDataCache.TryGetDirectory(SyncPoint, SyncPoint.SyncPath.Append("docs"), out docs)
                           && docs.SyncDirState == Dordalor.Client.Cache.SyncDirState.Synchronized, "the folder docs made here");
             Assert.Equal(130L, docs.CloudFolderId);
+            Assert.True(Directory.Exists(Path.Combine(Team, "docs")));
             Assert.Equal(1, Count("GET /syncpoints/12/newsfeed?include=&since=0"));
             var types = string.Join(",", Enum.GetValues(typeof(SyncPointType)).Cast<byte>());
             Assert.Contains(this.requests, r => r.StartsWith("GET /syncpoints?") && r.EndsWith("&types=" + types));
