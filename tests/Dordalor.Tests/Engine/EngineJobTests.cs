@@ -23,10 +23,12 @@ using Serialized = Dordalor.Client.Sync.Serialized;
 namespace Dordalor.Tests.Engine
 {
     /// <summary>
-    /// The jobs of the sync points, the in-use tracker and the drive on a computer registered before, its engine started as the program
-    /// starts it (Module, StartupSequence) with its files under the test's folder and its home
-    /// layer served on this machine's loopback. The service keeps its one sync point (12, "Team",
-    /// mapped here at the test's folder) and takes what the client puts.
+    /// The sync point list, resharing settings, remote wipes, the Office controller and the drive's opens on a
+    /// computer registered before, its engine started as the program starts it (Module, 003's
+    /// StartupSequence) with its files under the test's folder and its home layer answered on
+    /// this machine's loopback, where the service has one sync point (12, "Team", mapped here at
+    /// the test's folder) and tells what the tests set: a wipe request, a folder made in the
+    /// cloud, refused credentials. (The stand-in service has no wipe requests.)
     /// </summary>
     [Collection("Registry")]
     public class EngineJobTests : IDisposable
@@ -42,13 +44,10 @@ namespace Dordalor.Tests.Engine
         private ServiceLocator serviceLocator;
         private StartupSequence startupSequence;
 
-        // The service's state: the sync point's name and wipe request, whether its news feed tells
-        // of a folder docs made in the cloud, the name the client gives its file 501 (in the root
-        // folder 120) and whether this computer's credentials are refused.
-        private volatile string cloudName = "Team";
+        // What the service tells: a wipe of the sync point, a folder docs made in the cloud (in the
+        // news feed), refused credentials.
         private volatile bool wipeRequested;
         private volatile bool docsMade;
-        private volatile string file501;
         private volatile bool machineRefused;
 
         public EngineJobTests(ITestOutputHelper output)
@@ -67,7 +66,7 @@ namespace Dordalor.Tests.Engine
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.USER_ID_REGISTRY_NAME, Owner.ToString());
         }
 
-        private static readonly Guid Owner = new Guid("00000000-0000-0000-0000-000000000007");
+        private static readonly Guid Owner = Guid.NewGuid();
 
         private string Team => Path.Combine(this.root, "Team");
 
@@ -95,7 +94,7 @@ namespace Dordalor.Tests.Engine
         {
             return new Dordalor.Client.Rest.SyncPoint
             {
-                Id = 12, RegionalOrchestrationLayerId = HomeLayer, Name = this.cloudName, Type = SyncPointType.Custom, RootFolderId = 120,
+                Id = 12, RegionalOrchestrationLayerId = HomeLayer, Name = "Team", Type = SyncPointType.Custom, RootFolderId = 120,
                 StorageEndpointId = new Guid("00000000-0000-0000-0000-000000000005"), OwnerId = Owner,
                 RemoteWipe = this.wipeRequested,
             };
@@ -115,7 +114,9 @@ namespace Dordalor.Tests.Engine
             this.requests.Enqueue(request.HttpMethod + " " + request.Url.PathAndQuery + (body == null ? "" : " " + body));
             if (path.StartsWith("/tokens/machine/"))
             {
-                return this.machineRefused ? new LoopbackService.Reply { Status = 401, Description = Dordalor.Client.Sync.ResponseTextConstants.InvalidMachineCredentials } :  new LoopbackService.Reply { Body = LoopbackService.Xml(new[] { new Token { Id = "t1", Duration = 3600 } }, "ArrayOfToken") };
+                return this.machineRefused
+                    ? new LoopbackService.Reply { Status = 401, Description = Dordalor.Client.Sync.ResponseTextConstants.InvalidMachineCredentials }
+                    : new LoopbackService.Reply { Body = LoopbackService.Xml(new[] { new Token { Id = "t1", Duration = 3600 } }, "ArrayOfToken") };
             }
             switch (request.HttpMethod + " " + path)
             {
@@ -127,7 +128,6 @@ namespace Dordalor.Tests.Engine
                     return new LoopbackService.Reply { Body = LoopbackService.Xml(new[] { CloudSyncPoint() }, "ArrayOfSyncPoint") };
                 case "PUT /syncpoints/12":
                     var put = Deserialize(body, r => new Dordalor.Client.Rest.SyncPoint(r));
-                    this.cloudName = put.Name;
                     this.wipeRequested &= put.Mapped;
                     return new LoopbackService.Reply { Body = LoopbackService.Xml(CloudSyncPoint()) };
                 case "GET /syncpoints/12/newsfeed":
@@ -139,11 +139,6 @@ namespace Dordalor.Tests.Engine
                 case "GET /syncpoints/12/folders/120/files":
                 case "GET /syncpoints/12/folders/130/files":
                     return new LoopbackService.Reply { Body = LoopbackService.Xml(new Dordalor.Client.Rest.File[0], "ArrayOfFile") };
-                case "PUT /syncpoints/12/files/501":
-                    this.file501 = Deserialize(body, r => new Dordalor.Client.Rest.File(r)).Filename;
-                    return new LoopbackService.Reply { Body = body };
-                case "POST /syncpoints/12/folders":
-                    return new LoopbackService.Reply { Body = LoopbackService.Xml(new Folder[0], "ArrayOfFolder") };
                 case "POST /remotewipe/endpoints":
                     return new LoopbackService.Reply();
             }
@@ -222,45 +217,18 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
-        public void ASyncPointRenamedHereIsRenamedOnTheServerAndItAndItsResharingSettingsStaySoAfterTheNextList()
+        public void TheResharingSettingsSetHereStayAfterTheNextList()
         {
             Start();
             WaitFor(() => Count("GET /syncpoints?") > 0, "the sync point list");
 
-            this.startupSequence.SyncService.Rename(SyncPoint.Id, "Renamed");
             this.serviceLocator.Sync.ShareStrategy.UpdateSyncPointResharingSettings(SyncPoint, SyncPointResharingPermission.AllowAll, true);
 
-            Assert.Equal("Renamed", this.cloudName);
+            // The service's form of a sync point has no place for them.
             var lists = Count("GET /syncpoints?");
             WaitFor(() => Count("GET /syncpoints?") > lists + 1, "the next lists");
-            Assert.Equal("Renamed", SyncPoint.Name);
             Assert.Equal(SyncPointResharingPermission.AllowAll, SyncPoint.ResharingPermission);
             Assert.True(SyncPoint.NotifyAboutResharing);
-        }
-
-        [Fact]
-        public void AFileMovedThroughTheMoveRenamerIsPutAtItsNewPlace()
-        {
-            Start();
-            var cache = this.serviceLocator.Cache.SyncDataCache;
-            WaitFor(() => Count("GET /syncpoints/12/folders/120/files") > 0 && !this.serviceLocator.MetaData.MetaDataVerifierController.IsBackgroundRecoveryInProgress,
-                "the root folder's recovery");
-            var syncPoint = SyncPoint;
-            var from = syncPoint.SyncPath.Append("a.txt");
-            var to = syncPoint.SyncPath.Append("b.txt");
-            this.serviceLocator.IO.Fiber.LockAndRun("test", () => cache.ModifySyncData(m =>
-                m.CreateFileRecord(syncPoint, from, Dordalor.Client.Cache.SyncState.Synchronized, 1, null, 5, Dordalor.Client.Cache.ActiveState.True,
-                    DateTime.UtcNow, DateTime.UtcNow, null, 501, 1, 5, null, null, null, null)));
-            Dordalor.Client.Cache.TrackedFile file;
-            Assert.True(cache.TryGetFile(syncPoint, from, out file));
-
-            this.serviceLocator.IO.Fiber.LockAndRun("test", () => cache.ModifySyncData(m => this.serviceLocator.MoveRename.MoveRenamer.MoveFile(m, file, to)));
-
-            WaitFor(() => this.file501 != null, "the move");
-            Assert.Equal("b.txt", this.file501);
-            Assert.Contains(this.requests, r => r.StartsWith("PUT /syncpoints/12/files/501") && r.Contains("<FolderId>120</FolderId>") && r.Contains("MovedOrRenamed"));
-            WaitFor(() => cache.TryGetFile(syncPoint, to, out file) && file.SyncState == Dordalor.Client.Cache.SyncState.Synchronized, "the moved file synchronized");
-            Assert.Null(file.OldName);
         }
 
         [Fact]

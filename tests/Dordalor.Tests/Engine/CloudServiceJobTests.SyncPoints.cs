@@ -1,0 +1,56 @@
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Dordalor.Client.Cache;
+using Retlang.Channels;
+using Xunit;
+
+namespace Dordalor.Tests.Engine
+{
+    /// <summary>
+    /// A sync point renamed here and a file moved through the move-renamer (as the drive moves
+    /// it), against the cloud service's stand-in.
+    /// </summary>
+    public partial class CloudServiceJobTests
+    {
+        [Fact]
+        public void ASyncPointRenamedHereIsRenamedOnTheServiceAndStaysSoAfterTheNextList()
+        {
+            MapTeam();
+            var team = syncService.GetSyncPoints().Single(sp => sp.Name == "Team");
+            var lists = 0;
+            serviceLocator.Sync.SyncPointsRecieved.SubscribeOnProducerThreads(_ => Interlocked.Increment(ref lists));
+
+            syncService.Rename(team.Id, "Renamed");
+
+            Assert.True(Directory.Exists(Path.Combine(root, "cloud", "Renamed")));
+            WaitFor(() => Volatile.Read(ref lists) > 0, "the next sync point list");
+            Assert.Equal("Renamed", serviceLocator.Sync.SyncPointSet.GetById(team.Id).Name);
+        }
+
+        [Fact]
+        public void AFileMovedThroughTheMoveRenamerIsMovedOnTheService()
+        {
+            var local = MapTeam();
+            File.WriteAllText(Path.Combine(local, "a.txt"), "moving");
+            var syncPoint = serviceLocator.Sync.SyncPointSet.Single(sp => sp.Name == "Team");
+            var cache = serviceLocator.Cache.SyncDataCache;
+            TrackedFile file = null;
+            WaitFor(() => cache.TryGetFile(syncPoint, syncPoint.SyncPath.Append("a.txt"), out file) && file.SyncState == SyncState.Synchronized, "the upload");
+
+            var cloudFileId = file.CloudFileId;
+            // The drive has moved it on disk and tells the move-renamer, under the IO fiber's lock.
+            serviceLocator.IO.Fiber.LockAndRun("test", () =>
+            {
+                File.Move(Path.Combine(local, "a.txt"), Path.Combine(local, "b.txt"));
+                cache.ModifySyncData(m => serviceLocator.MoveRename.MoveRenamer.MoveFile(m, file, syncPoint.SyncPath.Append("b.txt")));
+            });
+
+            WaitFor(() => File.Exists(Cloud("b.txt")) && !File.Exists(Cloud("a.txt")), "the move on the service");
+            Assert.Equal("moving", File.ReadAllText(Cloud("b.txt")));
+            WaitFor(() => cache.TryGetFile(syncPoint, syncPoint.SyncPath.Append("b.txt"), out file) && file.SyncState == SyncState.Synchronized, "the move taken");
+            // The same file, moved: not a new one uploaded.
+            Assert.Equal(cloudFileId, service.Store.State.Items.Single(i => i.Active && i.Name == "b.txt").Id);
+        }
+    }
+}
