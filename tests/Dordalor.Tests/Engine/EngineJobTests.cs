@@ -284,6 +284,8 @@ namespace Dordalor.Tests.Engine
             Func<int, OpenFileResult> open = processId => fileSystem.CheckAccessAndGetFileSystemItem(new RequestInfo(processId), @"\Team\a.txt",
                 ACCESS_MASK.FILE_READ_DATA, CreateDisposition.OPEN, CreateOptions.NON_DIRECTORY_FILE).Result.Status;
 
+            // The driver's paths ("X:\Team\a.txt") are Windows paths, which no sync point here
+            // holds under Mono: the open is answered as not found.
             Assert.Equal(OpenFileResult.ObjectPathNotFound, open(Process.GetCurrentProcess().Id));
             Assert.Equal((OpenFileResult)NTSTATUS.UnexpectedNetworkError, open(int.MaxValue));
         }
