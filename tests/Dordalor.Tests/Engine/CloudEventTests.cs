@@ -9,14 +9,11 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.CloudEvents;
 using Dordalor.Client.IO;
 using Dordalor.Client.Rest;
-using Dordalor.Client.Serializers;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
-using Dordalor.Tests.Rest;
 using Retlang.Channels;
 using Retlang.Fibers;
 using Xunit;
-using Serialized = Dordalor.Client.Sync.Serialized;
 using SyncDataCache = Dordalor.Client.Cache.SyncDataCache;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
@@ -24,9 +21,8 @@ namespace Dordalor.Tests.Engine
 {
     /// <summary>
     /// The service's news feed events taken into the engine's own cache and data store (SQLite in
-    /// memory) for a locally mapped sync point, by the cloud event processor, and once through the
-    /// tracker over the session answered on this machine's loopback. The test thread stands for
-    /// the IO thread.
+    /// memory) for a locally mapped sync point, by the cloud event processor (the news feed itself
+    /// is followed end to end in CloudServiceJobTests). The test thread stands for the IO thread.
     /// </summary>
     [Collection("Registry")]
     public class CloudEventTests : IDisposable
@@ -132,90 +128,6 @@ namespace Dordalor.Tests.Engine
             this.announced.Clear();
             this.serviceLocator.Cache.SyncDataCache.ModifySyncData(m =>
                 this.processor.ProcessEvents(m, this.syncPoint, events, new Dictionary<SyncPath, TrackedFile>(), new Dictionary<SyncPath, TrackedFolder>()));
-        }
-
-        [Fact]
-        public void The_news_feed_brings_new_changed_and_deleted_cloud_items_and_its_newest_event_id_into_the_cache()
-        {
-            SeedFile("kept.txt", SyncState.Synchronized, 501);
-            SeedFile("gone.txt", SyncState.VisibleInSyncDrive, 502);
-            var previousMachineToken = this.serviceLocator.Settings.RegistrySettings.MachineToken;
-            this.serviceLocator.Settings.RegistrySettings.MachineToken = "machine-secret".ConvertStringToSecureString();
-            var events = new[]
-            {
-                FolderEvent(EventType.DirCreated, 130, @"\docs\"),
-                FileEvent(EventType.FileCreated, 503, @"\docs\", "a.txt"),
-                FileEvent(EventType.FileUpdated, 501, @"\", "kept.txt", 2),
-                FileEvent(EventType.FileDeleted, 502, @"\", "gone.txt"),
-            };
-            for (var i = 0; i < events.Length; i++)
-            {
-                events[i].Id = i + 1;
-            }
-            using (var service = new LoopbackService(request =>
-            {
-                if (request.Url.AbsolutePath.StartsWith("/tokens/machine/"))
-                {
-                    return new LoopbackService.Reply { Body = LoopbackService.Xml(new[] { new Dordalor.Client.Rest.Token { Id = "t1", Duration = 60 } }, "ArrayOfToken") };
-                }
-                if (request.Url.AbsolutePath == "/syncpoints/12/newsfeed" && request.QueryString["since"] == "0")
-                {
-                    return new LoopbackService.Reply { Body = LoopbackService.Xml(events, "ArrayOfEvent") };
-                }
-                return new LoopbackService.Reply { Body = LoopbackService.Xml(new Dordalor.Client.Rest.Policy()) };
-            }))
-            {
-                try
-                {
-                    var sl = this.serviceLocator;
-                    sl.Application = new Dordalor.Client.Application();
-                    ((Dordalor.Client.Application)sl.Application).Initialize(sl);
-                    var serverUrls = new ServerUrls();
-                    serverUrls.InitializeUrls(sl);
-                    sl.ServerUrls = serverUrls;
-                    Directory.CreateDirectory(Path.GetDirectoryName(sl.Paths.RegionalOrchestrationLayersPath));
-                    using (var stream = System.IO.File.Create(sl.Paths.RegionalOrchestrationLayersPath))
-                    {
-                        new XmlSerializer<Serialized.RegionalOrchestrationLayer[]>().Serialize(stream, new[]
-                        {
-                            new Serialized.RegionalOrchestrationLayer { Id = HomeLayer, Name = "home", ServiceBaseUrl = service.BaseUrl, IsHome = true },
-                        });
-                    }
-                    var client = new Dordalor.Client.WebServicesClient(new Dordalor.Client.Sync.WebServicesClient());
-                    sl.Sync.WebServicesClient = client;
-                    sl.Sync.RegionalOrchestrationLayerSet = new RegionalOrchestrationLayerSet();
-                    var session = new Session();
-                    sl.Sync.Session = session;
-                    client.Initialize(sl);
-                    ((RegionalOrchestrationLayerSet)sl.Sync.RegionalOrchestrationLayerSet).Initialize(sl);
-                    session.Initialize(sl);
-                    sl.Sync.RegionalOrchestrationLayerSet.StartState();
-                    session.ReLogin();
-                    var tracker = new CloudEventTracker();
-                    tracker.Initialize(sl);
-                    this.announced.Clear();
-
-                    tracker.GetEventsForSyncPoint(this.syncPoint, new Dictionary<SyncPath, TrackedFile>(), new Dictionary<SyncPath, TrackedFolder>());
-                }
-                finally
-                {
-                    this.serviceLocator.Settings.RegistrySettings.MachineToken = previousMachineToken;
-                }
-            }
-
-            Assert.Equal(SyncDirState.AddedInCloud, TrackedFolder("docs").SyncDirState);
-            Assert.Equal(130L, TrackedFolder("docs").CloudFolderId);
-            Assert.Equal(SyncState.AddedInCloud, TrackedFile("docs/a.txt").SyncState);
-            Assert.True(TrackedFile("docs/a.txt").ShouldDownload);
-            // The cloud's new version of a synchronized file is fetched over it.
-            Assert.Equal(2L, TrackedFile("kept.txt").CloudVersionId);
-            Assert.True(TrackedFile("kept.txt").ShouldDownload);
-            // Only in the cloud: nothing is left of it here.
-            Assert.Null(TrackedFile("gone.txt"));
-            long newestEventId;
-            Assert.True(this.serviceLocator.Cache.SyncDataCache.TryGetNewestEventId(this.syncPoint.Id, out newestEventId));
-            Assert.Equal(4L, newestEventId);
-            Assert.Equal(new[] { "download docs,a.txt,kept.txt" }, this.announced.ToArray());
         }
 
         [Fact]

@@ -125,7 +125,7 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
-        public void FilesAndFoldersPutInTheServicesFolderArriveAndFollowItsRenameAndDelete()
+        public void FilesAndFoldersPutInTheServicesFolderArriveAndFollowItsChangeRenameAndDelete()
         {
             var local = MapTeam();
 
@@ -136,6 +136,9 @@ namespace Dordalor.Tests.Engine
             WaitFor(() => File.Exists(Path.Combine(local, "plan.txt")) && File.Exists(Path.Combine(local, "Reports", "q1.txt")), "the download");
             Assert.Equal("the plan", File.ReadAllText(Path.Combine(local, "plan.txt")));
             Assert.Equal("first quarter", File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")));
+
+            File.WriteAllText(Cloud("Reports", "q1.txt"), "first quarter, revised");
+            WaitFor(() => File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")) == "first quarter, revised", "the changed file");
 
             File.Move(Cloud("plan.txt"), Cloud("plan-v2.txt"));
             File.Delete(Cloud("Reports", "q1.txt"));
