@@ -861,6 +861,7 @@ namespace Dordalor.Client
             this.Registry_DeleteValue(RELATIVE_REGISTRY_PATH, UPLOAD_BANDWIDTH_REGISTRY_NAME);
             this.Registry_DeleteValue(RELATIVE_REGISTRY_PATH, MY_WEBSITE_SUBDOMAIN_NAME);
             this.Registry_DeleteValue(RELATIVE_REGISTRY_PATH, SERVICE_SUBDOMAIN_NAME);
+            this.Registry_DeleteValue(RELATIVE_REGISTRY_PATH, GLOBAL_ORCHESTRATION_LAYER_URL_NAME);
             this.Registry_DeleteValue(RELATIVE_REGISTRY_PATH, LOG_LEVEL_NAME);
             this.Registry_DeleteValue(RELATIVE_REGISTRY_PATH, SERVICE_PORT_REGISTRY_NAME);
             this.Registry_DeleteValue(RELATIVE_REGISTRY_PATH, EVENT_PORT_REGISTRY_NAME);

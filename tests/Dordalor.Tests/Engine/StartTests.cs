@@ -169,7 +169,7 @@ namespace Dordalor.Tests.Engine
         }
     
         /// <summary>A registry key's values and subkeys, kept in memory.</summary>
-        private sealed class KeySnapshot
+        internal sealed class KeySnapshot
         {
             private readonly List<Tuple<string, object, RegistryValueKind>> values = new List<Tuple<string, object, RegistryValueKind>>();
             private readonly Dictionary<string, KeySnapshot> subKeys = new Dictionary<string, KeySnapshot>();
