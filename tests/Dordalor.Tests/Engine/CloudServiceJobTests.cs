@@ -148,10 +148,13 @@ namespace Dordalor.Tests.Engine
             WaitFor(() => File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")) == "first quarter, revised", "the changed file");
 
             File.Move(Cloud("plan.txt"), Cloud("plan-v2.txt"));
-            File.Delete(Cloud("Reports", "q1.txt"));
+            Directory.Move(Cloud("Reports"), Cloud("Reports 2026"));
 
             WaitFor(() => File.Exists(Path.Combine(local, "plan-v2.txt")) && !File.Exists(Path.Combine(local, "plan.txt")), "the rename");
-            WaitFor(() => !File.Exists(Path.Combine(local, "Reports", "q1.txt")), "the delete");
+            WaitFor(() => File.Exists(Path.Combine(local, "Reports 2026", "q1.txt")) && !Directory.Exists(Path.Combine(local, "Reports")), "the folder's rename");
+
+            File.Delete(Cloud("Reports 2026", "q1.txt"));
+            WaitFor(() => !File.Exists(Path.Combine(local, "Reports 2026", "q1.txt")), "the delete");
         }
 
         [Fact]
