@@ -316,7 +316,8 @@ namespace Dordalor.CloudService
                     Add(syncPoint.Id, entry.Key, entry.Value);
                 }
             }
-            foreach (var item in vanished.Where(v => v.Active))
+            // What a folder's move took along is on disk at its new path.
+            foreach (var item in vanished.Where(v => v.Active && !(onDisk.TryGetValue(v.Path, out var isFolder) && isFolder == v.IsFolder)))
                 Remove(item);
             foreach (var item in known.Where(i => i.Active && !i.IsFolder && onDisk.ContainsKey(i.Path)))
             {
