@@ -21,7 +21,7 @@ namespace Dordalor.Tests.Engine
     /// loopback port, found through the GlobalOrchestrationLayerUrl setting.
     /// </summary>
     [Collection("Registry")]
-    public class CloudServiceJobTests : IDisposable
+    public partial class CloudServiceJobTests : IDisposable
     {
         private static readonly TimeSpan Patience = TimeSpan.FromSeconds(40);
         private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-jobs-" + Guid.NewGuid().ToString("N"));
