@@ -376,6 +376,7 @@ namespace Dordalor.Client.Upload
                     changed = true;
                     if (files.Length == 0)
                     {
+                        retries.Remove(KeyOf(queue[i]));
                         queue.RemoveAt(i);
                     }
                     else
