@@ -5,6 +5,7 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Dordalor.Client;
+using FileLockTriggeringAction = Dordalor.Client.Rest.FileLockTriggeringAction;
 using Machine = Dordalor.Client.Rest.Machine;
 using Dordalor.Client.Service;
 using Dordalor.Client.UI.WPF.UserSettings;
@@ -38,6 +39,8 @@ namespace Dordalor.Tests.Engine
             Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.GLOBAL_ORCHESTRATION_LAYER_URL_NAME, service.BaseUrl);
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.ROOT_SYNC_POINT_FOLDER_NAME, Path.Combine(root, "Dordalor"));
+            // Local changes are found by the full scan, every second here.
+            Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.FILE_SYSTEM_SCAN_INTERVAL_NAME, 1, RegistryValueKind.DWord);
 
             serviceLocator = new ServiceLocator();
             serviceLocator.Settings.UserSettings = new UserXmlSettings();
@@ -122,7 +125,7 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
-        public void FilesAndFoldersPutInTheServicesFolderArriveAndFollowItsRenameAndDelete()
+        public void FilesAndFoldersPutInTheServicesFolderArriveAndFollowItsChangeRenameAndDelete()
         {
             var local = MapTeam();
 
@@ -134,11 +137,56 @@ namespace Dordalor.Tests.Engine
             Assert.Equal("the plan", File.ReadAllText(Path.Combine(local, "plan.txt")));
             Assert.Equal("first quarter", File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")));
 
+            File.WriteAllText(Cloud("Reports", "q1.txt"), "first quarter, revised");
+            WaitFor(() => File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")) == "first quarter, revised", "the changed file");
+
             File.Move(Cloud("plan.txt"), Cloud("plan-v2.txt"));
             File.Delete(Cloud("Reports", "q1.txt"));
 
             WaitFor(() => File.Exists(Path.Combine(local, "plan-v2.txt")) && !File.Exists(Path.Combine(local, "plan.txt")), "the rename");
             WaitFor(() => !File.Exists(Path.Combine(local, "Reports", "q1.txt")), "the delete");
+        }
+
+        [Fact]
+        public void AFileIsLockedOnTheServiceForThisComputerAndReleased()
+        {
+            var local = MapTeam();
+            File.WriteAllText(Cloud("budget.xlsx"), "numbers");
+            var path = Path.Combine(local, "budget.xlsx");
+            WaitFor(() => syncService.CanLockFile(path) == Dordalor.Client.Sync.CanChangeFileLock.True, "the file to be in sync");
+            var onService = service.Store.State.Items.Single(i => i.Active && i.Name == "budget.xlsx");
+
+            var fileLock = syncService.LockFile(path, TimeSpan.FromMinutes(5), FileLockTriggeringAction.UserRequested);
+
+            Assert.Equal(serviceLocator.Settings.RegistrySettings.MachineId, onService.LockDevice);
+            Assert.Equal(onService.LockExpires, fileLock.ExpiresAtUtc, TimeSpan.FromSeconds(1));
+            Assert.True(onService.LockExpires > DateTime.UtcNow);
+
+            WaitFor(() => syncService.CanUnlockFile(path) == Dordalor.Client.Sync.CanChangeFileLock.True, "the lock to be released");
+            syncService.UnlockFile(path, FileLockTriggeringAction.UserRequested);
+
+            Assert.True(onService.LockExpires < DateTime.UtcNow);
+            Assert.Equal(Dordalor.Client.Sync.CanChangeFileLock.True, syncService.CanLockFile(path));
+        }
+
+        [Fact]
+        public void NewAndChangedLocalFilesAndANewFolderArriveInTheServicesFolderAndALocalDeleteRemovesOne()
+        {
+            var local = MapTeam();
+
+            File.WriteAllText(Path.Combine(local, "notes.txt"), "first notes");
+            Directory.CreateDirectory(Path.Combine(local, "Drafts"));
+            File.WriteAllText(Path.Combine(local, "Drafts", "draft.txt"), "a draft");
+
+            WaitFor(() => File.Exists(Cloud("notes.txt")) && File.Exists(Cloud("Drafts", "draft.txt")), "the upload");
+            Assert.Equal("first notes", File.ReadAllText(Cloud("notes.txt")));
+            Assert.Equal("a draft", File.ReadAllText(Cloud("Drafts", "draft.txt")));
+
+            File.WriteAllText(Path.Combine(local, "notes.txt"), "second notes, longer");
+            WaitFor(() => File.ReadAllText(Cloud("notes.txt")) == "second notes, longer", "the changed file");
+
+            File.Delete(Path.Combine(local, "Drafts", "draft.txt"));
+            WaitFor(() => !File.Exists(Cloud("Drafts", "draft.txt")), "the delete");
         }
     }
 }
