@@ -180,20 +180,16 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
-        public void NewAndChangedLocalFilesAndANewFolderArriveInTheServicesFolderAndALocalDeleteRemovesOne()
+        public void ANewLocalFolderWithItsFileArrivesInTheServicesFolderAndALocalDeleteRemovesTheFile()
         {
+            // New and changed files alone: CloudServiceJobTests.Upload.
             var local = MapTeam();
 
-            File.WriteAllText(Path.Combine(local, "notes.txt"), "first notes");
             Directory.CreateDirectory(Path.Combine(local, "Drafts"));
             File.WriteAllText(Path.Combine(local, "Drafts", "draft.txt"), "a draft");
 
-            WaitFor(() => File.Exists(Cloud("notes.txt")) && File.Exists(Cloud("Drafts", "draft.txt")), "the upload");
-            Assert.Equal("first notes", File.ReadAllText(Cloud("notes.txt")));
+            WaitFor(() => File.Exists(Cloud("Drafts", "draft.txt")), "the upload");
             Assert.Equal("a draft", File.ReadAllText(Cloud("Drafts", "draft.txt")));
-
-            File.WriteAllText(Path.Combine(local, "notes.txt"), "second notes, longer");
-            WaitFor(() => File.ReadAllText(Cloud("notes.txt")) == "second notes, longer", "the changed file");
 
             File.Delete(Path.Combine(local, "Drafts", "draft.txt"));
             WaitFor(() => !File.Exists(Cloud("Drafts", "draft.txt")), "the delete");
