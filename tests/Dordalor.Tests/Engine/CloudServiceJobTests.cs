@@ -27,6 +27,8 @@ namespace Dordalor.Tests.Engine
         private static readonly TimeSpan Patience = TimeSpan.FromSeconds(40);
         private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-jobs-" + Guid.NewGuid().ToString("N"));
         private readonly string previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        // The settings a user of this machine already has are put back afterwards.
+        private readonly StartTests.KeySnapshot previousSettings;
         private readonly CloudService.CloudService service;
         private readonly ServiceLocator serviceLocator;
         private readonly ISyncService syncService;
@@ -36,6 +38,10 @@ namespace Dordalor.Tests.Engine
             Directory.CreateDirectory(Path.Combine(root, "cloud", "Team"));
             service = new CloudService.CloudService(Path.Combine(root, "cloud"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
+            using (var key = Registry.CurrentUser.OpenSubKey(RegistrySettings.RELATIVE_REGISTRY_PATH))
+            {
+                previousSettings = key == null ? null : StartTests.KeySnapshot.Take(key);
+            }
             Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.GLOBAL_ORCHESTRATION_LAYER_URL_NAME, service.BaseUrl);
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.ROOT_SYNC_POINT_FOLDER_NAME, Path.Combine(root, "Dordalor"));
@@ -58,6 +64,7 @@ namespace Dordalor.Tests.Engine
             service.Dispose();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
             Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
+            previousSettings?.Restore(RegistrySettings.RELATIVE_REGISTRY_PATH);
             try
             {
                 Directory.Delete(root, true);
@@ -125,7 +132,7 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
-        public void FilesAndFoldersPutInTheServicesFolderArriveAndFollowItsRenameAndDelete()
+        public void FilesAndFoldersPutInTheServicesFolderArriveAndFollowItsChangeRenameAndDelete()
         {
             var local = MapTeam();
 
@@ -137,11 +144,17 @@ namespace Dordalor.Tests.Engine
             Assert.Equal("the plan", File.ReadAllText(Path.Combine(local, "plan.txt")));
             Assert.Equal("first quarter", File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")));
 
+            File.WriteAllText(Cloud("Reports", "q1.txt"), "first quarter, revised");
+            WaitFor(() => File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")) == "first quarter, revised", "the changed file");
+
             File.Move(Cloud("plan.txt"), Cloud("plan-v2.txt"));
-            File.Delete(Cloud("Reports", "q1.txt"));
+            Directory.Move(Cloud("Reports"), Cloud("Reports 2026"));
 
             WaitFor(() => File.Exists(Path.Combine(local, "plan-v2.txt")) && !File.Exists(Path.Combine(local, "plan.txt")), "the rename");
-            WaitFor(() => !File.Exists(Path.Combine(local, "Reports", "q1.txt")), "the delete");
+            WaitFor(() => File.Exists(Path.Combine(local, "Reports 2026", "q1.txt")) && !Directory.Exists(Path.Combine(local, "Reports")), "the folder's rename");
+
+            File.Delete(Cloud("Reports 2026", "q1.txt"));
+            WaitFor(() => !File.Exists(Path.Combine(local, "Reports 2026", "q1.txt")), "the delete");
         }
 
         [Fact]
@@ -167,20 +180,16 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
-        public void NewAndChangedLocalFilesAndANewFolderArriveInTheServicesFolderAndALocalDeleteRemovesOne()
+        public void ANewLocalFolderWithItsFileArrivesInTheServicesFolderAndALocalDeleteRemovesTheFile()
         {
+            // New and changed files alone: CloudServiceJobTests.Upload.
             var local = MapTeam();
 
-            File.WriteAllText(Path.Combine(local, "notes.txt"), "first notes");
             Directory.CreateDirectory(Path.Combine(local, "Drafts"));
             File.WriteAllText(Path.Combine(local, "Drafts", "draft.txt"), "a draft");
 
-            WaitFor(() => File.Exists(Cloud("notes.txt")) && File.Exists(Cloud("Drafts", "draft.txt")), "the upload");
-            Assert.Equal("first notes", File.ReadAllText(Cloud("notes.txt")));
+            WaitFor(() => File.Exists(Cloud("Drafts", "draft.txt")), "the upload");
             Assert.Equal("a draft", File.ReadAllText(Cloud("Drafts", "draft.txt")));
-
-            File.WriteAllText(Path.Combine(local, "notes.txt"), "second notes, longer");
-            WaitFor(() => File.ReadAllText(Cloud("notes.txt")) == "second notes, longer", "the changed file");
 
             File.Delete(Path.Combine(local, "Drafts", "draft.txt"));
             WaitFor(() => !File.Exists(Cloud("Drafts", "draft.txt")), "the delete");
