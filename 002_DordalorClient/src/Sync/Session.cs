@@ -176,6 +176,9 @@ namespace Dordalor.Client.Sync
                 }
                 lock (sync)
                     token = newToken;
+                // The signed-in user's id is kept in the settings beside the machine's.
+                if (newToken.User != null)
+                    Settings.UserId = newToken.User.Id;
                 SetConnected(true);
                 UpdatePolicy(false);
                 if (!sessionStartedPublished)

@@ -120,13 +120,13 @@ namespace Dordalor.Client.Sync
         /// <summary>
         /// From the server's form. The server does not know where this machine maps the sync
         /// point, so a new one starts unmapped; the sync point set keeps the local state and path
-        /// of the ones it already holds.
+        /// of the ones it already holds. Its tags come from the extended metadata service.
         /// </summary>
-        public SyncPoint(Rest.SyncPoint r, Guid? currentUserId = null)
+        public SyncPoint(Rest.SyncPoint r, Guid? currentUserId = null, IEnumerable<Tag> tags = null)
             : this(new SyncPointId(r.Id, r.RegionalOrchestrationLayerId), r.Type, r.Name, r.Name, r.RootFolderId,
                 r.StorageEndpointId, r.EventServerId, null, SyncPointState.Unmapped, r.Permission,
                 r.EffectivePermission, r.DownloadEnabled, r.Shared, r.RemoteWipeSyncpointPolicy, r.OwnerId,
-                r.OwnerEmailAddress, r.OwnerFirstName, r.OwnerLastName, r.OwnerCompanyId, r.OwnerCompanyName, null, currentUserId == r.OwnerId,
+                r.OwnerEmailAddress, r.OwnerFirstName, r.OwnerLastName, r.OwnerCompanyId, r.OwnerCompanyName, tags, currentUserId == r.OwnerId,
                 r.RequiresStorageAuthentication, r.IsAuthenticated, false, false, r.IsIrmEnabled, r.ResharingPolicy,
                 r.ShareLinkPolicy, default(ShareLinkPasswordProtectedPolicy), default(ShareLinkPasswordComplexity), 0,
                 r.StoragePasswordComplexityPolicy,

@@ -52,6 +52,11 @@ namespace Dordalor.Client.Sync
                 }
             });
             this.serviceLocator.Sync.SyncPointsReady.Publish(null);
+            var onExternalDrives = SyncPointsOnExternalDrives;
+            if (onExternalDrives.Any())
+            {
+                this.serviceLocator.Events.SyncPointsOnExternalDrive.Publish(onExternalDrives);
+            }
         }
 
         /// <summary>
@@ -94,7 +99,10 @@ namespace Dordalor.Client.Sync
                 return;
             }
             var currentUserId = CurrentUserId();
-            var received = result.SyncPoints.Select(r => new SyncPoint(r, currentUserId)).ToArray();
+            // The list's metadata token asks the extended metadata service for the sync points' tags.
+            var tags = this.serviceLocator.Sync.ExtendedMetadataService.GetSyncpointsTags(result.MetaDataToken, regionalOrchestrationLayerId)
+                .ToLookup(t => t.SyncPointId, t => t.Tags);
+            var received = result.SyncPoints.Select(r => new SyncPoint(r, currentUserId, tags[r.Id].FirstOrDefault())).ToArray();
             var newestEventIds = result.SyncPoints.Zip(received, (r, sp) => new { sp.Id, r.NewestEventId }).ToDictionary(e => e.Id, e => e.NewestEventId ?? 0);
             var receivedIds = new HashSet<SyncPointId>(received.Select(sp => sp.Id));
             var wipeIds = new HashSet<SyncPointId>(result.SyncPoints.Zip(received, (r, sp) => new { r.RemoteWipe, sp.Id }).Where(e => e.RemoteWipe).Select(e => e.Id));
@@ -129,6 +137,10 @@ namespace Dordalor.Client.Sync
                 }
             }
             this.serviceLocator.Sync.SyncPointsRecieved.Publish(new SyncPointsRecieved(received));
+            foreach (var tagged in this.Where(sp => sp.Id.RegionalOrchestrationLayerId == regionalOrchestrationLayerId && tags.Contains(sp.Id.Id)).ToArray())
+            {
+                this.serviceLocator.Sync.FolderTagsReceived.Publish(tagged);
+            }
         }
 
         /// <summary>
@@ -275,14 +287,16 @@ namespace Dordalor.Client.Sync
         }
 
         /// <summary>
-        /// Reads the sync point again from the server and stores it, keeping how it is mapped
-        /// here.
+        /// Reads the sync point again from the server, with its root folder's tags, and stores it,
+        /// keeping how it is mapped here.
         /// </summary>
         public SyncPoint RefreshSyncPoint(SyncPoint syncPoint)
         {
             var fromServer = this.serviceLocator.Sync.Session.GetSyncPoint(syncPoint.Id, true, true, true);
-            var refreshed = KeepLocal(new SyncPoint(fromServer, CurrentUserId()), syncPoint);
+            var tags = this.serviceLocator.Sync.ExtendedMetadataService.GetFolderTags(syncPoint.Id, fromServer.RootFolderId);
+            var refreshed = KeepLocal(new SyncPoint(fromServer, CurrentUserId(), tags), syncPoint);
             Replace(refreshed);
+            this.serviceLocator.Sync.FolderTagsReceived.Publish(refreshed);
             return refreshed;
         }
 

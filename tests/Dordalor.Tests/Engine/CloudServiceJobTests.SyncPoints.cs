@@ -29,6 +29,20 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
+        public void ASyncPointTheSignedInUserCreatesIsTheirOwnSoTheyMayChangeItsResharing()
+        {
+            Register();
+            var local = Path.Combine(root, "Mine");
+            Directory.CreateDirectory(local);
+
+            var mine = syncService.Add(local);
+
+            Assert.True(mine.IsCurrentUserOwner);
+            var changed = serviceLocator.Sync.ShareStrategy.UpdateSyncPointResharingSettings(mine, Dordalor.Client.Rest.SyncPointResharingPermission.AllowAll, true);
+            Assert.Equal(Dordalor.Client.Rest.SyncPointResharingPermission.AllowAll, changed.ResharingPermission);
+        }
+
+        [Fact]
         public void AFileMovedThroughTheMoveRenamerIsMovedOnTheService()
         {
             var local = MapTeam();

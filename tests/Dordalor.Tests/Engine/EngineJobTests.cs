@@ -125,7 +125,13 @@ namespace Dordalor.Tests.Engine
                 case "GET /status":
                     return new LoopbackService.Reply { Body = LoopbackService.Xml(new Status { Interval = 1, Syncpoint = true, MappedSyncpointStatus = "12:1" }) };
                 case "GET /syncpoints":
-                    return new LoopbackService.Reply { Body = LoopbackService.Xml(new[] { CloudSyncPoint() }, "ArrayOfSyncPoint") };
+                    var list = new LoopbackService.Reply { Body = LoopbackService.Xml(new[] { CloudSyncPoint() }, "ArrayOfSyncPoint") };
+                    list.Headers[Constants.X_DORDALOR_CONTINUATION_URL] = "metadata-token";
+                    return list;
+                case "GET /meta/v1/files/syncpoints/tags":
+                    return request.Headers["X-SessionToken"] == "metadata-token"
+                        ? new LoopbackService.Reply { Body = "[{\"syncpoint_id\":12,\"tags\":[{\"name\":\"Finance\",\"type\":0}]}]" }
+                        : new LoopbackService.Reply { Status = 401 };
                 case "PUT /syncpoints/12":
                     var put = Deserialize(body, r => new Dordalor.Client.Rest.SyncPoint(r));
                     this.wipeRequested &= put.Mapped;
@@ -167,7 +173,7 @@ namespace Dordalor.Tests.Engine
             {
                 new XmlSerializer<Serialized.RegionalOrchestrationLayer[]>().Serialize(stream, new[]
                 {
-                    new Serialized.RegionalOrchestrationLayer { Id = HomeLayer, Name = "home", ServiceBaseUrl = this.service.BaseUrl, IsHome = true },
+                    new Serialized.RegionalOrchestrationLayer { Id = HomeLayer, Name = "home", ServiceBaseUrl = this.service.BaseUrl, IsHome = true, ExtendedMetadataUrl = this.service.BaseUrl + "meta" },
                 });
             }
             using (var stream = System.IO.File.Create(paths.SyncPointsPath))
@@ -214,6 +220,33 @@ namespace Dordalor.Tests.Engine
             Assert.Equal(1, Count("GET /syncpoints/12/newsfeed?include=hash&since=0"));
             var types = string.Join(",", Enum.GetValues(typeof(SyncPointType)).Cast<byte>());
             Assert.Contains(this.requests, r => r.StartsWith("GET /syncpoints?") && r.EndsWith("&types=" + types));
+        }
+
+        [Fact]
+        public void TheSyncPointsTagsAskedWithTheListsMetadataTokenAreKeptOnItAndTold()
+        {
+            Start();
+            var told = new ConcurrentQueue<Dordalor.Client.Sync.SyncPoint>();
+            this.serviceLocator.Sync.FolderTagsReceived.SubscribeOnProducerThreads(told.Enqueue);
+
+            WaitFor(() => !told.IsEmpty, "the tags");
+            Assert.Equal(new[] { "Finance" }, told.First().Tags.Select(t => t.Name));
+            Assert.Equal(Dordalor.Client.Sync.SyncPointState.MappedLocally, told.First().State);
+            Assert.Equal(new[] { "Finance" }, SyncPoint.Tags.Select(t => t.Name));
+        }
+
+        [Fact]
+        public void ASyncPointMappedOffTheFixedDrivesIsToldToTheWindowOnceTheSyncPointsAreReady()
+        {
+            Start();
+            var told = new ConcurrentQueue<System.Collections.Generic.IEnumerable<Dordalor.Client.Sync.SyncPoint>>();
+            this.startupSequence.Events.SyncPointsOnExternalDrive.SubscribeOnProducerThreads(told.Enqueue);
+            // As 003's App does once its windows listen.
+            this.startupSequence.Events.FinishSubscribe();
+
+            // The drive check takes a path starting with '/' for a network share.
+            WaitFor(() => !told.IsEmpty, "the sync points on external drives");
+            Assert.Equal(Team, told.Single().Single().Path);
         }
 
         [Fact]
