@@ -757,8 +757,9 @@ namespace Dordalor.Client
         }
 
         /// <summary>
-        /// Same rules as MachineId, except that an unparsable value is logged. The setter passes
-        /// the Guid itself, and the conversion to a string is left to Registry.SetValue.
+        /// Same rules as MachineId, except that an unparsable value is logged. The setter stores
+        /// the Guid's string form, as MachineId's does (Mono's registry refuses a Guid object as a
+        /// string value).
         /// </summary>
         public Guid CompanyId
         {
@@ -779,7 +780,7 @@ namespace Dordalor.Client
             }
             set
             {
-                SetRegistryValue(COMPANY_ID_REGISTRY_NAME, value, RegistryValueKind.String, null, BASE_REGISTRY_USER_PATH);
+                SetRegistryValue(COMPANY_ID_REGISTRY_NAME, value.ToString(), RegistryValueKind.String, null, BASE_REGISTRY_USER_PATH);
             }
         }
         /// <summary>

@@ -176,9 +176,11 @@ namespace Dordalor.Client.Sync
                 }
                 lock (sync)
                     token = newToken;
-                // The signed-in user's id is kept in the settings beside the machine's.
+                // The signed-in user's id and company are kept in the settings beside the machine's.
                 if (newToken.User != null)
                     Settings.UserId = newToken.User.Id;
+                if (newToken.User?.Company != null)
+                    Settings.CompanyId = newToken.User.Company.Id;
                 SetConnected(true);
                 UpdatePolicy(false);
                 if (!sessionStartedPublished)

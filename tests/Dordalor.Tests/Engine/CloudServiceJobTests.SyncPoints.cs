@@ -43,6 +43,14 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
+        public void TheSignedInUsersCompanyListsItsUsers()
+        {
+            Register();
+
+            Assert.Contains("ann@example.com", serviceLocator.Sync.CompanyUsersAndGroups.GetCompanyUsersEmail());
+        }
+
+        [Fact]
         public void AFileMovedThroughTheMoveRenamerIsMovedOnTheService()
         {
             var local = MapTeam();
