@@ -19,8 +19,9 @@ namespace Dordalor.Tests.Engine
     {
         /// <summary>
         /// The engine's own upload request adapter, watched: its requests for one file are noted,
-        /// sync is paused once that file's first part is taken, and its next part fails once before
-        /// it is sent, as a dropped connection would.
+        /// sync is paused once that file's first part is taken, its next part fails once before
+        /// it is sent, as a dropped connection would, and the query that follows is answered with
+        /// less held than the service holds, as a service behind its own state would answer.
         /// </summary>
         private sealed class WatchedUploads : IUploadRequestAdapter
         {
@@ -57,6 +58,10 @@ namespace Dordalor.Tests.Engine
                 {
                     firstPartTaken();
                 }
+                if (request == watchedName + " GET")
+                {
+                    return new UploadResponse(response.StatusCode, response.ETag, "bytes=0-999", response.ChunkSize, null, null, response.Body);
+                }
                 return response;
             }
 
@@ -92,8 +97,6 @@ namespace Dordalor.Tests.Engine
             File.WriteAllBytes(Path.Combine(root, "big.bin"), big);
             File.Move(Path.Combine(root, "big.bin"), Path.Combine(local, "big.bin"));
             File.WriteAllText(Path.Combine(local, "plan.txt"), "the plan, changed here");
-            // No watcher of the mapped folders is built yet: the scan it would start is asked for.
-            serviceLocator.Scan.ScanController.Rescan();
 
             // Paused after the first part: nothing more is sent until sync resumes.
             WaitFor(() => serviceLocator.Threading.Pauser.Paused, "the first part");
@@ -107,8 +110,10 @@ namespace Dordalor.Tests.Engine
             WaitFor(() => contentInCloudWhenPosted.Count == 2, "the metadata");
             Assert.True(contentInCloudWhenPosted["big.bin"]);
             Assert.True(contentInCloudWhenPosted["plan.txt"]);
-            // The failed part is sent again where the service's Range says the upload stands.
-            Assert.Equal(new[] { "big.bin POST", "big.bin POST", "big.bin GET", "big.bin POST" }, uploads.Requests.Where(r => r.StartsWith("big.bin")).ToArray());
+            // The failed part is sent again from where the query's Range says the upload stands; the
+            // service does not take a part that starts elsewhere, and the client goes on from the
+            // Range it answers with.
+            Assert.Equal(new[] { "big.bin POST", "big.bin POST", "big.bin GET", "big.bin POST", "big.bin POST" }, uploads.Requests.Where(r => r.StartsWith("big.bin")).ToArray());
         }
     }
 }
