@@ -264,6 +264,7 @@ namespace Dordalor.Client
             serviceLocator.IO.FileSystem = new IO.FileSystem();
             serviceLocator.IO.IoDeleter = new IoDeleter();
             serviceLocator.IO.IniFileWrapper = new IniFileWrapper();
+            serviceLocator.IO.Watcher = new SyncPointWatcher();
         }
 
         /// <summary>Hands the IO fiber's flushes to one background thread, in order.</summary>

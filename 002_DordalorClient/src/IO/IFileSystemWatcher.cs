@@ -11,6 +11,7 @@ namespace Dordalor.Client.IO
         event ErrorEventHandler Error;
 
         string Path { get; set; }
+        bool IncludeSubdirectories { get; set; }
         /// <summary>
         /// Set only; the interface provides no way to read the current state.
         /// </summary>

@@ -48,6 +48,11 @@ namespace Dordalor.Client.IO
         public IIniFileWrapper IniFileWrapper { get; set; }
 
         /// <summary>
+        /// Watches the folders of the locally mapped sync points.
+        /// </summary>
+        public IWatcher Watcher { get; set; }
+
+        /// <summary>
         /// Runs the action on the IO thread and returns when it has run. On the IO thread itself
         /// it runs at once; an exception it throws is thrown again here.
         /// </summary>
@@ -96,6 +101,7 @@ namespace Dordalor.Client.IO
                 yield return FileSystem;
                 yield return IoDeleter;
                 yield return IniFileWrapper;
+                yield return Watcher;
             }
         }
     }
