@@ -20,7 +20,10 @@ namespace Dordalor.Client.Scan
     /// record is dropped. Each change is announced after the commit on the IO channels the hasher,
     /// the upload checker and the submitters listen to. A full pass runs on every Rescan (the scan
     /// controller's), once the sync points are ready, and for a sync point when it is mapped or its
-    /// watcher starts; ScannerStarted and ScanningCompleted bracket each pass.
+    /// watcher starts; ScannerStarted and ScanningCompleted bracket each pass. A folder noticed on
+    /// the OS channels (FolderNoticed, or FileNoticed for the folder holding the file) is scanned
+    /// by itself, or with the folders below it when the notice says so. Each folder scanned is told
+    /// on ScanningFolder, and each change of the counts of items left to scan on ScanCountChanged.
     /// </summary>
     public class Scanner : IScanner, IInitializable
     {
@@ -45,6 +48,8 @@ namespace Dordalor.Client.Scan
             serviceLocator.Sync.SyncPointsReady.SubscribeOnce(fiber.WithMessage("Scanner scanning ready sync points"), _ => ScheduleScanning());
             serviceLocator.Sync.SyncPointMapped.Subscribe(fiber.WithMessage("Scanner scanning a mapped sync point"), sp => Scan(new[] { sp }));
             serviceLocator.IO.SyncPointBeingWatched.Subscribe(fiber.WithMessage("Scanner scanning a watched sync point"), sp => Scan(new[] { sp }));
+            serviceLocator.OS.FolderNoticed.Subscribe(fiber.WithMessage("Scanner scanning a noticed folder"), n => ScanNoticed(n.SyncPath, n.Recurse));
+            serviceLocator.OS.FileNoticed.Subscribe(fiber.WithMessage("Scanner scanning a noticed file's folder"), p => ScanNoticed(p.ParentSyncPath, false));
         }
 
         /// <summary>
@@ -63,31 +68,63 @@ namespace Dordalor.Client.Scan
             serviceLocator.Scan.ScannerStarted.Publish(null);
             try
             {
-                foreach (var syncPoint in syncPoints)
+                foreach (var syncPoint in syncPoints.Where(sp => sp.State.IsLocal()))
                 {
-                    if (!syncPoint.State.IsLocal())
-                    {
-                        continue;
-                    }
-                    try
-                    {
-                        serviceLocator.Cache.SyncDataCache.ModifySyncData(modifier => Scan(modifier, syncPoint));
-                    }
-                    catch (Exception ex)
-                    {
-                        log.Error($"Can't scan {syncPoint.SyncPath}", ex);
-                    }
+                    Scan(syncPoint, syncPoint.SyncPath, true);
                 }
             }
             finally
             {
-                Interlocked.Exchange(ref numUnscannedDirectories, 0);
-                Interlocked.Exchange(ref numUnscannedFiles, 0);
+                ResetCounts();
                 serviceLocator.Scan.ScanningCompleted.Publish(null);
             }
         }
 
-        protected void Scan(ISyncDataCacheModifier modifier, SyncPoint syncPoint)
+        /// <summary>
+        /// Scans a folder that was noticed, within the locally mapped sync point that holds it,
+        /// starting at its nearest tracked ancestor when it is not tracked yet.
+        /// </summary>
+        private void ScanNoticed(SyncPath folder, bool recurse)
+        {
+            var syncPoint = folder == null ? null : serviceLocator.Sync.SyncPointSet.GetSyncPointForPath(folder);
+            if (syncPoint == null || !syncPoint.State.IsLocal())
+            {
+                return;
+            }
+            try
+            {
+                Scan(syncPoint, folder, recurse);
+            }
+            finally
+            {
+                ResetCounts();
+            }
+        }
+
+        private void Scan(SyncPoint syncPoint, SyncPath folder, bool recurse)
+        {
+            try
+            {
+                serviceLocator.Cache.SyncDataCache.ModifySyncData(modifier => Scan(modifier, syncPoint, folder, recurse));
+            }
+            catch (Exception ex)
+            {
+                log.Error($"Can't scan {folder}", ex);
+            }
+        }
+
+        private void ResetCounts()
+        {
+            Interlocked.Exchange(ref numUnscannedDirectories, 0);
+            Interlocked.Exchange(ref numUnscannedFiles, 0);
+            serviceLocator.Events.ScanCountChanged.Publish(null);
+        }
+
+        /// <summary>
+        /// Scans folder, and every folder below it when recurse is set, taking the way to it from
+        /// its nearest tracked ancestor.
+        /// </summary>
+        protected void Scan(ISyncDataCacheModifier modifier, SyncPoint syncPoint, SyncPath folder, bool recurse)
         {
             TrackedFolder root;
             if (!modifier.TryGetDirectory(syncPoint.Id, syncPoint.SyncPath, out root))
@@ -103,20 +140,30 @@ namespace Dordalor.Client.Scan
                 return;
             }
 
-            log.Info($"Scanning {syncPoint.SyncPath}");
+            TrackedFolder start;
+            var startPath = folder;
+            while (!modifier.TryGetDirectory(syncPoint.Id, startPath, out start))
+            {
+                startPath = startPath.ParentSyncPath;
+            }
+            Predicate<SyncPath> descend = path => folder.IsContainedWithin(path) || (recurse && path.IsContainedWithin(folder));
+
+            log.Info($"Scanning {folder}");
             var pending = new Queue<TrackedFolder>();
-            pending.Enqueue(root);
+            pending.Enqueue(start);
             Interlocked.Increment(ref numUnscannedDirectories);
             while (pending.Count > 0)
             {
                 var trackedFolder = pending.Dequeue();
+                serviceLocator.Events.ScanningFolder.Publish(trackedFolder.SyncPath);
                 try
                 {
-                    ScanFolder(modifier, syncPoint, trackedFolder, pending);
+                    ScanFolder(modifier, syncPoint, trackedFolder, pending, descend);
                 }
                 finally
                 {
                     Interlocked.Decrement(ref numUnscannedDirectories);
+                    serviceLocator.Events.ScanCountChanged.Publish(null);
                 }
             }
 
@@ -127,7 +174,7 @@ namespace Dordalor.Client.Scan
             }
         }
 
-        private void ScanFolder(ISyncDataCacheModifier modifier, SyncPoint syncPoint, TrackedFolder trackedFolder, Queue<TrackedFolder> pending)
+        private void ScanFolder(ISyncDataCacheModifier modifier, SyncPoint syncPoint, TrackedFolder trackedFolder, Queue<TrackedFolder> pending, Predicate<SyncPath> descend)
         {
             var fileSystem = serviceLocator.IO.FileSystem;
             var scanStrategy = serviceLocator.Scan.ScanStrategy;
@@ -199,7 +246,7 @@ namespace Dordalor.Client.Scan
                     }
                 }
 
-                if (!child.SyncDirState.IsAny(SyncDirState.AddedInCloud, SyncDirState.ExcludedOnCloud, SyncDirState.ParentDeletedInTheCloud))
+                if (descend(syncPath) && !child.SyncDirState.IsAny(SyncDirState.AddedInCloud, SyncDirState.ExcludedOnCloud, SyncDirState.ParentDeletedInTheCloud))
                 {
                     pending.Enqueue(child);
                     Interlocked.Increment(ref numUnscannedDirectories);
