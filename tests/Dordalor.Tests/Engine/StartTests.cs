@@ -19,7 +19,7 @@ namespace Dordalor.Tests.Engine
     /// service address is this machine's and the computer is registered only where a test says so.
     /// </summary>
     [Collection("Registry")]
-    public class StartTests : IDisposable
+    public partial class StartTests : IDisposable
     {
         private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "dordalor-start-" + Guid.NewGuid().ToString("N"));
         private readonly string previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
