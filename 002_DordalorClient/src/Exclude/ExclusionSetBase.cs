@@ -906,7 +906,7 @@ namespace Dordalor.Client.Exclude
                 serviceLocator.Cache.SyncDataCache.ModifySyncData(
                     syncDataCacheModifer =>
                     {
-                        foreach (var tf in serviceLocator.Cache.SyncDataCache.AllTrackedFolders.Where(tf => removedExclusions.Any(e => e.Excludes(tf.SyncPath, false))).ToArray())
+                        foreach (var tf in serviceLocator.Cache.SyncDataCache.AllTrackedFolders.Where(tf => removedExclusions.Any(e => e.Excludes(tf.SyncPath, true))).ToArray())
                         {
                             try
                             {
