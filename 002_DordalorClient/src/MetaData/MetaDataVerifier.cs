@@ -138,7 +138,7 @@ namespace Dordalor.Client.MetaData
                 foreach (var restFile in restFiles)
                 {
                     TrackedFile trackedFile;
-                    if (modifier.TryGetByCloudId(syncPoint.Id, restFile.FileId, out trackedFile) && UpdateFromCloud(syncPoint, ref trackedFile, restFile))
+                    if (modifier.TryGetByCloudId(syncPoint.Id, restFile.FileId, out trackedFile) && UpdateFromCloud(modifier, syncPoint, ref trackedFile, restFile))
                     {
                         updated.Add(modifier.UpdateRecord(trackedFile));
                     }
@@ -202,7 +202,7 @@ namespace Dordalor.Client.MetaData
                     {
                         addedFiles.Add(trackedFile = CreateTrackedFile(log, syncPoint, syncPath, cloudFile, modifier, ActiveState.True, nameof(MetaDataVerifier)));
                     }
-                    else if (UpdateFromCloud(syncPoint, ref trackedFile, cloudFile))
+                    else if (UpdateFromCloud(modifier, syncPoint, ref trackedFile, cloudFile))
                     {
                         updatedFiles.Add(trackedFile = modifier.UpdateRecord(trackedFile));
                     }
@@ -233,10 +233,10 @@ namespace Dordalor.Client.MetaData
 
         /// <summary>
         /// Takes the cloud's fields when the cloud's file or version differs, a missing hash has come
-        /// or the cloud lists an inactive file again (restored), then the policy status. True when
-        /// the file changed.
+        /// or the cloud lists an inactive file again (restored), then the policy status and the lock,
+        /// announced once the change is committed. True when the file changed.
         /// </summary>
-        private bool UpdateFromCloud(SyncPoint syncPoint, ref TrackedFile trackedFile, File restFile)
+        private bool UpdateFromCloud(ISyncDataCacheModifier modifier, SyncPoint syncPoint, ref TrackedFile trackedFile, File restFile)
         {
             var cloudHash = Sha256Hash.FromStringToNullable(restFile.Hash);
             var changed = trackedFile.CloudFileId != restFile.FileId || trackedFile.CloudVersionId != restFile.LatestVersionId
@@ -247,7 +247,23 @@ namespace Dordalor.Client.MetaData
                     cloudHash: cloudHash, cloudLastWriteTimeUtc: new FileNeeded(restFile).LastWriteTimeUtc,
                     cantChangeReason: cloudHash == null ? CantChangeReason.CloudHashMissing : trackedFile.IsCloudHashNeeded ? null : trackedFile.CantChangeReason);
             }
-            return ComparePolicyStatusAndUpdate(log, syncPoint, ref trackedFile, restFile) || changed;
+            changed = ComparePolicyStatusAndUpdate(log, syncPoint, ref trackedFile, restFile) || changed;
+            var oldLock = trackedFile.Lock;
+            var fileLock = restFile.Lock == null ? null : new Cache.FileLock(restFile.Lock);
+            if (fileLock == oldLock)
+            {
+                return changed;
+            }
+            trackedFile = trackedFile.SetLock(fileLock);
+            if (fileLock == null)
+            {
+                modifier.PublishAfterCommit(serviceLocator.Sync.FileUnlocked, new FileUnlockedMessage(trackedFile, oldLock));
+            }
+            else
+            {
+                modifier.PublishAfterCommit(oldLock == null ? serviceLocator.Sync.FileLocked : serviceLocator.Sync.FileLockUpdated, trackedFile);
+            }
+            return true;
         }
 
         /// <summary>

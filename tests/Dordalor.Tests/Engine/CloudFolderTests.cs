@@ -270,6 +270,37 @@ namespace Dordalor.Tests.Engine
             Assert.Equal(SyncDirState.Removed, TrackedFolder("docs").SyncDirState);
         }
 
+        [Fact]
+        public void ALockTheCloudListsIsSetOnTheFileAndClearedOnceItIsGone()
+        {
+            var announced = new List<string>();
+            this.serviceLocator.Sync.FileLocked.SubscribeOnProducerThreads(f => announced.Add("locked " + f.Lock.OwnerUserId));
+            this.serviceLocator.Sync.FileUnlocked.SubscribeOnProducerThreads(m => announced.Add("unlocked " + m.RemovedFileLock.OwnerUserId));
+            this.cloud.Files[120] = new[] { CloudFile(501, "a.txt", 7) };
+            Map(known: true);
+            Pump(() => TrackedFolder("").MetaDataRecoveryReason == null);
+            Action recover = () =>
+            {
+                this.serviceLocator.Cache.SyncDataCache.ModifySyncData(m =>
+                    this.serviceLocator.MetaData.MetaDataVerifierController.Recover(MetaDataRecoveryReason.MetadataError, TrackedFolder(""), m));
+                Pump(() => TrackedFolder("").MetaDataRecoveryReason == null);
+            };
+
+            var owner = Guid.NewGuid();
+            this.cloud.Files[120][0].Lock = new Dordalor.Client.Rest.FileLock
+            {
+                StartDateUtc = new DateTime(2026, 1, 2, 3, 4, 5, DateTimeKind.Utc), ExpiresAtUtc = new DateTime(2026, 1, 2, 4, 4, 5, DateTimeKind.Utc),
+                OwnerUser = new Dordalor.Client.Rest.User { Id = owner }, OwnerDevice = new Dordalor.Client.Rest.Machine { Id = Guid.NewGuid() },
+            };
+            recover();
+            Assert.Equal(owner, TrackedFile("a.txt").Lock.OwnerUserId);
+
+            this.cloud.Files[120][0].Lock = null;
+            recover();
+            Assert.Null(TrackedFile("a.txt").Lock);
+            Assert.Equal(new[] { "locked " + owner, "unlocked " + owner }, announced.ToArray());
+        }
+
         private sealed class Pumped : IThreadAdapter
         {
             private readonly BlockingCollection<Action> work;
