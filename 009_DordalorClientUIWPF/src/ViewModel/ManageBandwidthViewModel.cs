@@ -158,31 +158,37 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
         public void ValidateDownloadRate()
         {
-            DownloadRate = ManageBandwidthViewModel.Format(ManageBandwidthViewModel.Parse(DownloadRate) ?? settings.GetDownloadBytesPerSecond(Type));
+            DownloadRate = Checked(DownloadRate, settings.GetDownloadBytesPerSecond);
         }
 
         public void ValidateUploadRate()
         {
-            UploadRate = ManageBandwidthViewModel.Format(ManageBandwidthViewModel.Parse(UploadRate) ?? settings.GetUploadBytesPerSecond(Type));
+            UploadRate = Checked(UploadRate, settings.GetUploadBytesPerSecond);
         }
 
         public void Save()
         {
             ValidateDownloadRate();
             ValidateUploadRate();
-            var download = ManageBandwidthViewModel.Parse(DownloadRate);
-            if (download != null)
-            {
-                settings.SetDownloadBytesPerSecond(Type, download.Value);
-            }
-            var upload = ManageBandwidthViewModel.Parse(UploadRate);
-            if (upload != null)
-            {
-                settings.SetUploadBytesPerSecond(Type, upload.Value);
-            }
+            SaveRate(DownloadRate, settings.SetDownloadBytesPerSecond);
+            SaveRate(UploadRate, settings.SetUploadBytesPerSecond);
             settings.SetDownloadLimitEnabled(Type, DownloadLimitEnabled);
             settings.SetUploadLimitEnabled(Type, UploadLimitEnabled);
             settings.SetPauseOnNetworkType(Type, PauseSync);
+        }
+
+        private string Checked(string rate, Func<NetworkType, double> saved)
+        {
+            return ManageBandwidthViewModel.Format(ManageBandwidthViewModel.Parse(rate) ?? saved(Type));
+        }
+
+        private void SaveRate(string rate, Action<NetworkType, double> save)
+        {
+            var bytesPerSecond = ManageBandwidthViewModel.Parse(rate);
+            if (bytesPerSecond != null)
+            {
+                save(Type, bytesPerSecond.Value);
+            }
         }
     }
 }
