@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -30,20 +29,14 @@ namespace Dordalor.Tests.Engine
     /// in memory).
     /// </summary>
     [Collection("Registry")]
-    public class CloudChangesOnDiskTests : IDisposable
+    public class CloudChangesOnDiskTests : EngineRig
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-apply-" + Guid.NewGuid().ToString("N"));
-        private readonly SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:");
-        private readonly ServiceLocator serviceLocator;
-        private readonly SyncPoint syncPoint;
         private readonly CloudEventProcessor processor = new CloudEventProcessor();
         private readonly BlockingCollection<string> announced = new BlockingCollection<string>();
 
-        public CloudChangesOnDiskTests()
+        public CloudChangesOnDiskTests() : base("apply")
         {
-            var folder = Path.Combine(this.root, "Team");
-            Directory.CreateDirectory(folder);
-            var sl = this.serviceLocator = EngineRig.NewLocator(this.root);
+            var sl = this.serviceLocator;
             var executor = new Executor();
             sl.Threading.CreateNewFiber = owner =>
             {
@@ -57,7 +50,6 @@ namespace Dordalor.Tests.Engine
             sl.IO.Fiber.LockAndRun("IO thread", () => sl.IO.Thread = Thread.CurrentThread);
             sl.IO.FileSystem = new Dordalor.Client.IO.FileSystem();
             sl.IO.FileSystemAdapter = new PortableFileSystemAdapter();
-            EngineRig.UseDataStore(sl, this.connection);
             sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
             sl.Exclude.ExclusionSet = new ExclusionSet();
             sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
@@ -83,12 +75,7 @@ namespace Dordalor.Tests.Engine
                 ((SyncPointSet)sl.Sync.SyncPointSet).StartState();
             });
 
-            var rest = new Dordalor.Client.Rest.SyncPoint
-            {
-                Id = 12, RegionalOrchestrationLayerId = 3, Name = "Team", Type = SyncPointType.Custom,
-                StorageEndpointId = Guid.NewGuid(), OwnerId = Guid.NewGuid(), RootFolderId = 120,
-            };
-            this.syncPoint = new SyncPoint(rest).SetState(SyncPointState.MappedLocally, new SyncPath(folder));
+            this.syncPoint = TeamSyncPoint();
             Io(() => ((SyncPointSet)sl.Sync.SyncPointSet).UpdateSyncPoint(this.syncPoint));
 
             sl.MoveRename.RemoteFileMoveProcessed.SubscribeOnProducerThreads(m => this.announced.Add("moved " + m.OriginalSyncPath.OriginalName + ">" + m.TrackedItem.SyncPath.OriginalName));
@@ -105,17 +92,6 @@ namespace Dordalor.Tests.Engine
         private void Modify(Action<ISyncDataCacheModifier> change)
         {
             Io(() => this.serviceLocator.Cache.SyncDataCache.ModifySyncData(change));
-        }
-
-        public void Dispose()
-        {
-            this.connection.Dispose();
-            Directory.Delete(this.root, true);
-        }
-
-        private SyncPath At(string relative)
-        {
-            return relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Aggregate(this.syncPoint.SyncPath, (p, name) => p.Append(name));
         }
 
         private string OnDisk(string relative)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -29,21 +28,14 @@ namespace Dordalor.Tests.Engine
     /// the IO thread.
     /// </summary>
     [Collection("Registry")]
-    public class CloudEventTests : IDisposable
+    public class CloudEventTests : EngineRig
     {
-        private const int HomeLayer = 3;
-        private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-events-" + Guid.NewGuid().ToString("N"));
-        private readonly SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:");
-        private readonly ServiceLocator serviceLocator;
-        private readonly SyncPoint syncPoint;
         private readonly CloudEventProcessor processor = new CloudEventProcessor();
         private readonly List<string> announced = new List<string>();
 
-        public CloudEventTests()
+        public CloudEventTests() : base("events")
         {
-            var folder = Path.Combine(this.root, "Team");
-            Directory.CreateDirectory(folder);
-            var sl = this.serviceLocator = EngineRig.NewLocator(this.root);
+            var sl = this.serviceLocator;
             var executor = new Executor();
             sl.Threading.CreateNewFiber = owner =>
             {
@@ -51,9 +43,7 @@ namespace Dordalor.Tests.Engine
                 fiber.Start();
                 return fiber;
             };
-            sl.IO.Thread = Thread.CurrentThread;
-            sl.IO.Fiber = new StateFiberWrapper(new StubFiber(), "IO");
-            EngineRig.UseDataStore(sl, this.connection);
+            IoOnTestThread();
             sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
             sl.Sync.SyncPointSet = new SyncPointSet();
             sl.CloudEvents.CloudEventProcessor = this.processor;
@@ -64,12 +54,7 @@ namespace Dordalor.Tests.Engine
             sl.Cache.SyncDataCache.StartState();
             ((SyncPointSet)sl.Sync.SyncPointSet).StartState();
 
-            var rest = new Dordalor.Client.Rest.SyncPoint
-            {
-                Id = 12, RegionalOrchestrationLayerId = HomeLayer, Name = "Team", Type = SyncPointType.Custom,
-                StorageEndpointId = Guid.NewGuid(), OwnerId = Guid.NewGuid(), RootFolderId = 120,
-            };
-            this.syncPoint = new SyncPoint(rest).SetState(SyncPointState.MappedLocally, new SyncPath(folder));
+            this.syncPoint = TeamSyncPoint();
             ((SyncPointSet)sl.Sync.SyncPointSet).UpdateSyncPoint(this.syncPoint);
 
             sl.Download.DownloadsAvailable.SubscribeOnProducerThreads(m => this.announced.Add("download " + string.Join(",",
@@ -79,17 +64,6 @@ namespace Dordalor.Tests.Engine
             sl.Delete.DeletesAvailable.SubscribeOnProducerThreads(m => this.announced.Add("delete " + string.Join(",",
                 m.TrackedFolders.Select(f => f.SyncPath.OriginalName).Concat(m.TrackedFiles.Select(f => f.SyncPath.OriginalName)))));
             sl.IO.FileCreatedOrModified.SubscribeOnProducerThreads(f => this.announced.Add("check " + f.SyncPath.OriginalName));
-        }
-
-        public void Dispose()
-        {
-            this.connection.Dispose();
-            Directory.Delete(this.root, true);
-        }
-
-        private SyncPath At(string relative)
-        {
-            return relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Aggregate(this.syncPoint.SyncPath, (p, name) => p.Append(name));
         }
 
         private TrackedFile TrackedFile(string relative)

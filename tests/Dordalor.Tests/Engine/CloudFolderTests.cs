@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -34,23 +33,17 @@ namespace Dordalor.Tests.Engine
     /// is the IO thread, as the test pumps it.
     /// </summary>
     [Collection("Registry")]
-    public class CloudFolderTests : IDisposable
+    public class CloudFolderTests : EngineRig
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-cloud-" + Guid.NewGuid().ToString("N"));
-        private readonly SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:");
         private readonly BlockingCollection<Action> fiberWork = new BlockingCollection<Action>();
         private readonly CloudService cloud = new CloudService();
-        private readonly ServiceLocator serviceLocator;
-        private readonly SyncPoint syncPoint;
         private readonly Scanner scanner = new Scanner();
         private readonly MetaDataVerifier verifier = new MetaDataVerifier();
         private int submitted;
 
-        public CloudFolderTests()
+        public CloudFolderTests() : base("cloud")
         {
-            var folder = Path.Combine(this.root, "Team");
-            Directory.CreateDirectory(folder);
-            var sl = this.serviceLocator = EngineRig.NewLocator(this.root);
+            var sl = this.serviceLocator;
             var executor = new Executor();
             sl.Threading.CreateNewFiber = owner =>
             {
@@ -59,10 +52,8 @@ namespace Dordalor.Tests.Engine
                 return fiber;
             };
             sl.MetaData.MetaDataFiber = sl.Threading.CreateNewFiber(sl.MetaData);
-            sl.IO.Thread = System.Threading.Thread.CurrentThread;
-            sl.IO.Fiber = new StateFiberWrapper(new StubFiber(), "IO");
+            IoOnTestThread();
             sl.IO.FileSystem = new Dordalor.Client.IO.FileSystem();
-            EngineRig.UseDataStore(sl, this.connection);
             sl.Drive.DriveHandler = new DisabledDriveHandler();
             sl.Exclude.ExclusionSet = new ExclusionSet();
             sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
@@ -92,20 +83,9 @@ namespace Dordalor.Tests.Engine
             ((SyncPointSet)sl.Sync.SyncPointSet).StartState();
             sl.Sync.FolderSubmitted.SubscribeOnProducerThreads(_ => this.submitted++);
 
-            var rest = new Dordalor.Client.Rest.SyncPoint
-            {
-                Id = 12, RegionalOrchestrationLayerId = 3, Name = "Team", Type = Dordalor.Client.Rest.SyncPointType.Custom,
-                StorageEndpointId = Guid.NewGuid(), OwnerId = Guid.NewGuid(), RootFolderId = 120,
-            };
-            this.syncPoint = new SyncPoint(rest).SetState(SyncPointState.MappedLocally, new SyncPath(folder));
+            this.syncPoint = TeamSyncPoint();
             this.cloud.Folders[120] = new RestFolder[0];
             this.cloud.Files[120] = new RestFile[0];
-        }
-
-        public void Dispose()
-        {
-            this.connection.Dispose();
-            Directory.Delete(this.root, true);
         }
 
         private void Map(bool known)
@@ -127,11 +107,6 @@ namespace Dordalor.Tests.Engine
                 Assert.True(this.fiberWork.TryTake(out action, 5000), "nothing more ran");
                 action();
             }
-        }
-
-        private SyncPath At(string relative)
-        {
-            return relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Aggregate(this.syncPoint.SyncPath, (p, name) => p.Append(name));
         }
 
         private TrackedFile TrackedFile(string relative)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -24,29 +23,20 @@ namespace Dordalor.Tests.Engine
     /// /dev/full, the device that answers every write with "no space left".
     /// </summary>
     [Collection("Registry")]
-    public class DiskFullTests : IDisposable
+    public class DiskFullTests : EngineRig
     {
         private static readonly byte[] Content = Encoding.ASCII.GetBytes("0123456789");
-        private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-diskfull-" + Guid.NewGuid().ToString("N"));
-        private readonly SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:");
 
-        public void Dispose()
+        public DiskFullTests() : base("diskfull")
         {
-            this.connection.Dispose();
-            if (Directory.Exists(this.root))
-            {
-                Directory.Delete(this.root, true);
-            }
         }
 
         [Fact]
         public void A_download_to_a_full_disk_pauses_downloads_and_reports_the_full_disk()
         {
-            var sl = EngineRig.NewLocator(this.root);
+            var sl = this.serviceLocator;
             sl.Threading.CreateNewFiber = owner => new StubFiber();
-            sl.IO.Fiber = new StateFiberWrapper(new StubFiber(), "IO");
-            sl.IO.Thread = System.Threading.Thread.CurrentThread;
-            EngineRig.UseDataStore(sl, this.connection);
+            IoOnTestThread();
             sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
             sl.Exclude.ExclusionSet = new ExclusionSet();
             sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();

@@ -1,27 +1,38 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using Dordalor.Client;
 using Dordalor.Client.Cache;
 using Dordalor.Client.IO;
 using Dordalor.Client.Sync;
+using Dordalor.Client.Threading;
+using Retlang.Fibers;
 using SyncDataCache = Dordalor.Client.Cache.SyncDataCache;
 
 namespace Dordalor.Tests.Engine
 {
     /// <summary>
     /// The part of the engine the engine tests share: a ServiceLocator whose user data lie under
-    /// the test's folder, with its registry settings and the pauser the workers wait on, and the
-    /// data store (SQLite in memory) with the sync data cache over it, joined as 002's Module
-    /// joins them.
+    /// the test's own temp folder, with its registry settings and the pauser the workers wait on,
+    /// and the data store (SQLite in memory) with the sync data cache over it, joined as 002's
+    /// Module joins them. Disposing drops the store and the folder.
     /// </summary>
-    internal static class EngineRig
+    public abstract class EngineRig : IDisposable
     {
-        public static ServiceLocator NewLocator(string root)
+        /// <summary>The regional orchestration layer of the sync point TeamSyncPoint maps.</summary>
+        protected const int HomeLayer = 3;
+        protected readonly string root;
+        protected readonly ServiceLocator serviceLocator;
+        protected SyncPoint syncPoint;
+        private readonly SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:");
+
+        protected EngineRig(string name)
         {
+            this.root = Path.Combine(Path.GetTempPath(), "dordalor-" + name + "-" + Guid.NewGuid().ToString("N"));
             var previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
-            var sl = new ServiceLocator { Paths = new Paths(), Platform = new Platform() };
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(this.root, "data"));
+            var sl = this.serviceLocator = new ServiceLocator { Paths = new Paths(), Platform = new Platform() };
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
 
             var settings = new RegistrySettings();
@@ -30,16 +41,12 @@ namespace Dordalor.Tests.Engine
             var pauser = new Dordalor.Client.Threading.Pauser();
             pauser.Initialize(sl);
             sl.Threading.Pauser = pauser;
-            return sl;
-        }
 
-        public static void UseDataStore(ServiceLocator sl, SQLiteConnection connection)
-        {
-            connection.Open();
-            DataStore.CreateLastVersionDatabase(connection);
+            this.connection.Open();
+            DataStore.CreateLastVersionDatabase(this.connection);
             var dataStore = new DataStore();
             dataStore.Initialize(sl);
-            dataStore.connection = connection;
+            dataStore.connection = this.connection;
             sl.IO.DataStore = dataStore;
             sl.Cache.SyncDataCache = new SyncDataCache();
             sl.Cache.ConstructReadableCacheFromDatabase = (out Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFolder, long> folders, out Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFile, long> files) =>
@@ -47,6 +54,41 @@ namespace Dordalor.Tests.Engine
             sl.Cache.ConstructSyncDataCacheModifier = (Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFolder, long> folders, Dordalor.Client.Collections.ReadSafeIndexedDictionary<TrackedFile, long> files,
                 System.Collections.Immutable.ImmutableDictionary<SyncPointId, long> newestEventIds, Action<IReadableCache> accept, out Action commit, out IDataStoreModifier dataStoreModifier) =>
                 new SyncDataCacheModifier(sl, folders, files, newestEventIds, accept, out commit, out dataStoreModifier);
+        }
+
+        /// <summary>The IO fiber is a StubFiber and the IO thread is the test's thread.</summary>
+        protected void IoOnTestThread()
+        {
+            this.serviceLocator.IO.Thread = System.Threading.Thread.CurrentThread;
+            this.serviceLocator.IO.Fiber = new StateFiberWrapper(new StubFiber(), "IO");
+        }
+
+        /// <summary>The sync point "Team" (id 12, root folder 120), mapped to the folder Team made under the test's folder.</summary>
+        protected SyncPoint TeamSyncPoint()
+        {
+            var folder = Path.Combine(this.root, "Team");
+            Directory.CreateDirectory(folder);
+            var rest = new Dordalor.Client.Rest.SyncPoint
+            {
+                Id = 12, RegionalOrchestrationLayerId = HomeLayer, Name = "Team", Type = Dordalor.Client.Rest.SyncPointType.Custom,
+                StorageEndpointId = Guid.NewGuid(), OwnerId = Guid.NewGuid(), RootFolderId = 120,
+            };
+            return new SyncPoint(rest).SetState(SyncPointState.MappedLocally, new SyncPath(folder));
+        }
+
+        /// <summary>The path of a slash-separated relative path under the test's sync point.</summary>
+        protected SyncPath At(string relative)
+        {
+            return relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Aggregate(this.syncPoint.SyncPath, (p, name) => p.Append(name));
+        }
+
+        public virtual void Dispose()
+        {
+            this.connection.Dispose();
+            if (Directory.Exists(this.root))
+            {
+                Directory.Delete(this.root, true);
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -25,26 +24,18 @@ namespace Dordalor.Tests.Engine
     /// stands for the IO thread.
     /// </summary>
     [Collection("Registry")]
-    public class ScannerTests : IDisposable
+    public class ScannerTests : EngineRig
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-scan-" + Guid.NewGuid().ToString("N"));
-        private readonly SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:");
-        private readonly ServiceLocator serviceLocator;
-        private readonly SyncPoint syncPoint;
         private readonly Scanner scanner = new Scanner();
         private readonly List<string> announced = new List<string>();
 
-        public ScannerTests()
+        public ScannerTests() : base("scan")
         {
-            var folder = Path.Combine(this.root, "Team");
-            Directory.CreateDirectory(folder);
-            var sl = this.serviceLocator = EngineRig.NewLocator(this.root);
+            var sl = this.serviceLocator;
             var executor = new Executor();
             sl.Threading.CreateNewFiber = owner => new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
-            sl.IO.Thread = Thread.CurrentThread;
-            sl.IO.Fiber = new StateFiberWrapper(new StubFiber(), "IO");
+            IoOnTestThread();
             sl.IO.FileSystem = new Dordalor.Client.IO.FileSystem();
-            EngineRig.UseDataStore(sl, this.connection);
             sl.Drive.DriveHandler = new DisabledDriveHandler();
             sl.Exclude.ExclusionSet = new ExclusionSet();
             sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
@@ -61,29 +52,13 @@ namespace Dordalor.Tests.Engine
             ((ExclusionSet)sl.Exclude.ExclusionSet).StartState();
             ((SyncPointSet)sl.Sync.SyncPointSet).StartState();
 
-            var rest = new Dordalor.Client.Rest.SyncPoint
-            {
-                Id = 12, RegionalOrchestrationLayerId = 3, Name = "Team", Type = Dordalor.Client.Rest.SyncPointType.Custom,
-                StorageEndpointId = Guid.NewGuid(), OwnerId = Guid.NewGuid(), RootFolderId = 120,
-            };
-            this.syncPoint = new SyncPoint(rest).SetState(SyncPointState.MappedLocally, new SyncPath(folder));
+            this.syncPoint = TeamSyncPoint();
             ((SyncPointSet)sl.Sync.SyncPointSet).UpdateSyncPoint(this.syncPoint);
 
             sl.IO.FileCreatedOrModified.SubscribeOnProducerThreads(f => this.announced.Add("changed " + f.SyncPath.OriginalName));
             sl.IO.FileDeleted.SubscribeOnProducerThreads(f => this.announced.Add("deleted " + f.SyncPath.OriginalName));
             sl.IO.FolderCreated.SubscribeOnProducerThreads(f => this.announced.Add("created " + f.SyncPath.OriginalName));
             sl.IO.FolderDeleted.SubscribeOnProducerThreads(f => this.announced.Add("deleted " + f.SyncPath.OriginalName));
-        }
-
-        public void Dispose()
-        {
-            this.connection.Dispose();
-            Directory.Delete(this.root, true);
-        }
-
-        private SyncPath At(string relative)
-        {
-            return relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).Aggregate(this.syncPoint.SyncPath, (p, name) => p.Append(name));
         }
 
         private void Write(string relative, string content)

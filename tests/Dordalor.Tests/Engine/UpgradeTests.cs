@@ -1,5 +1,4 @@
 using System;
-using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using Dordalor.Client.Bandwidth;
@@ -24,15 +23,11 @@ namespace Dordalor.Tests.Engine
     /// work at once.
     /// </summary>
     [Collection("Registry")]
-    public class UpgradeTests : IDisposable
+    public class UpgradeTests : EngineRig
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-upgrade-" + Guid.NewGuid().ToString("N"));
-        private readonly SQLiteConnection connection = new SQLiteConnection("Data Source=:memory:");
-        private readonly ServiceLocator serviceLocator;
-
-        public UpgradeTests()
+        public UpgradeTests() : base("upgrade")
         {
-            var sl = this.serviceLocator = EngineRig.NewLocator(this.root);
+            var sl = this.serviceLocator;
             sl.Threading.CreateNewFiber = owner =>
             {
                 var fiber = new StubFiber();
@@ -41,20 +36,10 @@ namespace Dordalor.Tests.Engine
             };
             sl.IO.Fiber = new StateFiberWrapper(sl.Threading.CreateNewFiber(sl.IO), "IO");
             sl.IO.Thread = System.Threading.Thread.CurrentThread;
-            EngineRig.UseDataStore(sl, this.connection);
             sl.Upgrade.UpgradeTracker = new UpgradeTracker();
             ((UpgradeTracker)sl.Upgrade.UpgradeTracker).Initialize(sl);
             sl.Sync.SyncPointSet = new SyncPointSet();
             ((SyncPointSet)sl.Sync.SyncPointSet).Initialize(sl);
-        }
-
-        public void Dispose()
-        {
-            this.connection.Dispose();
-            if (Directory.Exists(this.root))
-            {
-                Directory.Delete(this.root, true);
-            }
         }
 
         private void Needed(UpgradeNeeded upgrade)
