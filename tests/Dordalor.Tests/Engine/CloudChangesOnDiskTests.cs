@@ -37,43 +37,25 @@ namespace Dordalor.Tests.Engine
         public CloudChangesOnDiskTests() : base("apply")
         {
             var sl = this.serviceLocator;
-            var executor = new Executor();
-            sl.Threading.CreateNewFiber = owner =>
-            {
-                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
-                fiber.Start();
-                return fiber;
-            };
-            var ioFiber = new ThreadFiber(executor, "IO", true, ThreadPriority.Normal);
+            FibersOnOwnThreads();
+            var ioFiber = new ThreadFiber(new Executor(), "IO", true, ThreadPriority.Normal);
             ioFiber.Start();
             sl.IO.Fiber = new StateFiberWrapper(ioFiber, "IO");
             sl.IO.Fiber.LockAndRun("IO thread", () => sl.IO.Thread = Thread.CurrentThread);
             sl.IO.FileSystem = new Dordalor.Client.IO.FileSystem();
             sl.IO.FileSystemAdapter = new PortableFileSystemAdapter();
-            sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
-            sl.Exclude.ExclusionSet = new ExclusionSet();
-            sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
-            sl.Exclude.FoldersToExcludeSet = new FoldersToExcludeSet();
-            sl.Sync.SyncPointSet = new SyncPointSet();
             sl.MoveRename.MoveRenameStrategy = new MoveRenameStrategy();
             sl.MoveRename.UnableToMoveTrackedItemHandler = new UnableToMoveTrackedItemHandler();
             sl.MoveRename.RemoteMoveRenamer = new RemoteMoveRenamer();
             sl.Delete.Deleter = new Deleter();
 
-            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
-            ((ExclusionSet)sl.Exclude.ExclusionSet).Initialize(sl);
-            ((SyncPointSet)sl.Sync.SyncPointSet).Initialize(sl);
+            UseSyncPointsAndExclusions();
             ((MoveRenameStrategy)sl.MoveRename.MoveRenameStrategy).Initialize(sl);
             ((UnableToMoveTrackedItemHandler)sl.MoveRename.UnableToMoveTrackedItemHandler).Initialize(sl);
             ((RemoteMoveRenamer)sl.MoveRename.RemoteMoveRenamer).Initialize(sl);
             ((Deleter)sl.Delete.Deleter).Initialize(sl);
             this.processor.Initialize(sl);
-            Io(() =>
-            {
-                sl.Cache.SyncDataCache.StartState();
-                ((ExclusionSet)sl.Exclude.ExclusionSet).StartState();
-                ((SyncPointSet)sl.Sync.SyncPointSet).StartState();
-            });
+            Io(StartSyncPointsAndExclusions);
 
             this.syncPoint = TeamSyncPoint();
             Io(() => ((SyncPointSet)sl.Sync.SyncPointSet).UpdateSyncPoint(this.syncPoint));

@@ -36,13 +36,7 @@ namespace Dordalor.Tests.Engine
         public CloudEventTests() : base("events")
         {
             var sl = this.serviceLocator;
-            var executor = new Executor();
-            sl.Threading.CreateNewFiber = owner =>
-            {
-                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
-                fiber.Start();
-                return fiber;
-            };
+            FibersOnOwnThreads();
             IoOnTestThread();
             sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
             sl.Sync.SyncPointSet = new SyncPointSet();

@@ -54,11 +54,6 @@ namespace Dordalor.Tests.Engine
             sl.MetaData.MetaDataFiber = sl.Threading.CreateNewFiber(sl.MetaData);
             IoOnTestThread();
             sl.IO.FileSystem = new Dordalor.Client.IO.FileSystem();
-            sl.Drive.DriveHandler = new DisabledDriveHandler();
-            sl.Exclude.ExclusionSet = new ExclusionSet();
-            sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
-            sl.Exclude.FoldersToExcludeSet = new FoldersToExcludeSet();
-            sl.Sync.SyncPointSet = new SyncPointSet();
             sl.Scan.ScanStrategy = new ScanStrategy();
             sl.Sync.Session = (ISession)this.cloud.GetTransparentProxy();
             var submitter = new Submitter();
@@ -69,18 +64,14 @@ namespace Dordalor.Tests.Engine
             var controller = new MetaDataVerifierController();
             sl.MetaData.MetaDataVerifierController = controller;
 
-            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
-            ((ExclusionSet)sl.Exclude.ExclusionSet).Initialize(sl);
-            ((SyncPointSet)sl.Sync.SyncPointSet).Initialize(sl);
+            UseSyncPointsAndExclusions();
             ((ScanStrategy)sl.Scan.ScanStrategy).Initialize(sl);
             this.scanner.Initialize(sl);
             submitter.Initialize(sl);
             this.verifier.Initialize(sl);
             streaming.Initialize(sl);
             controller.Initialize(sl);
-            sl.Cache.SyncDataCache.StartState();
-            ((ExclusionSet)sl.Exclude.ExclusionSet).StartState();
-            ((SyncPointSet)sl.Sync.SyncPointSet).StartState();
+            StartSyncPointsAndExclusions();
             sl.Sync.FolderSubmitted.SubscribeOnProducerThreads(_ => this.submitted++);
 
             this.syncPoint = TeamSyncPoint();

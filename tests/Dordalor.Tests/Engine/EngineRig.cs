@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Dordalor.Client;
 using Dordalor.Client.Cache;
+using Dordalor.Client.Exclude;
 using Dordalor.Client.IO;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
@@ -61,6 +62,43 @@ namespace Dordalor.Tests.Engine
         {
             this.serviceLocator.IO.Thread = System.Threading.Thread.CurrentThread;
             this.serviceLocator.IO.Fiber = new StateFiberWrapper(new StubFiber(), "IO");
+        }
+
+        /// <summary>Each fiber the engine asks for is a thread of its own, named after its owner and started.</summary>
+        protected void FibersOnOwnThreads()
+        {
+            var executor = new Executor();
+            this.serviceLocator.Threading.CreateNewFiber = owner =>
+            {
+                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, System.Threading.ThreadPriority.Normal);
+                fiber.Start();
+                return fiber;
+            };
+        }
+
+        /// <summary>
+        /// The exclusion sets and the sync point set, made and initialized with the sync data cache
+        /// (not started yet), with no drive to show them on.
+        /// </summary>
+        protected void UseSyncPointsAndExclusions()
+        {
+            var sl = this.serviceLocator;
+            sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
+            sl.Exclude.ExclusionSet = new ExclusionSet();
+            sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
+            sl.Exclude.FoldersToExcludeSet = new FoldersToExcludeSet();
+            sl.Sync.SyncPointSet = new SyncPointSet();
+            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
+            ((ExclusionSet)sl.Exclude.ExclusionSet).Initialize(sl);
+            ((SyncPointSet)sl.Sync.SyncPointSet).Initialize(sl);
+        }
+
+        /// <summary>Starts the sync data cache, the exclusion set and the sync point set UseSyncPointsAndExclusions made.</summary>
+        protected void StartSyncPointsAndExclusions()
+        {
+            this.serviceLocator.Cache.SyncDataCache.StartState();
+            ((ExclusionSet)this.serviceLocator.Exclude.ExclusionSet).StartState();
+            ((SyncPointSet)this.serviceLocator.Sync.SyncPointSet).StartState();
         }
 
         /// <summary>The sync point "Team" (id 12, root folder 120), mapped to the folder Team made under the test's folder.</summary>

@@ -36,21 +36,12 @@ namespace Dordalor.Tests.Engine
             sl.Threading.CreateNewFiber = owner => new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
             IoOnTestThread();
             sl.IO.FileSystem = new Dordalor.Client.IO.FileSystem();
-            sl.Drive.DriveHandler = new DisabledDriveHandler();
-            sl.Exclude.ExclusionSet = new ExclusionSet();
-            sl.Exclude.PolicyExclusionSet = new PolicyExclusionSet();
-            sl.Exclude.FoldersToExcludeSet = new FoldersToExcludeSet();
-            sl.Sync.SyncPointSet = new SyncPointSet();
             sl.Scan.ScanStrategy = new ScanStrategy();
 
-            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
-            ((ExclusionSet)sl.Exclude.ExclusionSet).Initialize(sl);
-            ((SyncPointSet)sl.Sync.SyncPointSet).Initialize(sl);
+            UseSyncPointsAndExclusions();
             ((ScanStrategy)sl.Scan.ScanStrategy).Initialize(sl);
             this.scanner.Initialize(sl);
-            sl.Cache.SyncDataCache.StartState();
-            ((ExclusionSet)sl.Exclude.ExclusionSet).StartState();
-            ((SyncPointSet)sl.Sync.SyncPointSet).StartState();
+            StartSyncPointsAndExclusions();
 
             this.syncPoint = TeamSyncPoint();
             ((SyncPointSet)sl.Sync.SyncPointSet).UpdateSyncPoint(this.syncPoint);
