@@ -177,19 +177,12 @@ namespace Dordalor.Client.UI.WPF
                                                           uiLocator.SyncService.UnMap(existingSyncPoint.Id);
                                                       } 
                                                   }
-                                                  catch (CantUnmapException cantunmapException)
-                                                  {
-                                                      log.Warn(string.Format("Can not unmap {0}", path), cantunmapException);
-
-                                                      uiLocator.ShowCanNotUnmapSyncPointAlertWindow(cantunmapException.Reason.GetUserFiendlyMessage(cantunmapException.SyncPoint), cantunmapException.Reason);
-                                                  }
                                                   catch (Exception e)
                                                   {
-                                                      log.Warn(string.Format("Can not unmap {0}", path), e);
-                                                      Application.Current.Dispatcher.Invoke(new Action(
+                                                      ReportUnmapFailure(uiLocator, path, Path.GetFileName(path), e, message =>
+                                                          Application.Current.Dispatcher.Invoke(new Action(
                                                                                             () => uiLocator.ShowDialogMessageWindow(new MessageWindowOptions(
-                                                                                                      string.Format(ClientMessages.RemoveFolderErrorMessageFormat, Path.GetFileName(path), e.Message),
-                                                                                                      TitleMessages.RemoveFolderErrorTitle, null, null, null, Application.Current.MainWindow))));
+                                                                                                      message, TitleMessages.RemoveFolderErrorTitle, null, null, null, Application.Current.MainWindow)))));
                                                   }
                                               }
                                           }
@@ -491,17 +484,28 @@ namespace Dordalor.Client.UI.WPF
                 {
                     uiLocator.SyncService.UnMap(syncPoint.Id);
                 }
-                catch (CantUnmapException e)
-                {
-                    log.Warn(string.Format("Can not unmap {0}", syncPoint), e);
-                    uiLocator.ShowCanNotUnmapSyncPointAlertWindow(e.Reason.GetUserFiendlyMessage(e.SyncPoint), e.Reason);
-                }
                 catch (Exception e)
                 {
-                    log.Warn(string.Format("Can not unmap {0}", syncPoint), e);
-                    uiLocator.ShowMessageWindow(string.Format(ClientMessages.RemoveFolderErrorMessageFormat, syncPoint.Name, e.Message), TitleMessages.RemoveFolderErrorTitle);
+                    ReportUnmapFailure(uiLocator, syncPoint, syncPoint.Name, e, message => uiLocator.ShowMessageWindow(message, TitleMessages.RemoveFolderErrorTitle));
                 }
             });
+        }
+
+        /// <summary>
+        /// Logs a failed unmap of a folder; the service's refusal shows as its alert, any other
+        /// failure as the remove-folder error message handed to showError.
+        /// </summary>
+        private static void ReportUnmapFailure(UILocator uiLocator, object folder, string name, Exception e, Action<string> showError)
+        {
+            log.Warn(string.Format("Can not unmap {0}", folder), e);
+            if (e is CantUnmapException cantUnmap)
+            {
+                uiLocator.ShowCanNotUnmapSyncPointAlertWindow(cantUnmap.Reason.GetUserFiendlyMessage(cantUnmap.SyncPoint), cantUnmap.Reason);
+            }
+            else
+            {
+                showError(string.Format(ClientMessages.RemoveFolderErrorMessageFormat, name, e.Message));
+            }
         }
 
         /// <summary>
