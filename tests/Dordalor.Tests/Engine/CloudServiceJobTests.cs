@@ -26,9 +26,7 @@ namespace Dordalor.Tests.Engine
     {
         private static readonly TimeSpan Patience = TimeSpan.FromSeconds(40);
         private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-jobs-" + Guid.NewGuid().ToString("N"));
-        private readonly string previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-        // The settings a user of this machine already has are put back afterwards.
-        private readonly StartTests.KeySnapshot previousSettings;
+        private readonly MachineSettings machineSettings;
         private readonly CloudService.CloudService service;
         private readonly ServiceLocator serviceLocator;
         private readonly ISyncService syncService;
@@ -37,12 +35,7 @@ namespace Dordalor.Tests.Engine
         {
             Directory.CreateDirectory(Path.Combine(root, "cloud", "Team"));
             service = new CloudService.CloudService(Path.Combine(root, "cloud"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(root, "data"));
-            using (var key = Registry.CurrentUser.OpenSubKey(RegistrySettings.RELATIVE_REGISTRY_PATH))
-            {
-                previousSettings = key == null ? null : StartTests.KeySnapshot.Take(key);
-            }
-            Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
+            machineSettings = new MachineSettings(Path.Combine(root, "data"));
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.GLOBAL_ORCHESTRATION_LAYER_URL_NAME, service.BaseUrl);
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.ROOT_SYNC_POINT_FOLDER_NAME, Path.Combine(root, "Dordalor"));
             // Local changes are found by the full scan, every second here.
@@ -62,9 +55,7 @@ namespace Dordalor.Tests.Engine
         {
             serviceLocator.StopLogger();
             service.Dispose();
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
-            Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
-            previousSettings?.Restore(RegistrySettings.RELATIVE_REGISTRY_PATH);
+            machineSettings.Dispose();
             try
             {
                 Directory.Delete(root, true);

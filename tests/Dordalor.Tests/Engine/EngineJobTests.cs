@@ -35,8 +35,7 @@ namespace Dordalor.Tests.Engine
     {
         private const int HomeLayer = 2;
         private readonly string root = Path.Combine(Path.GetTempPath(), "dordalor-jobs-" + Guid.NewGuid().ToString("N"));
-        private readonly string previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-        private readonly StartTests.KeySnapshot previousSettings;
+        private readonly MachineSettings machineSettings;
         private readonly Guid machineId = Guid.NewGuid();
         private readonly ITestOutputHelper output;
         private readonly ConcurrentQueue<string> requests = new ConcurrentQueue<string>();
@@ -54,12 +53,7 @@ namespace Dordalor.Tests.Engine
         {
             this.output = output;
             Directory.CreateDirectory(Team);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(this.root, "data"));
-            using (var key = Registry.CurrentUser.OpenSubKey(RegistrySettings.RELATIVE_REGISTRY_PATH))
-            {
-                this.previousSettings = key == null ? null : StartTests.KeySnapshot.Take(key);
-            }
-            Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
+            this.machineSettings = new MachineSettings(Path.Combine(this.root, "data"));
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.SERVICE_SUBDOMAIN_NAME, "service");
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.ROOT_SYNC_POINT_FOLDER_NAME, this.root);
             // The signed-in user owns the sync point.
@@ -78,9 +72,7 @@ namespace Dordalor.Tests.Engine
             {
                 this.output.WriteLine(request);
             }
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.previousDataHome);
-            Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
-            this.previousSettings?.Restore(RegistrySettings.RELATIVE_REGISTRY_PATH);
+            this.machineSettings.Dispose();
             try
             {
                 Directory.Delete(this.root, true);

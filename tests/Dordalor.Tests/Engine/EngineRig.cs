@@ -8,6 +8,7 @@ using Dordalor.Client.Exclude;
 using Dordalor.Client.IO;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
+using Microsoft.Win32;
 using Retlang.Fibers;
 using SyncDataCache = Dordalor.Client.Cache.SyncDataCache;
 
@@ -127,6 +128,34 @@ namespace Dordalor.Tests.Engine
             {
                 Directory.Delete(this.root, true);
             }
+        }
+    }
+
+    /// <summary>
+    /// The machine as an engine started like the program finds it: its user data under the data
+    /// home given (LocalApplicationData follows XDG_DATA_HOME under Mono) and no registry
+    /// settings. Disposing puts back the data home and the settings this machine's user had.
+    /// </summary>
+    internal sealed class MachineSettings : IDisposable
+    {
+        private readonly string previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+        private readonly StartTests.KeySnapshot previousSettings;
+
+        public MachineSettings(string dataHome)
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            using (var key = Registry.CurrentUser.OpenSubKey(RegistrySettings.RELATIVE_REGISTRY_PATH))
+            {
+                this.previousSettings = key == null ? null : StartTests.KeySnapshot.Take(key);
+            }
+            Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.previousDataHome);
+            Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
+            this.previousSettings?.Restore(RegistrySettings.RELATIVE_REGISTRY_PATH);
         }
     }
 }

@@ -22,28 +22,19 @@ namespace Dordalor.Tests.Engine
     public partial class StartTests : IDisposable
     {
         private readonly string dataFolder = Path.Combine(Path.GetTempPath(), "dordalor-start-" + Guid.NewGuid().ToString("N"));
-        private readonly string previousDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-        // The settings a user of this machine already has are put back afterwards.
-        private readonly KeySnapshot previousSettings;
+        private readonly MachineSettings machineSettings;
 
         public StartTests()
         {
             Directory.CreateDirectory(this.dataFolder);
-            // LocalApplicationData, where Paths keeps the log and the database, follows XDG_DATA_HOME under Mono.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.dataFolder);
-            using (var key = Registry.CurrentUser.OpenSubKey(RegistrySettings.RELATIVE_REGISTRY_PATH))
-            {
-                this.previousSettings = key == null ? null : KeySnapshot.Take(key);
-            }
-            Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
+            // Paths keeps the log and the database there.
+            this.machineSettings = new MachineSettings(this.dataFolder);
             Registry.SetValue(RegistrySettings.BASE_REGISTRY_USER_PATH, RegistrySettings.SERVICE_SUBDOMAIN_NAME, "service");
         }
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.previousDataHome);
-            Registry.CurrentUser.DeleteSubKeyTree(RegistrySettings.RELATIVE_REGISTRY_PATH, false);
-            this.previousSettings?.Restore(RegistrySettings.RELATIVE_REGISTRY_PATH);
+            this.machineSettings.Dispose();
             Directory.Delete(this.dataFolder, true);
         }
 
