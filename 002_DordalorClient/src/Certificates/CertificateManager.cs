@@ -40,6 +40,12 @@ namespace Dordalor.Client.Certificates
         public void Initialize(ServiceLocator serviceLocator)
         {
             this.serviceLocator = serviceLocator;
+            // The user interface is asked only when the endpoint's certificate is still not at hand.
+            serviceLocator.Certificate.CertificateRequired.SubscribeOnProducerThreads(message =>
+            {
+                if (message.StorageEndpoint.CertificateRequired && !ValidateStorageEndpointCertificate(message.StorageEndpoint, message.StorageEndpoint.CertificateThumbprint))
+                    serviceLocator.Certificate.StorageEndpointCertificateFromUserRequired.Publish(message);
+            });
         }
 
         public X509Certificate2 GetCertificateByThumbprint(string thumbprint)

@@ -12,7 +12,8 @@ namespace Dordalor.Client.Sync
     /// the session. Each fetch replaces the snapshot and hands the new list to
     /// Sync.UpdateStorageEndpointsState, where StorageEndpointSet rebuilds and saves the whole set.
     /// A certificate thumbprint is only known on this machine, so an endpoint keeps the one it had
-    /// when the cloud sends none.
+    /// when the cloud sends none. Whether an endpoint requires a client certificate is not in the
+    /// cloud's list either: an endpoint keeps what was learned, else the endpoint itself is asked.
     /// </summary>
     public class StorageEndpointGetter : IStorageEndpointGetter
     {
@@ -81,6 +82,16 @@ namespace Dordalor.Client.Sync
                 return;
             }
 
+            // The cloud's list leaves every endpoint Unknown. The endpoint is asked outside the
+            // lock, since a ping may take its whole timeout.
+            var learned = storageEndpoints;
+            fetched = fetched
+                .Select(se => Copy(se, se.AuthenticationMethod, se.CertificateThumbprint,
+                    learned.TryGetValue(se.Id, out var known) && known.CertificateRequirementStatus != CertificateAuthenticationStatus.Unknown
+                        ? known.CertificateRequirementStatus
+                        : RequiresCertificate(se)))
+                .ToArray();
+
             StorageEndpoint[] updated;
             lock (syncObject)
             {
@@ -114,10 +125,26 @@ namespace Dordalor.Client.Sync
             }
         }
 
-        private static StorageEndpoint Copy(StorageEndpoint se, AuthenticationMethod authenticationMethod, string certificateThumbprint)
+        /// <summary>
+        /// Asks the endpoint itself, by a ping without a certificate; Unknown when that cannot be done.
+        /// </summary>
+        private CertificateAuthenticationStatus RequiresCertificate(StorageEndpoint storageEndpoint)
+        {
+            try
+            {
+                return serviceLocator.Sync.StorageEndpointWebServicesClient.RequiresCertificate(storageEndpoint);
+            }
+            catch (Exception e)
+            {
+                log.Warn(string.Format("Could not learn whether storage endpoint {0} requires a certificate.", storageEndpoint.Name), e);
+                return CertificateAuthenticationStatus.Unknown;
+            }
+        }
+
+        private static StorageEndpoint Copy(StorageEndpoint se, AuthenticationMethod authenticationMethod, string certificateThumbprint, CertificateAuthenticationStatus? certificateRequirementStatus = null)
         {
             return new StorageEndpoint(se.Id, se.Name, se.RegionalOrchestrationLayerId, se.TransferHttpProtocolVersion, se.Urls,
-                authenticationMethod, se.IsDefault, se.IsIrmEnabled, certificateThumbprint, se.CertificateRequirementStatus,
+                authenticationMethod, se.IsDefault, se.IsIrmEnabled, certificateThumbprint, certificateRequirementStatus ?? se.CertificateRequirementStatus,
                 se.SecureSessionToken, se.SupportsWopi);
         }
     }
