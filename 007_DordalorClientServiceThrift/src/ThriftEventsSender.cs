@@ -268,6 +268,14 @@ namespace Dordalor.Client.Service.Thrift
                             () =>
                                 client.E_DisplayCanNotFavorite(eventId,
                                     canNotFavoriteEventArgs.ToThriftCanNotFavoriteEventArgs()))));
+                disposables.Add(events.DisplayCanNotExcludeDefaultSyncpointLocation.Subscribe(fiber, (_) =>
+                    SendEvent("DisplayCanNotExcludeDefaultSyncpointLocation", () => client.E_DisplayCanNotExcludeDefaultSyncpointLocation(eventId))));
+                disposables.Add(events.DisplayExcludedByAdminPolicy.Subscribe(fiber, (_) =>
+                    SendEvent("DisplayExcludedByAdminPolicy", () => client.E_DisplayExcludedByAdminPolicy(eventId))));
+                disposables.Add(events.DisplayFavoriteLowFreeSpace.Subscribe(fiber, (path) =>
+                    SendEvent("DisplayFavoriteLowFreeSpace", () => client.E_DisplayFavoriteLowFreeSpace(eventId, path))));
+                disposables.Add(events.DisplayNotPartOfASyncPoint.Subscribe(fiber, (path) =>
+                    SendEvent("DisplayNotPartOfASyncPoint", () => client.E_DisplayNotPartOfASyncPoint(eventId, path))));
                 disposables.Add(events.UnMapSyncPointWithConfirmation.Subscribe(fiber,
                     (syncPoint) =>
                         SendEvent("DisplayUnmapConfirmation",

@@ -63,7 +63,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
         public bool HideSyncErrorNotifications
         {
             get { return UILocator.UISettings.HideSyncErrorNotifications; }
-            set { UILocator.UISettings.HideSyncErrorNotifications = value; RaisePropertyChanged(); UILocator.UIEvents.HideSyncErrorNotifications_Changed.Publish(value); }
+            set { UILocator.UISettings.HideSyncErrorNotifications = value; RaisePropertyChanged(); UILocator.UIEvents.HideSyncErrorNotifications_Changed.Publish(value); serviceLocator.Events.UISettingsChanged.Publish(new UISettingsChangedEventArgs(value)); }
         }
 
         public RelayAsyncCommand<object> UnlinkAccountCommand { get; }

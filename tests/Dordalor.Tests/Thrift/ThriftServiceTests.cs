@@ -101,6 +101,8 @@ namespace Dordalor.Tests.Thrift
             var running = new ManualResetEventSlim();
             var fiber = this.serviceLocator.Threading.CreateNewFiber(this);
             clientEvents.PathsExcludedStateChanged.Subscribe(fiber, received.Add);
+            var outside = new BlockingCollection<string>();
+            clientEvents.DisplayNotPartOfASyncPoint.Subscribe(fiber, outside.Add);
 
             using (var receiver = new ThriftEventsReciever(this.serviceLocator, () => this.serviceLocator.Settings.RegistrySettings.EventPort, clientEvents))
             {
@@ -113,6 +115,11 @@ namespace Dordalor.Tests.Thrift
 
                 Assert.True(received.TryTake(out var paths, TimeSpan.FromSeconds(10)));
                 Assert.Equal(new[] { "/data/drafts" }, paths);
+
+                // A path the shell asked about that no sync point holds is told to the client too.
+                this.events.DisplayNotPartOfASyncPoint.Publish("/data/outside");
+                Assert.True(outside.TryTake(out var path, TimeSpan.FromSeconds(10)));
+                Assert.Equal("/data/outside", path);
             }
             fiber.Dispose();
         }

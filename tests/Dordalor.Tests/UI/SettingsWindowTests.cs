@@ -96,6 +96,17 @@ namespace Dordalor.Tests.UI
         }
 
         [Fact]
+        public void HidingSyncErrorNotificationsTellsTheEngineSoTheStatusIsShownAgainAtOnce()
+        {
+            var told = new List<bool>();
+            rig.ServiceLocator.Events.UISettingsChanged.SubscribeOnProducerThreads(e => told.Add(e.HideErrorNotifications));
+
+            new SettingsViewModel(rig.UILocator, rig.ServiceLocator).HideSyncErrorNotifications = true;
+
+            Assert.Equal(new[] { true }, told);
+        }
+
+        [Fact]
         public void ADownloadedFileAlertIsNotShownWhileTheUserHidesDownloadNotifications()
         {
             var made = 0;
