@@ -180,6 +180,7 @@ namespace Dordalor.Client
             serviceLocator.Upgrade.PlatformSpecificUpgraders.Add(new BandwidthControlSettingsRateLimitEnabledUpgrade());
             serviceLocator.Upgrade.PlatformSpecificUpgraders.Add(new WebDriveUnmapper());
             serviceLocator.Upgrade.PlatformSpecificUpgraders.Add(new WebDriveCacheCleaner());
+            serviceLocator.Upgrade.PlatformSpecificUpgraders.Add(new WebDriveCacheToDordalorCacheUpgrader(() => new WebDriveCacheManager(serviceLocator)));
 
             // Cloud events, metadata, events, certificates
             serviceLocator.CloudEvents.CloudEventTracker = new CloudEventTracker();

@@ -145,7 +145,7 @@ namespace Dordalor.Client.Upgrade
                     var updatedItem = syncDataCacheModifier.UpdateRecord(hiddenTrackedFolder.Set(
                         cantChangeDirReason: null,
                         syncDirState: SyncDirState.Added,
-                        createTimeUtc: hiddenTrackedFolder.CreationTimeUtc,
+                        creationTimeUtc: hiddenTrackedFolder.CreationTimeUtc,
                         lastWriteTimeUtc: hiddenTrackedFolder.LastWriteTimeUtc,
                         lastAccessTimeUtc: hiddenTrackedFolder.LastAccessTimeUtc));
 
@@ -159,7 +159,7 @@ namespace Dordalor.Client.Upgrade
                         length: hiddenTrackedFile.Length,
                         lastWriteTimeUtc: hiddenTrackedFile.LastWriteTimeUtc,
                         lastAccessTimeUtc: hiddenTrackedFile.LastAccessTimeUtc,
-                        createTimeUtc: hiddenTrackedFile.CreationTimeUtc,
+                        creationTimeUtc: hiddenTrackedFile.CreationTimeUtc,
                         syncState: SyncState.Added_NeedsHash,
                         cantChangeReason: null));
 
@@ -181,9 +181,9 @@ namespace Dordalor.Client.Upgrade
             // Get file's sync point
             var pathOnDrive = this.serviceLocator.Drive.DriveHandler.SyncPath.AppendPath(item.FileName);
             var syncPoint = this.serviceLocator.Sync.SyncPointSet.GetSyncPointForPath(pathOnDrive);
-            // Items outside every sync point are dropped, and so are items whose sync point is
-            // waiting to be checked for restore.
-            if (syncPoint == null || syncPoint.State == SyncState.Deleted_CheckIfRestored)
+            // Items outside every mapped sync point are dropped (GetSyncPointForPath returns only
+            // mapped ones).
+            if (syncPoint == null)
             {
                 return;
             }
@@ -231,7 +231,7 @@ namespace Dordalor.Client.Upgrade
                         attributes: attributes,
                         cantChangeDirReason: cantChangeDirReason,
                         syncDirState: syncDirState,
-                        createTimeUtc: item.CreationTimeUtc,
+                        creationTimeUtc: item.CreationTimeUtc,
                         lastWriteTimeUtc: item.LastWriteTimeUtc,
                         lastAccessTimeUtc: item.LastAccessTimeUtc));
             }
@@ -241,7 +241,7 @@ namespace Dordalor.Client.Upgrade
                     syncPoint,
                     syncPath,
                     null,
-                    ActiveState.Offline,
+                    ActiveState.True,
                     SyncDirState.Added,
                     null,
                     null,
@@ -301,8 +301,8 @@ namespace Dordalor.Client.Upgrade
                 trackedFile = syncDataCacheModifier.UpdateRecord(trackedFile.Set(
                     syncState: syncState,
                     length: item.Length,
-                    newHash: sha256HashToSet,
-                    createTimeUtc: item.CreationTimeUtc,
+                    hash: sha256HashToSet,
+                    creationTimeUtc: item.CreationTimeUtc,
                     lastWriteTimeUtc: item.LastWriteTimeUtc,
                     lastAccessTimeUtc: item.LastAccessTimeUtc,
                     cantChangeReason: cantChangeReason,
@@ -320,7 +320,7 @@ namespace Dordalor.Client.Upgrade
                     null,
                     null,
                     item.Length,
-                    ActiveState.Offline,
+                    ActiveState.True,
                     item.CreationTimeUtc,
                     item.LastWriteTimeUtc,
                     item.LastAccessTimeUtc,
@@ -377,7 +377,7 @@ namespace Dordalor.Client.Upgrade
             var originalFolderPath = new SyncPath(rootFolderPath);
             // The new folder name is the old path plus "_DISPOSED_" and the current UTC time, so
             // each run gets its own name.
-            var newDisposedRootFolderPath = $"{rootFolderPath}_DISPOSED_{this.serviceLocator.GetUtcNow()}";
+            var newDisposedRootFolderPath = $"{rootFolderPath}_DISPOSED_{this.serviceLocator.GetUtcNow().Ticks}";
             var disposedFolderPath = new SyncPath(newDisposedRootFolderPath);
             var disposedFolder = this.serviceLocator.IO.FileSystemAdapter.GetDirectory(disposedFolderPath);
             // Any folder already at that name is removed so that the move cannot collide with it.

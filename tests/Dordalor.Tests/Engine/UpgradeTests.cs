@@ -110,6 +110,43 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
+        public void The_old_drive_cache_is_read_once_exclusions_are_ready_and_moved_aside_for_the_cleaner()
+        {
+            var sl = this.serviceLocator;
+            Needed(UpgradeNeeded.UpgradeFromWebDriveCache);
+            sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
+            sl.IO.FileSystemAdapter = new Dordalor.Client.FileSystemAdapter();
+            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
+            sl.Cache.SyncDataCache.StartState();
+            // The old drive's cache as it left it: its item list, here the drive's root alone. With
+            // no drive the volume label is empty, so the folder read is MDSCT itself.
+            var oldCache = Path.Combine(sl.Paths.DriveCachePath, "MDSCT");
+            Directory.CreateDirectory(oldCache);
+            using (var db = new System.Data.SQLite.SQLiteConnection("URI=file:" + Path.Combine(oldCache, "ctinfo.db")))
+            using (var cmd = new System.Data.SQLite.SQLiteCommand("CREATE TABLE cache_items (id INTEGER, name TEXT, creation_date INTEGER, last_modified INTEGER, last_access INTEGER, attributes INTEGER);" +
+                "INSERT INTO cache_items VALUES (1, '" + Path.DirectorySeparatorChar + "', 0, 0, 0, 16)", db))
+            {
+                db.Open();
+                cmd.ExecuteNonQuery();
+            }
+            try
+            {
+                new WebDriveCacheToDordalorCacheUpgrader(() => new WebDriveCacheManager(sl)).Initialize(sl);
+                sl.Exclude.ExclusionsReady.Publish(null);
+
+                var disposed = sl.Settings.RegistrySettings.DisposedWebDriveCacheFolderPath;
+                Assert.StartsWith(oldCache + "_DISPOSED_", disposed);
+                Assert.False(Directory.Exists(oldCache));
+                Assert.True(File.Exists(Path.Combine(disposed, "ctinfo.db")));
+                Assert.False(sl.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.UpgradeFromWebDriveCache));
+            }
+            finally
+            {
+                ((RegistrySettings)sl.Settings.RegistrySettings).Registry_DeleteValue(RegistrySettings.RELATIVE_REGISTRY_PATH, RegistrySettings.DISPOSED_WEB_DRIVE_CACHE_FOLDER_PATH_NAME);
+            }
+        }
+
+        [Fact]
         public void A_bandwidth_limit_kept_from_before_is_switched_on_by_the_upgrader_Module_adds()
         {
             var loaded = new ServiceLocator();
@@ -117,6 +154,7 @@ namespace Dordalor.Tests.Engine
             Assert.NotNull(loaded.Upgrade.UpgradeToPolicyExclusions);
             Assert.Single(loaded.Upgrade.PlatformSpecificUpgraders.OfType<WebDriveUnmapper>());
             Assert.Single(loaded.Upgrade.PlatformSpecificUpgraders.OfType<WebDriveCacheCleaner>());
+            Assert.Single(loaded.Upgrade.PlatformSpecificUpgraders.OfType<WebDriveCacheToDordalorCacheUpgrader>());
             var upgrade = loaded.Upgrade.PlatformSpecificUpgraders.OfType<BandwidthControlSettingsRateLimitEnabledUpgrade>().Single();
 
             var settings = this.serviceLocator.Settings.RegistrySettings;
