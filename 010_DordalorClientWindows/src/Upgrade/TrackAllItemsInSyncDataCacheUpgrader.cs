@@ -1,7 +1,5 @@
 using log4net;
-using Dordalor.Client.ExternalCommand.Init;
 using Dordalor.Client.Startup;
-using Dordalor.Client.Startup.Ioc;
 using Dordalor.Client.Upgrade;
 using Dordalor.Client.Windows.WebDrive;
 
@@ -52,14 +50,14 @@ namespace Dordalor.Client.Windows.Upgrade
         {
             // Once marked complete, later ReadyForUpgrade events do nothing, so the scan is
             // requested once.
-            if (serviceLocator.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.TrackAllItemsInSyncDataCache))
+            if (serviceLocator.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.UpgradeToTrackAllItemsInCache))
             {
                 log.Info("Scheduling full scanning of WebDrive in order to start tracking all items");
                 // This only sets the flag; the scan itself is left to the transaction service.
                 this.distributedTransactionService.IsScanningForMissedItemsRequired = true;
 
                 // Set infrastructure to say this upgrade is done.
-                serviceLocator.Upgrade.UpgradeTracker.SetUpgradeComplete(UpgradeNeeded.TrackAllItemsInSyncDataCache);
+                serviceLocator.Upgrade.UpgradeTracker.SetUpgradeComplete(UpgradeNeeded.UpgradeToTrackAllItemsInCache);
             }
         }
     }
