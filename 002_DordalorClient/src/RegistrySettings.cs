@@ -1897,7 +1897,14 @@ namespace Dordalor.Client
             }
             set
             {
-                SetRegistryValue(DISPOSED_WEB_DRIVE_CACHE_FOLDER_PATH_NAME, value, RegistryValueKind.String, null, BASE_REGISTRY_USER_PATH);
+                if (value == null)
+                {
+                    this.Registry_DeleteValue(RELATIVE_REGISTRY_PATH, DISPOSED_WEB_DRIVE_CACHE_FOLDER_PATH_NAME);
+                }
+                else
+                {
+                    SetRegistryValue(DISPOSED_WEB_DRIVE_CACHE_FOLDER_PATH_NAME, value, RegistryValueKind.String, null, BASE_REGISTRY_USER_PATH);
+                }
             }
         }
 

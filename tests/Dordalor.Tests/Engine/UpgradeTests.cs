@@ -139,6 +139,19 @@ namespace Dordalor.Tests.Engine
                 Assert.False(Directory.Exists(oldCache));
                 Assert.True(File.Exists(Path.Combine(disposed, "ctinfo.db")));
                 Assert.False(sl.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.UpgradeFromWebDriveCache));
+
+                // Eight weeks unwritten, the cleaner deletes the folder and forgets its path.
+                Directory.SetLastWriteTimeUtc(disposed, DateTime.UtcNow.AddDays(-60));
+                var cleaner = new WebDriveCacheCleaner();
+                cleaner.Initialize(sl);
+                cleaner.Start();
+                for (var i = 0; i < 100 && sl.Settings.RegistrySettings.DisposedWebDriveCacheFolderPath != null; i++)
+                {
+                    System.Threading.Thread.Sleep(50);
+                }
+                Assert.False(Directory.Exists(disposed));
+                Assert.Null(sl.Settings.RegistrySettings.DisposedWebDriveCacheFolderPath);
+                Assert.Null(Registry.CurrentUser.OpenSubKey(RegistrySettings.RELATIVE_REGISTRY_PATH).GetValue(RegistrySettings.DISPOSED_WEB_DRIVE_CACHE_FOLDER_PATH_NAME));
             }
             finally
             {
