@@ -906,7 +906,8 @@ namespace Dordalor.Client.Exclude
                 serviceLocator.Cache.SyncDataCache.ModifySyncData(
                     syncDataCacheModifer =>
                     {
-                        foreach (var tf in serviceLocator.Cache.SyncDataCache.AllTrackedFolders.Where(tf => removedExclusions.Any(e => e.Excludes(tf.SyncPath, true))).ToArray())
+                        // As for files, a folder is restored only if no remaining exclusion still matches it.
+                        foreach (var tf in serviceLocator.Cache.SyncDataCache.AllTrackedFolders.Where(tf => removedExclusions.Any(e => e.Excludes(tf.SyncPath, true)) && !Excludes(tf.SyncPath, true)).ToArray())
                         {
                             try
                             {

@@ -8,7 +8,7 @@ namespace Dordalor.Tests.Engine
 {
     /// <summary>
     /// A registered computer's engine, started as the program starts it: a folder of a mapped
-    /// folder, excluded, then included again.
+    /// folder, excluded, then included again; a folder another exclusion still covers stays out.
     /// </summary>
     public partial class StartTests
     {
@@ -31,6 +31,22 @@ namespace Dordalor.Tests.Engine
 
                 Assert.True(serviceLocator.Cache.SyncDataCache.TryGetDirectory(syncPoint, docs, out var included));
                 Assert.Equal(SyncDirState.Added, included.SyncDirState);
+
+                // A folder that another exclusion still covers stays excluded.
+                Directory.CreateDirectory(Path.Combine(TeamFolder, "docs", "drafts"));
+                var inner = exclusions.Add(Path.Combine(TeamFolder, "docs", "drafts"), ExclusionType.IndividualFolder);
+                exclusions.Add(Path.Combine(TeamFolder, "docs"), ExclusionType.IndividualFolder);
+                serviceLocator.OS.FolderNoticed.Publish(new Dordalor.Client.FolderNoticed(docs, Dordalor.Client.Scan.ScanType.Recursive));
+                serviceLocator.IO.Execute(() => { });
+                var drafts = docs.Append("drafts");
+                Assert.True(serviceLocator.Cache.SyncDataCache.TryGetDirectory(syncPoint, drafts, out var covered));
+                Assert.Equal(SyncDirState.CantSyncWithCloud, covered.SyncDirState);
+
+                Assert.True(exclusions.RemoveExclusions(new[] { inner.Id }, exclusions.Where(e => e.Id != inner.Id).Select(e => e.Id).ToArray()));
+                serviceLocator.IO.Execute(() => { });
+
+                Assert.True(serviceLocator.Cache.SyncDataCache.TryGetDirectory(syncPoint, drafts, out covered));
+                Assert.Equal(SyncDirState.CantSyncWithCloud, covered.SyncDirState);
             }
             finally
             {
