@@ -122,7 +122,7 @@ namespace Dordalor.Client.Scan
 
         /// <summary>
         /// Scans folder, and every folder below it when recurse is set, taking the way to it from
-        /// its nearest tracked ancestor.
+        /// its nearest tracked ancestor above it, so that its own record is checked too.
         /// </summary>
         protected void Scan(ISyncDataCacheModifier modifier, SyncPoint syncPoint, SyncPath folder, bool recurse)
         {
@@ -141,7 +141,7 @@ namespace Dordalor.Client.Scan
             }
 
             TrackedFolder start;
-            var startPath = folder;
+            var startPath = folder == syncPoint.SyncPath ? folder : folder.ParentSyncPath;
             while (!modifier.TryGetDirectory(syncPoint.Id, startPath, out start))
             {
                 startPath = startPath.ParentSyncPath;
@@ -223,6 +223,11 @@ namespace Dordalor.Client.Scan
                         {
                             modifier.PublishAfterCommit(serviceLocator.IO.FolderCreated, child);
                         }
+                    }
+                    else if (cantChangeDirReason == CantChangeDirReason.Excluded && child.SyncDirState.IsAny(SyncDirState.Added, SyncDirState.Synchronized))
+                    {
+                        // Excluded since it was tracked: kept out of the cloud as a new excluded folder is.
+                        child = modifier.UpdateRecord(child.SetSyncDirState(SyncDirState.CantSyncWithCloud, cantChangeDirReason, serviceLocator.GetUtcNow()));
                     }
                 }
                 else

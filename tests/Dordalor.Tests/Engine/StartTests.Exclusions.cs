@@ -8,7 +8,8 @@ namespace Dordalor.Tests.Engine
 {
     /// <summary>
     /// A registered computer's engine, started as the program starts it: a folder of a mapped
-    /// folder, excluded, then included again; a folder another exclusion still covers stays out.
+    /// folder, excluded, then included again, then excluded again (a scan keeps it out of the
+    /// cloud); a folder another exclusion still covers stays out.
     /// </summary>
     public partial class StartTests
     {
@@ -38,6 +39,8 @@ namespace Dordalor.Tests.Engine
                 exclusions.Add(Path.Combine(TeamFolder, "docs"), ExclusionType.IndividualFolder);
                 serviceLocator.OS.FolderNoticed.Publish(new Dordalor.Client.FolderNoticed(docs, Dordalor.Client.Scan.ScanType.Recursive));
                 serviceLocator.IO.Execute(() => { });
+                Assert.True(serviceLocator.Cache.SyncDataCache.TryGetDirectory(syncPoint, docs, out var excludedAgain));
+                Assert.Equal(SyncDirState.CantSyncWithCloud, excludedAgain.SyncDirState);
                 var drafts = docs.Append("drafts");
                 Assert.True(serviceLocator.Cache.SyncDataCache.TryGetDirectory(syncPoint, drafts, out var covered));
                 Assert.Equal(SyncDirState.CantSyncWithCloud, covered.SyncDirState);
