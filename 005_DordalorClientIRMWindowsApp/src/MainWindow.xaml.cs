@@ -8,7 +8,9 @@ using System.Windows.Threading;
 using System.Threading;
 using Dordalor.Client.UI.WPF.UserSettings;
 using Dordalor.Client.UI.WPF.ViewModel;
+using Dordalor.Client.UI.WPF.View;
 using Dordalor.Client.UI.WPF.View.Setup;
+using Dordalor.Client.UI.WPF.Windows;
 using Dordalor.Client.Windows;
 using Dordalor.Client.Service;
 using log4net;
@@ -39,6 +41,7 @@ namespace Dordalor.Client.IRM.WindowsApp
 			serviceLocator.Settings.UserSettings = new UserXmlSettings();
 			new Dordalor.Client.Module().Load(serviceLocator);
 			var uiLocator = new Dordalor.Client.UI.WPF.UILocator();
+			uiLocator.IsDriveEnabled = serviceLocator.Drive.DriveHandler.IsEnabled;
 			uiLocator.CreateSsoViewModel = tryLoginSilently => {
 				return new SsoViewModel(uiLocator, tryLoginSilently);
 			};
@@ -47,6 +50,16 @@ namespace Dordalor.Client.IRM.WindowsApp
 			};
 			uiLocator.RunInBackground = action => ThreadPool.QueueUserWorkItem(_ => serviceLocator.Threading.Executor.Execute(action));
 			uiLocator.Launcher = new Launcher();
+			// "Change" on the setup's folder pages: the sync-drive choice, the confirmation to leave
+			// the drive, the folder browser and the alert for a chosen path that cannot be mapped.
+			uiLocator.ShowCanNotMapAtPathAlertWindow = (userMessage, reason) =>
+				System.Windows.Application.Current.Dispatcher.Invoke(() => new MessageWindow(new MessageViewModel(uiLocator.Launcher, userMessage, reason)).ShowDialog());
+			uiLocator.ShowDialogWindow = vm => System.Windows.Application.Current.Dispatcher.Invoke(() => new DialogWindow(vm).ShowDialogActivated());
+			uiLocator.ShowChangeSyncPointLocationWindow = vm => new ChangeSyncPointLocationWindow(vm).ShowDialog() == true;
+			uiLocator.ShowFolderBrowserDialog = (path, desc) => {
+				var browser = new System.Windows.Forms.FolderBrowserDialog { SelectedPath = path, Description = desc };
+				return new FolderBrowserDialogResult(browser.ShowDialog() == System.Windows.Forms.DialogResult.OK, browser.SelectedPath);
+			};
 
 			uiLocator.UISettings = new UISettings(serviceLocator.Settings.RegistrySettings);
 			var startupSequence = new StartupSequence(serviceLocator);
