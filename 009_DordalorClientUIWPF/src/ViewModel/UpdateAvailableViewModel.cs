@@ -28,7 +28,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
         public event Action Close;
 
-        public bool Mandatory => !this.updateAvailable.LastSupported || this.updateAvailable.ForceClientUpgrade;
+        public bool Mandatory => this.updateAvailable.LastSupported || this.updateAvailable.ForceClientUpgrade;
 
         public bool CanCancel => !this.Mandatory;
 
