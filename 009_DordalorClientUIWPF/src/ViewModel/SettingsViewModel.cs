@@ -160,10 +160,6 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             serviceLocator.Events.InvalidMachineMessage.Publish(new InvalidMachineMessage(machineId));
         }
 
-        /// <summary>
-        /// The window is handled here alone: held across the await above it would be a field of
-        /// the unlinking's state, which the tests under Mono (WPF's types only) can't lay out.
-        /// </summary>
         private Action ShowUnlinkingWindow()
         {
             var window = UILocator.CreateUnlinkingWindow();

@@ -5,8 +5,6 @@ using Dordalor.Client.Cache;
 using Dordalor.Client.Drive;
 using Dordalor.Client.Hash;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Threading;
-using Retlang.Fibers;
 using Xunit;
 
 namespace Dordalor.Tests.Drive
@@ -28,13 +26,7 @@ namespace Dordalor.Tests.Drive
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", this.dataFolder);
             serviceLocator.Paths = new Paths();
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", previousDataHome);
-            var executor = new Executor();
-            serviceLocator.Threading.CreateNewFiber = owner =>
-            {
-                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, System.Threading.ThreadPriority.Normal);
-                fiber.Start();
-                return fiber;
-            };
+            Engine.EngineRig.FibersOnOwnThreads(serviceLocator);
             var fileSystemAdapter = new Dordalor.Client.Drive.FileSystemAdapter();
             fileSystemAdapter.Initialize(serviceLocator);
             serviceLocator.IO.FileSystemAdapter = fileSystemAdapter;

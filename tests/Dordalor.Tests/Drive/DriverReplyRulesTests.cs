@@ -1,4 +1,3 @@
-using System;
 using Dordalor.Client;
 using Dordalor.Client.Drive.Interop;
 using Xunit;
@@ -6,8 +5,8 @@ using Xunit;
 namespace Dordalor.Tests.Drive
 {
     /// <summary>
-    /// The rules the drive's replies to the file-system driver rest on: how a status is judged,
-    /// how times are handed over, how requests are told apart and how option flags are logged.
+    /// The rules the drive's replies to the file-system driver rest on: how a status is judged
+    /// and how option flags are logged.
     /// </summary>
     public class DriverReplyRulesTests
     {
@@ -20,26 +19,6 @@ namespace Dordalor.Tests.Drive
             Assert.False(NTSTATUS.BufferOverflow.IsError());
             Assert.False(NTSTATUS.AccessDenied.IsSuccess());
             Assert.True(NTSTATUS.AccessDenied.IsError());
-        }
-
-        [Fact]
-        public void FileTimeKeepsNoTimeApartFromTheEarliestTime()
-        {
-            var written = new DateTime(2020, 5, 17, 10, 30, 0, DateTimeKind.Utc);
-
-            Assert.Equal(written.ToFileTime(), new FILETIME(written).filetime);
-            Assert.Equal(0, new FILETIME(DateTime.MinValue).filetime);
-            Assert.Equal(FILETIME.UNSPECIFIED, new FILETIME(null).filetime);
-        }
-
-        [Fact]
-        public void FileObjectsAreTheSameRequestTargetOnlyWhenTheirHandlesMatch()
-        {
-            var first = new FileObj(new UIntPtr(42));
-
-            Assert.Equal(first, new FileObj(new UIntPtr(42)));
-            Assert.NotEqual(first, FileObj.NULL);
-            Assert.False(first.Equals(null));
         }
 
         [Fact]

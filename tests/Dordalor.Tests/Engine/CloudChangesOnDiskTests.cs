@@ -43,7 +43,7 @@ namespace Dordalor.Tests.Engine
             sl.IO.Fiber = new StateFiberWrapper(ioFiber, "IO");
             sl.IO.Fiber.LockAndRun("IO thread", () => sl.IO.Thread = Thread.CurrentThread);
             sl.IO.FileSystem = new Dordalor.Client.IO.FileSystem();
-            sl.IO.FileSystemAdapter = new PortableFileSystemAdapter();
+            sl.IO.FileSystemAdapter = new Dordalor.Client.FileSystemAdapter();
             sl.MoveRename.MoveRenameStrategy = new MoveRenameStrategy();
             sl.MoveRename.UnableToMoveTrackedItemHandler = new UnableToMoveTrackedItemHandler();
             sl.MoveRename.RemoteMoveRenamer = new RemoteMoveRenamer();
@@ -240,81 +240,6 @@ namespace Dordalor.Tests.Engine
             Assert.Equal("hello, edited", System.IO.File.ReadAllText(OnDisk("a.txt")));
             Assert.Equal(SyncState.CheckIfUpdated, TrackedFile("a.txt").SyncState);
             Assert.Equal(13L, TrackedFile("a.txt").Length);
-        }
-
-        /// <summary>
-        /// The client's file adapters call Windows; under Mono the same calls go to System.IO.
-        /// Only what the move and delete workers and the strategy use.
-        /// </summary>
-        private sealed class PortableFileSystemAdapter : IFileSystemAdapter
-        {
-            public IFileAdapter GetFile(SyncPath syncPath) => new FileItem(syncPath);
-
-            public IDirectoryAdapter GetDirectory(SyncPath syncPath) => new FolderItem(syncPath);
-
-            public bool TryGetFileSystemItemAdapter(SyncPath syncPath, out IFileSystemItemAdapter fileSystemItemAdapter)
-            {
-                fileSystemItemAdapter = Directory.Exists(syncPath.CalculateOriginalPath()) ? (IFileSystemItemAdapter)new FolderItem(syncPath) : new FileItem(syncPath);
-                return fileSystemItemAdapter.Exists;
-            }
-
-            private sealed class FileItem : Item, IFileAdapter
-            {
-                public FileItem(SyncPath syncPath) : base(syncPath) { }
-            }
-
-            private sealed class FolderItem : Item, IDirectoryAdapter
-            {
-                public FolderItem(SyncPath syncPath) : base(syncPath) { }
-            }
-
-            public void RestrictDirectoryPermissions(SyncPath syncPath) => throw new NotSupportedException();
-
-            public bool FixSyncpointFolderPermissions(SyncPath syncPath) => throw new NotSupportedException();
-
-            private class Item : IFileSystemItemAdapter
-            {
-                private readonly string path;
-
-                public Item(SyncPath syncPath)
-                {
-                    this.SyncPath = syncPath;
-                    this.path = syncPath.CalculateOriginalPath();
-                }
-
-                public SyncPath SyncPath { get; }
-                public bool Exists => System.IO.File.Exists(this.path) || Directory.Exists(this.path);
-                public bool ExistsInCache => this.Exists;
-                public long Length => new FileInfo(this.path).Length;
-                public DateTime LastWriteTimeUtc => System.IO.File.GetLastWriteTimeUtc(this.path);
-                public void Delete()
-                {
-                    if (Directory.Exists(this.path)) Directory.Delete(this.path); else System.IO.File.Delete(this.path);
-                }
-                public void Move(SyncPath destSyncPath)
-                {
-                    if (Directory.Exists(this.path)) Directory.Move(this.path, destSyncPath.CalculateOriginalPath()); else System.IO.File.Move(this.path, destSyncPath.CalculateOriginalPath());
-                }
-                public FileAttributes FileAttributes => throw new NotSupportedException();
-                public DateTime CreationTimeUtc => throw new NotSupportedException();
-                public DateTime LastAccessTimeUtc => throw new NotSupportedException();
-                public bool IsReparsePoint => throw new NotSupportedException();
-                public int BufferSize => throw new NotSupportedException();
-                public void Create() => throw new NotSupportedException();
-                public void SoftDelete() => throw new NotSupportedException();
-                public Stream GetStream(FileMode mode, FileAccess access, FileShare share) => throw new NotSupportedException();
-                public void SetAttributes(FileAttributes attributes) => throw new NotSupportedException();
-                public void SetReadOnly() => throw new NotSupportedException();
-                public void SetWritable() => throw new NotSupportedException();
-                public void SetTimes(DateTime creationTimeUtc, DateTime lastWriteTimeUtc) => throw new NotSupportedException();
-                public void Refresh() => throw new NotSupportedException();
-                public void MoveWithReplace(SyncPath destSyncPath) => throw new NotSupportedException();
-                public string GetFullPath() => throw new NotSupportedException();
-                public IList<string> GetFiles() => throw new NotSupportedException();
-                public IList<string> GetDirectories() => throw new NotSupportedException();
-                public IEnumerable<IFileSystemItemAdapter> GetFileSystemItems() => throw new NotSupportedException();
-                public void RecursiveDelete() => throw new NotSupportedException();
-            }
         }
     }
 }

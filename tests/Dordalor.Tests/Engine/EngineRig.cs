@@ -65,11 +65,13 @@ namespace Dordalor.Tests.Engine
             this.serviceLocator.IO.Fiber = new StateFiberWrapper(new StubFiber(), "IO");
         }
 
+        protected void FibersOnOwnThreads() => FibersOnOwnThreads(this.serviceLocator);
+
         /// <summary>Each fiber the engine asks for is a thread of its own, named after its owner and started.</summary>
-        protected void FibersOnOwnThreads()
+        internal static void FibersOnOwnThreads(ServiceLocator serviceLocator)
         {
             var executor = new Executor();
-            this.serviceLocator.Threading.CreateNewFiber = owner =>
+            serviceLocator.Threading.CreateNewFiber = owner =>
             {
                 var fiber = new ThreadFiber(executor, owner.GetType().Name, true, System.Threading.ThreadPriority.Normal);
                 fiber.Start();

@@ -124,8 +124,9 @@ namespace Dordalor.Tests.Engine
             Directory.CreateDirectory(oldCache);
             using (var db = new System.Data.SQLite.SQLiteConnection("URI=file:" + Path.Combine(oldCache, "ctinfo.db")))
             using (var cmd = new System.Data.SQLite.SQLiteCommand("CREATE TABLE cache_items (id INTEGER, name TEXT, creation_date INTEGER, last_modified INTEGER, last_access INTEGER, attributes INTEGER);" +
-                "INSERT INTO cache_items VALUES (1, '" + Path.DirectorySeparatorChar + "', 0, 0, 0, 16)", db))
+                "INSERT INTO cache_items VALUES (1, @name, 0, 0, 0, 16)", db))
             {
+                cmd.Parameters.AddWithValue("@name", Path.DirectorySeparatorChar.ToString());
                 db.Open();
                 cmd.ExecuteNonQuery();
             }

@@ -9,7 +9,7 @@ using Dordalor.Client.Service;
 using Dordalor.Client.Service.Thrift;
 using Dordalor.Client.Sync;
 using Dordalor.Client.Threading;
-using Retlang.Fibers;
+using Dordalor.Tests.UI;
 using Xunit;
 
 namespace Dordalor.Tests.Thrift
@@ -28,7 +28,7 @@ namespace Dordalor.Tests.Thrift
     public class ThriftServiceTests : IDisposable
     {
         private readonly ServiceLocator serviceLocator = new ServiceLocator();
-        private readonly ISyncService syncService = DispatchProxy.Create<ISyncService, SyncServiceDouble>();
+        private readonly Fake<ISyncService> syncService = Fake<ISyncService>.New();
         private readonly Events events = new Events();
         private readonly ThriftServiceListener listener;
 
@@ -37,14 +37,8 @@ namespace Dordalor.Tests.Thrift
             var settings = new RegistrySettings();
             this.serviceLocator.Settings.RegistrySettings = settings;
             settings.Initialize(this.serviceLocator);
-            var executor = new Executor();
-            this.serviceLocator.Threading.CreateNewFiber = owner =>
-            {
-                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
-                fiber.Start();
-                return fiber;
-            };
-            this.listener = new ThriftServiceListener(this.serviceLocator, this.syncService, this.events);
+            Engine.EngineRig.FibersOnOwnThreads(this.serviceLocator);
+            this.listener = new ThriftServiceListener(this.serviceLocator, this.syncService.Object, this.events);
             this.listener.Listen();
         }
 
@@ -52,8 +46,6 @@ namespace Dordalor.Tests.Thrift
         {
             this.listener.Dispose();
         }
-
-        private SyncServiceDouble Double => (SyncServiceDouble)this.syncService;
 
         private ThriftSyncClient Connect()
         {
@@ -68,22 +60,15 @@ namespace Dordalor.Tests.Thrift
                 new CommandExecutor(client).Execute("browse", "7", "42");
             }
 
-            Assert.True(this.Double.Calls.TryDequeue(out var call));
-            Assert.Equal("BrowseSyncPointOnlineById", call.MethodName);
-            Assert.Equal(new SyncPointId(42, 7), call.Args[0]);
+            Assert.Equal(new SyncPointId(42, 7), Assert.Single(this.syncService.CallsTo("BrowseSyncPointOnlineById"))[0]);
         }
 
         [Fact]
         public void AnswersAndAMissingSyncPointComeBackToTheCaller()
         {
-            this.Double.Answer = call =>
-            {
-                if (call.MethodName == "GetInUseState")
-                {
-                    return "/data/report.docx".Equals(call.Args[0]) ? InUseState.EditedRemotely : InUseState.Synced;
-                }
-                throw new SyncPointNotFoundException((SyncPointId)call.Args[0]);
-            };
+            this.syncService
+                .On("GetInUseState", a => "/data/report.docx".Equals(a[0]) ? InUseState.EditedRemotely : InUseState.Synced)
+                .On("GetSyncPoint", a => throw new SyncPointNotFoundException((SyncPointId)a[0]));
 
             using (var client = this.Connect())
             {
@@ -180,29 +165,6 @@ namespace Dordalor.Tests.Thrift
                 }
             }
             Assert.Empty(unmatched);
-        }
-
-        /// <summary>
-        /// The test's own ISyncService: records each call and answers it with Answer.
-        /// </summary>
-        public class SyncServiceDouble : DispatchProxy
-        {
-            public ConcurrentQueue<Call> Calls { get; } = new ConcurrentQueue<Call>();
-
-            public Func<Call, object> Answer { get; set; } = call => null;
-
-            protected override object Invoke(MethodInfo method, object[] args)
-            {
-                var call = new Call { MethodName = method.Name, Args = args };
-                this.Calls.Enqueue(call);
-                return this.Answer(call);
-            }
-        }
-
-        public class Call
-        {
-            public string MethodName;
-            public object[] Args;
         }
     }
 }
