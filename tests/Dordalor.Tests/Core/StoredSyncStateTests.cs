@@ -4,8 +4,6 @@ using System.Linq;
 using Dordalor.Client;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Threading;
-using Retlang.Fibers;
 using Xunit;
 
 namespace Dordalor.Tests.Core
@@ -41,13 +39,7 @@ namespace Dordalor.Tests.Core
         {
             var serviceLocator = new ServiceLocator { Paths = this.paths };
             serviceLocator.Settings.RegistrySettings = new RegistrySettings();
-            var executor = new Executor();
-            serviceLocator.Threading.CreateNewFiber = owner =>
-            {
-                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, System.Threading.ThreadPriority.Normal);
-                fiber.Start();
-                return fiber;
-            };
+            Engine.EngineRig.FibersOnOwnThreads(serviceLocator);
             return serviceLocator;
         }
 

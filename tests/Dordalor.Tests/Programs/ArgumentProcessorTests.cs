@@ -1,18 +1,13 @@
 using System;
-using System.Collections.Concurrent;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Text;
-using System.Threading;
 using Dordalor.Client;
 using Dordalor.Client.App;
 using Dordalor.Client.Service;
 using Dordalor.Client.Service.Thrift;
 using Dordalor.Client.Shell;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Threading;
-using Retlang.Fibers;
+using Dordalor.Tests.UI;
 using Xunit;
 
 namespace Dordalor.Tests.Programs
@@ -28,21 +23,15 @@ namespace Dordalor.Tests.Programs
     [Collection("Registry")]
     public class ArgumentProcessorTests : IDisposable
     {
-        private readonly SyncServiceDouble syncService = new SyncServiceDouble();
+        private readonly Fake<ISyncService> syncService = Fake<ISyncService>.New();
         private readonly ThriftServiceListener listener;
 
         public ArgumentProcessorTests()
         {
             var serviceLocator = new ServiceLocator();
             serviceLocator.Settings.RegistrySettings = new RegistrySettings();
-            var executor = new Executor();
-            serviceLocator.Threading.CreateNewFiber = owner =>
-            {
-                var fiber = new ThreadFiber(executor, owner.GetType().Name, true, ThreadPriority.Normal);
-                fiber.Start();
-                return fiber;
-            };
-            this.listener = new ThriftServiceListener(serviceLocator, (ISyncService)this.syncService.GetTransparentProxy(), new Events());
+            Engine.EngineRig.FibersOnOwnThreads(serviceLocator);
+            this.listener = new ThriftServiceListener(serviceLocator, this.syncService.Object, new Events());
             this.listener.Listen();
         }
 
@@ -63,9 +52,9 @@ namespace Dordalor.Tests.Programs
 
             Assert.True(ArgumentProcessor.TryProcessCommandArguments(new[] { url }));
 
-            Assert.True(this.syncService.Calls.TryDequeue(out var call));
-            Assert.Equal("BrowseSyncPointOnlineById", call.MethodName);
-            Assert.Equal(new SyncPointId(42, 3), call.Args[0]);
+            var call = Assert.Single(this.syncService.Calls);
+            Assert.Equal("BrowseSyncPointOnlineById", call.Key);
+            Assert.Equal(new SyncPointId(42, 3), call.Value[0]);
         }
 
         [Fact]
@@ -76,7 +65,7 @@ namespace Dordalor.Tests.Programs
             Assert.False(ArgumentProcessor.TryProcessCommandArguments(new[] { "silent" }));
             Assert.False(ArgumentProcessor.TryProcessCommandArguments(new[] { "syncp://browse/3/42", "silent" }));
 
-            Assert.True(this.syncService.Calls.IsEmpty);
+            Assert.True(this.syncService.Calls.Count == 0);
         }
 
         [Fact]
@@ -85,26 +74,7 @@ namespace Dordalor.Tests.Programs
             Assert.True(ArgumentProcessor.TryProcessCommandArguments(new[] { "syncp://browse/3" }));
             Assert.True(ArgumentProcessor.TryProcessCommandArguments(new[] { "syncp://open/3/42" }));
 
-            Assert.True(this.syncService.Calls.IsEmpty);
-        }
-
-        /// <summary>
-        /// The test's own ISyncService: records each call.
-        /// </summary>
-        private class SyncServiceDouble : RealProxy
-        {
-            public SyncServiceDouble() : base(typeof(ISyncService))
-            {
-            }
-
-            public ConcurrentQueue<IMethodCallMessage> Calls { get; } = new ConcurrentQueue<IMethodCallMessage>();
-
-            public override IMessage Invoke(IMessage message)
-            {
-                var call = (IMethodCallMessage)message;
-                this.Calls.Enqueue(call);
-                return new ReturnMessage(null, null, 0, call.LogicalCallContext, call);
-            }
+            Assert.True(this.syncService.Calls.Count == 0);
         }
     }
 }
