@@ -206,7 +206,7 @@ namespace Dordalor.Client.Sync
 
         /// <summary>
         /// Replaces the sync point with the same id and tells what changed: its mapping first, then
-        /// the modification itself.
+        /// the modification itself. The cache's root folder is added or moved before anyone hears.
         /// </summary>
         private void Replace(SyncPoint updatedSyncPoint)
         {
@@ -225,10 +225,15 @@ namespace Dordalor.Client.Sync
             channels.SyncPointModifying.Publish(original);
             var rootFolder = RootFolder(original);
             Store(updatedSyncPoint);
+            var cache = this.serviceLocator.Cache.SyncDataCache;
             if (!original.State.IsMappedOrImplicitlyMapped() && updatedSyncPoint.State.IsMappedOrImplicitlyMapped())
             {
-                var cache = this.serviceLocator.Cache.SyncDataCache;
                 AddRootFolder(updatedSyncPoint, cache != null && cache.TryGetNewestEventId(updatedSyncPoint.Id, out var newestEventId) ? newestEventId : 0, false);
+            }
+            else if (cache != null && updatedSyncPoint.State.IsMappedOrImplicitlyMapped() && original.SyncPath != updatedSyncPoint.SyncPath)
+            {
+                this.serviceLocator.IO.Fiber.LockAndRun(nameof(Replace), () =>
+                    cache.ModifySyncData(modifier => modifier.UpdateRootFolderSyncPath(updatedSyncPoint)));
             }
 
             if (!original.State.IsMapped() && updatedSyncPoint.State.IsMapped())

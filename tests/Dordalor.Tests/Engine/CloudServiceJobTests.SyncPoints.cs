@@ -8,22 +8,31 @@ using Xunit;
 namespace Dordalor.Tests.Engine
 {
     /// <summary>
-    /// A sync point renamed here and a file moved through the move-renamer (as the drive moves
-    /// it), against the cloud service's stand-in.
+    /// A sync point renamed here (its folder first) and a file moved through the move-renamer (as
+    /// the drive moves it), against the cloud service's stand-in.
     /// </summary>
     public partial class CloudServiceJobTests
     {
         [Fact]
-        public void ASyncPointRenamedHereIsRenamedOnTheServiceAndStaysSoAfterTheNextList()
+        public void ASyncPointRenamedHereIsRenamedOnTheServiceStaysSoAndSyncsAtItsNewPath()
         {
-            MapTeam();
+            var local = MapTeam();
             var team = syncService.GetSyncPoints().Single(sp => sp.Name == "Team");
             var lists = 0;
             serviceLocator.Sync.SyncPointsRecieved.SubscribeOnProducerThreads(_ => Interlocked.Increment(ref lists));
+            var renamed = Path.Combine(root, "Renamed");
+            // The IO thread first handles what the mapping told it, as it has long before anyone
+            // renames the folder (the watcher unmaps a sync point whose folder it does not find).
+            serviceLocator.IO.Fiber.LockAndRun("test", () => { });
 
+            Directory.Move(local, renamed);
             syncService.Rename(team.Id, "Renamed");
 
             Assert.True(Directory.Exists(Path.Combine(root, "cloud", "Renamed")));
+            File.WriteAllText(Path.Combine(renamed, "local.txt"), "from here");
+            File.WriteAllText(Path.Combine(root, "cloud", "Renamed", "cloud.txt"), "from the cloud");
+            WaitFor(() => File.Exists(Path.Combine(root, "cloud", "Renamed", "local.txt")), "the upload to the renamed folder");
+            WaitFor(() => File.Exists(Path.Combine(renamed, "cloud.txt")), "the download to the renamed folder");
             WaitFor(() => Volatile.Read(ref lists) > 0, "the next sync point list");
             Assert.Equal("Renamed", serviceLocator.Sync.SyncPointSet.GetById(team.Id).Name);
         }
