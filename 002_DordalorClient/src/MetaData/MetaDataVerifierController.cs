@@ -46,7 +46,7 @@ namespace Dordalor.Client.MetaData
             syncDataCacheModifier.UpdateRecord(trackedFolder.Set(metaDataRecoveryReason: metaDataRecoveryReason));
             if (!ForegroundOnlyReasons.Contains(metaDataRecoveryReason))
             {
-                this.QueueBackgroundRecovery();
+                syncDataCacheModifier.RunAfterCommit(log, this.QueueBackgroundRecovery);
             }
         }
 

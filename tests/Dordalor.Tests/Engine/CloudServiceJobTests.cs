@@ -149,6 +149,19 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
+        public void FilesTheServicesFolderHoldsWhenItIsMappedArrive()
+        {
+            File.WriteAllText(Cloud("plan.txt"), "the plan");
+            Directory.CreateDirectory(Cloud("Reports"));
+            File.WriteAllText(Cloud("Reports", "q1.txt"), "first quarter");
+
+            var local = MapTeam();
+
+            WaitFor(() => File.Exists(Path.Combine(local, "plan.txt")) && File.Exists(Path.Combine(local, "Reports", "q1.txt")), "the download");
+            Assert.Equal("first quarter", File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")));
+        }
+
+        [Fact]
         public void AFileIsLockedOnTheServiceForThisComputerAndReleased()
         {
             var local = MapTeam();
