@@ -583,7 +583,10 @@ def emit_service(name, methods, default_throws):
             w('if (__result.Exception != null) {')
             w('  throw __result.Exception;')
             w('}')
-        if ret != 'void':
+        if known.get(ret) == 'struct' or ret.startswith('list<'):
+            # The service passes a null struct or list through: no field comes back.
+            w('return null;')
+        elif ret != 'void':
             w('throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "%s failed: unknown result");' % m)
         w.end()
     w.end()

@@ -303,7 +303,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_Quit failed: unknown result");
+        return null;
       }
 
       public void S_Pause(PauseReason reason)
@@ -406,7 +406,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetSyncPoint failed: unknown result");
+        return null;
       }
 
       public SyncPoint S_Map(SyncPointId syncPointId, string path)
@@ -444,7 +444,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_Map failed: unknown result");
+        return null;
       }
 
       public SyncPoint S_UnMap(SyncPointId syncPointId)
@@ -481,7 +481,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_UnMap failed: unknown result");
+        return null;
       }
 
       public void S_Delete(SyncPointId syncPointId, bool alsoDeleteLocalFolder)
@@ -553,7 +553,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_Rename failed: unknown result");
+        return null;
       }
 
       public SyncPoint S_Add(string path)
@@ -590,7 +590,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_Add failed: unknown result");
+        return null;
       }
 
       public void S_DisplayAdd(string path)
@@ -659,7 +659,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetSyncPoints failed: unknown result");
+        return null;
       }
 
       public void S_RefreshSyncPoints()
@@ -760,7 +760,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetStorageEndpoints failed: unknown result");
+        return null;
       }
 
       public List<RegionalOrchestrationLayer> S_GetRegionalOrchestrationLayers()
@@ -796,7 +796,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetRegionalOrchestrationLayers failed: unknown result");
+        return null;
       }
 
       public RegionalOrchestrationLayer S_GetHomeRegionalOrchestrationLayer()
@@ -832,7 +832,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetHomeRegionalOrchestrationLayer failed: unknown result");
+        return null;
       }
 
       public string S_GetMyDordalorUrl()
@@ -1046,7 +1046,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetFolderProtectionStatusForSharing failed: unknown result");
+        return null;
       }
 
       public List<PolicyProtectionStatus> S_GetSyncPointProtectionStatusForSharing(SyncPointId syncPointId)
@@ -1083,7 +1083,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetSyncPointProtectionStatusForSharing failed: unknown result");
+        return null;
       }
 
       public void S_DisplayShareFileUrl(string path)
@@ -1424,7 +1424,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetExclusions failed: unknown result");
+        return null;
       }
 
       public bool S_IsExcluded(string path, bool isDirectory)
@@ -1500,7 +1500,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetStatus failed: unknown result");
+        return null;
       }
 
       public TransferInformation S_GetTransferInformation()
@@ -1536,7 +1536,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetTransferInformation failed: unknown result");
+        return null;
       }
 
       public List<PathAndSize> S_GetUploadQueue()
@@ -1572,7 +1572,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetUploadQueue failed: unknown result");
+        return null;
       }
 
       public List<PathAndSize> S_GetDownloadQueue()
@@ -1608,7 +1608,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetDownloadQueue failed: unknown result");
+        return null;
       }
 
       public Quota S_GetQuota()
@@ -1644,7 +1644,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetQuota failed: unknown result");
+        return null;
       }
 
       public void S_UnlinkAccount(bool skipUnlinkMachineWhenNetworkOff)
@@ -1746,7 +1746,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetCompanyPolicy failed: unknown result");
+        return null;
       }
 
       public string S_GetBrowseSyncPointUrl(BrowseSyncpointDetails browseSyncpointDetails)
@@ -2105,7 +2105,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetCompanyUsersEmail failed: unknown result");
+        return null;
       }
 
       public List<Group> S_GetCompanyGroups()
@@ -2141,7 +2141,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetCompanyGroups failed: unknown result");
+        return null;
       }
 
       public List<Group> S_GetCompanyGroupSuggestions(string keyword, int count)
@@ -2179,7 +2179,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetCompanyGroupSuggestions failed: unknown result");
+        return null;
       }
 
       public CanMapAtPathResult S_CanMap(SyncPointId syncPointId, string path)
@@ -2217,7 +2217,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_CanMap failed: unknown result");
+        return null;
       }
 
       public CanMapAtPathResult S_CanAdd(string path)
@@ -2254,7 +2254,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_CanAdd failed: unknown result");
+        return null;
       }
 
       public CanShareSyncPathResult S_CanShare(string path, bool isDirectory)
@@ -2292,7 +2292,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_CanShare failed: unknown result");
+        return null;
       }
 
       public CanShareSyncPathResult S_CanShareById(SyncPointId id)
@@ -2329,7 +2329,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_CanShareById failed: unknown result");
+        return null;
       }
 
       public Quota S_GetDefaultStorageEndpointQuota()
@@ -2365,7 +2365,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetDefaultStorageEndpointQuota failed: unknown result");
+        return null;
       }
 
       public List<Quota> S_GetOwnedStorageEndpointsQuota()
@@ -2401,7 +2401,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetOwnedStorageEndpointsQuota failed: unknown result");
+        return null;
       }
 
       public List<Quota> S_GetSharedStorageEndpointsQuota()
@@ -2437,7 +2437,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetSharedStorageEndpointsQuota failed: unknown result");
+        return null;
       }
 
       public void S_DisplayExcludedByAdminPolicy()
@@ -2638,7 +2638,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetSyncPointFromMappedPath failed: unknown result");
+        return null;
       }
 
       public void S_DisplayHelpUrl()
@@ -2743,7 +2743,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetCompanyUsers failed: unknown result");
+        return null;
       }
 
       public List<UserSuggestion> S_GetCompanyUserSuggestions(string keyword, int count)
@@ -2781,7 +2781,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetCompanyUserSuggestions failed: unknown result");
+        return null;
       }
 
       public NullableSyncPoint S_GetSyncPointForPath(string path)
@@ -2818,7 +2818,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetSyncPointForPath failed: unknown result");
+        return null;
       }
 
       public NullableSyncPoint S_GetSyncPointByShortcutPath(string path)
@@ -2855,7 +2855,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetSyncPointByShortcutPath failed: unknown result");
+        return null;
       }
 
       public CanUnmap S_CanUnmapSyncPoint(SyncPointId syncPointId)
@@ -2961,7 +2961,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetDescendentsForSyncPoint failed: unknown result");
+        return null;
       }
 
       public List<SyncPoint> S_GetExplicitlyMappedDescendentsForSyncPoint(SyncPointId parentSyncPointId)
@@ -2998,7 +2998,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetExplicitlyMappedDescendentsForSyncPoint failed: unknown result");
+        return null;
       }
 
       public InUseState S_GetInUseState(string path)
@@ -3071,7 +3071,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetDordalorDrivePath failed: unknown result");
+        return null;
       }
 
       public DriveState S_GetDordalorDriveState()
@@ -3490,7 +3490,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetLocalStorageSpaceInfo failed: unknown result");
+        return null;
       }
 
       public void S_ClearFavorites()
@@ -3660,7 +3660,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetProtectionStatus failed: unknown result");
+        return null;
       }
 
       public CanAcceptFolderShareStatus S_CanAcceptFolderShare(string path, string recipientEmail)
@@ -4302,7 +4302,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_TryGetSyncPointParticipants failed: unknown result");
+        return null;
       }
 
       public BandwidthProfile S_GetBandwidthProfile()
@@ -4338,7 +4338,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetBandwidthProfile failed: unknown result");
+        return null;
       }
 
       public SyncPoint S_UpdateSyncPointResharingSettings(SyncPointId syncPointId, SyncPointResharingPermission permission, bool notifyOnReshare)
@@ -4377,7 +4377,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_UpdateSyncPointResharingSettings failed: unknown result");
+        return null;
       }
 
       public string S_GetOpenFileInOfficeOnlineUrl(string path, WopiOpenFileAction action, WopiFileLockCase fileLockCase)
@@ -4701,7 +4701,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_ShareFolder failed: unknown result");
+        return null;
       }
 
       public SyncPoint S_ShareSyncPoint(SyncPointId syncPointId, List<Participant> participants)
@@ -4739,7 +4739,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_ShareSyncPoint failed: unknown result");
+        return null;
       }
 
       public NullableSyncPoint S_GetImmediateSyncPointForPath(string path)
@@ -4776,7 +4776,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetImmediateSyncPointForPath failed: unknown result");
+        return null;
       }
 
       public CanChangeFileLock S_CanLockFile(string path)
@@ -5027,7 +5027,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_LockFile failed: unknown result");
+        return null;
       }
 
       public FileLock S_GetFileLock(string path)
@@ -5064,7 +5064,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetFileLock failed: unknown result");
+        return null;
       }
 
       public FileLock S_UpdateFileLock(string path, long lockDuration, FileLockTriggeringAction triggeringAction)
@@ -5103,7 +5103,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_UpdateFileLock failed: unknown result");
+        return null;
       }
 
       public void S_UnlockFile(string path, FileLockTriggeringAction triggeringAction)
@@ -5174,7 +5174,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_TryGetCachedFileLock failed: unknown result");
+        return null;
       }
 
       public FileLockOrigin S_GetFileLockOrigin(FileLock fileLock)
@@ -5315,7 +5315,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_FindLocalFileInUse failed: unknown result");
+        return null;
       }
 
       public List<FileInUse> S_GetFileInUseInformation(string path)
@@ -5352,7 +5352,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetFileInUseInformation failed: unknown result");
+        return null;
       }
 
       public TryGetUserResult S_TryGetUserById(int regionalOrchestrationLayerId, byte[] userId)
@@ -5390,7 +5390,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_TryGetUserById failed: unknown result");
+        return null;
       }
 
       public List<User> S_GetUsersById(List<byte[]> userIds, string path)
@@ -5428,7 +5428,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetUsersById failed: unknown result");
+        return null;
       }
 
       public List<AvatarResult> S_GetAvatars(List<string> emails, int size)
@@ -5466,7 +5466,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetAvatars failed: unknown result");
+        return null;
       }
 
       public bool S_IsFileInCache(string path)
@@ -5540,7 +5540,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetFileInUseToSwitchVersion failed: unknown result");
+        return null;
       }
 
       public bool S_FileHasRemoteEdits(string path, NullableI64 fileinUseVersionId)
@@ -5648,7 +5648,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_TryGetSyncPointByShortcutOrFolderPath failed: unknown result");
+        return null;
       }
 
       public void S_MigrateFolderToSyncDrive(string path)
@@ -5718,7 +5718,7 @@ namespace Dordalor.Client.Service.Thrift.Generated
         if (__result.Exception != null) {
           throw __result.Exception;
         }
-        throw new global::Thrift.TApplicationException(global::Thrift.TApplicationException.ExceptionType.MissingResult, "S_GetSyncPointsWithOpenedFiles failed: unknown result");
+        return null;
       }
 
       public bool S_HasDirectoryExcludedFiles(string path)

@@ -94,6 +94,18 @@ namespace Dordalor.Tests.Thrift
         }
 
         [Fact]
+        public void NoFileInUseComesBackAsNull()
+        {
+            using (var client = this.Connect())
+            {
+                Assert.Null(client.FindLocalFileInUse("/data/report.docx"));
+            }
+
+            Assert.True(this.Double.Calls.TryDequeue(out var call));
+            Assert.Equal("FindLocalFileInUse", call.MethodName);
+        }
+
+        [Fact]
         public void AnEventComesBackThroughTheEventsPort()
         {
             var clientEvents = new Events();
