@@ -39,7 +39,7 @@ namespace Dordalor.Client.MoveRename
 
         /// <summary>
         /// A cloud-only or excluded file has nothing local to re-add, so its record is deleted. Any
-        /// other file is reset to Added_NeedsHash, with its cloud-move state
+        /// other file is reset to Added_NeedsHash, with all cloud-move, lock and local-move state
         /// cleared, so it is rehashed and treated as new.
         /// </summary>
         public bool TryRestoreUnableToMoveFile(ISyncDataCacheModifier syncDataCacheModifier, SyncPoint syncPoint, TrackedFile file)
@@ -56,6 +56,12 @@ namespace Dordalor.Client.MoveRename
                  cantChangeReason: null,
                  cloudMovedParentId: null,
                  cloudMovedName: null,
+                 lockStartDateUtc: null,
+                 lockExpiresAtUtc: null,
+                 lockOwnerUserId: null,
+                 lockOwnerDeviceId: null,
+                 lockOwnerAppId: null,
+                 lockOwnerAppName: null,
                  favorite: default));
 
             // Listeners are notified only once the update is committed, so they never see a record

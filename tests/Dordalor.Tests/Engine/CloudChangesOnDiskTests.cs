@@ -170,6 +170,9 @@ namespace Dordalor.Tests.Engine
             SeedFolder("docs", 130);
             SeedFile("docs/k2.txt", 502);
             SeedFile("kept.txt", 501);
+            // Locked elsewhere, which does not hold the move back.
+            var elsewhere = new Dordalor.Client.Cache.FileLock(DateTime.UtcNow, DateTime.UtcNow.AddHours(1), Guid.NewGuid(), Guid.NewGuid());
+            Modify(m => m.UpdateRecord(TrackedFile("kept.txt").SetLock(elsewhere)));
 
             Process(FileMoved(501, @"\docs\", "k2.txt"));
 
@@ -178,6 +181,7 @@ namespace Dordalor.Tests.Engine
             Assert.Equal(502L, TrackedFile("docs/k2.txt").CloudFileId);
             Assert.False(TrackedFile("kept.txt").IsMovedInCloud);
             Assert.Equal(SyncState.Added_NeedsHash, TrackedFile("kept.txt").SyncState);
+            Assert.Null(TrackedFile("kept.txt").Lock);
         }
 
         [Fact]
