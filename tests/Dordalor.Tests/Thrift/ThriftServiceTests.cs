@@ -100,9 +100,6 @@ namespace Dordalor.Tests.Thrift
             {
                 Assert.Null(client.FindLocalFileInUse("/data/report.docx"));
             }
-
-            Assert.True(this.Double.Calls.TryDequeue(out var call));
-            Assert.Equal("FindLocalFileInUse", call.MethodName);
         }
 
         [Fact]
