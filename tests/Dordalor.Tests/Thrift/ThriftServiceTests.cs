@@ -79,6 +79,15 @@ namespace Dordalor.Tests.Thrift
         }
 
         [Fact]
+        public void NoFileInUseComesBackAsNull()
+        {
+            using (var client = this.Connect())
+            {
+                Assert.Null(client.FindLocalFileInUse("/data/report.docx"));
+            }
+        }
+
+        [Fact]
         public void AnEventComesBackThroughTheEventsPort()
         {
             var clientEvents = new Events();
