@@ -42,6 +42,25 @@ namespace Dordalor.CloudService
         public long Id;
         public string Name;
         public long RootFolderId;
+        /// <summary>The sync point a shared folder lies in; 0 for a top folder.</summary>
+        public long ParentId;
+        /// <summary>The users it is shared with (its owner aside).</summary>
+        public List<ParticipantRecord> Participants = new List<ParticipantRecord>();
+        /// <summary>Its tags, as the extended metadata service keeps them.</summary>
+        public List<string> Tags = new List<string>();
+    }
+
+    public class ParticipantRecord
+    {
+        public string Email;
+        public string Permission;
+    }
+
+    /// <summary>A computer asked to wipe a sync point's data, or all of its own when SyncPointId is 0.</summary>
+    public class WipeRecord
+    {
+        public Guid MachineId;
+        public long SyncPointId;
     }
 
     public class EventRecord
@@ -72,6 +91,7 @@ namespace Dordalor.CloudService
         public List<Item> Items = new List<Item>();
         public List<EventRecord> Events = new List<EventRecord>();
         public List<MachineRecord> Machines = new List<MachineRecord>();
+        public List<WipeRecord> Wipes = new List<WipeRecord>();
     }
 
     /// <summary>
@@ -80,7 +100,7 @@ namespace Dordalor.CloudService
     public class Store
     {
         /// <summary>The event log keeps this many events; a feed asked from before them is outdated.</summary>
-        public const int EventsKept = 10000;
+        public int EventsKept = 10000;
         private static readonly XmlSerializer serializer = new XmlSerializer(typeof(State));
 
         public readonly string Root;
@@ -132,11 +152,29 @@ namespace Dordalor.CloudService
 
         public IEnumerable<Item> Children(Item folder) => State.Items.Where(i => i.Active && i.ParentPath == folder.Path);
 
-        /// <summary>A file's virtual path names its folder; a folder's names the folder itself, "\\" the sync point's root.</summary>
+        /// <summary>The path of the sync point's root folder: a top folder, or a folder shared inside another sync point.</summary>
+        public string RootPath(SyncPointRecord syncPoint) => State.Items.First(i => i.Id == syncPoint.RootFolderId).Path;
+
+        /// <summary>
+        /// A file's virtual path names its folder; a folder's names the folder itself, "\\" the root
+        /// of the sync point it lies in (the innermost one).
+        /// </summary>
         public string VirtualPath(string path)
         {
-            var slash = path.IndexOf('/');
-            return slash < 0 ? "\\" : path.Substring(slash).Replace('/', '\\');
+            var root = State.SyncPoints.Select(RootPath).Where(r => path == r || path.StartsWith(r + "/")).OrderBy(r => r.Length).LastOrDefault() ?? path;
+            return path == root ? "\\" : path.Substring(root.Length).Replace('/', '\\');
+        }
+
+        /// <summary>A folder inside a sync point becomes a sync point of its own: it and what it holds move to it.</summary>
+        public SyncPointRecord AddSharedFolder(SyncPointRecord parent, Item folder, string name)
+        {
+            var syncPoint = new SyncPointRecord { Id = State.NextId++, Name = name, RootFolderId = folder.Id, ParentId = parent.Id };
+            foreach (var item in State.Items.Where(i => i.Active && (i == folder || i.Path.StartsWith(folder.Path + "/"))))
+                item.SyncPointId = syncPoint.Id;
+            State.SyncPoints.Add(syncPoint);
+            SyncPointsVersion++;
+            Save();
+            return syncPoint;
         }
 
         public long NewestEventId(long syncPointId)
@@ -248,7 +286,7 @@ namespace Dordalor.CloudService
         {
             var changed = false;
             var tops = Directory.GetDirectories(Root).Select(System.IO.Path.GetFileName).ToList();
-            foreach (var gone in State.SyncPoints.Where(s => !tops.Contains(s.Name)).ToList())
+            foreach (var gone in State.SyncPoints.Where(s => s.ParentId == 0 ? !tops.Contains(s.Name) : !Directory.Exists(Disk(RootPath(s)))).ToList())
             {
                 State.SyncPoints.Remove(gone);
                 foreach (var item in State.Items.Where(i => i.SyncPointId == gone.Id))
@@ -256,7 +294,7 @@ namespace Dordalor.CloudService
                 SyncPointsVersion++;
                 changed = true;
             }
-            foreach (var name in tops.Where(t => State.SyncPoints.All(s => s.Name != t)))
+            foreach (var name in tops.Where(t => State.SyncPoints.All(s => s.ParentId != 0 || s.Name != t)))
             {
                 var syncPoint = new SyncPointRecord { Id = State.NextId++, Name = name };
                 var root = new Item { Id = State.NextId++, SyncPointId = syncPoint.Id, Path = name, IsFolder = true, Added = DateTime.UtcNow };
@@ -275,11 +313,15 @@ namespace Dordalor.CloudService
         private bool Rescan(SyncPointRecord syncPoint)
         {
             var onDisk = new Dictionary<string, bool>();
-            var rootDisk = Disk(syncPoint.Name);
+            var root = RootPath(syncPoint);
+            var rootDisk = Disk(root);
+            // What the folders shared inside it hold is theirs.
+            var shared = State.SyncPoints.Where(s => s.ParentId == syncPoint.Id).Select(RootPath).ToList();
             foreach (var entry in new DirectoryInfo(rootDisk).EnumerateFileSystemInfos("*", SearchOption.AllDirectories))
             {
-                var path = syncPoint.Name + entry.FullName.Substring(rootDisk.Length).Replace(System.IO.Path.DirectorySeparatorChar, '/');
-                onDisk[path] = entry is DirectoryInfo;
+                var path = root + entry.FullName.Substring(rootDisk.Length).Replace(System.IO.Path.DirectorySeparatorChar, '/');
+                if (!shared.Any(f => path == f || path.StartsWith(f + "/")))
+                    onDisk[path] = entry is DirectoryInfo;
             }
             var known = State.Items.Where(i => i.Active && i.SyncPointId == syncPoint.Id && i.Id != syncPoint.RootFolderId).ToList();
             var vanished = known.Where(i => !onDisk.TryGetValue(i.Path, out var isFolder) || isFolder != i.IsFolder).OrderBy(i => i.Path.Length).ToList();
