@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Dordalor.Client;
 using Dordalor.Client.OS;
@@ -103,6 +105,44 @@ namespace Dordalor.Tests.Engine
                 Assert.True(connectionTold.Wait(TimeSpan.FromSeconds(10)));
                 // No service runs at this machine's address: the session stays offline and retries.
                 Assert.False(serviceLocator.Sync.Session.Connected);
+            }
+            finally
+            {
+                serviceLocator.StopLogger();
+            }
+        }
+
+        [Fact]
+        public void ASyncPointMappedOffTheFixedDrivesIsToldToTheWindowOnceTheSyncPointsAreReady()
+        {
+            // A computer set up before, whose sync point is mapped at a folder the drive check
+            // takes for a network share (a path starting with '/').
+            var team = Path.Combine(this.dataFolder, "Team");
+            var paths = new Paths();
+            Directory.CreateDirectory(paths.UserStoragePath);
+            using (var stream = File.Create(paths.SyncPointsPath))
+            {
+                var stored = new Dordalor.Client.Sync.SyncPoint(new Dordalor.Client.Rest.SyncPoint { Id = 12, Name = "Team", Type = Dordalor.Client.Rest.SyncPointType.Custom, RootFolderId = 120 })
+                    .SetState(Dordalor.Client.Sync.SyncPointState.MappedLocally, new Dordalor.Client.Cache.SyncPath(team));
+                new Dordalor.Client.Serializers.XmlSerializer<Dordalor.Client.Sync.Serialized.SyncPoint[]>().Serialize(stream, new[] { stored.ToSerialized() });
+            }
+            var serviceLocator = new ServiceLocator();
+            serviceLocator.Settings.UserSettings = new UserXmlSettings();
+            new Module().Load(serviceLocator);
+            serviceLocator.Settings.RegistrySettings.MachineId = Guid.NewGuid();
+            serviceLocator.Settings.RegistrySettings.MachineToken = "t".ConvertStringToSecureString();
+            var startupSequence = new Dordalor.Client.App.StartupSequence(serviceLocator);
+            var told = new BlockingCollection<IEnumerable<Dordalor.Client.Sync.SyncPoint>>();
+            startupSequence.Events.SyncPointsOnExternalDrive.SubscribeOnProducerThreads(told.Add);
+
+            try
+            {
+                startupSequence.StartInternalService();
+                // As 003's App does once its windows listen.
+                startupSequence.Events.FinishSubscribe();
+
+                Assert.True(told.TryTake(out var onExternalDrives, TimeSpan.FromSeconds(10)));
+                Assert.Equal(team, onExternalDrives.Single().Path);
             }
             finally
             {
