@@ -1,21 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
-using Dordalor.Client;
 using Dordalor.Client.Cache;
 using Dordalor.Client.CloudEvents;
-using Dordalor.Client.IO;
 using Dordalor.Client.Rest;
-using Dordalor.Client.Serializers;
 using Dordalor.Client.Sync;
-using Dordalor.Client.Threading;
-using Dordalor.Tests.Rest;
 using Retlang.Channels;
-using Retlang.Fibers;
 using Xunit;
-using Serialized = Dordalor.Client.Sync.Serialized;
 using SyncDataCache = Dordalor.Client.Cache.SyncDataCache;
 using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 
@@ -23,9 +14,8 @@ namespace Dordalor.Tests.Engine
 {
     /// <summary>
     /// The service's news feed events taken into the engine's own cache and data store (SQLite in
-    /// memory) for a locally mapped sync point, by the cloud event processor, and once through the
-    /// tracker over the session answered on this machine's loopback. The test thread stands for
-    /// the IO thread.
+    /// memory) for a locally mapped sync point, by the cloud event processor. The test thread
+    /// stands for the IO thread.
     /// </summary>
     [Collection("Registry")]
     public class CloudEventTests : EngineRig
@@ -102,154 +92,6 @@ namespace Dordalor.Tests.Engine
                 this.processor.ProcessEvents(m, this.syncPoint, events, new Dictionary<SyncPath, TrackedFile>(), new Dictionary<SyncPath, TrackedFolder>()));
         }
 
-        /// <summary>
-        /// Runs the tracker runs times over the session, the service's calls answered on this
-        /// machine's loopback by answer (the machine's sign-in aside); returns the news feed
-        /// queries it made.
-        /// </summary>
-        private List<string> Track(Func<System.Net.HttpListenerRequest, LoopbackService.Reply> answer, int runs = 1)
-        {
-            var feedQueries = new List<string>();
-            var previousMachineToken = this.serviceLocator.Settings.RegistrySettings.MachineToken;
-            this.serviceLocator.Settings.RegistrySettings.MachineToken = "machine-secret".ConvertStringToSecureString();
-            using (var service = new LoopbackService(request =>
-            {
-                if (request.Url.AbsolutePath.StartsWith("/tokens/machine/"))
-                {
-                    return new LoopbackService.Reply { Body = LoopbackService.Xml(new[] { new Dordalor.Client.Rest.Token { Id = "t1", Duration = 60 } }, "ArrayOfToken") };
-                }
-                if (request.Url.AbsolutePath.EndsWith("/newsfeed"))
-                {
-                    feedQueries.Add(request.Url.Query);
-                }
-                return answer(request) ?? new LoopbackService.Reply { Body = LoopbackService.Xml(new Dordalor.Client.Rest.Policy()) };
-            }))
-            {
-                try
-                {
-                    var sl = this.serviceLocator;
-                    sl.Application = new Dordalor.Client.Application();
-                    ((Dordalor.Client.Application)sl.Application).Initialize(sl);
-                    var serverUrls = new ServerUrls();
-                    serverUrls.InitializeUrls(sl);
-                    sl.ServerUrls = serverUrls;
-                    Directory.CreateDirectory(Path.GetDirectoryName(sl.Paths.RegionalOrchestrationLayersPath));
-                    using (var stream = System.IO.File.Create(sl.Paths.RegionalOrchestrationLayersPath))
-                    {
-                        new XmlSerializer<Serialized.RegionalOrchestrationLayer[]>().Serialize(stream, new[]
-                        {
-                            new Serialized.RegionalOrchestrationLayer { Id = HomeLayer, Name = "home", ServiceBaseUrl = service.BaseUrl, IsHome = true },
-                        });
-                    }
-                    var client = new Dordalor.Client.WebServicesClient(new Dordalor.Client.Sync.WebServicesClient());
-                    sl.Sync.WebServicesClient = client;
-                    sl.Sync.RegionalOrchestrationLayerSet = new RegionalOrchestrationLayerSet();
-                    var session = new Session();
-                    sl.Sync.Session = session;
-                    client.Initialize(sl);
-                    ((RegionalOrchestrationLayerSet)sl.Sync.RegionalOrchestrationLayerSet).Initialize(sl);
-                    session.Initialize(sl);
-                    sl.Sync.RegionalOrchestrationLayerSet.StartState();
-                    session.ReLogin();
-                    var tracker = new CloudEventTracker();
-                    tracker.Initialize(sl);
-                    for (var i = 0; i < runs; i++)
-                    {
-                        this.announced.Clear();
-                        tracker.GetEventsForSyncPoint(this.syncPoint, new Dictionary<SyncPath, TrackedFile>(), new Dictionary<SyncPath, TrackedFolder>());
-                    }
-                }
-                finally
-                {
-                    this.serviceLocator.Settings.RegistrySettings.MachineToken = previousMachineToken;
-                }
-            }
-            return feedQueries;
-        }
-
-        private static LoopbackService.Reply Events(params Event[] events)
-        {
-            return new LoopbackService.Reply { Body = LoopbackService.Xml(events, "ArrayOfEvent") };
-        }
-
-        private long NewestEventId()
-        {
-            long newestEventId;
-            Assert.True(this.serviceLocator.Cache.SyncDataCache.TryGetNewestEventId(this.syncPoint.Id, out newestEventId));
-            return newestEventId;
-        }
-
-        [Fact]
-        public void The_news_feed_brings_new_changed_and_deleted_cloud_items_their_hashes_and_its_newest_event_id_into_the_cache()
-        {
-            SeedFile("kept.txt", SyncState.Synchronized, 501);
-            SeedFile("gone.txt", SyncState.VisibleInSyncDrive, 502);
-            var hash = new string('A', 64);
-            var events = new[]
-            {
-                FolderEvent(EventType.DirCreated, 130, @"\docs\"),
-                FileEvent(EventType.FileCreated, 503, @"\docs\", "a.txt"),
-                FileEvent(EventType.FileUpdated, 501, @"\", "kept.txt", 2),
-                FileEvent(EventType.FileDeleted, 502, @"\", "gone.txt"),
-            };
-            for (var i = 0; i < events.Length; i++)
-            {
-                events[i].Id = i + 1;
-            }
-
-            // As the service does, the feed's files carry their hash only when it is asked for.
-            Track(request =>
-            {
-                if (request.Url.AbsolutePath != "/syncpoints/12/newsfeed" || request.QueryString["since"] != "0")
-                {
-                    return null;
-                }
-                events[1].File.Hash = request.QueryString["include"].Contains("hash") ? hash : null;
-                return Events(events);
-            });
-
-            Assert.Equal(SyncDirState.AddedInCloud, TrackedFolder("docs").SyncDirState);
-            Assert.Equal(130L, TrackedFolder("docs").CloudFolderId);
-            Assert.Equal(SyncState.AddedInCloud, TrackedFile("docs/a.txt").SyncState);
-            Assert.True(TrackedFile("docs/a.txt").ShouldDownload);
-            // The downloader checks what it fetched against this hash.
-            Assert.Equal(hash, TrackedFile("docs/a.txt").CloudHash.ToString());
-            // The cloud's new version of a synchronized file is fetched over it.
-            Assert.Equal(2L, TrackedFile("kept.txt").CloudVersionId);
-            Assert.True(TrackedFile("kept.txt").ShouldDownload);
-            // Only in the cloud: nothing is left of it here.
-            Assert.Null(TrackedFile("gone.txt"));
-            Assert.Equal(4L, NewestEventId());
-            Assert.Equal(new[] { "download docs,a.txt,kept.txt" }, this.announced.ToArray());
-        }
-
-        [Fact]
-        public void Events_the_service_no_longer_keeps_have_the_sync_points_metadata_recovered_and_the_feed_go_on_from_its_newest_event()
-        {
-            this.serviceLocator.MetaData.MetaDataFiber = new PoolFiber();
-            var controller = new Dordalor.Client.MetaData.MetaDataVerifierController();
-            controller.Initialize(this.serviceLocator);
-            this.serviceLocator.MetaData.MetaDataVerifierController = controller;
-            var later = FileEvent(EventType.FileCreated, 503, @"\", "later.txt");
-            later.Id = 41;
-
-            var feedQueries = Track(request =>
-            {
-                if (request.Url.AbsolutePath == "/syncpoints/12/newsfeed")
-                {
-                    return request.QueryString["since"] == "40" ? Events(later) : new LoopbackService.Reply { Status = 416 };
-                }
-                return request.Url.AbsolutePath == "/syncpoints/12"
-                    ? new LoopbackService.Reply { Body = LoopbackService.Xml(new Dordalor.Client.Rest.SyncPoint { Id = 12, Name = "Team", NewestEventId = 40 }) }
-                    : null;
-            }, 2);
-
-            Assert.Equal(new[] { "since=0", "since=40" }, feedQueries.Select(q => q.Substring(q.IndexOf("since="))).ToArray());
-            Assert.Equal(Dordalor.Client.Cache.MetaDataRecoveryReason.CatchUpMetadata, TrackedFolder("").MetaDataRecoveryReason);
-            Assert.Equal(SyncState.AddedInCloud, TrackedFile("later.txt").SyncState);
-            Assert.Equal(41L, NewestEventId());
-        }
-
         [Fact]
         public void A_lock_taken_in_the_cloud_is_set_on_the_file_and_cleared_when_it_is_removed()
         {
@@ -265,7 +107,7 @@ namespace Dordalor.Tests.Engine
             this.serviceLocator.Sync.FileLocked.SubscribeOnProducerThreads(f => this.announced.Add("locked " + f.Lock.OwnerUserId));
             this.serviceLocator.Sync.FileUnlocked.SubscribeOnProducerThreads(m => this.announced.Add("unlocked " + m.RemovedFileLock.OwnerUserId));
 
-            Track(request => request.Url.AbsolutePath == "/syncpoints/12/newsfeed" ? Events(locked) : null);
+            Process(locked);
 
             Assert.Equal(owner, TrackedFile("kept.txt").Lock.OwnerUserId);
             Assert.Equal(locked.File.Lock.ExpiresAtUtc, TrackedFile("kept.txt").Lock.ExpiresAtUtc);

@@ -12,9 +12,9 @@ using Xunit;
 namespace Dordalor.Tests.Engine
 {
     /// <summary>
-    /// A sync point's tags from the extended metadata service, the Office controller and the
-    /// drive's opens, on the engine started as the program starts it against the cloud service's
-    /// stand-in.
+    /// A sync point's tags from the extended metadata service, changes past the events the
+    /// service keeps, the Office controller and the drive's opens, on the engine started as the
+    /// program starts it against the cloud service's stand-in.
     /// </summary>
     public partial class CloudServiceJobTests
     {
@@ -30,6 +30,25 @@ namespace Dordalor.Tests.Engine
             WaitFor(() => !told.IsEmpty, "the tags");
             Assert.Equal(new[] { "Finance" }, told.Single().Tags.Select(t => t.Name));
             Assert.Equal(new[] { "Finance" }, serviceLocator.Sync.SyncPointSet.Single(sp => sp.Name == "Team").Tags.Select(t => t.Name));
+        }
+
+        [Fact]
+        public void ChangesPastTheEventsTheServiceKeepsArriveThroughARecoveryAndTheFeedGoesOnFromItsNewestEvent()
+        {
+            var local = MapTeam();
+            service.Store.EventsKept = 5;
+            var team = serviceLocator.Sync.SyncPointSet.Single(sp => sp.Name == "Team");
+
+            // A folder of ten files put in at once: the service keeps only the last five of its events.
+            Directory.CreateDirectory(Path.Combine(root, "Batch"));
+            for (var i = 0; i < 10; i++)
+            {
+                File.WriteAllText(Path.Combine(root, "Batch", i + ".txt"), "file " + i);
+            }
+            Directory.Move(Path.Combine(root, "Batch"), Cloud("Batch"));
+
+            WaitFor(() => Enumerable.Range(0, 10).All(i => File.Exists(Path.Combine(local, "Batch", i + ".txt"))), "the recovered files");
+            WaitFor(() => serviceLocator.Cache.SyncDataCache.TryGetNewestEventId(team.Id, out var newest) && newest == service.Store.State.Events.Last().Id, "the newest event");
         }
 
         [Fact]

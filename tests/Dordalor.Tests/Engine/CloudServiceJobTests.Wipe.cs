@@ -28,9 +28,10 @@ namespace Dordalor.Tests.Engine
 
             service.RequestWipe(serviceLocator.Settings.RegistrySettings.MachineId, team.Id.Id);
 
-            WaitFor(() => service.Store.State.Wipes.Count == 0, "the wipe's acknowledgement");
+            // The unmapping, put to the service first, acknowledges the wipe.
+            WaitFor(() => serviceLocator.Sync.SyncPointSet.GetById(team.Id).State == SyncPointState.Unmapped, "the unmapping");
+            Assert.Empty(service.Store.State.Wipes);
             Assert.Empty(Directory.GetFileSystemEntries(local));
-            Assert.Equal(SyncPointState.Unmapped, serviceLocator.Sync.SyncPointSet.GetById(team.Id).State);
             Assert.Equal("secret", File.ReadAllText(Cloud("secret.txt")));
         }
 
@@ -43,7 +44,7 @@ namespace Dordalor.Tests.Engine
 
             // The acknowledgement ends the request and the computer's registration.
             WaitFor(() => service.Store.State.Machines.Count == 0, "the wipe's acknowledgement");
-            Assert.Equal(0, service.Store.State.Wipes.Count);
+            Assert.Empty(service.Store.State.Wipes);
             Assert.Empty(Directory.GetFileSystemEntries(local));
             Assert.Equal("secret", File.ReadAllText(Cloud("secret.txt")));
         }
