@@ -1,6 +1,7 @@
 // Stand-in for the cloud file service (a server that cannot be had): the service's data, kept on
-// a folder on disk. Each top folder is one sync point; the index of ids, versions, hashes, the
-// machines and the event log (the news feed) are kept beside the folder, in "<folder>.cloudservice".
+// a folder on disk. Each top folder is one sync point (and so is a folder shared inside one); the
+// index of ids, versions, hashes, the sync points' participants and tags, the machines, the wipe
+// requests and the event log (the news feed) are kept beside the folder, in "<folder>.cloudservice".
 // A change made in the folder on disk by hand is found by Rescan and enters the event log as a
 // change the service made would.
 using System;
