@@ -40,7 +40,7 @@ namespace Dordalor.Client
                 return false;
             }
 
-            if (!syncPoint.Mapped)
+            if (!syncPoint.State.IsMappedOrImplicitlyMapped())
             {
                 log.WarnFormat("Sync point {0} of {1} is not mapped.", syncPoint.Name, fileSyncPath);
                 return false;

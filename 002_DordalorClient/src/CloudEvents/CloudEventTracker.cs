@@ -13,10 +13,10 @@ using SyncPoint = Dordalor.Client.Sync.SyncPoint;
 namespace Dordalor.Client.CloudEvents
 {
     /// <summary>
-    /// Follows the service's news feed of each mapped sync point: when new cloud events are
-    /// reported, the events after the newest one the cache has seen are read page by page, each
-    /// page handed to the cloud event processor inside one cache modification that also records
-    /// its newest event id. Processing is announced on the events' started and ended channels.
+    /// Follows the service's news feed of each mapped sync point, and of each mapped implicitly
+    /// inside one: when new cloud events are reported, the events after the newest one the cache
+    /// has seen are read page by page, each page handed to the cloud event processor inside one
+    /// cache modification that also records its newest event id. Processing is announced on the events' started and ended channels.
     /// When the service no longer keeps the events after that id, the sync point's metadata is
     /// recovered and the newest event id is taken from the sync point as the service gives it.
     /// </summary>
@@ -36,7 +36,7 @@ namespace Dordalor.Client.CloudEvents
             this.fiber = serviceLocator.Threading.CreateNewFiber(this);
             serviceLocator.CloudEvents.NewCloudEventsAvailable.Subscribe(this.fiber, syncPointId =>
             {
-                if (serviceLocator.Sync.SyncPointSet.TryGetById(syncPointId, out var syncPoint) && syncPoint.State.IsMapped())
+                if (serviceLocator.Sync.SyncPointSet.TryGetById(syncPointId, out var syncPoint) && syncPoint.State.IsMappedOrImplicitlyMapped())
                 {
                     this.GetEventsForSyncPoint(syncPoint, new Dictionary<SyncPath, TrackedFile>(), new Dictionary<SyncPath, TrackedFolder>());
                 }

@@ -217,7 +217,7 @@ namespace Dordalor.Client.Download
 
             // The sync point owning the path must be the one recorded on the file. A mismatch
             // returns NotInitiated rather than a hard failure.
-            var immediateSyncPointForPath = serviceLocator.Sync.SyncPointSet.GetSyncPointForPath(trackedFile.SyncPath);
+            var immediateSyncPointForPath = serviceLocator.Sync.SyncPointSet.GetImmediateSyncPointForPath(trackedFile.SyncPath);
             if (immediateSyncPointForPath == null)
             {
                 serviceLocator.Download.ErrorLog.Warn(string.Format("The {0} file was not downloaded because it was located outside of a synchronized domain.", trackedFile.SyncPath));

@@ -232,8 +232,23 @@ namespace Dordalor.Client.Sync
             }
             else if (cache != null && updatedSyncPoint.State.IsMappedOrImplicitlyMapped() && original.SyncPath != updatedSyncPoint.SyncPath)
             {
-                this.serviceLocator.IO.Fiber.LockAndRun(nameof(Replace), () =>
-                    cache.ModifySyncData(modifier => modifier.UpdateRootFolderSyncPath(updatedSyncPoint)));
+                var around = GetSyncPointForPath(original.SyncPath);
+                this.serviceLocator.IO.Fiber.LockAndRun(nameof(Replace), () => cache.ModifySyncData(modifier =>
+                {
+                    modifier.UpdateRootFolderSyncPath(updatedSyncPoint);
+                    // The sync point mapped around it tracks its folder too: that record moves with it.
+                    if (around != null && modifier.TryGetDirectory(around.Id, original.SyncPath, out var folder) && folder.ParentId.HasValue
+                        && modifier.TryGetById(folder.ParentId.Value, out TrackedFolder parent) && !modifier.TryGetDirectory(around.Id, updatedSyncPoint.SyncPath, out _))
+                    {
+                        modifier.MoveTrackedFolder(folder, parent, updatedSyncPoint.SyncPath.OriginalName);
+                    }
+                }));
+                // The sync points mapped implicitly inside it move with it.
+                foreach (var inside in this.syncPoints.Values.Where(sp => sp.Id != updatedSyncPoint.Id && sp.State.IsMappedImplicitly()
+                                                                            && sp.SyncPath != null && sp.SyncPath.IsContainedWithin(original.SyncPath)).ToList())
+                {
+                    Replace(inside.SetState(inside.State, updatedSyncPoint.SyncPath.AppendPath(inside.SyncPath.ToString().Substring(original.SyncPath.ToString().Length))));
+                }
             }
 
             if (!original.State.IsMapped() && updatedSyncPoint.State.IsMapped())

@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using Dordalor.Client.Cache;
+using Dordalor.Client.Sync;
 using Retlang.Channels;
 using Xunit;
 
@@ -35,6 +36,44 @@ namespace Dordalor.Tests.Engine
             WaitFor(() => File.Exists(Path.Combine(renamed, "cloud.txt")), "the download to the renamed folder");
             WaitFor(() => Volatile.Read(ref lists) > 0, "the next sync point list");
             Assert.Equal("Renamed", serviceLocator.Sync.SyncPointSet.GetById(team.Id).Name);
+        }
+
+        [Fact]
+        public void AFolderSharedInsideASyncPointMovesWithItsRenameAndSyncsAtItsOwnNewName()
+        {
+            var local = MapTeam();
+            Directory.CreateDirectory(Cloud("Sub"));
+            var team = serviceLocator.Sync.SyncPointSet.Single(sp => sp.Name == "Team");
+            WaitFor(() => Directory.Exists(Path.Combine(local, "Sub")) && serviceLocator.Cache.SyncDataCache.TryGetDirectory(team, team.SyncPath.Append("Sub"), out _), "the shared folder");
+            var sub = syncService.ShareFolder(Path.Combine(local, "Sub"), new[] { ShareWith("bob@example.com") });
+            WaitFor(() => serviceLocator.Sync.SyncPointSet.GetById(sub.Id).State == SyncPointState.ImplicitlyMappedLocally, "the shared folder's sync point");
+            serviceLocator.IO.Fiber.LockAndRun("test", () => { });
+
+            var renamed = Path.Combine(root, "TeamRenamed");
+            Directory.Move(local, renamed);
+            syncService.Rename(team.Id, "TeamRenamed");
+            SyncsBothWays(Path.Combine(renamed, "Sub"), Path.Combine(root, "cloud", "TeamRenamed", "Sub"));
+
+            // As the drive renames it: on disk and then here, under the IO fiber's lock.
+            serviceLocator.IO.Fiber.LockAndRun("test", () =>
+            {
+                Directory.Move(Path.Combine(renamed, "Sub"), Path.Combine(renamed, "SubRenamed"));
+                syncService.Rename(sub.Id, "SubRenamed");
+            });
+            SyncsBothWays(Path.Combine(renamed, "SubRenamed"), Path.Combine(root, "cloud", "TeamRenamed", "SubRenamed"));
+
+            Assert.False(Directory.Exists(Path.Combine(root, "cloud", "TeamRenamed", "Sub")));
+            Assert.Equal("bob@example.com", service.Store.SyncPoint(sub.Id.Id).Participants.Single().Email);
+        }
+
+        /// <summary>A new file here and a new file in the cloud's folder both arrive.</summary>
+        private void SyncsBothWays(string local, string cloud)
+        {
+            var name = Path.GetFileName(local);
+            File.WriteAllText(Path.Combine(local, name + "-local.txt"), "from here");
+            File.WriteAllText(Path.Combine(cloud, name + "-cloud.txt"), "from the cloud");
+            WaitFor(() => File.Exists(Path.Combine(cloud, name + "-local.txt")), "the upload to " + cloud);
+            WaitFor(() => File.Exists(Path.Combine(local, name + "-cloud.txt")), "the download to " + local);
         }
 
         [Fact]
