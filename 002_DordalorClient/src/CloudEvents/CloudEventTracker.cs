@@ -16,7 +16,8 @@ namespace Dordalor.Client.CloudEvents
     /// Follows the service's news feed of each mapped sync point, and of each mapped implicitly
     /// inside one: when new cloud events are reported, the events after the newest one the cache
     /// has seen are read page by page, each page handed to the cloud event processor inside one
-    /// cache modification that also records its newest event id. Processing is announced on the events' started and ended channels.
+    /// cache modification that also records its newest event id. Processing is announced on the
+    /// events' started and ended channels.
     /// When the service no longer keeps the events after that id, the sync point's metadata is
     /// recovered and the newest event id is taken from the sync point as the service gives it.
     /// </summary>

@@ -243,8 +243,8 @@ namespace Dordalor.Client.Sync
                         modifier.MoveTrackedFolder(folder, parent, updatedSyncPoint.SyncPath.OriginalName);
                     }
                 }));
-                // The sync points mapped implicitly inside it move with it.
-                foreach (var inside in this.syncPoints.Values.Where(sp => sp.Id != updatedSyncPoint.Id && sp.State.IsMappedImplicitly()
+                // The sync points mapped implicitly inside it move with it (each moves those inside it in turn).
+                foreach (var inside in this.syncPoints.Values.Where(sp => sp.ParentId == updatedSyncPoint.Id && sp.State.IsMappedImplicitly()
                                                                             && sp.SyncPath != null && sp.SyncPath.IsContainedWithin(original.SyncPath)).ToList())
                 {
                     Replace(inside.SetState(inside.State, updatedSyncPoint.SyncPath.AppendPath(inside.SyncPath.ToString().Substring(original.SyncPath.ToString().Length))));
