@@ -123,7 +123,7 @@ namespace Dordalor.Client.Download
 
         private void CreateFoldersOnDisk_Int(ISyncDataCacheModifier syncDataCacheModifier, TrackedFolder trackedFolder)
         {
-            var sp = serviceLocator.Sync.SyncPointSet.GetSyncPointForPath(trackedFolder.SyncPath);
+            var sp = serviceLocator.Sync.SyncPointSet.GetImmediateSyncPointForPath(trackedFolder.SyncPath);
             if (sp == null)
             {
                 serviceLocator.Download.ErrorLog.WarnFormat(g.awv.lyf(), trackedFolder, trackedFolder.SyncPointId);
@@ -143,7 +143,7 @@ namespace Dordalor.Client.Download
                 return;
             }
 
-            if (!sp.State.IsMapped())
+            if (!sp.State.IsMappedOrImplicitlyMapped())
             {
                 serviceLocator.Download.ErrorLog.WarnFormat(g.awv.lyh(), trackedFolder, sp);
                 return;

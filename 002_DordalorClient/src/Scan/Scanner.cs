@@ -370,8 +370,10 @@ namespace Dordalor.Client.Scan
 
         private void MarkRemoved(ISyncDataCacheModifier modifier, SyncPoint syncPoint, TrackedFolder trackedFolder)
         {
+            // A cloud folder that could not be made here (CantCreate) was never on disk to be deleted.
             if (trackedFolder.SyncDirState.IsDeleted()
-                || trackedFolder.SyncDirState.IsAny(SyncDirState.AddedInCloud, SyncDirState.ExcludedOnCloud, SyncDirState.ParentDeletedInTheCloud))
+                || trackedFolder.SyncDirState.IsAny(SyncDirState.AddedInCloud, SyncDirState.ExcludedOnCloud, SyncDirState.ParentDeletedInTheCloud)
+                || (trackedFolder.SyncDirState == SyncDirState.CantCreate && trackedFolder.CloudFolderId.HasValue))
             {
                 return;
             }
