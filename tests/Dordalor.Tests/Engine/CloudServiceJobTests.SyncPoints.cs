@@ -42,11 +42,8 @@ namespace Dordalor.Tests.Engine
         public void AFolderSharedInsideASyncPointMovesWithItsRenameAndSyncsAtItsOwnNewName()
         {
             var local = MapTeam();
-            Directory.CreateDirectory(Cloud("Sub"));
+            var sub = ShareSub(local);
             var team = serviceLocator.Sync.SyncPointSet.Single(sp => sp.Name == "Team");
-            WaitFor(() => Directory.Exists(Path.Combine(local, "Sub")) && serviceLocator.Cache.SyncDataCache.TryGetDirectory(team, team.SyncPath.Append("Sub"), out _), "the shared folder");
-            var sub = syncService.ShareFolder(Path.Combine(local, "Sub"), new[] { ShareWith("bob@example.com") });
-            WaitFor(() => serviceLocator.Sync.SyncPointSet.GetById(sub.Id).State == SyncPointState.ImplicitlyMappedLocally, "the shared folder's sync point");
             serviceLocator.IO.Fiber.LockAndRun("test", () => { });
 
             var renamed = Path.Combine(root, "TeamRenamed");
@@ -64,6 +61,30 @@ namespace Dordalor.Tests.Engine
 
             Assert.False(Directory.Exists(Path.Combine(root, "cloud", "TeamRenamed", "Sub")));
             Assert.Equal("bob@example.com", service.Store.SyncPoint(sub.Id.Id).Participants.Single().Email);
+        }
+
+        [Fact]
+        public void AFolderSharedInsideASyncPointHasItsSyncPointDeletedOnBothSidesAndStaysHere()
+        {
+            var local = MapTeam();
+            var sub = ShareSub(local);
+
+            syncService.Delete(sub.Id, false);
+
+            Assert.DoesNotContain(syncService.GetSyncPoints(), sp => sp.Id == sub.Id);
+            Assert.Null(service.Store.SyncPoint(sub.Id.Id));
+            Assert.True(Directory.Exists(Path.Combine(local, "Sub")));
+        }
+
+        /// <summary>Team's folder Sub, once synced, shared with another user: a sync point of its own.</summary>
+        private SyncPoint ShareSub(string local)
+        {
+            Directory.CreateDirectory(Cloud("Sub"));
+            var team = serviceLocator.Sync.SyncPointSet.Single(sp => sp.Name == "Team");
+            WaitFor(() => Directory.Exists(Path.Combine(local, "Sub")) && serviceLocator.Cache.SyncDataCache.TryGetDirectory(team, team.SyncPath.Append("Sub"), out _), "the shared folder");
+            var sub = syncService.ShareFolder(Path.Combine(local, "Sub"), new[] { ShareWith("bob@example.com") });
+            WaitFor(() => serviceLocator.Sync.SyncPointSet.GetById(sub.Id).State == SyncPointState.ImplicitlyMappedLocally, "the shared folder's sync point");
+            return sub;
         }
 
         /// <summary>A new file here and a new file in the cloud's folder both arrive.</summary>
