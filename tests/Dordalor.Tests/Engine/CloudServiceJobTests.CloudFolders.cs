@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using Dordalor.Client.Cache;
 using Dordalor.Client.Exclude;
-using Dordalor.Client.Sync;
 using Retlang.Channels;
 using Xunit;
 
@@ -38,10 +37,7 @@ namespace Dordalor.Tests.Engine
         public void ANewCloudFolderInsideASharedFolderArrivesHereWithItsFile()
         {
             var local = MapTeam();
-            Directory.CreateDirectory(Cloud("Sub"));
-            WaitFor(() => Directory.Exists(Path.Combine(local, "Sub")), "the folder to share");
-            var sub = syncService.ShareFolder(Path.Combine(local, "Sub"), new[] { ShareWith("bob@example.com") });
-            WaitFor(() => serviceLocator.Sync.SyncPointSet.GetById(sub.Id).State == SyncPointState.ImplicitlyMappedLocally, "the shared folder's sync point");
+            ShareSub(local);
 
             Directory.CreateDirectory(Cloud("Sub", "NewFolder"));
             File.WriteAllText(Cloud("Sub", "NewFolder", "down.txt"), "down");
