@@ -90,13 +90,16 @@ namespace Dordalor.Tests.Engine
             serviceLocator.Sync.FileSubmitted.SubscribeOnProducerThreads(m => contentInCloudWhenPosted[m.TrackedFile.SyncPath.OriginalName] =
                 File.Exists(Cloud(m.TrackedFile.SyncPath.OriginalName)) && File.ReadAllBytes(Cloud(m.TrackedFile.SyncPath.OriginalName)).SequenceEqual(File.ReadAllBytes(m.TrackedFile.SyncPath.CalculateOriginalPath())));
 
+            // The change is posted before big.bin goes in, so that only big.bin's can be posted while paused.
+            File.WriteAllText(Path.Combine(local, "plan.txt"), "the plan, changed here");
+            WaitFor(() => contentInCloudWhenPosted.ContainsKey("plan.txt"), "the change posted");
+
             // Two parts of the stand-in's chunk size and a bit.
             var big = new byte[CloudService.CloudService.ChunkSize + 12345];
             new Random(7).NextBytes(big);
             // Written beside the mapped folder and moved in whole.
             File.WriteAllBytes(Path.Combine(root, "big.bin"), big);
             File.Move(Path.Combine(root, "big.bin"), Path.Combine(local, "big.bin"));
-            File.WriteAllText(Path.Combine(local, "plan.txt"), "the plan, changed here");
 
             // Paused after the first part: nothing more is sent until sync resumes.
             WaitFor(() => serviceLocator.Threading.Pauser.Paused, "the first part");
@@ -106,7 +109,6 @@ namespace Dordalor.Tests.Engine
             syncService.Resume();
 
             WaitFor(() => File.Exists(Cloud("big.bin")) && File.ReadAllBytes(Cloud("big.bin")).SequenceEqual(big), "big.bin in the cloud");
-            WaitFor(() => File.ReadAllText(Cloud("plan.txt")) == "the plan, changed here", "the change in the cloud");
             WaitFor(() => contentInCloudWhenPosted.Count == 2, "the metadata");
             Assert.True(contentInCloudWhenPosted["big.bin"]);
             Assert.True(contentInCloudWhenPosted["plan.txt"]);
