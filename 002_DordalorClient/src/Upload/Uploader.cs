@@ -240,6 +240,14 @@ namespace Dordalor.Client.Upload
                 TrackedFile original;
                 if (mappedSyncPoint == null || !modifier.TryRefresh(ref uploadedFile) || uploadedFile.Hash != item.Hash)
                 {
+                    TrackedFolder folder;
+                    if (mappedSyncPoint != null && !modifier.TryGetById(trackedFile.Id, out original) && !modifier.TryGetFile(mappedSyncPoint.Id, trackedFile.SyncPath, out original)
+                        && modifier.TryGetById(trackedFile.ParentId, out folder))
+                    {
+                        // Deleted here while its content went up: the cloud file the upload made is deleted too.
+                        modifier.PublishAfterCommit(serviceLocator.IO.FileDeleted, modifier.CreateFileRecord(mappedSyncPoint, trackedFile.SyncPath, SyncState.Removed, null,
+                            item.Hash, item.Length, ActiveState.True, trackedFile.CreationTimeUtc, trackedFile.LastWriteTimeUtc, null, cloudFileId: parsed.FileId, null, null, null, null, null, null));
+                    }
                     return;
                 }
                 ResolveDuplicateCloudFileId(modifier, mappedSyncPoint, uploadedFile, parsed.FileId, out original);

@@ -53,7 +53,7 @@ namespace Dordalor.Tests.Engine
 
         public void Dispose()
         {
-            serviceLocator.StopLogger();
+            StartTests.StopEngine(serviceLocator);
             service.Dispose();
             machineSettings.Dispose();
             try
@@ -136,7 +136,9 @@ namespace Dordalor.Tests.Engine
             Assert.Equal("first quarter", File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")));
 
             File.WriteAllText(Cloud("Reports", "q1.txt"), "first quarter, revised");
-            WaitFor(() => File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")) == "first quarter, revised", "the changed file");
+            // The download of the change deletes the file before it moves its .part in its place.
+            WaitFor(() => { try { return File.ReadAllText(Path.Combine(local, "Reports", "q1.txt")) == "first quarter, revised"; } catch (FileNotFoundException) { return false; } },
+                "the changed file");
 
             File.Move(Cloud("plan.txt"), Cloud("plan-v2.txt"));
             Directory.Move(Cloud("Reports"), Cloud("Reports 2026"));
@@ -197,6 +199,58 @@ namespace Dordalor.Tests.Engine
 
             File.Delete(Path.Combine(local, "Drafts", "draft.txt"));
             WaitFor(() => !File.Exists(Cloud("Drafts", "draft.txt")), "the delete");
+        }
+
+        /// <summary>
+        /// The engine's own upload request adapter, which deletes the file here once the service
+        /// has taken its last part, and returns only when a scan has found it gone: the delete
+        /// comes before the upload's result is recorded.
+        /// </summary>
+        private sealed class DeletedOnceStored : Dordalor.Client.Upload.IUploadRequestAdapter
+        {
+            private readonly Dordalor.Client.Upload.IUploadRequestAdapter real;
+            private readonly ServiceLocator serviceLocator;
+
+            public DeletedOnceStored(ServiceLocator serviceLocator)
+            {
+                this.serviceLocator = serviceLocator;
+                real = serviceLocator.Upload.UploadRequestAdapter;
+            }
+
+            public bool Deleted { get; private set; }
+
+            public TimeSpan Timeout => real.Timeout;
+
+            public int ResumeIncompleteStatusCode => real.ResumeIncompleteStatusCode;
+
+            public Dordalor.Client.Upload.IUploadResponse Execute(Dordalor.Client.Cache.TrackedFile trackedFile, string url, Dordalor.Client.Sync.StorageEndpoint storageEndpoint,
+                WebHeaderCollection headers, Action<Stream, byte[]> streamAction, bool keepAlive)
+            {
+                var response = real.Execute(trackedFile, url, storageEndpoint, headers, streamAction, keepAlive);
+                if (streamAction != null)
+                {
+                    File.Delete(trackedFile.SyncPath.CalculateOriginalPath());
+                    WaitFor(() => !serviceLocator.Cache.SyncDataCache.TryGetFile(trackedFile.SyncPath, out _), "the scan");
+                    Deleted = true;
+                }
+                return response;
+            }
+
+            public void WriteFormPair(Stream stream, byte[] boundary, string name, string value) => real.WriteFormPair(stream, boundary, name, value);
+        }
+
+        [Fact]
+        public void AFileDeletedHereBeforeItsUploadIsRecordedIsDeletedInTheCloud()
+        {
+            var local = MapTeam();
+            var uploads = new DeletedOnceStored(serviceLocator);
+            serviceLocator.Upload.UploadRequestAdapter = uploads;
+
+            File.WriteAllText(Path.Combine(local, "draft.txt"), "a draft");
+
+            WaitFor(() => uploads.Deleted, "the upload");
+            WaitFor(() => !File.Exists(Cloud("draft.txt")), "the delete");
+            Assert.False(File.Exists(Path.Combine(local, "draft.txt")));
         }
     }
 }

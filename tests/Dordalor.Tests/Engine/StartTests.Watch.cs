@@ -145,7 +145,7 @@ namespace Dordalor.Tests.Engine
         private void Stop(ServiceLocator serviceLocator)
         {
             serviceLocator.IO.Execute(serviceLocator.IO.Watcher.RemoveAllWatchers);
-            serviceLocator.StopLogger();
+            StopEngine(serviceLocator);
             Directory.Delete(TeamFolder, true);
         }
     }

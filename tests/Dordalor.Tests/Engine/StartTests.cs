@@ -73,7 +73,7 @@ namespace Dordalor.Tests.Engine
             }
             finally
             {
-                serviceLocator.StopLogger();
+                StopEngine(serviceLocator);
             }
         }
 
@@ -108,7 +108,7 @@ namespace Dordalor.Tests.Engine
             }
             finally
             {
-                serviceLocator.StopLogger();
+                StopEngine(serviceLocator);
             }
         }
 
@@ -146,7 +146,7 @@ namespace Dordalor.Tests.Engine
             }
             finally
             {
-                serviceLocator.StopLogger();
+                StopEngine(serviceLocator);
             }
         }
 
@@ -170,7 +170,7 @@ namespace Dordalor.Tests.Engine
             }
             finally
             {
-                serviceLocator.StopLogger();
+                StopEngine(serviceLocator);
             }
         }
 
@@ -199,6 +199,18 @@ namespace Dordalor.Tests.Engine
             }
         }
     
+        /// <summary>
+        /// Stops an engine started here. The program's own quit (Application.Exit) ends the
+        /// process, so the executor that runs every fiber's actions is switched off instead: the
+        /// engine's scans, transfers and calls on its fibers are dropped from then on. Then its
+        /// logger stops.
+        /// </summary>
+        internal static void StopEngine(ServiceLocator serviceLocator)
+        {
+            ((Dordalor.Client.Threading.Executor)serviceLocator.Threading.Executor).IsEnabled = false;
+            serviceLocator.StopLogger();
+        }
+
         /// <summary>A registry key's values and subkeys, kept in memory.</summary>
         internal sealed class KeySnapshot
         {
