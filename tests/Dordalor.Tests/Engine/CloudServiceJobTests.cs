@@ -201,56 +201,26 @@ namespace Dordalor.Tests.Engine
             WaitFor(() => !File.Exists(Cloud("Drafts", "draft.txt")), "the delete");
         }
 
-        /// <summary>
-        /// The engine's own upload request adapter, which deletes the file here once the service
-        /// has taken its last part, and returns only when a scan has found it gone: the delete
-        /// comes before the upload's result is recorded.
-        /// </summary>
-        private sealed class DeletedOnceStored : Dordalor.Client.Upload.IUploadRequestAdapter
-        {
-            private readonly Dordalor.Client.Upload.IUploadRequestAdapter real;
-            private readonly ServiceLocator serviceLocator;
-
-            public DeletedOnceStored(ServiceLocator serviceLocator)
-            {
-                this.serviceLocator = serviceLocator;
-                real = serviceLocator.Upload.UploadRequestAdapter;
-            }
-
-            public bool Deleted { get; private set; }
-
-            public TimeSpan Timeout => real.Timeout;
-
-            public int ResumeIncompleteStatusCode => real.ResumeIncompleteStatusCode;
-
-            public Dordalor.Client.Upload.IUploadResponse Execute(Dordalor.Client.Cache.TrackedFile trackedFile, string url, Dordalor.Client.Sync.StorageEndpoint storageEndpoint,
-                WebHeaderCollection headers, Action<Stream, byte[]> streamAction, bool keepAlive)
-            {
-                var response = real.Execute(trackedFile, url, storageEndpoint, headers, streamAction, keepAlive);
-                if (streamAction != null)
-                {
-                    File.Delete(trackedFile.SyncPath.CalculateOriginalPath());
-                    WaitFor(() => !serviceLocator.Cache.SyncDataCache.TryGetFile(trackedFile.SyncPath, out _), "the scan");
-                    Deleted = true;
-                }
-                return response;
-            }
-
-            public void WriteFormPair(Stream stream, byte[] boundary, string name, string value) => real.WriteFormPair(stream, boundary, name, value);
-        }
-
         [Fact]
         public void AFileDeletedHereBeforeItsUploadIsRecordedIsDeletedInTheCloud()
         {
             var local = MapTeam();
-            var uploads = new DeletedOnceStored(serviceLocator);
-            serviceLocator.Upload.UploadRequestAdapter = uploads;
+            var draft = Path.Combine(local, "draft.txt");
+            var team = serviceLocator.Sync.SyncPointSet.Single(sp => sp.Name == "Team");
+            var deleted = false;
+            // Deleted once the service holds its content, and found gone by a scan, before the upload's result is recorded.
+            serviceLocator.Upload.UploadRequestAdapter = new WatchedUploads(serviceLocator.Upload.UploadRequestAdapter, "draft.txt", () =>
+            {
+                File.Delete(draft);
+                WaitFor(() => !serviceLocator.Cache.SyncDataCache.TryGetFile(team.SyncPath.Append("draft.txt"), out _), "the scan");
+                deleted = true;
+            });
 
-            File.WriteAllText(Path.Combine(local, "draft.txt"), "a draft");
+            File.WriteAllText(draft, "a draft");
 
-            WaitFor(() => uploads.Deleted, "the upload");
+            WaitFor(() => Volatile.Read(ref deleted), "the upload");
             WaitFor(() => !File.Exists(Cloud("draft.txt")), "the delete");
-            Assert.False(File.Exists(Path.Combine(local, "draft.txt")));
+            Assert.False(File.Exists(draft));
         }
     }
 }
