@@ -120,9 +120,9 @@ namespace Dordalor.Client
                             // The result is formatted a second time below with the arguments, so
                             // the resource may only use {0} here. Any item meant for the second
                             // pass must be escaped as {{1}}, or this call throws FormatException.
-                            // Any brace inside OriginalName also becomes part of the second format
-                            // string.
-                            messageFormat = string.Format(messageFormat, syncPath.OriginalName);
+                            // Any brace inside OriginalName is doubled so that it survives the
+                            // second pass as literal text.
+                            messageFormat = string.Format(messageFormat, syncPath.OriginalName.Replace("{", "{{").Replace("}", "}}"));
                         }
                         break;
                     case AlertType.SyncPointCreated:
@@ -198,7 +198,7 @@ namespace Dordalor.Client
                             // is filled with OriginalName here, and the formatted text is then
                             // formatted again with the arguments. Without a syncPath, the raw
                             // resource is formatted once with the arguments.
-                            messageFormat = string.Format(messageFormat, syncPath.OriginalName);
+                            messageFormat = string.Format(messageFormat, syncPath.OriginalName.Replace("{", "{{").Replace("}", "}}"));
                         }
                         break;
                     case AlertType.CantOverwriteReadOnlyFile:
