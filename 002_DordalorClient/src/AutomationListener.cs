@@ -130,6 +130,10 @@ namespace Dordalor.Client
                 catch (ObjectDisposedException)
                 {
                 }
+                catch (Exception connectionException)
+                {
+                    log.Error("Accept Exception", connectionException);
+                }
 
                 // Each Accept call arms only one further accept, so this re-arm must stay outside
                 // the inner try. That way the listener keeps accepting after a failed connection.
