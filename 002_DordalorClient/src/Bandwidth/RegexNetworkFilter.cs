@@ -88,6 +88,12 @@ namespace Dordalor.Client.Bandwidth
                 return false;
             }
 
+            // An address of another family cannot lie in this range.
+            if (netAddress.AddressFamily != ipAddress.AddressFamily)
+            {
+                return false;
+            }
+
             int cidr = BitConverter.ToInt32(netAddress.GetAddressBytes(), 0);
             int clientIpAsInt = BitConverter.ToInt32(ipAddress.GetAddressBytes(), 0);
           
