@@ -24,9 +24,9 @@ namespace Dordalor.Client.Cache
                 var jsonData = jsonStream.ToArray();
                 var compressedData = dataCompressor.Compress(jsonData);
 
-                // OpenOrCreate does not truncate, so a shorter payload leaves stale trailing bytes
+                // Create truncates an existing file, so a shorter payload leaves no stale trailing bytes
                 // from an older, longer file.
-                using (var fileStream = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite, bufferSize: 4096, useAsync: true))
+                using (var fileStream = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite, bufferSize: 4096, useAsync: true))
                 {
                     await fileStream.WriteAsync(compressedData, 0, compressedData.Length);
                 }
