@@ -349,6 +349,12 @@ namespace Dordalor.Client.Cache
                             serviceLocator.Cache.SyncDataCacheRestoredFromDatabase.Publish(this);
                             log.Warn(Strings.SyncDataCacheRestoredFromDatabase);
                         }
+                        catch (Exception)
+                        {
+                            modifiedReadableCache = readableCache; //roll back from memory
+
+                            throw;
+                        }
                     }
                 }
                 finally
@@ -576,6 +582,20 @@ namespace Dordalor.Client.Cache
                     catch (Exception ex2)
                     {
                         queuedCallback.exception = ex2;
+                    }
+                }
+
+                lock (batchModifySyncData_Sync)
+                {
+                    var nextRun = serviceLocator.GetUtcNow() + DEFAULT_BATCH_MODIFY_SYNC_DATA_DELAY;
+                    if (!batchModifySyncData_QueuedCallbacks.IsEmpty && nextRun < batchModifySyncData_NextRun)
+                    {
+                        batchModifySyncData_NextRun = nextRun;
+
+                        if (batchModifySyncData_TimerControl != null)
+                            batchModifySyncData_TimerControl.Cancel();
+
+                        batchModifySyncData_TimerControl = serviceLocator.IO.Fiber.WithMessage(Strings.BatchModifySyncDataFiberMessage).Schedule(BatchModifySyncData_OnIOFiber, DEFAULT_BATCH_MODIFY_SYNC_DATA_DELAY);
                     }
                 }
             }
