@@ -210,8 +210,8 @@ namespace Dordalor.Client.Cache {
                                                     lastWriteTimeUtc,
                                                     attributes,
                                                     lastSyncErrorTimeUtc,
-                                                    creationTimeUtc,
-                                                    creationTimeUtc);
+                                                    lastAccessTimeUtc ?? creationTimeUtc,
+                                                    changeTimeUtc ?? creationTimeUtc);
 
             // Validation runs only with debug logging enabled and only logs; an invalid record is
             // still stored and indexed.
@@ -472,7 +472,7 @@ namespace Dordalor.Client.Cache {
                                                     cloudLastWriteTimeUtc,
                                                     dateAddedUtc,
                                                     cloudDateAddedUtc,
-                                                    creationTimeUtc,
+                                                    changeTimeUtc ?? creationTimeUtc,
                                                     active,
                                                     cantChangeReason,
                                                     syncState,
