@@ -83,6 +83,12 @@ namespace Dordalor.Client.Cache
                         return;
                     }
                 }
+                // On Windows, a share path such as "\\server\share" keeps its leading "\\" as two
+                // empty-named levels, so CalculateOriginalPath rebuilds "\\server\share".
+                if ((Path.DirectorySeparatorChar == '\\') && path.StartsWith(@"\\") && len > 0)
+                {
+                    ParentSyncPath = new SyncPath(new SyncPath(null, string.Empty), string.Empty);
+                }
 
                 // Every component but the last becomes a parent level, built from the root down.
                 for (int index = 0; index < len - 1; index++)
