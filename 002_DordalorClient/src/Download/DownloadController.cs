@@ -680,8 +680,8 @@ namespace Dordalor.Client.Download
                         null));
                 }
                 // In read-only sync points, a file deleted locally that differs from the cloud is downloaded again
-                else if (!syncPoint.CanWrite && trackedFile.Length != trackedFile.CloudLength &&
-                    trackedFile.Hash != trackedFile.CloudHash)
+                else if (!syncPoint.CanWrite && (trackedFile.Length != trackedFile.CloudLength ||
+                    trackedFile.Hash != trackedFile.CloudHash))
                 {
                     serviceLocator.Cache.SyncDataCache.ModifySyncData(syncDataCacheModifier => syncDataCacheModifier
                         .UpdateRecord(trackedFile
