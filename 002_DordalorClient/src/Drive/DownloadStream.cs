@@ -178,7 +178,7 @@ public class DownloadStream : Stream
                 Position = offset;
                 break;
             case SeekOrigin.End:
-                Position = Length - offset;
+                Position = Length + offset;
                 break;
             case SeekOrigin.Current:
                 Position = Position + offset;
