@@ -922,7 +922,15 @@ namespace Dordalor.Client.Drive
             if (trackedFile.CloudLength == 0)
             {
                 log.InfoFormat(Language.SkippingZeroByteDownload, syncPath);
-                DownloadDataReady(driveApiAdapter, downloadToken, true, 0, new byte[0], 0, 0);
+                ThreadEx.CopyModify(ref currentDownloads, cd => cd.SetItem(downloadToken, new RunningDownload { isForegroundDownload = true, trackedFile = trackedFile }));
+                try
+                {
+                    DownloadDataReady(driveApiAdapter, downloadToken, true, 0, new byte[0], 0, 0);
+                }
+                finally
+                {
+                    ThreadEx.CopyModify(ref currentDownloads, cd => cd.Remove(downloadToken));
+                }
                 return;
             }
 
