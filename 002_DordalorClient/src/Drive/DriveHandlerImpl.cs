@@ -362,8 +362,8 @@ namespace Dordalor.Client.Drive
         {
             if (disposing && !this.disposed)
             {
-                fileSystemDriverHandler.Dispose();
-                driverStructAdapter.Dispose();
+                fileSystemDriverHandler?.Dispose();
+                driverStructAdapter?.Dispose();
 
                 disposed = true;
             }
