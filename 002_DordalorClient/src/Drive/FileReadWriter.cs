@@ -104,13 +104,21 @@ namespace Dordalor.Client.Drive {
             // Only the first waiter creates the source and raises DataRequired; later waiters
             // share it. Handlers run while readTaskSemaphore is held.
             if (null == readTaskCompletionSource) {
-              readTaskCompletionSource = new TaskCompletionSource<object>();
-              try {
-                DataRequired?.Invoke(processId);
-              } catch {
-                // Without this reset, later reads would await a source that nothing will complete.
-                readTaskCompletionSource = null;
-                throw;
+              // Re-checked while readTaskSemaphore is held, so a write that finished before the
+              // source exists is seen here, and a later write's pulse completes the new source.
+              using (await fileStreamSemaphore.LockAsync()) {
+                FileStream file = OpenOrResuseFileStream();
+                needMoreData = requiredLength > file.Length && file.Length < FullLength;
+              }
+              if (needMoreData) {
+                readTaskCompletionSource = new TaskCompletionSource<object>();
+                try {
+                  DataRequired?.Invoke(processId);
+                } catch {
+                  // Without this reset, later reads would await a source that nothing will complete.
+                  readTaskCompletionSource = null;
+                  throw;
+                }
               }
             }
           }
@@ -118,7 +126,7 @@ namespace Dordalor.Client.Drive {
           // Copied after the lock is released because a pulse may already have cleared the field;
           // the loop then re-checks the length at once.
           TaskCompletionSource<object> completionSource = readTaskCompletionSource;
-          if (null != completionSource) {
+          if (needMoreData && null != completionSource) {
             await completionSource.Task;
           }
           // Dispose wakes waiters, and this check turns that wakeup into ObjectDisposedException.
