@@ -326,8 +326,9 @@ namespace Dordalor.Client.Drive
             {
                 throw new Win32Exception((int)result, string.Format(Messages.FailedToMountRemoteNameOntoDrivePathPrefix_HasErrorCode_0__, remoteName, drivePathPrefix, result));
             }
-            // The handler is attached only when no exception was thrown above. Each successful
-            // call, including remounts, adds another subscription, while Dispose removes one.
+            // The handler is attached only when no exception was thrown above. Any earlier
+            // subscription is removed first, so remounts keep a single one for Dispose to remove.
+            driverStructAdapter.FileSystemWatcherEventOccurred -= DriverStructAdapter_FileSystemWatcherEventOccurred;
             driverStructAdapter.FileSystemWatcherEventOccurred += DriverStructAdapter_FileSystemWatcherEventOccurred;
         }
 
