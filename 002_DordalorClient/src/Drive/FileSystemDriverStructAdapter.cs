@@ -304,7 +304,7 @@ namespace Dordalor.Client.Drive
 
                     // Only enforce CreateOptionsEx.DIRECTORY_FILE when the file actually exists and it's a file
                     if (createDirectory == false
-                        && createOptions.HasAny(CreateOptions.DIRECTORY_FILE | CreateOptions.FLAG_BACKUP_SEMANTICS))
+                        && createOptions.HasAny(CreateOptions.DIRECTORY_FILE))
                     {
                         return new OpenFileHandleResult<FileSystemOpenFileHandle>(new UserModeResult(driverRequest, NTSTATUS.NotADirectory), null);
                     }
@@ -1361,11 +1361,10 @@ namespace Dordalor.Client.Drive
 
         private async Task StartDirectoryListing(FileSystemOpenFileHandle openFileHandle, IFileSystemRequestInfo fileSystemRequestInfo, string searchPattern)
         {
-            // The handle's own path is looked up again, and the result is assumed to be an
+            // The handle's own open item is used, and it is assumed to be an
             // IOpenDirectory.
-            var getItemResult = await fileSystem.CheckAccessAndGetFileSystemItem(fileSystemRequestInfo, openFileHandle.DrivePath, 0, CreateDisposition.SUPERSEDE, 0);
-
-            var openDirectory = (IOpenDirectory)getItemResult.Data;
+            var openDirectory = (IOpenDirectory)openFileHandle.OpenItem;
+            await Task.CompletedTask;
             // A null pattern matches every name. Otherwise names are compared with the drive's
             // file name comparer.
             var del = new FilterByFilenameDelegate(filename =>
