@@ -99,7 +99,10 @@ namespace Dordalor.Client.Drive
                         }
                         else
                         {
-                            return await this.ReadFileChunkOrBlock(cachedItem, buffer, position, count);
+                            var chunkPart = new byte[count];
+                            var chunkBytes = await this.ReadFileChunkOrBlock(cachedItem, chunkPart, position, count);
+                            Array.Copy(chunkPart, 0, buffer, offset, chunkBytes);
+                            return chunkBytes;
                         }
                     }
                     else if (processName == "explorer" || processName == "Microsoft.SharePoint")
@@ -120,7 +123,7 @@ namespace Dordalor.Client.Drive
         }
 
         /// <summary>
-        /// The cached thumbnail is served whatever the position. Without it, the service stream is
+        /// The cached thumbnail is served at the requested position. Without it, the service stream is
         /// read at the requested position.
         /// </summary>
         private async Task<int> ReadThumbnailOrBlockAsync(ThumbnailImageCacheItem cachedItem, byte[] buffer, long position, int offset, int count)
@@ -128,9 +131,16 @@ namespace Dordalor.Client.Drive
             this.CheckDisposed();
 
             // The requested buffer fits to thumbnail.
-            if (this.TryToReadThumbnailPart(cachedItem, buffer, out var bytesRead))
+            var thumbPart = new byte[cachedItem?.HasThumbnailData == true ? Math.Max(0, Math.Min(position + count, cachedItem.ThumbnailBytes.Length)) : 0];
+            if (this.TryToReadThumbnailPart(cachedItem, thumbPart, out var bytesRead))
             {
-                return bytesRead;
+                var copied = (int)Math.Max(0, bytesRead - position);
+                if (copied > 0)
+                {
+                    Array.Copy(thumbPart, position, buffer, offset, copied);
+                }
+
+                return copied;
             }
 
             var response = await this.thumbnailsService.GetAsync(this.trackedFile);
