@@ -172,8 +172,13 @@ namespace Dordalor.Client.Drive.Interop
 		/// <param name="handle">an event, mutex, process or thread handle</param>
 		/// <param name="milliseconds">milliseconds to wait - OR WAIT_INFINITE</param>
 		/// <returns>0 = WAIT_OBJECT_0 for success</returns>
-		[DllImport("kernel32", SetLastError = true, ExactSpelling = true)]
-		public static extern Int32 WaitForSingleObject(SafeFileHandle handle, ulong milliseconds = WAIT_INFINITE);
+		public static Int32 WaitForSingleObject(SafeFileHandle handle, ulong milliseconds = WAIT_INFINITE)
+		{
+			return WaitForSingleObjectNative(handle, (uint)milliseconds);
+		}
+
+		[DllImport("kernel32", EntryPoint = "WaitForSingleObject", SetLastError = true, ExactSpelling = true)]
+		private static extern Int32 WaitForSingleObjectNative(SafeFileHandle handle, uint milliseconds);
 
 		/// <summary>
 		/// Overload that accepts a TimeSpan for the milliseconds value to wait
@@ -276,8 +281,15 @@ namespace Dordalor.Client.Drive.Interop
 			/// The serial number of the volume
 			/// </summary>
 			public uint dwVolumeSerialNumber;
+			/// <summary>The high-order part of the file size.</summary>
+			private uint nFileSizeHigh;
+			/// <summary>The low-order part of the file size.</summary>
+			private uint nFileSizeLow;
 			/// <summary>The size of the file or directory, in bytes.</summary>
-			public ulong fileSize;
+			public ulong fileSize
+			{
+				get { return ((ulong)nFileSizeHigh << 32) | nFileSizeLow; }
+			}
 			/// <summary>The number of links to this file (if the file system supports hard links) or directory.</summary>
 			public uint nNumberOfLinks;
 			/// <summary>The high-order part of the unique identifier that 
