@@ -29,7 +29,7 @@ namespace Dordalor.Client.Drive.Interop.Shell
         SLDF_RUN_WITH_SHIMLAYER = 0x00020000, // Launch link using shim layer
         SLDF_FORCE_NO_LINKTRACK = 0x00040000, // Don't use link tracking, overrides UNCNAME
         // New in XP SP2
-        SLDF_ENABLE_TARGET_METADATA = 0x00800000, // Enable extended metadata lookup
+        SLDF_ENABLE_TARGET_METADATA = 0x00080000, // Enable extended metadata lookup
         SLDF_DISABLE_LINK_PATH_TRACKING = 0x00100000, // Disable the file tracker
         // New in Vista
         SLDF_DISABLE_KNOWNFOLDER_RELATIVE_TRACKING = 0x00200000, // Disable the file tracker to use the target KF
@@ -37,7 +37,7 @@ namespace Dordalor.Client.Drive.Interop.Shell
         // New for Win7
         SLDF_NO_KF_ALIAS = 0x00400000, // Don't contain alias. AND this to re-enable KF alias tracker
         /// <summary>
-        /// Same bit as SLDF_ENABLE_TARGET_METADATA; setting either one sets both.
+        /// Allows the shortcut's target to be another shortcut.
         /// </summary>
         SLDF_ALLOW_LINK_TO_LINK = 0x00800000, // Allow target to be a shortcut
         SLDF_UNALIAS_ON_SAVE = 0x01000000, // Tracker shouldn't munge SLDF_HAS_ID_LIST
