@@ -51,7 +51,10 @@ namespace Dordalor.Client.Drive
             }
 
             // handle thumbnail thresholds
-            return await this.ReadThumbnailOrBlock(buffer, position, count);
+            var thumbnailBuffer = new byte[count];
+            var thumbnailRead = await this.ReadThumbnailOrBlock(thumbnailBuffer, position, count);
+            Array.Copy(thumbnailBuffer, 0, buffer, offset, thumbnailRead);
+            return thumbnailRead;
         }
 
         /// <summary>
@@ -97,7 +100,8 @@ namespace Dordalor.Client.Drive
                     var byteRead = await this.DownloadFileChunkAsync(chunkBuffer, downloadUrl, storageEndpoint, storageEndpointToken, start, end);
 
                     // 6. Send data to the Shell client.
-                    Array.Copy(chunkBuffer, buffer, count);
+                    var available = (int)Math.Max(0, Math.Min(count, start + byteRead - position));
+                    Array.Copy(chunkBuffer, (int)(position - start), buffer, 0, available);
 
                     // 7. Add to existing chunks
                     var newChunk = new FileChunk(start, start + byteRead, this.FullLength <= end, chunkBuffer);
@@ -114,7 +118,7 @@ namespace Dordalor.Client.Drive
 
                     // 8. Raise the event that the new chunk size has beed added to thumbnails list
                     ((IPublisher<TrackedFile>)this.serviceLocator.Drive.FileChunkDownloaded).Publish(this.trackedFile);
-                    return count;
+                    return available;
                 }
             }
             catch (Exception ex)
