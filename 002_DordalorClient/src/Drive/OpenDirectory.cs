@@ -94,6 +94,7 @@ namespace Dordalor.Client.Drive
 					if( !TryRefresh() )
 					{
 						directoryListingObserver.OnError( new IOException( Strings.Cannot_refresh_folder ) );
+						return;
 					}
 					StartDirectoryListingInTask();
 				} )
