@@ -200,6 +200,7 @@ namespace Dordalor.Client.Drive
             var keepChecking = false;
             do
             {
+                keepChecking = false;
                 using (await cleanupSemaphore.LockAsync())
                 {
                     if (numRunningRequests > 0)
