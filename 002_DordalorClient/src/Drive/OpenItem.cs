@@ -286,8 +286,11 @@ namespace Dordalor.Client.Drive
 
             var queryResult = await QueryInformation();
 
-            // queryResult.Data is used without checking the result code, so a failed query here
-            // would throw.
+            // A failed query carries no item data, so the handle is reported as no longer valid.
+            if (queryResult.Data == null)
+            {
+                return SetAttributesResult.AccessViolation;
+            }
             var originalFileAttributes = queryResult.Data.FileAttributes;
 
             LogAttributesChange(originalFileAttributes, creationTimeUtc, lastAccessTimeUtc, lastWriteTimeUtc, changeTimeUtc, fileAttributes);
