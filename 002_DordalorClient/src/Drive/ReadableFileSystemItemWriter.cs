@@ -67,7 +67,9 @@ namespace Dordalor.Client.Drive
             // char; for example "a.txt" takes 10 bytes.
             var fileNameLength = Encoding.Unicode.GetByteCount(filename);
             var dirEntryLength = sizeofDirEntry + fileNameLength;
-            var freeSpace = dirBuffer.Length - Length;
+            // Each entry starts on an 8-byte boundary after the end of the previous one.
+            var entryStart = (Length + 7) & ~7;
+            var freeSpace = dirBuffer.Length - entryStart;
             if (dirEntryLength <= freeSpace)
             {
                 fixed (byte* bytesPtr = dirBuffer)
@@ -78,13 +80,13 @@ namespace Dordalor.Client.Drive
                     {
                         var previousEntryPtr = (FileInformation*)(bytesPtr + previousEntryOffset.Value);
                         // The offset is relative to the previous entry's start; the entry length
-                        // is used as is, with no padding for alignment.
+                        // is padded up to a multiple of eight for alignment.
                         previousEntryPtr->nextEntryOffset = Convert.ToUInt32(nextEntryOffset);
                     }
-                    // Length still holds the start of this entry here, before it is advanced.
-                    previousEntryOffset = Length;
-                    var currentEntryPtr = (FileInformation*)(bytesPtr + Length);
-                    Length += dirEntryLength;
+                    // entryStart holds the aligned start of this entry, before Length is advanced.
+                    previousEntryOffset = entryStart;
+                    var currentEntryPtr = (FileInformation*)(bytesPtr + entryStart);
+                    Length = entryStart + dirEntryLength;
                     fixed (char* namePtr = filename)
                     {
                         // The name bytes go directly after the fixed-size header, where the
@@ -95,7 +97,7 @@ namespace Dordalor.Client.Drive
                     writeDirEntry.Invoke(currentEntryPtr, Convert.ToUInt32(fileNameLength), readableFileSystemItem,
                         sharedOpenItemsByFileId);
                     // Saved so that the next added entry can fill in this entry's forward link.
-                    nextEntryOffset = dirEntryLength;
+                    nextEntryOffset = (dirEntryLength + 7) & ~7;
                 }
                 return true;
             }
