@@ -741,7 +741,7 @@ namespace Dordalor.Client.Drive
                     trackedFile = trackedFile.Set(
                         syncState: SyncState.AddedInCloud,
                         cantChangeReason: null,
-                        cloudFileId: null,
+                        cloudFileId: trackedFile.CloudFileId,
                         cloudHash: null,
                         downloadingHash: null,
                         lastWriteTime: null,
