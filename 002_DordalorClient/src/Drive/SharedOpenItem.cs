@@ -19,6 +19,8 @@ namespace Dordalor.Client.Drive
 
         private readonly ConcurrentDictionary<FileObj, TOpenFileHandle> openFileHandles = new();
 
+        private readonly object syncRoot = new();
+
         public SharedOpenItem(string drivePath, IOpenItem openItem,
             Func<SharedOpenItem<TOpenFileHandle>, Task> openItemReleased)
         {
@@ -34,14 +36,22 @@ namespace Dordalor.Client.Drive
         public void SetAddFileHandlePending(FileObj fileObj)
         {
             // The dictionary is used as a set; the value is never read.
-            addFileHandlePendingFileObjs[fileObj] = null!;
+            lock (syncRoot)
+            {
+                addFileHandlePendingFileObjs[fileObj] = null!;
+            }
         }
 
         public async Task FinishAddHandlePending(FileObj fileObj)
         {
             // Only a pending entry that was actually removed can trigger release, so a duplicate
             // call does nothing.
-            if (addFileHandlePendingFileObjs.TryRemove(fileObj, out _))
+            bool released;
+            lock (syncRoot)
+            {
+                released = addFileHandlePendingFileObjs.TryRemove(fileObj, out _) && IsUnused();
+            }
+            if (released)
             {
                 await CallOpenItemReleased();
             }            
@@ -59,22 +69,35 @@ namespace Dordalor.Client.Drive
         public void AddOpenFileHandle(TOpenFileHandle openFileHandle)
         {
             // A second handle for the same FileObj is dropped silently.
-            openFileHandles.TryAdd(openFileHandle.FileObj, openFileHandle);
+            lock (syncRoot)
+            {
+                openFileHandles.TryAdd(openFileHandle.FileObj, openFileHandle);
+            }
         }
 
         public async Task RemoveFileHandle(TOpenFileHandle openFileHandle)
         {
-            if (openFileHandles.TryRemove(openFileHandle.FileObj, out _))
+            bool released;
+            lock (syncRoot)
+            {
+                released = openFileHandles.TryRemove(openFileHandle.FileObj, out _) && IsUnused();
+            }
+            if (released)
             {
                 await CallOpenItemReleased();
             }
         }
 
+        // Must be called while holding syncRoot.
+        private bool IsUnused()
+        {
+            return openFileHandles.Count == 0 && addFileHandlePendingFileObjs.Count == 0;
+        }
+
         private async Task CallOpenItemReleased()
         {
-            // Both sets must be empty; the two counts are read apart, so they are not taken as one
-            // atomic snapshot.
-            if (openFileHandles.Count == 0 && addFileHandlePendingFileObjs.Count == 0)
+            // Callers have found both sets empty under the same lock as every change to them, so
+            // the two counts are taken as one atomic snapshot.
             {
                 var eventHandler = openItemReleased;
                 if (eventHandler != null)
