@@ -47,7 +47,7 @@ namespace Dordalor.Client.Drive
         {
             // Creation time and byte content are compared too, so two links built at different
             // times are unequal. Null bytes equal only null bytes.
-            return other != null && Equals(SyncPoint, other.SyncPoint) && Equals(SyncPath, other.SyncPath) && CreationTimeUtc == other.CreationTimeUtc && (ShortcutBytes == null && other.ShortcutBytes == null || ShortcutBytes != null && ShortcutBytes.SequenceEqual(other.ShortcutBytes));
+            return other != null && Equals(SyncPoint, other.SyncPoint) && Equals(SyncPath, other.SyncPath) && CreationTimeUtc == other.CreationTimeUtc && (ShortcutBytes == null && other.ShortcutBytes == null || ShortcutBytes != null && other.ShortcutBytes != null && ShortcutBytes.SequenceEqual(other.ShortcutBytes));
         }
 
         public override bool Equals(object obj)
