@@ -1,6 +1,7 @@
 namespace Dordalor.Client.Drive
 {
     using System;
+    using System.Collections.Concurrent;
     using System.Collections.Generic;
     using System.Collections.Immutable;
     using System.Linq;
@@ -253,17 +254,23 @@ namespace Dordalor.Client.Drive
                 // The ids are copied into a list first, so removals don't alter the sequence being
                 // enumerated. Items that time out or fail stay in memory and are retried on the
                 // next sweep.
+                var removable = new ConcurrentBag<long>();
                 Parallel.ForEach(
                     this.inMemoryCache.Where(kvp => now - kvp.Value.LastAccessTime > this.INACTIVITY_INTERVAL).Select(kvp => kvp.Key).ToList(),
-                    async (id) =>
+                    (id) =>
                     {
                         // NotInCache counts as done, so entries for files that are no longer
                         // tracked are evicted instead of being kept forever.
-                        if ((await this.SaveToDiskAsync(id)).IsAny(SaveToDiskResult.Saved, SaveToDiskResult.NotInCache))
+                        if (Task.Run(() => this.SaveToDiskAsync(id)).GetAwaiter().GetResult().IsAny(SaveToDiskResult.Saved, SaveToDiskResult.NotInCache))
                         {
-                            this.inMemoryCache.Remove(id);
+                            removable.Add(id);
                         }
                     });
+
+                foreach (var id in removable)
+                {
+                    this.inMemoryCache.Remove(id);
+                }
 
                 log.Info("Thumbnails are saved to the Disk Cache.");
             }
@@ -284,9 +291,9 @@ namespace Dordalor.Client.Drive
 
                 Parallel.ForEach(
                     this.inMemoryCache,
-                    async (kvp) =>
+                    (kvp) =>
                     {
-                        await this.SaveToDiskAsync(kvp.Key);
+                        Task.Run(() => this.SaveToDiskAsync(kvp.Key)).GetAwaiter().GetResult();
                     });
 
                 log.Info("All Thumbnails are saved to the Disk Cache.");
