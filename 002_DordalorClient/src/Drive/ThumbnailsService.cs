@@ -52,10 +52,12 @@ namespace Dordalor.Client.Drive
             }
             else
             {
-                callerTask = Task.Run(() => GetAsync_Int(trackedFile));
+                Task<Task<Stream>> outerTask = new Task<Task<Stream>>(() => GetAsync_Int(trackedFile));
+                callerTask = outerTask.Unwrap();
                 // The check above and this add are separate steps, so two callers can both start a
                 // task; only the first one is stored here.
                 filesInProgress.TryAdd(trackedFile.Id, callerTask);
+                outerTask.Start(TaskScheduler.Default);
             }
 
             // Create up to MAX_TASKS_IN_PARRALEL-FilesInProgress().Count()
@@ -68,7 +70,11 @@ namespace Dordalor.Client.Drive
                           .Take(MAX_TASKS_IN_PARRALEL - filesInProgress.Count)
                           .ToList()
                           .ForEach(tf =>
-                                        filesInProgress.TryAdd(tf.Id, Task.Run(() => GetAsync_Int(tf))));
+                          {
+                              var siblingTask = new Task<Task<Stream>>(() => GetAsync_Int(tf));
+                              filesInProgress.TryAdd(tf.Id, siblingTask.Unwrap());
+                              siblingTask.Start(TaskScheduler.Default);
+                          });
 
             // The sibling prefetch tasks are not awaited; only the requested file's task decides
             // the result.
