@@ -955,10 +955,9 @@ namespace Dordalor.Client.Exclude
                     {
                         newExclusion = CreateExclusionByPath(path, type);
                         addedExclusions.Add(newExclusion);
+                        userExclusions.Add(newExclusion);
                     }
                 }
-
-                userExclusions.AddRange(addedExclusions);
                 if (log.IsWarnEnabled && duplicatesLog.Length > 0)
                 {
                     log.Warn("Attempt to add duplicate exclusions:" + duplicatesLog);
@@ -1046,7 +1045,7 @@ namespace Dordalor.Client.Exclude
                         {
                             try
                             {
-                                unexcludedTrackedFiles.Add(UnexcludeFile(tf, syncDataCacheModifer));
+                                unexcludedTrackedFiles.Add(UnexcludeFile(currentTrackedFile, syncDataCacheModifer));
                             }
                             catch (Exception e)
                             {
