@@ -33,14 +33,16 @@ namespace Dordalor.Client
             var buffer = new byte[4096];
 
             int count;
+            long total = 0L;
 
             // The loop copies 4096 bytes at a time and ends when Read returns 0.
             while ((count = source.Read(buffer, 0, buffer.Length)) > 0)
             {
                 destination.Write(buffer, 0, count);
+                total += count;
             }
 
-            return source.Length;
+            return total;
         }
 
         /// <summary>
@@ -216,16 +218,15 @@ namespace Dordalor.Client
 
         public static void SubscribeOnProducerThreadOnce<T>(this IChannel<T> channel, Action<T> action)
         {
-            var ran = false;
+            var ran = 0;
             IUnsubscriber subscriber = null;
             // The action runs on the thread that publishes the message.
             subscriber = channel.SubscribeOnProducerThreads(t =>
             {
-                if (!ran)
+                if (System.Threading.Interlocked.Exchange(ref ran, 1) == 0)
                 {
                     subscriber.Dispose();
                     action(t);
-                    ran = true;
                 }
             });
         }
