@@ -92,6 +92,8 @@ namespace Dordalor.Client
             {
                 this.Delete();
             }
+
+            needsRefresh = true;
         }
 
         public Stream GetStream(FileMode mode, FileAccess access, FileShare share)
