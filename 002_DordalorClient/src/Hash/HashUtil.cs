@@ -153,6 +153,11 @@ namespace Dordalor.Client.Hash
                         var sleepDuration = TimeSpan.FromTicks((serviceLocator.GetUtcNow() - readEndTime).Ticks * DELAY_MULTIPLIER);
                         serviceLocator.Threading.Sleeper.Sleep(sleepDuration);
                     }
+                    // A zero-length file keeps ZERO_LENGTH_FILE, as Hasher gives it.
+                    if (totalProcessed == 0)
+                    {
+                        return HashStatus.Succeeded;
+                    }
                     hash = Sha256Hash.FromBytes(sha256.Hash);
                     return HashStatus.Succeeded;
                 }
