@@ -1547,7 +1547,7 @@ namespace Dordalor.Client.InUseNotifications
             {
                 this.fiber.Enqueue(() =>
                 {
-                    this.SchedulePollFilesInUse(this.activeOfficeAppWindow.ApplicationType.Value);
+                    this.SchedulePollFilesInUse(OfficeAppType.MicrosoftWord);
                 });
             }
         }
