@@ -114,6 +114,12 @@ namespace Dordalor.Client.InUseNotifications
             // MSO commandbar control that is part of the SmartArt tools ribbon group is a child of document pane; 
             // this happens when shape containing SmartArt element is in selected state.
             var ribbonDockHWnd = NativeMethods.FindWindowEx(docWindowHandle, IntPtr.Zero, RIBBON_COMMANBARDOCK_CLASS, null);
+            // Try to locate a child icon title bar.
+            var docTitleInfoHWnd = NativeMethods.FindWindowEx(docWindowHandle, IntPtr.Zero, RIBBON_COMMANBARDOCK_CLASS, RIBBON_COMMANBARDOCK_TITLE);
+            if (IntPtr.Zero != ribbonDockHWnd && ribbonDockHWnd == docTitleInfoHWnd)
+            {
+                ribbonDockHWnd = NativeMethods.FindWindowEx(docWindowHandle, ribbonDockHWnd, RIBBON_COMMANBARDOCK_CLASS, null);
+            }
             // A command bar dock inside the document pane means the SmartArt tools are showing,
             // and that pane is skipped rather than reported.
             if (IntPtr.Zero != ribbonDockHWnd)
@@ -121,8 +127,6 @@ namespace Dordalor.Client.InUseNotifications
                 // Not interested in this window.
                 return null;
             }
-            // Try to locate a child icon title bar.
-            var docTitleInfoHWnd = NativeMethods.FindWindowEx(docWindowHandle, IntPtr.Zero, RIBBON_COMMANBARDOCK_CLASS, RIBBON_COMMANBARDOCK_TITLE);
             // When the titled dock exists, its handle replaces the pane handle, so the returned
             // window and process id come from the dock.
             if (IntPtr.Zero != docTitleInfoHWnd)
