@@ -163,6 +163,11 @@ namespace Dordalor.Client.InUseNotifications
 				// do for all Roles to which the folder was shared
 				foreach (var rolUserPII in rolUserPIIs)
 				{
+					if (rolUserPII.Users == null)
+					{
+						continue;
+					}
+
 					IEnumerable<Rest.User> roUsers = this.GetUsersForForeignRol(rolUserPII.Users.Select(x => x.Id), rolUserPII.HomeRolId, rolUserPII.Bearer);
 
 					users.AddRange(roUsers);
