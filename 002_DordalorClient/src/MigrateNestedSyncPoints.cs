@@ -99,7 +99,7 @@ namespace Dordalor.Client
 		{
 			// Summing hashes makes the result independent of order while Equals is
 			// order-sensitive; unchecked addition wraps on overflow.
-			return nestedSyncPoints.Sum(info => info.GetHashCode());
+			return nestedSyncPoints.Aggregate(0, (sum, info) => unchecked(sum + info.GetHashCode()));
 		}
 
 		public override bool Equals(object obj)
