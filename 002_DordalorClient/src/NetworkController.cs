@@ -161,7 +161,7 @@ namespace Dordalor.Client
         {
             // Exponential backoff starting at 30 seconds: 0.5, 1, 2, 4, 8, 16 minutes for attempts
             // 0 to 5, then capped at MAX_UPDATE_DELAY (16 minutes).
-            TimeSpan delay = TimeSpan.FromMinutes(0.5 * Math.Pow(2, errorAttemptsCount));
+            TimeSpan delay = TimeSpan.FromMinutes(Math.Min(0.5 * Math.Pow(2, errorAttemptsCount), MAX_UPDATE_DELAY.TotalMinutes));
             if (delay > MAX_UPDATE_DELAY)
             {
                 delay = MAX_UPDATE_DELAY;
