@@ -42,9 +42,9 @@ namespace Dordalor.Client.Rest
             using (XmlObjectWriter.WriteElementBody(xmlWriter, string.IsNullOrEmpty(elementName) ? "danmark" : elementName))
             {
 
-                // TagSettings must be non-null here, or this line throws NullReferenceException.
+                // A null TagSettings is skipped, so its element is omitted from the output.
                 // The reader constructor leaves it null when the element is absent.
-                TagSettings.WriteTo(xmlWriter, TagSettingsElementName);
+                TagSettings?.WriteTo(xmlWriter, TagSettingsElementName);
             }
         }
     }
