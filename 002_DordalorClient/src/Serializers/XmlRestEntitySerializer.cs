@@ -143,6 +143,7 @@ namespace Dordalor.Client.Serializers
     private static readonly XmlReaderSettings XML_READER_SETTINGS = new XmlReaderSettings
     {
       XmlResolver = null,
+      ConformanceLevel = ConformanceLevel.Fragment,
     };
 
     public void Serialize<T>(Stream output, T restEntity, String elementName = "") where T : RestEntity
