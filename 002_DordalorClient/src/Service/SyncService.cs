@@ -1813,11 +1813,10 @@ namespace Dordalor.Client.Service
             try
             {
                 var status = this.GetStatus(path, isDirectory);
-                // Despite its name this is true when the item is NOT a favorite yet, so it is both
-                // the "about to enable" test and the value passed to SetFavorite; the enabled
-                // argument is never read.
-                var isAlreadyFavorite = !status.HasFlag(FileSystemItemState.Favorite);
-                if (!status.HasFlag(FileSystemItemState.Excluded) && isAlreadyFavorite)
+                // The low space check applies only when enabling an item that is not a favorite
+                // yet; the enabled argument is passed to SetFavorite as requested.
+                var isAlreadyFavorite = status.HasFlag(FileSystemItemState.Favorite);
+                if (!status.HasFlag(FileSystemItemState.Excluded) && enabled && !isAlreadyFavorite)
                 {
                     long trackedItemSize = GetTrackedItemSize(path);
                     SpaceInDrive spaceInDrive = serviceLocator.OS.SpaceInDriveProvider.GetSelectedDrive(serviceLocator.Paths.DriveCachePath);
@@ -1835,7 +1834,7 @@ namespace Dordalor.Client.Service
                         return;
                     }
                 }
-                SetFavorite(path, isAlreadyFavorite, isDirectory);
+                SetFavorite(path, enabled, isDirectory);
             }
             catch (CanNotFavoriteException exception)
             {
@@ -2037,8 +2036,11 @@ namespace Dordalor.Client.Service
         public bool HasDirectoryOpenFiles(string path)
         {
             TrackedFolder trackedFolder;
-            // The lookup result is ignored; a path not in the cache leaves trackedFolder null.
-            this.serviceLocator.Cache.SyncDataCache.TryGetDirectory(new SyncPath(path), out trackedFolder);
+            // A path not in the cache has no tracked files, so it has no open files.
+            if (!this.serviceLocator.Cache.SyncDataCache.TryGetDirectory(new SyncPath(path), out trackedFolder))
+            {
+                return false;
+            }
             return trackedFolder.Flatten(tf => this.serviceLocator.Cache.SyncDataCache.GetSubDirectoriesInFolder(tf.Id))
                 .SelectMany(tf => this.serviceLocator.Cache.SyncDataCache.GetFilesInFolder(tf.Id))
                 .Select(tf => this.serviceLocator.InUseNotifications.InUseTracker.FindLocalFileInUse(tf.SyncPath))
