@@ -11,7 +11,7 @@ namespace Dordalor.Client.Shell
 	public class SpecialLocalFolderIconSetter : IFolderIconSetter
 	{
 		private static readonly log4net.ILog log = log4net.LogManager.GetLogger(typeof (SpecialLocalFolderIconSetter));
-		private const string QUICK_ACCESS_FOLDER_CLSID = "shell:::{679f85cb-0220-4080-b29b-5540cc05aab6}";
+		private const string QUICK_ACCESS_FOLDER_CLSID = "{679f85cb-0220-4080-b29b-5540cc05aab6}";
 		private const string REG_POST_FIX = "DefaultIcon";
 		/// <summary>
 		/// Each key is Software\Classes\CLSID\&lt;clsid&gt;\DefaultIcon, built with Path.Combine's
