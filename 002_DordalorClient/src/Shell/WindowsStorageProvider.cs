@@ -89,7 +89,7 @@ namespace Dordalor.Client.Shell
                         {
                             // The folder is an instance of the standard local-folder handler,
                             // pointed at TargetFolderPath through InitPropertyBag.
-                            instanceSubKey.SetValue(null, "CLSID_LocalFolder", RegistryValueKind.ExpandString);
+                            instanceSubKey.SetValue("CLSID", "{0E5AAE11-A475-4c5b-AB00-C66DE400274E}", RegistryValueKind.String);
                         }
 
                         using (RegistryKey target = providerSubKey.CreateSubKeyOrFail("Target"))
