@@ -45,7 +45,7 @@ namespace Dordalor.Client
         {
             this.serviceLocator = serviceLocator;
 
-            this.serviceLocator.Application.Exiting += (async (o, e) => await DoPreExitCleanup());
+            this.serviceLocator.Application.Exiting += ((o, e) => DoPreExitCleanup().GetAwaiter().GetResult());
         }
 
         #endregion
@@ -112,14 +112,21 @@ namespace Dordalor.Client
         protected virtual async Task DoPreExitCleanup()
         {
             log.DebugFormat(Resources.Messages.DoPreExitCleanup, this.preExitCleanupQueue.Count);
-            await Task.Factory.StartNew(() =>
+            await Task.Run(() =>
             {
                 Action cleanupAction;
                 while (this.preExitCleanupQueue.TryDequeue(out cleanupAction))
                 {
-                    cleanupAction();
+                    try
+                    {
+                        cleanupAction();
+                    }
+                    catch (Exception ex)
+                    {
+                        log.Error("Pre-exit cleanup action failed.", ex);
+                    }
                 }
-            });
+            }).ConfigureAwait(false);
         }
 
         public static IDisposable SetShutdownBlockReason(IntPtr hwndPtr, string shutdownUiText)
