@@ -58,6 +58,11 @@ namespace Dordalor.Client
         public bool IsMatch(string toMatch)
         {
             var map = head;
+            if (map.IsMatch)
+            {
+                return true;
+            }
+
             foreach (var ch in toMatch)
             {
                 // TryGetValue overwrites map with the child; on a miss map becomes null, but the
