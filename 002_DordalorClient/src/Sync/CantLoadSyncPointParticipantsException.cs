@@ -32,6 +32,7 @@ namespace Dordalor.Client.Sync
         public CantLoadSyncPointParticipantsException(string message, CantLoadSyncPointParticipantsReason reason, Exception innerException)
             : base(message, innerException)
         {
+            this.Reason = reason;
         }
 
         /// <summary>
@@ -43,8 +44,8 @@ namespace Dordalor.Client.Sync
         /// <param name="innerException">Nested exception.</param>
         public CantLoadSyncPointParticipantsException(SyncPoint syncPoint, string message, CantLoadSyncPointParticipantsReason reason, Exception innerException = null) : base(message, innerException)
         {
-            // Only this constructor sets SyncPoint and Reason; the others leave SyncPoint null and
-            // Reason at its default value.
+            // Only this constructor sets SyncPoint; the others leave SyncPoint null, and the first two
+            // leave Reason at its default value.
             this.SyncPoint = syncPoint;
             this.Reason = reason;
         }
@@ -64,7 +65,7 @@ namespace Dordalor.Client.Sync
         /// </summary>
         public string UserFriendlyMessage
         {
-            // This reads SyncPoint.DisplayName, so it throws when the exception was made by a
+            // This reads SyncPoint.DisplayName, which is left empty when the exception was made by a
             // constructor that does not set SyncPoint.
             get
             {
@@ -73,9 +74,9 @@ namespace Dordalor.Client.Sync
                     // Network failures get their own message; every other reason falls to the
                     // general message.
                     case CantLoadSyncPointParticipantsReason.NetworkError:
-                        return string.Format(Messages.LoadParticipantsWebErrorMessageFormat, this.SyncPoint.DisplayName);
+                        return string.Format(Messages.LoadParticipantsWebErrorMessageFormat, this.SyncPoint?.DisplayName);
                     default:
-                        return string.Format(Messages.LoadParticipantsErrorMessageFormat, this.SyncPoint.DisplayName);
+                        return string.Format(Messages.LoadParticipantsErrorMessageFormat, this.SyncPoint?.DisplayName);
 
                 }
 
