@@ -103,7 +103,7 @@ namespace Dordalor.Client.Sync
                 {
                     foreach (var cachedFolderAndStatus in batch)
                     {
-                        var removed = cachedFolderAndStatus.FolderStatus == FolderStatus.Removed;
+                        var removed = cachedFolderAndStatus.FolderStatus == FolderStatus.Removed || cachedFolderAndStatus.FolderStatus == FolderStatus.ConfirmedRemoved;
                         var folder = cachedFolderAndStatus.CachedFolder;
 
                         // The folder is routed to the deleted map or the created map, keyed by
