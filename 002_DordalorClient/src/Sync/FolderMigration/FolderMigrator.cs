@@ -27,6 +27,7 @@ namespace Dordalor.Client.Sync.FolderMigration
         public const string SYNCDRIVE_MIGRATION_IN_PROGRESS = "Sync drive migration is in progress.";
         private ServiceLocator serviceLocator;
         private IFolderMigrationState currentFolderMigrationState;
+        private readonly object migrationStateLock = new object();
         // Track if there are folders to be converted once the connection is back.
         private bool containsSyncpointToBeConverted = false;
         /// <summary>
@@ -89,6 +90,7 @@ namespace Dordalor.Client.Sync.FolderMigration
 
                 // Kept outside the try so the failure log and result can still name the path.
                 string path = string.Empty;
+                bool added = false;
                 try
                 {
                     SyncPoint syncPoint = null;
@@ -97,7 +99,8 @@ namespace Dordalor.Client.Sync.FolderMigration
 
                     // A second concurrent call for the same id gets InProgress instead of running
                     // the states in parallel.
-                    if (!migrationsInProgress.TryAdd(s, true))
+                    added = migrationsInProgress.TryAdd(s, true);
+                    if (!added)
                     {
                         log.Error(string.Format(Strings.UnableToAddSyncpointForMigration, s));
                         results.Add(new SyncPointMigrationResult(SyncPointMigrationStatus.SyncPointMigrationInProgress, path, s));
@@ -114,11 +117,14 @@ namespace Dordalor.Client.Sync.FolderMigration
 
                     // Stored in a field, not a local, so OnConnectionChanged can resume from the
                     // step that failed.
-                    currentFolderMigrationState = new UnmapLocalSyncPointMigrationState(serviceLocator, syncPoint, syncPoint.SyncPath);
-
-                    while (currentFolderMigrationState != null)
+                    lock (migrationStateLock)
                     {
-                        currentFolderMigrationState = currentFolderMigrationState.Migrate();
+                        currentFolderMigrationState = new UnmapLocalSyncPointMigrationState(serviceLocator, syncPoint, syncPoint.SyncPath);
+
+                        while (currentFolderMigrationState != null)
+                        {
+                            currentFolderMigrationState = currentFolderMigrationState.Migrate();
+                        }
                     }
 
                     results.Add(new SyncPointMigrationResult(SyncPointMigrationStatus.Success, path, s));
@@ -153,7 +159,7 @@ namespace Dordalor.Client.Sync.FolderMigration
                 {
                     // Up to three removal attempts 200 ms apart, at most about 600 ms of blocking;
                     // the entry stays if all fail.
-                    for (int tryCount = 1; tryCount <= 3; tryCount++)
+                    for (int tryCount = 1; added && tryCount <= 3; tryCount++)
                     {
                         if (migrationsInProgress.TryRemove(s, out bool value)) break;
 
@@ -176,9 +182,12 @@ namespace Dordalor.Client.Sync.FolderMigration
                 try
                 {
                     // To resume the migration once connection is back
-                    while (currentFolderMigrationState != null)
+                    lock (migrationStateLock)
                     {
-                        currentFolderMigrationState = currentFolderMigrationState.Migrate();
+                        while (currentFolderMigrationState != null)
+                        {
+                            currentFolderMigrationState = currentFolderMigrationState.Migrate();
+                        }
                     }
                     // Cleared only after the chain reaches null, so a failure here leaves the flag
                     // set for the next reconnect.
@@ -200,16 +209,16 @@ namespace Dordalor.Client.Sync.FolderMigration
             // throwing.
             if (serviceLocator.Sync.SyncPointStrategy.TryGetSyncPointByShortcutOrFolderPath(syncPath, out var retrievedSyncpoint))
             {
-                // A one-element set with a null token cannot be cancelled, so exactly one result
+                // A one-element set with a null token cannot be cancelled, so at most one result
                 // comes back.
                 var resultInfo = MigrateLocalSyncPointsToSyncDrive(new HashSet<SyncPointId>() { retrievedSyncpoint.Id }, null).FirstOrDefault();
 
-                if (resultInfo.Status == SyncPointMigrationStatus.SyncPointMigrationInProgress)
+                if (resultInfo?.Status == SyncPointMigrationStatus.SyncPointMigrationInProgress)
                 {
                     throw new InvalidOperationException(SYNCDRIVE_MIGRATION_IN_PROGRESS);
                 }
 
-                if (resultInfo.Status != SyncPointMigrationStatus.Success)
+                if (resultInfo?.Status != SyncPointMigrationStatus.Success)
                 {
                     throw new Exception();
                 }
