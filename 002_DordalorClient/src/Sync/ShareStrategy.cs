@@ -508,7 +508,7 @@ namespace Dordalor.Client.Sync
                     {
                         foreach (var user in serviceLocator.Sync.UsersService.GetUsersById(g.Select(x => x.User.Id), syncPointId.RegionalOrchestrationLayerId))
                         {
-                            var participant = participants.First(x => x.User.Id == user.Id);
+                            var participant = participants.First(x => x.IsUser && x.User.Id == user.Id);
 
                             participant = participant.UpdateUser(new ParticipantUser(user));
 
