@@ -37,6 +37,8 @@ namespace Dordalor.Client.Sync
 
 		private CallBackPoller statusPoller;
 		
+		private readonly List<IDisposable> subscriptions = new List<IDisposable>();
+		
 		private readonly ManualResetEvent manualResetEvent;
 		private bool isManualResetEventDisposed;
 		private readonly object sync = new object();
@@ -59,15 +61,15 @@ namespace Dordalor.Client.Sync
 			this.homeROL = homeROL;
 			this.manualResetEvent = manualResetEvent;
 			
-			serviceLocator.Events.NewsFeedEvent.SubscribeOnProducerThreads(CompareAndPublishToStartStatusPollerChannel);
+			this.subscriptions.Add(serviceLocator.Events.NewsFeedEvent.SubscribeOnProducerThreads(CompareAndPublishToStartStatusPollerChannel));
 
-			serviceLocator.Events.FileLock_LockAddedOnRemoteComputer.SubscribeOnProducerThreads(CompareAndPublishToStartStatusPollerChannel);
-			serviceLocator.Events.FileLock_LockUpdatedOnRemoteComputer.SubscribeOnProducerThreads(CompareAndPublishToStartStatusPollerChannel);
-			serviceLocator.Events.FileLock_LockRemovedOnRemoteComputer.SubscribeOnProducerThreads(CompareAndPublishToStartStatusPollerChannel);
+			this.subscriptions.Add(serviceLocator.Events.FileLock_LockAddedOnRemoteComputer.SubscribeOnProducerThreads(CompareAndPublishToStartStatusPollerChannel));
+			this.subscriptions.Add(serviceLocator.Events.FileLock_LockUpdatedOnRemoteComputer.SubscribeOnProducerThreads(CompareAndPublishToStartStatusPollerChannel));
+			this.subscriptions.Add(serviceLocator.Events.FileLock_LockRemovedOnRemoteComputer.SubscribeOnProducerThreads(CompareAndPublishToStartStatusPollerChannel));
 			
 			// Bursts of notices collapse into one StartStatusPoller call on the sync point set
 			// fiber, made 200 ms after the latest notice.
-			startStatusPollerChannel.SubscribeToLast(serviceLocator.Sync.SyncPointSet.Fiber, args => StartStatusPoller(), WEBSOCKET_EVENT_NAGLE_DELAY);
+			this.subscriptions.Add(startStatusPollerChannel.SubscribeToLast(serviceLocator.Sync.SyncPointSet.Fiber, args => StartStatusPoller(), WEBSOCKET_EVENT_NAGLE_DELAY));
 
 			statusPoller = new CallBackPoller(RefreshStatus);
 			statusPoller.Initialize(serviceLocator, this.serviceLocator.Sync.SyncPointSet.Fiber);
@@ -89,6 +91,12 @@ namespace Dordalor.Client.Sync
 			{
 				lock (this.sync)
 				{
+					foreach (var subscription in this.subscriptions)
+					{
+						subscription.Dispose();
+					}
+					this.subscriptions.Clear();
+
 					if (this.statusPoller != null)
 					{
 						this.statusPoller.Dispose();
@@ -134,7 +142,11 @@ namespace Dordalor.Client.Sync
 		
 		public void StartStatusPoller()
 		{
-			this.statusPoller.StartPolling();
+			var poller = this.statusPoller;
+			if (poller != null)
+			{
+				poller.StartPolling();
+			}
 		}
 
 		public void EnqueueStatusPoller(bool unitTestMode = false)
