@@ -801,6 +801,12 @@ namespace Dordalor.Client.Sync
 
             foreach (var id in rolIds)
             {
+                if (secureSessionTokenUpdaters.TryGetValue(id, out var tokenTimer))
+                {
+                    tokenTimer.Dispose();
+                    secureSessionTokenUpdaters.Remove(id);
+                }
+
                 IStorageEndpointGetter getter;
                 if (endpointGetters.TryRemove(id, out getter))
                 {
