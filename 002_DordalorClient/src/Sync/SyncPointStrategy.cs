@@ -1005,7 +1005,7 @@ namespace Dordalor.Client.Sync
             // policy, the plain cleaned name is used.
             if ( !syncPoint.IsCurrentUserOwner && this.serviceLocator.Sync.Session.TryGetCompanyPolicy( out companyPolicy ) && companyPolicy.IncludeOwnerInFolderNamePolicy != Rest.IncludeOwnerInFolderNamePolicy.Ignored )
             {
-                baseName = syncPoint.Name + " - " + syncPoint.OwnerFirstName + " " + syncPoint.OwnerLastName;
+                baseName = this.serviceLocator.Platform.RemoveInvalidFilenameCharacters( baseName + " - " + syncPoint.OwnerFirstName + " " + syncPoint.OwnerLastName );
             }
 
             string displayName = baseName;
