@@ -198,6 +198,7 @@ namespace Dordalor.Client.SyncStatus
           return Messages.SyncStatus_ReasonLong_CanNotModify;
 
         case(SyncIssueReason.UserModifiedInReadOnlySyncPoint):
+        case(SyncIssueReason.UserModifiedFolderInReadOnlySyncPoint):
           return Messages.SyncStatus_ReasonLong_UserModifiedInReadOnlySyncPoint;
 
         case(SyncIssueReason.ParentFolderMissing):
