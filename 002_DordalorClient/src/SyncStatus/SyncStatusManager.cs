@@ -496,7 +496,7 @@ namespace Dordalor.Client.SyncStatus
                 // state, even under a new reason, adds no delta here.
                 if (newFile == null)
                 {
-                    if (fileModification.IsRemoved)
+                    if (fileModification.IsRemoved && oldFile != null && oldFile.SyncState.IsAny(syncIssueStates))
                     {
                         trackedFile = oldFile;
                         change = -1;
