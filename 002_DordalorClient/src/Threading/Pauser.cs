@@ -64,12 +64,13 @@ namespace Dordalor.Client.Threading
             // Only the first caller installs its lock and publishes Paused. A repeat pause
             // replaces the reason unless the current one is ByUser, which no other reason
             // overrides.
-            if(Interlocked.CompareExchange(ref this.sync, inst, null) != null)
+            var existing = Interlocked.CompareExchange(ref this.sync, inst, null);
+            if(existing != null)
             {
-                lock (this.sync)
+                lock (existing)
                 {
-                    if (this.sync.Reason != PauseReason.ByUser)
-                        this.sync.Reason = inst.Reason;
+                    if (existing.Reason != PauseReason.ByUser)
+                        existing.Reason = inst.Reason;
                 }
                 log.Warn(Constants.Diagnostics.UnableToPausePausedAlreadyExist);
             }
