@@ -108,11 +108,11 @@ namespace Dordalor.Client.Upgrade
                                         if(syncPointBasePathNode != null && collectionLocationNode != null)
                                         {
                                             XmlNode DriveCollectionId = xmlDocument.CreateNode(XmlNodeType.Element, "DriveCollectionId", xmlDocument.NamespaceURI);
-                                            DriveCollectionId.InnerText = syncPointBasePathNode.InnerText;
+                                            DriveCollectionId.InnerText = collectionLocationNode.InnerText;
                                             syncPoint.AppendChild(DriveCollectionId);
 
                                             XmlNode driveRelativePath = xmlDocument.CreateNode(XmlNodeType.Element, "DriveRelativePath", xmlDocument.NamespaceURI);
-                                            driveRelativePath.InnerText = PathUtil.GetPath(collectionLocationNode.InnerText, relativePathNode.InnerText);
+                                            driveRelativePath.InnerText = PathUtil.GetPath(syncPointBasePathNode.InnerText, relativePathNode.InnerText);
                                             syncPoint.AppendChild(driveRelativePath);
                                         }
                                         
