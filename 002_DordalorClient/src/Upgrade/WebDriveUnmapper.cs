@@ -12,7 +12,7 @@ namespace Dordalor.Client.Upgrade
         public const string NETWORK_KEY_NAME = "Network";
         public const string PROVIDER_NAME_VALUE_NAME = "ProviderName";
         public const string WEBDRIVE_PROVIDER_NAME = "Dordalor Network";
-        private static readonly string DRIVE_KEY_RELATIVE_PATH_FORMAT = String.Format(@"{0}{1}{{0}}$", NETWORK_KEY_NAME, Path.DirectorySeparatorChar);
+        private static readonly string DRIVE_KEY_RELATIVE_PATH_FORMAT = String.Format(@"{0}{1}{{0}}", NETWORK_KEY_NAME, Path.DirectorySeparatorChar);
 
         private static readonly ILog log = LogManager.GetLogger(typeof (WebDriveUnmapper));
         private ServiceLocator serviceLocator;
