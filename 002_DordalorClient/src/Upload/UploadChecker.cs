@@ -116,10 +116,10 @@ namespace Dordalor.Client.Upload
                                     var subFolders = new List<TrackedFolder>();
                                     var subFiles = new List<TrackedFile>();
 
-                                    // Children were skipped while this folder was retrying. Only
-                                    // its direct children are collected here. Subfolders go
-                                    // through the full folder check and files through the full
-                                    // file check.
+                                    // Children were skipped while this folder was retrying. All
+                                    // its descendants are collected here, parents before children.
+                                    // Subfolders go through the full folder check and files through
+                                    // the full file check.
                                     foreach (var item in serviceLocator.Cache.SyncDataCache.GetAllItemsInFolder(trackedFolder.Id))
                                     {
                                         TrackedFolder subFolder;
