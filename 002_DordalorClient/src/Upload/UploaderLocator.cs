@@ -94,7 +94,7 @@ namespace Dordalor.Client.Upload
                 yield return this.UploadStrategy;
                 yield return this.UploadTransfer;
                 yield return this.UploadPriorityComparer;
-                yield return this.UploadFile;
+                yield return this.UploadingFile;
                 yield return this.UploadThrottler;
                 yield return this.ErrorLog;
             }
