@@ -306,7 +306,9 @@ namespace Dordalor.Client.WOPI
                 action,
                 fileLockCaseStr,
                 Uri.EscapeDataString(storageEndpointCookie));
-            log.Info(string.Format(Constants.OPEN_IN_WOPI_LOGGING_MESSAGE, fileUrl, syncPath));
+            string escapedCookie = Uri.EscapeDataString(storageEndpointCookie);
+            string loggedUrl = escapedCookie.Length == 0 ? fileUrl : fileUrl.Replace(escapedCookie, string.Empty);
+            log.Info(string.Format(Constants.OPEN_IN_WOPI_LOGGING_MESSAGE, loggedUrl, syncPath));
             return fileUrl;
         }
 
