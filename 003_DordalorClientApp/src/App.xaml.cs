@@ -16,6 +16,7 @@ using Retlang.Fibers;
 using Retlang.Core;
 using log4net;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Threading;
 using Dordalor.Client.UI.WPF.UserSettings;
 using IThreadAdapter = Retlang.Fibers.IThreadAdapter;
@@ -301,7 +302,7 @@ namespace Dordalor.Client.App
             }
 		}
 
-		protected override async void OnSessionEnding(SessionEndingCancelEventArgs e)
+		protected override void OnSessionEnding(SessionEndingCancelEventArgs e)
 		{
 			base.OnSessionEnding(e);
 
@@ -313,7 +314,15 @@ namespace Dordalor.Client.App
 
             if (!e.Cancel)
 			{
-				e.Cancel = !(await this.uiLocator.Quit(false));
+				var quitTask = this.uiLocator.Quit(false);
+				if (!quitTask.IsCompleted)
+				{
+					// Pump the dispatcher until quitting finishes so the answer is known before returning.
+					DispatcherFrame frame = new DispatcherFrame();
+					quitTask.ContinueWith(t => frame.Continue = false, TaskScheduler.Default);
+					System.Windows.Threading.Dispatcher.PushFrame(frame);
+				}
+				e.Cancel = !quitTask.GetAwaiter().GetResult();
 			}
 		}
 	}
