@@ -46,7 +46,7 @@ namespace Dordalor.Client.App
                 //syncp://action/param1/param2/param3/param4
                 //param usages depends on action
                 var serviceLocator = Init();
-                log.InfoFormat("Command processing client initialized. Args string: {0}", arg);
+                log.Info("Command processing client initialized.");
                 Uri uri;
 
                 // Once the prefix matches, true is returned even if parsing or execution fails, so
