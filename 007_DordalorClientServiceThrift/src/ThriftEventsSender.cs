@@ -42,7 +42,7 @@ namespace Dordalor.Client.Service.Thrift
         List<IDisposable> disposables = new List<IDisposable>();
         /// <summary>
         /// Shared by every sender. Entries are added once a new connection is set up, and removed
-        /// only after a sender gives up waiting for a resume.
+        /// after a sender gives up waiting for a resume or is disposed.
         /// </summary>
         static readonly Dictionary<Guid, ThriftEventsSender> existingSenders = new Dictionary<Guid, ThriftEventsSender>();
         readonly Guid reconnectId = Guid.NewGuid();
@@ -462,6 +462,8 @@ namespace Dordalor.Client.Service.Thrift
                 {
                     disposable.Dispose();
                 }
+                lock (existingSenders)
+                    existingSenders.Remove(ReconnectId);
             });
         }
     }
