@@ -184,14 +184,15 @@ namespace Dordalor.Client.Service.Thrift
                 }
                 catch (Generated.CantCreateSyncpointException e)
                 {
-                    // Every field of the remote exception is converted here, and
-                    // ConflictingSyncPoints is enumerated directly, so a null list in this
-                    // exception throws from LINQ instead of producing the intended exception.
+                    // Every field of the remote exception is converted here, and a null
+                    // ConflictingSyncPoints list becomes an empty list.
                     throw new Sync.CantCreateSyncpointException(
                         EnumConverter<Generated.CanMapAtPathStatus, CanMapAtPathStatus>.Convert(e.Reason),
                         ThriftTypeConverter.ToClientSyncPoint(e.CurrentSyncPoint),
                         new SyncPath(e.Path),
-                        e.ConflictingSyncPoints.Select(sp => ThriftTypeConverter.ToClientSyncPoint(sp)).ToList());
+                        e.ConflictingSyncPoints == null
+                            ? new List<SyncPoint>()
+                            : e.ConflictingSyncPoints.Select(sp => ThriftTypeConverter.ToClientSyncPoint(sp)).ToList());
                 }
                 catch (Generated.PathAlreadyMappedException e)
                 {
@@ -683,8 +684,10 @@ namespace Dordalor.Client.Service.Thrift
                     var r = client.S_CanMap(ThriftTypeConverter.ToThriftSyncPointId(syncPointId), path);
                     // The Select here is not materialised, so the conversion runs lazily each time
                     // the caller enumerates the result, outside the lock and outside the exception
-                    // translation. A null ConflictingSyncPoints list throws right here instead.
-                    conflictingSyncPointsParm = r.ConflictingSyncPoints.Select(
+                    // translation. A null ConflictingSyncPoints list gives an empty sequence.
+                    conflictingSyncPointsParm = r.ConflictingSyncPoints == null
+                        ? Enumerable.Empty<SyncPoint>()
+                        : r.ConflictingSyncPoints.Select(
                                                                 e => ThriftTypeConverter.ToClientSyncPoint(e));
                     result =
                         EnumConverter<Generated.CanMapAtPathStatus, CanMapAtPathStatus>.Convert(r.Result);
