@@ -21,10 +21,10 @@ namespace Dordalor.Client.UI.WPF.Behaviors
         private void OnSizeChanged(object sender, SizeChangedEventArgs args)
         {
             // Measuring with unbounded space yields the text's natural width. The block is
-            // collapsed when its laid-out width is narrower than that.
+            // hidden when its laid-out width is narrower than that.
             AssociatedObject.Measure(new Size(double.MaxValue, double.MaxValue));
             AssociatedObject.Visibility = AssociatedObject.ActualWidth < AssociatedObject.DesiredSize.Width
-                ? Visibility.Collapsed
+                ? Visibility.Hidden
                 : Visibility.Visible;
         }
     }
