@@ -39,7 +39,7 @@ namespace Dordalor.Client.UI.WPF.Behaviors
                 textBlock.Inlines.Clear();
                 // Enumerates the bound sequence here, so a lazy converter runs only at this point.
                 // Targets that are not TextBlocks are ignored.
-                textBlock.Inlines.AddRange((IEnumerable<Inline>) e.NewValue);
+                textBlock.Inlines.AddRange((IEnumerable<Inline>) e.NewValue ?? new Inline[0]);
             }
         }
     }
