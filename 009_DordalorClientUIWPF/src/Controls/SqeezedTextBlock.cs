@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using Dordalor.Client.UI.WPF.Formatters;
 
@@ -110,14 +111,14 @@ namespace Dordalor.Client.UI.WPF.Controls
         }
 
         /// <summary>
-        /// Uses the parent's new width minus this block's own margins as the space available.
+        /// Uses the width of the slot the parent gives this block, minus its own margins, as the space available.
         /// Height-only changes are ignored because they do not affect trimming.
         /// </summary>
         private void OnParentSizeChanged(object sender, SizeChangedEventArgs e)
         {
             if (e.WidthChanged)
             {
-                UpdateText(e.NewSize.Width - Margin.Left - Margin.Right);
+                UpdateText(LayoutInformation.GetLayoutSlot(this).Width - Margin.Left - Margin.Right);
             }
         }
 
