@@ -126,7 +126,7 @@ namespace Dordalor.Client.UI.WPF
                                                                   {
                                                                       bool? mapResult = uiLocator.ShowDialogWindow(
                                                                           new ConfirmationDialogViewModel(Messages.SyncAppDataFolderMessage, Messages.Dordalor, DialogButtonsType.YesNo, null, Application.Current.MainWindow));
-                                                                      // Unlike the unmap prompt, a null result here
+                                                                      // As with the unmap prompt, a null result here
                                                                       // (dialog dismissed) counts as refusal: mapping
                                                                       // needs an explicit Yes.
                                                                       proceedtoMap = mapResult.HasValue && mapResult.Value;
@@ -166,9 +166,9 @@ namespace Dordalor.Client.UI.WPF
                                                                   bool? unmapResutl = uiLocator.ShowDialogWindow(new ConfirmationDialogViewModel(Messages.ManageFolders_UnmapConfirmationMessage, Messages.Dordalor, DialogButtonsType.OKCancel, null, Application.Current.MainWindow));
                                                                   // The assignment inside the return sets the captured
                                                                   // flag, so the unmap check below sees the choice.
-                                                                  // Only an explicit No/Cancel (false) cancels; a null
-                                                                  // result from a dismissed dialog counts as consent.
-                                                                  return isCanceled = (false == unmapResutl);
+                                                                  // Only an explicit OK (true) proceeds; a null
+                                                                  // result from a dismissed dialog counts as refusal.
+                                                                  return isCanceled = (true != unmapResutl);
                                                               }));
                                                       }
                                                       
@@ -468,13 +468,13 @@ namespace Dordalor.Client.UI.WPF
         }
 
         /// <summary>
-        /// Stops syncing a mapped folder once the user confirms (only an explicit No/Cancel keeps
-        /// it); the service's refusal or failure is shown.
+        /// Stops syncing a mapped folder once the user confirms (only an explicit OK removes it);
+        /// the service's refusal or failure is shown.
         /// </summary>
         internal static void UnMapWithConfirmation(UILocator uiLocator, SyncPoint syncPoint)
         {
             var confirmed = uiLocator.ShowDialogWindow(new ConfirmationDialogViewModel(Messages.ManageFolders_UnmapConfirmationMessage, Messages.Dordalor, DialogButtonsType.OKCancel));
-            if (confirmed == false)
+            if (confirmed != true)
             {
                 return;
             }
