@@ -86,6 +86,7 @@ namespace Dordalor.Client.UI.WPF.Model
 			if (SyncPointDiskSizeCalList.Count == 0 || SyncPointDiskSizeCalList.All(spdl => spdl.StateOfUnknowSizedSyncPoints == UnknownSizedSyncPoints.All) || SyncPointDiskSizeCalList.All(spdl => spdl.SpaceRequired == 0))
 			{
 				syncPointSizeBorder.Visibility = Visibility.Collapsed;
+				ShowAlert = false;
 			}
 			else
 			{
