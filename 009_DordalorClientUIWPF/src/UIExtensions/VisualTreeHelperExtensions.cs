@@ -31,8 +31,8 @@ namespace Dordalor.Client.UI.WPF.UIExtensions
             // Walks up from the hit element until an ItemContainer or the tree root is found. The
             // root is returned only when it is itself an ItemContainer; otherwise the result is
             // null.
-            DependencyObject obj = VisualTreeHelper.HitTest(control, p).VisualHit;
-            while (VisualTreeHelper.GetParent(obj) != null && !(obj is ItemContainer))
+            DependencyObject obj = VisualTreeHelper.HitTest(control, p)?.VisualHit;
+            while (obj != null && VisualTreeHelper.GetParent(obj) != null && !(obj is ItemContainer))
             {
                 obj = VisualTreeHelper.GetParent(obj);
             }
@@ -43,7 +43,9 @@ namespace Dordalor.Client.UI.WPF.UIExtensions
         public static ItemContainer GetContainerFromOject<ItemContainer>(this ListBox control, object obj)
             where ItemContainer : DependencyObject
         {
+            control.UpdateLayout();
             control.ScrollIntoView(obj); // make sure we can see obj
+            control.UpdateLayout();
             return control.ItemContainerGenerator.ContainerFromItem(obj) as ItemContainer;
         }
 
@@ -51,6 +53,10 @@ namespace Dordalor.Client.UI.WPF.UIExtensions
             where ItemContainer : ListBoxItem
         {
             var container = control.GetContainerFromOject<ItemContainer>(obj);
+            if (container == null)
+            {
+                return null;
+            }
             container.Focus();
             container.IsSelected = true;
             return container;
