@@ -18,19 +18,28 @@ namespace Dordalor.Client.UI.WPF.View.Controls
 
         public static readonly DependencyProperty BorderBrushProperty =
             DependencyProperty.Register("BorderBrush",
-                                        typeof (Brush), typeof (CalloutBorder));
+                                        typeof (Brush), typeof (CalloutBorder),
+                                        new FrameworkPropertyMetadata(null,
+                                                                      FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty BackgroundProperty =
             DependencyProperty.Register("Background",
-                                        typeof (Brush), typeof (CalloutBorder));
+                                        typeof (Brush), typeof (CalloutBorder),
+                                        new FrameworkPropertyMetadata(null,
+                                                                      FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty BorderThicknessProperty =
             DependencyProperty.Register("BorderThinckness",
-                                        typeof (double), typeof (CalloutBorder));
+                                        typeof (double), typeof (CalloutBorder),
+                                        new FrameworkPropertyMetadata(0.0,
+                                                                      FrameworkPropertyMetadataOptions.AffectsRender |
+                                                                      FrameworkPropertyMetadataOptions.AffectsArrange));
 
         public static readonly DependencyProperty CornerRadiusProperty =
             DependencyProperty.Register("CornerRadius",
-                                        typeof (double), typeof (CalloutBorder));
+                                        typeof (double), typeof (CalloutBorder),
+                                        new FrameworkPropertyMetadata(0.0,
+                                                                      FrameworkPropertyMetadataOptions.AffectsRender));
 
         public static readonly DependencyProperty PointerHeigthProperty =
             DependencyProperty.Register("PointerHeigth",
@@ -46,7 +55,9 @@ namespace Dordalor.Client.UI.WPF.View.Controls
 
         public static readonly DependencyProperty PointerPositionProperty =
             DependencyProperty.Register("PointerPosition",
-                                        typeof (double), typeof (CalloutBorder));
+                                        typeof (double), typeof (CalloutBorder),
+                                        new FrameworkPropertyMetadata(0.0,
+                                                                      FrameworkPropertyMetadataOptions.AffectsRender));
 
         #endregion
 
