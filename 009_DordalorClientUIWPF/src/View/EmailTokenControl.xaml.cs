@@ -275,8 +275,8 @@ namespace Dordalor.Client.UI.WPF.View
                 !this.popup.IsKeyboardFocusWithin)
             {
                 // Commits the selected contacts; the typed text is resolved into a token only when
-                // the selection collection is null.
-                if (ContactList.ContactList.SelectedItems != null)
+                // no contact is selected.
+                if (ContactList.ContactList.SelectedItems != null && ContactList.ContactList.SelectedItems.Count > 0)
                 {
                     viewModel.AddEmailsCommand.Execute(ContactList.ContactList.SelectedItems);
                 }
