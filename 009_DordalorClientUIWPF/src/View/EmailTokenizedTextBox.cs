@@ -665,7 +665,7 @@ namespace Dordalor.Client.UI.WPF.View
                 }
             }
 
-            if (viewModel.HasExternalRecipients != hasExternalRecipients)
+            if (viewModel != null && viewModel.HasExternalRecipients != hasExternalRecipients)
             {
                 viewModel.HasExternalRecipients = hasExternalRecipients;
             }
@@ -1000,7 +1000,7 @@ namespace Dordalor.Client.UI.WPF.View
                 }
 
                 // set text member
-                SetTextInternal(Text + token.TokenKey);
+                SetTextInternal(Text + token.TokenKey + DefaultTokenDelimiter);
             }
 
             suppressTextChangedEvent = false;
@@ -1118,9 +1118,10 @@ namespace Dordalor.Client.UI.WPF.View
 
             // Only ever sets the flag to true. Clearing it is left to
             // ReevaluateExternalRecipients.
-            if (tokenItem.IsExternal && !viewModel.HasExternalRecipients)
+            var sharedLinkVM = viewModel ?? DataContext as ISharedLinkVM;
+            if (tokenItem.IsExternal && sharedLinkVM != null && !sharedLinkVM.HasExternalRecipients)
             {
-                viewModel.HasExternalRecipients = true;
+                sharedLinkVM.HasExternalRecipients = true;
             }
 
             // If no token template was defined, the token content is either a string or takes the display member value
