@@ -54,7 +54,7 @@ namespace Dordalor.Client.UI.WPF.View
 				// check if we were set up with a format string
 				var format = o.GetValue(FormatProperty) as string;
 
-				var text = e.NewValue as string;
+				var text = e.NewValue as string ?? string.Empty;
 
 				// set tooltip to null in case we are not using it this time
 				var maxFileLength = (int)o.GetValue(MaxFileLengthProperty);
