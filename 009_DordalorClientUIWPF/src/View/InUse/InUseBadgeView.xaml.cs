@@ -426,9 +426,9 @@ namespace Dordalor.Client.UI.WPF.View.InUse
                         }
                         else
                         {
-                            // Without animation the snap is immediate and the state returns to
-                            // None, not DragVertical.
-                            this.moveType = MoveType.None;
+                            // Without animation the snap is immediate and the state goes
+                            // straight to DragVertical.
+                            this.moveType = MoveType.DragVertical;
                             this.Left = ownerRect.Right - this.Width;
                         }
 
@@ -444,7 +444,7 @@ namespace Dordalor.Client.UI.WPF.View.InUse
                         }
                         else
                         {
-                            this.moveType = MoveType.None;
+                            this.moveType = MoveType.DragVertical;
                             this.Left = ownerRect.Left;
                         }
 
