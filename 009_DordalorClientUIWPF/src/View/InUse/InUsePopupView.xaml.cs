@@ -145,6 +145,13 @@ namespace Dordalor.Client.UI.WPF.View.InUse
 
             VisualStateManager.GoToElementState(this, SystemParameters.DropShadow ? "EffectsRich" : "EffectsPoor", false);
 
+            Clock pendingClock = animationOpacityClock;
+            if (pendingClock != null)
+            {
+                pendingClock.Completed -= OnAnimationOpacityCompleted;
+                animationOpacityClock = null;
+            }
+
             // Starts transparent so the window never appears at full opacity before the fade-in
             // begins.
             Opacity = 0;
@@ -197,6 +204,7 @@ namespace Dordalor.Client.UI.WPF.View.InUse
             // Working area of the monitor under the popup. The popup is pushed up rather than
             // allowed past its bottom edge.
             Rect workingArea = GetWorkingArea(GetScreenPosition(this));
+            workingArea.Transform(PresentationSource.FromVisual(this).CompositionTarget.TransformFromDevice);
 
             // How far the bottom would overrun the working area; it is negative when the popup
             // fits. Example: Top 900 - 1 + height 200 - bottom 1040 = 59, so Top becomes 840.
