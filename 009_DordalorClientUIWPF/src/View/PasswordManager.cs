@@ -55,7 +55,7 @@ namespace Dordalor.Client.UI.WPF.View
             PasswordStrengthBackgroundProperty = DependencyProperty.Register("PasswordStrengthBackground", typeof(Brush), typeof(PasswordManager),
                 new UIPropertyMetadata(null));
 
-            StrengthPercentageProperty = DependencyProperty.Register("StrengthPercentage", typeof(double), typeof(PasswordManager), new UIPropertyMetadata(null));
+            StrengthPercentageProperty = DependencyProperty.Register("StrengthPercentage", typeof(double), typeof(PasswordManager), new UIPropertyMetadata(0.0));
 
             ProgressbarForegroundProperty = DependencyProperty.Register("ProgressbarForeground", typeof(Brush), typeof(PasswordManager), new UIPropertyMetadata(null));
 
@@ -93,11 +93,12 @@ namespace Dordalor.Client.UI.WPF.View
             var btn = GetTemplateChild("btnPasswordGenerator") as Button;
             if (btn != null)
             {
-                // Requirements must be set before the button is clicked; the generated password
-                // goes to PasswordText.
+                // Without Requirements the button does nothing; the generated password goes to
+                // PasswordText.
                 btn.Click += (sender, e) =>
                 {
-                    PasswordText = this.Requirements.GeneratePasword();
+                    if (this.Requirements != null)
+                        PasswordText = this.Requirements.GeneratePasword();
                 };
             }
         }
@@ -137,7 +138,7 @@ namespace Dordalor.Client.UI.WPF.View
                 return;
             }
 
-            if (this.Requirements.Length == false)
+            if (this.Requirements == null || this.Requirements.Length == false)
             {
                 StrengthPercentage = 20;
                 ProgressbarForeground = new SolidColorBrush(Color.FromRgb(255, 0, 0));
