@@ -198,12 +198,20 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
 
                 var itemCollection = Items;
                 INotifyCollectionChanged observableCollection = itemCollection;
-                // This subscribes again on every DataContext change, so OnCollectionChanged may
-                // run more than once for each added item.
+                // Any earlier subscription is removed first, so OnCollectionChanged runs once for
+                // each added item.
                 if (itemCollection != null)
+                {
+                    observableCollection.CollectionChanged -= OnCollectionChanged;
                     observableCollection.CollectionChanged += OnCollectionChanged;
+                }
             };
             Unloaded += (o, e) => viewModel = null;
+            Loaded += (o, e) =>
+            {
+                if (viewModel == null)
+                    viewModel = DataContext as IEmailTokensSource;
+            };
         }
 
         /// <summary>
