@@ -34,7 +34,7 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
 
         public static readonly DependencyProperty StrengthPercentageProperty =
             DependencyProperty.Register("StrengthPercentage", typeof(double), typeof(PasswordManager),
-                new UIPropertyMetadata(null));
+                new UIPropertyMetadata(0.0));
 
         public static readonly DependencyProperty PasswordGeneratorDefaultMessageTextProperty =
             DependencyProperty.Register("PasswordGeneratorDefaultMessageText", typeof(string), typeof(PasswordManager),
@@ -113,7 +113,8 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
                 {
                     // Setting PasswordText does not touch the text box itself, so strength only
                     // updates if the template binds the box to PasswordText.
-                    this.PasswordText = this.Requirements.GeneratePassword();
+                    if (this.Requirements != null)
+                        this.PasswordText = this.Requirements.GeneratePassword();
                 };
         }
 
@@ -187,8 +188,8 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
 
             this.PasswordText = passwordString;
 
-            // Without Requirements the rules are not revalidated, but the strength calculation
-            // below still reads them.
+            // Without Requirements the rules are not revalidated, and the strength calculation
+            // below shows an empty bar.
             if (this.Requirements != null)
             {
                 this.Requirements.Validate();
@@ -235,6 +236,11 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
             }
             else
             {
+                if (this.Requirements == null)
+                {
+                    return 0;
+                }
+
                 // A password failing the length rule is capped at one step, however many other
                 // rules it meets.
                 if (!this.Requirements.Length)
