@@ -45,6 +45,7 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.UserControls
 
 			this.DataContextChanged += EmailTokenControl_DataContextChanged;
 			this.Unloaded += EmailTokenControl_Unloaded;
+			this.Loaded += EmailTokenControl_Loaded;
 
 			TokenizedTextbox.TextChanged += ExtendedTokenizedTextbox_TextChanged;
 
@@ -58,6 +59,20 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.UserControls
 			{
 				viewModel = DataContext as IEmailTokensSource;
 
+				if (viewModel != null)
+				{
+					viewModel.SuggestionsChanged += OnSuggestionsChanged;
+				}
+			}
+		}
+
+		private void EmailTokenControl_Loaded(object sender, RoutedEventArgs e)
+		{
+			TokenizedTextbox.TextChanged -= ExtendedTokenizedTextbox_TextChanged;
+			TokenizedTextbox.TextChanged += ExtendedTokenizedTextbox_TextChanged;
+			if (viewModel == null)
+			{
+				viewModel = DataContext as IEmailTokensSource;
 				if (viewModel != null)
 				{
 					viewModel.SuggestionsChanged += OnSuggestionsChanged;
