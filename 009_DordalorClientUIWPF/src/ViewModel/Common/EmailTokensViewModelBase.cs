@@ -477,7 +477,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
             {
                 string text = Text.Trim();
                 if (DordalorGroupLookup.TryGetValue(text, out ContactViewModel groupContactViewModelFromLookup) &&
-                    !ContactsByName.ContainsKey(groupContactViewModelFromLookup.Name)
+                    ContactTokens.All(x => !x.ContactId.Equals(groupContactViewModelFromLookup.ContactId))
                 )
                 {
                     // remaining text in the text box is an exact group name
@@ -692,7 +692,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
                 }
                 else
                 {
-                    foreach (var request in searchedKeywords.Where(sk => keyword.Contains(sk.Key)))
+                    foreach (var request in searchedKeywords.Where(sk => keyword.Contains(sk.Key)).ToList())
                     {
                         await request.Value.Ready;
                         if (request.Value.SearchStatus == SearchStatus.Complete && request.Value.AllSuggestionsLoaded)
