@@ -78,17 +78,17 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
             this.disposableCollection.Add(this.uiLocator.Events.FileSystemItemStateChanged.Subscribe(this.uiLocator.Fiber, this.OnFileSystemItemChanged));
             this.disposableCollection.Add(this.uiLocator.Events.FolderTagsReceived.Subscribe(this.uiLocator.Fiber, x => this.RefreshTagsViewModels(x)));
 
-            this.uiLocator.Events.IsOverQuota.Subscribe(
+            this.disposableCollection.Add(this.uiLocator.Events.IsOverQuota.Subscribe(
                 this.uiLocator.Fiber,
                 (overQuotaEventArgs) =>
                 {
                     if (
-                        this.StorageEndpoint.Id ==
+                        this.OriginalSyncPoint.StorageEndpointId ==
                         overQuotaEventArgs.StorageEndpoint.Id)
                     {
                         this.RaisePropertyChanged(nameof(this.IsOverQuota));
                     }
-                });
+                }));
         }
 
         /// <summary>
