@@ -24,7 +24,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
     {
         private readonly UILocator uiLocator;
         private readonly ServiceLocator serviceLocator;
-        private readonly CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
+        private CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
         /// <summary>
         /// Starts true to match the rows, which are all created checked. Null is the indeterminate
         /// state shown when only some rows are checked.
@@ -211,15 +211,17 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 return;
             }
 
+            var isChecked = isSelectAllChecked.Value;
+
             try
             {
                 foreach (var item in SyncPointsList)
                 {
                     // Only rows that differ are changed. Each change raises ItemCheckedChanged,
                     // which calls back into UpdateSelectAllState and the total.
-                    if (item.IsChecked != isSelectAllChecked)
+                    if (item.IsChecked != isChecked)
                     {
-                        item.IsChecked = isSelectAllChecked.Value;
+                        item.IsChecked = isChecked;
                     }
                 }
                 UpdateSelectAllState();
@@ -397,6 +399,11 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 // again after success, failure or early return.
                 IsConvertToSyncDriveInProgress = false;
                 isCancelCommandInProgress = false;
+                if (cancellationTokenSource.IsCancellationRequested)
+                {
+                    cancellationTokenSource.Dispose();
+                    cancellationTokenSource = new CancellationTokenSource();
+                }
                 ConvertToSyncDriveCommand.RaiseCanExecuteChanged();
                 CancelCommand.RaiseCanExecuteChanged();
             }
