@@ -229,9 +229,9 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 }
                 else
                 {
-                    // While an error is showing, any attempt to set the extension throws, so the
-                    // error has to be cleared first.
-                    throw new ApplicationException();
+                    // While an error is showing, editing the extension clears the error.
+                    this.HideError();
+                    this.extension = value;
                 }
             }
         }
