@@ -74,12 +74,12 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
                 var hasPermissionToEditParticipant = 
                     canManageAnyParticipant 
                     || isInvitedByCurrentUser // data flow seems to require that inviter can change its participants even if is part of limited sync point
-                    || (!isInvitedByCurrentUser && !syncPoint.IsCurrentUserOwner);
+                    || (!isInvitedByCurrentUser && syncPoint.IsCurrentUserOwner);
                 // One participant can produce both an explicit entry and one entry per inherited
                 // permission.
                 if (participant.IsExplicit)
                 {
-                    var vm = new ParticipantViewModel(participant, syncPoint, hasPermissionToEditParticipant, isCurrentUserReadonly, resharingPolicy.ResharingPermission);
+                    var vm = new ParticipantViewModel(participant, syncPoint, !hasPermissionToEditParticipant, isCurrentUserReadonly, resharingPolicy.ResharingPermission);
                     viewModels.Add(vm);
                 }
                 if (participant.OriginalPermissions != null)
@@ -102,7 +102,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
                             {
                                 var vm = new ParticipantViewModel(participant,
                                     parentSp,
-                                    hasPermissionToEditParticipant,
+                                    !hasPermissionToEditParticipant,
                                     isCurrentUserReadonly,
                                     null,
                                     originalPermission);
