@@ -461,7 +461,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 
 		private void HandleSyncPointChanged(SyncPointModified modifiedMessage)
 		{
-			if (modifiedMessage.Original.Id != this.SyncPoint.Id)
+			if (modifiedMessage.Original.Id != this.SyncPoint?.Id)
 			{
 				return;
 			}
