@@ -212,7 +212,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 var emailList = new List<string>();
                 if (!string.IsNullOrWhiteSpace(this.UserList))
                 {
-                    emailList.AddRange(this.UserList.Split(EmailDelimiters, StringSplitOptions.RemoveEmptyEntries));
+                    emailList.AddRange(this.UserList.Split(EmailDelimiters, StringSplitOptions.RemoveEmptyEntries).Select(e => e.Trim()).Where(e => e.Length > 0));
                 }
                 return emailList;
             }
