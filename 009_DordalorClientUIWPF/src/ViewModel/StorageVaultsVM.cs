@@ -141,9 +141,9 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 }
             }
 
-            // Sets the field rather than the property, so no change notification is raised when
+            // Sets the property, so a change notification is raised when
             // the default or first vault is chosen.
-            this.selectedStorageVault = this.StorageVaultList.FirstOrDefault(
+            this.SelectedStorageVault = this.StorageVaultList.FirstOrDefault(
                 sv => sv.IsDefaultStorageVaultName);
             if (this.SelectedStorageVault != null)
             {
@@ -153,7 +153,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             // No default vault exists here, so the first in the sorted view is the first by name.
             // On an empty list CurrentItem is null and the selection stays null.
             this.FilteredStorageVaultList.MoveCurrentToFirst();
-            this.selectedStorageVault = this.FilteredStorageVaultList.CurrentItem as StorageVaultVM;
+            this.SelectedStorageVault = this.FilteredStorageVaultList.CurrentItem as StorageVaultVM;
         }
         #endregion Methods 
     }
