@@ -895,7 +895,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 item.Refresh();
             }
          
-            this.LoadItems();
+            this.PopulateItems();
         }
 
         /// <summary>
@@ -917,7 +917,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 }
             }
 
-            this.LoadItems();
+            this.PopulateItems();
         }
     }
 }
