@@ -49,11 +49,9 @@ namespace Dordalor.Client.UI.WPF.Windows
         public void ShowFileLockOfficeOnlineWarnDialog(string path, WOPI.WopiOpenFileAction action)
         {
             // Only an already open warning dialog is reused; any other window under this path
-            // stays registered and the new one overwrites its slot in the map.
-            if (TryGetWindow(path, out var openedWindow)
-                && openedWindow is View.FileLocking.OpeningLockedFileInOfficeOnlineWindow)
+            // is closed first so the new one takes its slot in the map.
+            if (TryToShowExistingWindow<View.FileLocking.OpeningLockedFileInOfficeOnlineWindow>(path))
             {
-                Show(path, () => openedWindow);
                 return;
             }
 
