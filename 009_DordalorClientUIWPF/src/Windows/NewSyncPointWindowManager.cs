@@ -35,7 +35,7 @@ namespace Dordalor.Client.UI.WPF.Windows
                     if (syncPointModified.Original.State.IsDrive() && syncPointModified.Modified.State == SyncPointState.MappedLocally &&
                         syncPointModified.Modified.Capabilities.MappingType == SyncpointMappingType.Local)
                     {
-                        Show(syncPointModified.Modified);
+                        ShowWindow(syncPointModified.Modified);
                     }
                 });
         }
@@ -46,7 +46,11 @@ namespace Dordalor.Client.UI.WPF.Windows
             {
                 return;
             }
+            ShowWindow(syncPoint);
+        }
 
+        void ShowWindow(SyncPoint syncPoint)
+        {
             System.Windows.Window newSyncPointWindow;
             // All new sync points share a single window keyed by its type; later ones are added to
             // the open window's view model.
