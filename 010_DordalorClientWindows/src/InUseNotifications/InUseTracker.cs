@@ -59,9 +59,9 @@ namespace Dordalor.Client.Windows.InUseNotifications
 			this.serviceLocator.Sync.FileSubmitted.Subscribe(this.fiber, m => this.OnFileSubmitted(m.TrackedFile));
 			this.serviceLocator.InUseNotifications.LocalMachineOpenedFile.Subscribe(this.fiber, this.OnLocalMachineOpenedFile);
 
-			this.officeDocumentStateTrackers.LastFileClosed += this.OfficeAppLastFileClosed;
+			this.officeDocumentStateTrackers.LastFileClosed += (sender, e) => this.fiber.Enqueue(() => this.OfficeAppLastFileClosed(sender, e));
 			// Tracker events can arrive on another thread, so they are moved onto the fiber.
-			// LastFileClosed is not enqueued and runs its handler on the raising thread.
+			// LastFileClosed is enqueued the same way.
 			this.officeDocumentStateTrackers.FileStateChanged += (sender, e) => this.fiber.Enqueue(() => this.OnDocumentStateTrackerFileStateChanged(sender, e));
 
 			// Connecting is enqueued, so it runs on the fiber after the subscriptions above are in
@@ -176,12 +176,12 @@ namespace Dordalor.Client.Windows.InUseNotifications
 
 		private void OnFileEditSuspected()
 		{
-			// Only Word with its editor focused triggers a poll here. The window value is read
-			// again inside the enqueued action and may have changed by then.
+			// Only Word with its editor focused triggers a poll here. The poll is queued for Word,
+			// whatever window is active when the action runs.
 			if (this.activeOfficeAppWindow.ApplicationType == OfficeAppType.Word &&
 				this.activeOfficeAppWindow.IsEditorWindowFocused)
 			{
-				this.fiber.Enqueue (() => this.SchedulePollFilesInUse(this.activeOfficeAppWindow.ApplicationType.Value));
+				this.fiber.Enqueue (() => this.SchedulePollFilesInUse(OfficeAppType.Word));
 			}
 		}
 
