@@ -302,6 +302,7 @@ namespace Dordalor.Client.Windows.InUseNotifications
 
             if (this.ApplicationVersion <= OfficeAppVersion.Office2007 && windowClosed)
             {
+                this.OnFileClosed(this.closedPresentationFullName);
                 this.OnFileStateChanged(this.closedPresentationFullName);
 
                 // Cleared so that the next WindowActivate does not check the same file a second
