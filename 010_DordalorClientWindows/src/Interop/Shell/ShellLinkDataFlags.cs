@@ -32,9 +32,9 @@ namespace Dordalor.Client.Windows.Interop.Shell
         SLDF_RUN_WITH_SHIMLAYER = 0x00020000,
         SLDF_FORCE_NO_LINKTRACK = 0x00040000,
         /// <summary>
-        /// Shares its value with SLDF_ALLOW_LINK_TO_LINK, so both names test the same bit.
+        /// Has its own bit, distinct from SLDF_ALLOW_LINK_TO_LINK.
         /// </summary>
-        SLDF_ENABLE_TARGET_METADATA = 0x00800000,
+        SLDF_ENABLE_TARGET_METADATA = 0x00080000,
         SLDF_DISABLE_LINK_PATH_TRACKING = 0x00100000,
         SLDF_DISABLE_KNOWNFOLDER_RELATIVE_TRACKING = 0x00200000,
         SLDF_NO_KF_ALIAS = 0x00400000,
