@@ -171,6 +171,8 @@ namespace Dordalor.Client.Windows.LongPath
             bool isReadonly = (this.FileAttributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
             try
             {
+                if (isReadonly)
+                    SetAttributes(this.FileAttributes & ~FileAttributes.ReadOnly);
                 using (var stream = GetFileStream(FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
                 {
                     var handle = stream.SafeFileHandle;
@@ -224,11 +226,16 @@ namespace Dordalor.Client.Windows.LongPath
         {
             string destLongPath = GetLongPath(dest);
             // Moving a file onto itself is a no-op. Otherwise the delete would remove the source.
-            if (!this.longPath.Equals(destLongPath))
+            if (!this.longPath.Equals(destLongPath, StringComparison.OrdinalIgnoreCase))
             {
-                // The destination must already exist; DeleteFileW fails and throws if it is
-                // missing. It is deleted before the move.
-                InternalDelete(dest);
+                // An existing destination is deleted before the move; a missing one is skipped.
+                try
+                {
+                    InternalDelete(dest);
+                }
+                catch (FileNotFoundException)
+                {
+                }
                 this.Move(dest);
             }
         }
