@@ -139,7 +139,7 @@ namespace Dordalor.Client.Windows
                                     if (!File.Exists(driveLinkPath))
                                     {
                                         CreateOrUpdateSyncDriveLink(link, driveLinkPath, linkTargetPath);
-                                        CreateUninstallCleanupEntry(linkFolder);
+                                        CreateUninstallCleanupEntry(driveLinkPath);
                                     }
                                     else
                                     {
@@ -172,7 +172,7 @@ namespace Dordalor.Client.Windows
                                     if (!File.Exists(linkPath))
                                     {
                                         CreateOrUpdateDefaultFolderLink(link, linkPath, linkTargetPath, linkIconPath);
-                                        CreateUninstallCleanupEntry(linkFolder);
+                                        CreateUninstallCleanupEntry(linkPath);
                                     }
                                     else
                                     {
