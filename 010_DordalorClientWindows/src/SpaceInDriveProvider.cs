@@ -18,11 +18,15 @@ namespace Dordalor.Client.Windows
         public SpaceInDrive GetSelectedDrive(string syncPath)
         {
             string pathRoot = Path.GetPathRoot(syncPath);
-            DriveInfo driveInfo = new DriveInfo(pathRoot);
-
             try
             {
+                DriveInfo driveInfo = new DriveInfo(pathRoot);
                 return new SpaceInDrive(driveInfo.VolumeLabel, pathRoot, driveInfo.AvailableFreeSpace, driveInfo.TotalSize);
+            }
+            catch (ArgumentException e)
+            {
+                log.Error("Drive access error", e);
+                return new SpaceInDrive(string.Empty, pathRoot, 0, 0);
             }
             catch (IOException e)
             {
