@@ -102,7 +102,7 @@ namespace Dordalor.Client.Windows.WebDrive
         private void ScheduleScanning(Func<TrackedFile, bool> needScanFile)
         {
 
-            foreach (var syncPoint in serviceLocator.Sync.SyncPointSet.Where(sp => sp.State == SyncPointState.InProgress))
+            foreach (var syncPoint in serviceLocator.Sync.SyncPointSet.Where(sp => sp.State.IsDrive()))
             {
                 // Folders are queued shallowest first, so a parent is scanned and its state fixed
                 // before its subfolders are checked against it.
@@ -644,14 +644,14 @@ namespace Dordalor.Client.Windows.WebDrive
             }
 
             log.WarnFormat("Folder '{0}' was overriden by file. The file doesn't exist anymore. Folder will be available again.", trackedFolder);
-            // Every file in the subtree is marked Deleted before the folders are reset. The arrays
+            // Every file in the subtree is marked DownloadPending before the folders are reset. The arrays
             // are built first so the tree is not walked while records are being changed.
             foreach (var trackedFile in trackedFolder
                 .Flatten(tf => modifier.GetSubDirectoriesInFolder(tf.Id))
                 .SelectMany(tf => modifier.GetFilesInFolder(tf.Id))
                 .ToArray())
             {
-                modifier.UpdateRecord(trackedFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.Deleted, null, null, null, null, null, null));
+                modifier.UpdateRecord(trackedFile.Set_SyncState_Hash_Length_LastWriteTime_VersionId(SyncState.DownloadPending, null, null, null, null, null, null));
             }
 
             // Each folder is refreshed before its state is set to DownloadPending, so the update
