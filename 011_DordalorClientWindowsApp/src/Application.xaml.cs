@@ -108,16 +108,16 @@ namespace Dordalor.Client.Windows.App {
 			// Once we know that the user is not in the reboot process, we can perform 
 			// any setup that might be necessary for the first run Setup.
             bool setupWasPerformed = false;
-		    // Unregistered clients run setup here, before the sequence finishes. The Finished
-		    // handler retries it only when this call did not perform it.
-		    if (!serviceLocator.Settings.IsRegistered()) {
+		    // Unregistered clients run setup here, unless a reboot was scheduled, before the sequence
+		    // finishes. The Finished handler retries it only when this call did not perform it.
+		    if (finishStarting && !serviceLocator.Settings.IsRegistered()) {
                 setupWasPerformed = SetupWindowsManager.DoSetupIfNecessary(serviceLocator, uiLocator);
                 uiLocator.SetupComplete = true;
             }
 			// Below finishes the process that would have occured prior to the Setup.
             startupSequence.Finished += (eventSender, eventArg) => {
 		        // Finish the setup process
-                if (!setupWasPerformed) {
+                if (!setupWasPerformed && finishStarting) {
                     setupWasPerformed = SetupWindowsManager.DoSetupIfNecessary(serviceLocator, uiLocator);
                     uiLocator.SetupComplete = true;
                 }
