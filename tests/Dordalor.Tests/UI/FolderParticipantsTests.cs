@@ -62,6 +62,24 @@ namespace Dordalor.Tests.UI
         }
 
         [Fact]
+        public void TheOwnerMayEditTheFoldersParticipantsAndAMemberWhoMayNotManageThemMayNot()
+        {
+            var rig = new SetupRig();
+            var me = Guid.NewGuid();
+            rig.UISettings.On("get_UserId", a => me);
+            rig.SyncService.On("TryGetSyncPointParticipants", a => { a[1] = new[] { Person("Ann") }.AsEnumerable(); return CanViewParticipantsResult.True; });
+            var owned = new SyncPoint(new Dordalor.Client.Rest.SyncPoint { Id = 8, RegionalOrchestrationLayerId = 1, Name = "Mine", OwnerId = me }, me);
+
+            rig.SyncService.On("CheckCanManageSyncPointParticipants", a => CanShareSyncPathStatus.True);
+            ParticipantsViewModelHelper.TryGetSyncPointParticipantsViewModels(owned, rig.UILocator, out var asOwner);
+            rig.SyncService.On("CheckCanManageSyncPointParticipants", a => CanShareSyncPathStatus.NotOwner);
+            ParticipantsViewModelHelper.TryGetSyncPointParticipantsViewModels(Folder, rig.UILocator, out var asMember);
+
+            Assert.False(Assert.Single(asOwner).IsReadOnly);
+            Assert.True(Assert.Single(asMember).IsReadOnly);
+        }
+
+        [Fact]
         public void TheFoldersResharingChoiceOverridesEachParticipantsOwnFlag()
         {
             var ann = new ParticipantViewModel(Person("Ann", resharingAllowed: false), Folder, false, false, SyncPointClientResharingPermission.AllowAll);
