@@ -128,7 +128,7 @@ namespace Dordalor.Client
                                 {
                                     this.CreateOrUpdateSyncDriveLink(link, driveLinkPath, ShordcutDrive);
                                     // Adding to get cleaned up when program is uninstalled.
-                                    CreateUninstallCleanupEntry(linksFolderPath);
+                                    CreateUninstallCleanupEntry(driveLinkPath);
                                 }
                                 else
                                 {
@@ -152,7 +152,7 @@ namespace Dordalor.Client
                                 {
                                     CreateOrUpdateDefaultFolderLink(link, defaultDordalorLinkPath, syncPath, dordalorExePath);
                                     // Adding to get cleaned up when program is uninstalled.
-                                    CreateUninstallCleanupEntry(linksFolderPath);
+                                    CreateUninstallCleanupEntry(defaultDordalorLinkPath);
                                 }
                                 else
                                 {
