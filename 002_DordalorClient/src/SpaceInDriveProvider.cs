@@ -24,8 +24,16 @@ namespace Dordalor.Client
 
         public SpaceInDrive GetDriveInfo(string rootPath)
         {
-            var drive = new DriveInfo(rootPath);
-            return CreateSpaceInDrive(drive);
+            try
+            {
+                var drive = new DriveInfo(rootPath);
+                return CreateSpaceInDrive(drive);
+            }
+            catch (System.ArgumentException ex)
+            {
+                log.Error(Resources.Messages.SpaceInDriveError, ex);
+                return new SpaceInDrive(string.Empty, rootPath, 0, 0, false);
+            }
         }
 
         private SpaceInDrive CreateSpaceInDrive(DriveInfo driveInfo)
