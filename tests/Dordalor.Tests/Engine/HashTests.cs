@@ -25,6 +25,28 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
+        public void AnEmptyFileHashesAsTheZeroLengthFileHash()
+        {
+            var path = System.IO.Path.GetTempFileName();
+            try
+            {
+                var serviceLocator = new Dordalor.Client.ServiceLocator();
+                serviceLocator.Hash.ConstructHasher = SHA256.Create;
+                var hashUtil = new HashUtil();
+                hashUtil.Initialize(serviceLocator);
+
+                var status = hashUtil.TryHash(new Dordalor.Client.FileAdapter(new Dordalor.Client.Cache.SyncPath(path)), 0, () => true, out var hash);
+
+                Assert.Equal(HashStatus.Succeeded, status);
+                Assert.Equal(Sha256Hash.ZERO_LENGTH_FILE, hash);
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void AHashOfTheWrongLengthIsRefused()
         {
             Assert.Throws<InvalidHashException>(() => Sha256Hash.FromBytes(new byte[31]));
