@@ -998,7 +998,7 @@ namespace Dordalor.Client.InUseNotifications
             // only schedules a poll.
             this.serviceLocator.Sync.FileSubmitted.Subscribe(this.fiber, m => this.OnFileSubmitted(m.TrackedFile));
             this.serviceLocator.InUseNotifications.LocalMachineOpenedFile.Subscribe(this.fiber, this.OnLocalMachineOpenedFile);
-            this.officeDocumentStateTrackers.LastFileClosed += this.OfficeAppLastFileClosed;
+            this.officeDocumentStateTrackers.LastFileClosed += (sender, e) => fiber.Enqueue(() => this.OfficeAppLastFileClosed(sender, e));
             this.officeDocumentStateTrackers.FileStateChanged += (sender, e) => fiber.Enqueue(() => this.OnDocumentStateTrackerFileStateChanged(sender, e));
             this.fiber.Enqueue(this.ConnectToRunningOfficeApplications);
         }
