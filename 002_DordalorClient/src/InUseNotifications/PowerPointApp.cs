@@ -422,6 +422,7 @@ namespace Dordalor.Client.InUseNotifications
 			{
 				if (isPresentationCloseFinalNow)
 				{
+					OnFileClosed(closedPresentationFullName);
 					OnFileStateChanged(closedPresentationFullName);
 					closedPresentationFullName = null;
 				}
