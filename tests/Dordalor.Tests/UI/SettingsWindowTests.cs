@@ -96,6 +96,19 @@ namespace Dordalor.Tests.UI
         }
 
         [Fact]
+        public void AFileTypeCorrectedAfterAnErrorIsAdded()
+        {
+            var types = new FileTypeExclusionsViewModel(rig.UILocator);
+            types.Extension = "tar.gz";
+            Assert.Null(types.Add(types.Extension));
+            Assert.True(types.Error);
+
+            types.Extension = "gz";
+            Assert.False(types.Error);
+            Assert.Equal("gz", types.Add(types.Extension).Extension);
+        }
+
+        [Fact]
         public void HidingSyncErrorNotificationsTellsTheEngineSoTheStatusIsShownAgainAtOnce()
         {
             var told = new List<bool>();
