@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Dordalor.Client;
+using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Data;
 using Dordalor.Client.UI.WPF.ViewModel.Common;
 using Dordalor.Client.UI.WPF.ViewModel.ManageFolders;
@@ -12,6 +15,20 @@ namespace Dordalor.Tests.UI
     public class ManageFoldersTests
     {
         private readonly SetupRig rig = new SetupRig();
+
+        [Fact]
+        public void AFolderInAVaultThisComputerDoesNotListIsToldWhenTheVaultIsOverQuota()
+        {
+            var folder = SetupRig.Folder(5, "Team Plans");
+            var plans = new SyncPointViewModel(rig.UILocator, folder);
+            var raised = new List<string>();
+            plans.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            var vault = new StorageEndpoint(folder.StorageEndpointId, "Shared", 1, default, new string[0], default, false, false, null, default, null, false);
+
+            rig.UILocator.Events.IsOverQuota.Publish(new OverQuotaEventArgs(null, true, vault));
+
+            Assert.Contains(nameof(SyncPointViewModel.IsOverQuota), raised);
+        }
 
         [Fact]
         public void OnlyFoldersWhoseNameHoldsTheSearchTextAndThatPassTheFiltersAreShown()
