@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Dordalor.Client;
 using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Data;
+using Dordalor.Client.UI.WPF.ViewModel;
 using Dordalor.Client.UI.WPF.ViewModel.Common;
 using Dordalor.Client.UI.WPF.ViewModel.ManageFolders;
 using Xunit;
@@ -28,6 +29,18 @@ namespace Dordalor.Tests.UI
             rig.UILocator.Events.IsOverQuota.Publish(new OverQuotaEventArgs(null, true, vault));
 
             Assert.Contains(nameof(SyncPointViewModel.IsOverQuota), raised);
+        }
+
+        [Fact]
+        public void UncheckingSelectAllInTheConversionWindowUnchecksEveryFolder()
+        {
+            var convert = new ConvertSyncPointsToSyncDriveViewModel(rig.UILocator, rig.ServiceLocator,
+                new[] { SetupRig.Folder(5, "Team Plans"), SetupRig.Folder(6, "Home") }, false);
+
+            convert.IsSelectAllChecked = false;
+
+            Assert.False(convert.IsAnySyncPointToConvertSelected);
+            Assert.Equal(false, convert.IsSelectAllChecked);
         }
 
         [Fact]
