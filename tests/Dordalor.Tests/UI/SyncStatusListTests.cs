@@ -90,6 +90,19 @@ namespace Dordalor.Tests.UI
         }
 
         [Fact]
+        public void IgnoringAReasonShowsTheListAsTheManagerNowGivesIt()
+        {
+            var viewModel = new SyncStatusViewModel(rig.UILocator, manager.Object, rig.Settings.Object, SyncStatusOptions.GetDefault());
+            viewModel.RefreshEntriesCommand.Execute(null);
+            viewModel.SelectedItem = viewModel.Items.Single(i => i.Name == "notes.txt");
+            manager.On("GetUploadSyncIssueItems", a => Answer("GetUploadSyncIssueItems", a));
+
+            viewModel.SelectedItemInfo.IsReasonIgnored = true;
+
+            Assert.Equal(new[] { "report.docx", "cache.tmp", "disk.iso" }, viewModel.Items.Select(i => i.Name));
+        }
+
+        [Fact]
         public void OneDirectionAloneIsAskedForAndResetReturnsToTheUnfilteredList()
         {
             var options = SyncStatusOptions.GetDefault();
