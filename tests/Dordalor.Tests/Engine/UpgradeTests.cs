@@ -71,6 +71,25 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
+        public void A_folder_shared_in_an_old_collection_becomes_a_sync_point_with_the_collection_id_and_its_path_under_the_base_path()
+        {
+            Needed(UpgradeNeeded.UpgrageToSFSv2);
+            Directory.CreateDirectory(Path.GetDirectoryName(this.serviceLocator.Paths.SyncPointsPath));
+            File.WriteAllText(this.serviceLocator.Paths.SyncPointsPath,
+                "<CollectionDocument><Collection><CollectionLocation>Work</CollectionLocation><SyncPointBasePath>Projects</SyncPointBasePath><CollectionId>42</CollectionId>" +
+                "<CollectionSharedFolders><SharedFolder><SharedId>7</SharedId><BasePath>Team</BasePath></SharedFolder></CollectionSharedFolders></Collection></CollectionDocument>");
+            var upgrade = new SyncPointStateXmlUpgrade();
+            upgrade.Initialize(this.serviceLocator);
+
+            upgrade.PerformUpgrades();
+
+            var syncPoint = System.Xml.Linq.XDocument.Load(this.serviceLocator.Paths.SyncPointsPath).Root.Element("SyncPoint");
+            Assert.Equal("42", syncPoint.Element("DriveCollectionId").Value);
+            Assert.StartsWith("Projects", syncPoint.Element("DriveRelativePath").Value);
+            Assert.False(this.serviceLocator.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.UpgrageToSFSv2));
+        }
+
+        [Fact]
         public void Excluded_files_not_synchronized_lose_their_pending_content_once_both_exclusion_sets_are_ready()
         {
             var sl = this.serviceLocator;
