@@ -1,4 +1,5 @@
 using Dordalor.Client;
+using Dordalor.Client.Drive;
 using Dordalor.Client.Drive.Interop;
 using Xunit;
 
@@ -19,6 +20,20 @@ namespace Dordalor.Tests.Drive
             Assert.False(NTSTATUS.BufferOverflow.IsError());
             Assert.False(NTSTATUS.AccessDenied.IsSuccess());
             Assert.True(NTSTATUS.AccessDenied.IsError());
+        }
+
+        [Fact]
+        public void DirectoryEntriesStartOnEightByteBoundaries()
+        {
+            var buffer = new byte[256];
+            var writer = new ReadableFileSystemItemWriter<IReadableFileSystemItem>(NtDll.FILE_INFORMATION_CLASS.FileNamesInformation, buffer);
+
+            Assert.True(writer.TryAddDirEntry("a.txt", null, null));
+            Assert.True(writer.TryAddDirEntry("b.txt", null, null));
+
+            // Each entry holds a 12-byte header and a 10-byte name, so the second starts at 24.
+            Assert.Equal(24u, System.BitConverter.ToUInt32(buffer, 0));
+            Assert.Equal("b.txt", System.Text.Encoding.Unicode.GetString(buffer, 24 + 12, 10));
         }
 
         [Fact]
