@@ -996,7 +996,15 @@ namespace Dordalor.Client.Drive
             if (trackedFile.CloudLength == 0L)
             {
                 DriveHandler.log.InfoFormat("Skipping download of 0-length file: {0}", syncPath);
-                this.DownloadDataReady(driveApiAdapter, downloadToken, true, 0L, new byte[0], 0, 0);
+                Dordalor.Client.Threading.ThreadEx.CopyModify(ref this.currentDownloads, cd => cd.SetItem(downloadToken, new DriveHandler<TDriveApiAdapter, TDownloadToken>.RunningDownload { isForegroundDownload = true, trackedFile = trackedFile }));
+                try
+                {
+                    this.DownloadDataReady(driveApiAdapter, downloadToken, true, 0L, new byte[0], 0, 0);
+                }
+                finally
+                {
+                    Dordalor.Client.Threading.ThreadEx.CopyModify(ref this.currentDownloads, cd => cd.Remove(downloadToken));
+                }
                 return;
             }
             // For DLP-flagged files, the record is first marked CanNotDownload and the open is
