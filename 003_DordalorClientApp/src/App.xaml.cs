@@ -123,9 +123,10 @@ namespace Dordalor.Client.App
 
             bool setupWasPerformed = false;
 
-            // An unregistered client runs setup at once; otherwise setup is tried when the startup
-            // sequence finishes, and the captured flag keeps it from running twice.
-            if (!this.serviceLocator.Settings.RegistrySettings.IsRegistered())
+            // An unregistered client runs setup at once unless a reboot prompt asked to shut down;
+            // otherwise setup is tried when the startup sequence finishes, and the captured flag
+            // keeps it from running twice.
+            if (finishStarting && !this.serviceLocator.Settings.RegistrySettings.IsRegistered())
             {
                 setupWasPerformed = SetupWindowsManager.DoSetupIfNecessary(this.serviceLocator, this.uiLocator);
                 this.uiLocator.SetupComplete = true;
@@ -133,14 +134,14 @@ namespace Dordalor.Client.App
 
             startupSequence.Finished += (eventSender, eventArg) =>
             {
-                if (!setupWasPerformed)
+                if (!setupWasPerformed && finishStarting)
                 {
                     setupWasPerformed = SetupWindowsManager.DoSetupIfNecessary(this.serviceLocator, this.uiLocator);
                     this.uiLocator.SetupComplete = true;
                 }
 
-                // After a reboot prompt only setup runs; the icon, status window, shell
-                // integration and listener are skipped.
+                // After a reboot prompt setup, the icon, status window, shell integration and
+                // listener are skipped.
                 if (!finishStarting)
                     return;
 
