@@ -42,7 +42,7 @@ namespace Dordalor.Client.Windows.App
                 // Logging is configured inside Init, so nothing is written to the log file before
                 // this call.
                 var serviceLocator = Init();
-                log.InfoFormat("Command processing client initialized. Args string: {0}", input);
+                log.Info("Command processing client initialized.");
 
                 Uri uri;
                 if(Uri.TryCreate(input, UriKind.Absolute, out uri))
