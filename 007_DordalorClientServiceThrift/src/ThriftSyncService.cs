@@ -195,7 +195,7 @@ namespace Dordalor.Client.Service.Thrift
                                   Reason = EnumConverter<Sync.CanMapAtPathStatus, Generated.CanMapAtPathStatus>.Convert(exp.Reason),
                                   Path = exp.SyncPath.CalculateOriginalPath(),
                                   CurrentSyncPoint = exp.SyncPoint.ToThriftSyncPoint(),
-                                  ConflictingSyncPoints = exp.ConflictingSyncPoints.Select(sp => sp.ToThriftSyncPoint()).ToList()
+                                  ConflictingSyncPoints = exp.ConflictingSyncPoints?.Select(sp => sp.ToThriftSyncPoint()).ToList()
                               };
                 }
                 catch (Sync.PathAlreadyMappedException exp)
