@@ -79,6 +79,18 @@ namespace Dordalor.Tests.Thrift
         }
 
         [Fact]
+        public void AFolderThatCannotBeAddedComesBackWithTheReason()
+        {
+            this.syncService.On("Add", a => throw new CantCreateSyncpointException(new Dordalor.Client.Cache.SyncPath((string)a[0]), CanMapAtPathStatus.FolderNameTooLong));
+
+            using (var client = this.Connect())
+            {
+                var refused = Assert.Throws<CantCreateSyncpointException>(() => client.Add(@"E:\Photos"));
+                Assert.Equal(CanMapAtPathStatus.FolderNameTooLong, refused.Reason);
+            }
+        }
+
+        [Fact]
         public void NoFileInUseComesBackAsNull()
         {
             using (var client = this.Connect())
