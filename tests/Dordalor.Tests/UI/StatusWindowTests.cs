@@ -73,6 +73,16 @@ namespace Dordalor.Tests.UI
         }
 
         [Fact]
+        public void AFolderKeepsSyncingWhenTheConfirmationIsClosedWithoutAnAnswer()
+        {
+            rig.UILocator.ShowDialogWindow = dialog => null;
+
+            ExplorerIntegration.UnMapWithConfirmation(rig.UILocator, SetupRig.Folder(5, "Team"));
+
+            Assert.Empty(rig.SyncService.CallsTo("UnMap"));
+        }
+
+        [Fact]
         public void AFolderIsExcludedOnlyAfterTheUserConfirms()
         {
             var folder = Path.Combine(Path.GetTempPath(), "sync", "Archive");
