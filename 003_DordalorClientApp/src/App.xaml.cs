@@ -16,6 +16,7 @@ using Retlang.Fibers;
 using Retlang.Core;
 using log4net;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Threading;
 using Dordalor.Client.UI.WPF.UserSettings;
 using IThreadAdapter = Retlang.Fibers.IThreadAdapter;
@@ -122,9 +123,10 @@ namespace Dordalor.Client.App
 
             bool setupWasPerformed = false;
 
-            // An unregistered client runs setup at once; otherwise setup is tried when the startup
-            // sequence finishes, and the captured flag keeps it from running twice.
-            if (!this.serviceLocator.Settings.RegistrySettings.IsRegistered())
+            // An unregistered client runs setup at once unless a reboot prompt asked to shut down;
+            // otherwise setup is tried when the startup sequence finishes, and the captured flag
+            // keeps it from running twice.
+            if (finishStarting && !this.serviceLocator.Settings.RegistrySettings.IsRegistered())
             {
                 setupWasPerformed = SetupWindowsManager.DoSetupIfNecessary(this.serviceLocator, this.uiLocator);
                 this.uiLocator.SetupComplete = true;
@@ -132,14 +134,14 @@ namespace Dordalor.Client.App
 
             startupSequence.Finished += (eventSender, eventArg) =>
             {
-                if (!setupWasPerformed)
+                if (!setupWasPerformed && finishStarting)
                 {
                     setupWasPerformed = SetupWindowsManager.DoSetupIfNecessary(this.serviceLocator, this.uiLocator);
                     this.uiLocator.SetupComplete = true;
                 }
 
-                // After a reboot prompt only setup runs; the icon, status window, shell
-                // integration and listener are skipped.
+                // After a reboot prompt setup, the icon, status window, shell integration and
+                // listener are skipped.
                 if (!finishStarting)
                     return;
 
@@ -301,7 +303,7 @@ namespace Dordalor.Client.App
             }
 		}
 
-		protected override async void OnSessionEnding(SessionEndingCancelEventArgs e)
+		protected override void OnSessionEnding(SessionEndingCancelEventArgs e)
 		{
 			base.OnSessionEnding(e);
 
@@ -313,7 +315,15 @@ namespace Dordalor.Client.App
 
             if (!e.Cancel)
 			{
-				e.Cancel = !(await this.uiLocator.Quit(false));
+				var quitTask = this.uiLocator.Quit(false);
+				if (!quitTask.IsCompleted)
+				{
+					// Pump the dispatcher until quitting finishes so the answer is known before returning.
+					DispatcherFrame frame = new DispatcherFrame();
+					quitTask.ContinueWith(t => frame.Continue = false, TaskScheduler.Default);
+					System.Windows.Threading.Dispatcher.PushFrame(frame);
+				}
+				e.Cancel = !quitTask.GetAwaiter().GetResult();
 			}
 		}
 	}

@@ -1,4 +1,8 @@
+using System.Collections.Generic;
+using Dordalor.Client;
+using Dordalor.Client.Sync;
 using Dordalor.Client.UI.WPF.Data;
+using Dordalor.Client.UI.WPF.ViewModel;
 using Dordalor.Client.UI.WPF.ViewModel.Common;
 using Dordalor.Client.UI.WPF.ViewModel.ManageFolders;
 using Xunit;
@@ -12,6 +16,32 @@ namespace Dordalor.Tests.UI
     public class ManageFoldersTests
     {
         private readonly SetupRig rig = new SetupRig();
+
+        [Fact]
+        public void AFolderInAVaultThisComputerDoesNotListIsToldWhenTheVaultIsOverQuota()
+        {
+            var folder = SetupRig.Folder(5, "Team Plans");
+            var plans = new SyncPointViewModel(rig.UILocator, folder);
+            var raised = new List<string>();
+            plans.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            var vault = new StorageEndpoint(folder.StorageEndpointId, "Shared", 1, default, new string[0], default, false, false, null, default, null, false);
+
+            rig.UILocator.Events.IsOverQuota.Publish(new OverQuotaEventArgs(null, true, vault));
+
+            Assert.Contains(nameof(SyncPointViewModel.IsOverQuota), raised);
+        }
+
+        [Fact]
+        public void UncheckingSelectAllInTheConversionWindowUnchecksEveryFolder()
+        {
+            var convert = new ConvertSyncPointsToSyncDriveViewModel(rig.UILocator, rig.ServiceLocator,
+                new[] { SetupRig.Folder(5, "Team Plans"), SetupRig.Folder(6, "Home") }, false);
+
+            convert.IsSelectAllChecked = false;
+
+            Assert.False(convert.IsAnySyncPointToConvertSelected);
+            Assert.Equal(false, convert.IsSelectAllChecked);
+        }
 
         [Fact]
         public void OnlyFoldersWhoseNameHoldsTheSearchTextAndThatPassTheFiltersAreShown()
