@@ -98,14 +98,11 @@ namespace Dordalor.Client.Drive
         {
             // Callers have found both sets empty under the same lock as every change to them, so
             // the two counts are taken as one atomic snapshot.
+            var eventHandler = openItemReleased;
+            if (eventHandler != null)
             {
-                var eventHandler = openItemReleased;
-                if (eventHandler != null)
-                {
-                    await eventHandler(this);
-                }
+                await eventHandler(this);
             }
-
         }
     }
 }
