@@ -77,7 +77,7 @@ namespace Dordalor.Client.Upgrade
                                     // is not marked complete.
                                     string namePath = node.SelectSingleNode("CollectionLocation").InnerXml;
                                     XmlNode syncPointBasePathNode = node.SelectSingleNode("SyncPointBasePath");
-                                    XmlNode collectionLocationNode = node.SelectSingleNode("CollectionId");
+                                    XmlNode collectionIdNode = node.SelectSingleNode("CollectionId");
                                     foreach(XmlNode sharedFolder in collectionNode.ChildNodes)
                                     {
                                         XmlNode sharedIdNode = sharedFolder.SelectSingleNode("SharedId");
@@ -105,11 +105,11 @@ namespace Dordalor.Client.Upgrade
                                         // collection has both SyncPointBasePath and CollectionId.
                                         // They are appended first, so they precede the other
                                         // children.
-                                        if(syncPointBasePathNode != null && collectionLocationNode != null)
+                                        if(syncPointBasePathNode != null && collectionIdNode != null)
                                         {
-                                            XmlNode DriveCollectionId = xmlDocument.CreateNode(XmlNodeType.Element, "DriveCollectionId", xmlDocument.NamespaceURI);
-                                            DriveCollectionId.InnerText = collectionLocationNode.InnerText;
-                                            syncPoint.AppendChild(DriveCollectionId);
+                                            XmlNode driveCollectionId = xmlDocument.CreateNode(XmlNodeType.Element, "DriveCollectionId", xmlDocument.NamespaceURI);
+                                            driveCollectionId.InnerText = collectionIdNode.InnerText;
+                                            syncPoint.AppendChild(driveCollectionId);
 
                                             XmlNode driveRelativePath = xmlDocument.CreateNode(XmlNodeType.Element, "DriveRelativePath", xmlDocument.NamespaceURI);
                                             driveRelativePath.InnerText = PathUtil.GetPath(syncPointBasePathNode.InnerText, relativePathNode.InnerText);
