@@ -800,12 +800,12 @@ namespace Dordalor.Client
                 {
                     return Convert.ToInt64(o);
                 }
-                long num;
-                if (!long.TryParse(o.ToString(), out num))
+                long successes;
+                if (!long.TryParse(o.ToString(), out successes))
                 {
-                    num = 3;
+                    successes = 3;
                 }
-                return num;
+                return successes;
             }
         }
         /// <summary>
