@@ -6,7 +6,7 @@
  */
 namespace csharp Dordalor.Client.Service.Thrift.Generated
 
-// Already in src/Generated (first commit).
+// Already in src/Generated.
 extern struct FileInUse
 extern struct FileLock
 extern struct FileLockEventArgs
@@ -87,7 +87,7 @@ enum StoragePasswordPolicy
 enum SyncPointParticipantResharingPolicy
 enum SyncPointResharingPermission
 
-// Client enums that are not in the first commit: members as the callers name them.
+// Client enums that src/Generated lacks: members as the callers name them.
 enum AccountType { Unknown, Free, PaidIndividual, PaidPersonal, PaidBusiness, TrialBusiness, LimitedBusiness, LimitedFree, PendingBusiness, Employee, Vip, Press, Reseller, ConsoleAdmin, SupportTools, SupportImpersonate }
 enum CanNotDeleteReason { SharedViaGroup, SyncPointSharedViaGroups }
 enum CanNotFavoriteReason { Unanticipated, FileExcluded, FileExcludedMandatory, FolderExcluded, FolderExcludedMandatory, NotEnoughSpaceOnLocalStorage }
