@@ -185,10 +185,10 @@ namespace Dordalor.Client.Drive
             }
             try
             {
-                System.Collections.Generic.IEnumerable<string> enumerable;
-                if (this.serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, out enumerable))
+                System.Collections.Generic.IEnumerable<string> selectors;
+                if (this.serviceLocator.Exclude.ExclusionSet.Excludes(trackedFile.SyncPath, out selectors))
                 {
-                    DriveHandler.log.InfoFormat("Not removing {0} from the cache because it is excluded ({1})", trackedFile.SyncPath, enumerable.Join(","));
+                    DriveHandler.log.InfoFormat("Not removing {0} from the cache because it is excluded ({1})", trackedFile.SyncPath, selectors.Join(","));
                     return;
                 }
                 if (trackedFile.HasUnsupportedAttributes)
@@ -233,33 +233,33 @@ namespace Dordalor.Client.Drive
         /// </summary>
         protected void OnFolderFavorited(Dordalor.Client.Cache.TrackedFolder trackedFolder)
         {
-            System.Collections.Generic.List<Dordalor.Client.Cache.TrackedFile> list = new System.Collections.Generic.List<Dordalor.Client.Cache.TrackedFile>();
+            System.Collections.Generic.List<Dordalor.Client.Cache.TrackedFile> forBackgroundDownload = new System.Collections.Generic.List<Dordalor.Client.Cache.TrackedFile>();
             
-            Dordalor.Client.Cache.TrackedFolder[] array = (from tf in trackedFolder.Flatten((Dordalor.Client.Cache.TrackedFolder tf) => this.serviceLocator.Cache.SyncDataCache.GetSubDirectoriesInFolder(tf.Id))
+            Dordalor.Client.Cache.TrackedFolder[] trackedFolders = (from tf in trackedFolder.Flatten((Dordalor.Client.Cache.TrackedFolder tf) => this.serviceLocator.Cache.SyncDataCache.GetSubDirectoriesInFolder(tf.Id))
                                                               select tf).ToArray<Dordalor.Client.Cache.TrackedFolder>();
-            foreach (Dordalor.Client.Cache.TrackedFile current in array.SelectMany((Dordalor.Client.Cache.TrackedFolder tf) => this.serviceLocator.Cache.SyncDataCache.GetFilesInFolder(tf.Id)).ToArray<Dordalor.Client.Cache.TrackedFile>())
+            foreach (Dordalor.Client.Cache.TrackedFile trackedFile in trackedFolders.SelectMany((Dordalor.Client.Cache.TrackedFolder tf) => this.serviceLocator.Cache.SyncDataCache.GetFilesInFolder(tf.Id)).ToArray<Dordalor.Client.Cache.TrackedFile>())
             {
                 try
                 {
-                    if (current.SyncState == Dordalor.Client.Cache.SyncState.Synced)
+                    if (trackedFile.SyncState == Dordalor.Client.Cache.SyncState.Synced)
                     {
-                        this.SetOffline(current.SyncPath, true);
+                        this.SetOffline(trackedFile.SyncPath, true);
                     }
                     else
                     {
-                        list.Add(current);
+                        forBackgroundDownload.Add(trackedFile);
                     }
                 }
                 catch (System.Exception ex)
                 {
-                    DriveHandler.log.Warn(string.Format("Could not set {0} Offline, while favoriting {1}", current.SyncPath, trackedFolder.SyncPath), ex);
+                    DriveHandler.log.Warn(string.Format("Could not set {0} Offline, while favoriting {1}", trackedFile.SyncPath, trackedFolder.SyncPath), ex);
                 }
             }
-            if (list.Count > 0)
+            if (forBackgroundDownload.Count > 0)
             {
-                this.serviceLocator.Download.DownloadsAvailable.Publish(new DownloadsAvailableMessage(Enumerable.Empty<Dordalor.Client.Cache.TrackedFolder>(), list, null));
+                this.serviceLocator.Download.DownloadsAvailable.Publish(new DownloadsAvailableMessage(Enumerable.Empty<Dordalor.Client.Cache.TrackedFolder>(), forBackgroundDownload, null));
             }
-            if (array.Any((Dordalor.Client.Cache.TrackedFolder f) => f.MetaDataRecoveryReason.IsMetadataNotLoadedOrPurged()))
+            if (trackedFolders.Any((Dordalor.Client.Cache.TrackedFolder f) => f.MetaDataRecoveryReason.IsMetadataNotLoadedOrPurged()))
             {
                 this.serviceLocator.IO.Fiber.LockAndRun("Initiate Favorited folder metadata verification", delegate
                 {
@@ -274,11 +274,11 @@ namespace Dordalor.Client.Drive
         private void OnFolderUnvaforited(Dordalor.Client.Cache.TrackedFolder trackedFolder)
         {
             
-            Dordalor.Client.Cache.TrackedFolder[] array = (from tf in trackedFolder.Flatten((Dordalor.Client.Cache.TrackedFolder tf) => this.serviceLocator.Cache.SyncDataCache.GetSubDirectoriesInFolder(tf.Id))
+            Dordalor.Client.Cache.TrackedFolder[] trackedFolders = (from tf in trackedFolder.Flatten((Dordalor.Client.Cache.TrackedFolder tf) => this.serviceLocator.Cache.SyncDataCache.GetSubDirectoriesInFolder(tf.Id))
                                                               select tf).ToArray<Dordalor.Client.Cache.TrackedFolder>();
             
-            Dordalor.Client.Cache.TrackedFile[] array2 = array.SelectMany((Dordalor.Client.Cache.TrackedFolder tf) => this.serviceLocator.Cache.SyncDataCache.GetFilesInFolder(tf.Id)).ToArray<Dordalor.Client.Cache.TrackedFile>();
-            this.OnFolderUnvaforited_Int(trackedFolder, array, array2, 0);
+            Dordalor.Client.Cache.TrackedFile[] trackedFiles = trackedFolders.SelectMany((Dordalor.Client.Cache.TrackedFolder tf) => this.serviceLocator.Cache.SyncDataCache.GetFilesInFolder(tf.Id)).ToArray<Dordalor.Client.Cache.TrackedFile>();
+            this.OnFolderUnvaforited_Int(trackedFolder, trackedFolders, trackedFiles, 0);
         }
 
         /// <summary>
@@ -328,7 +328,7 @@ namespace Dordalor.Client.Drive
                         {
                             return;
                         }
-                        foreach (Dordalor.Client.Cache.TrackedFolder current in (from f in trackedFolder.Flatten((Dordalor.Client.Cache.TrackedFolder tf) => syncDataCacheModifier.GetSubDirectoriesInFolder(tf.Id))
+                        foreach (Dordalor.Client.Cache.TrackedFolder folder in (from f in trackedFolder.Flatten((Dordalor.Client.Cache.TrackedFolder tf) => syncDataCacheModifier.GetSubDirectoriesInFolder(tf.Id))
                                                                                     where f.MetaDataRecoveryReason == Dordalor.Client.Cache.MetaDataRecoveryReason.FavoritedFolder
                                                                                     select f).ToArray<Dordalor.Client.Cache.TrackedFolder>())
                         {
@@ -336,10 +336,10 @@ namespace Dordalor.Client.Drive
                             // favorited go back to a normal recovery reason. A folder that was
                             // never accessed (no LastAccessTimeUtc) becomes MetadataNotLoaded; any
                             // other becomes MetadataPartiallyLoaded.
-                            Dordalor.Client.Cache.MetaDataRecoveryReason value = (!current.LastAccessTimeUtc.HasValue) ? Dordalor.Client.Cache.MetaDataRecoveryReason.MetadataNotLoaded : Dordalor.Client.Cache.MetaDataRecoveryReason.MetadataPartiallyLoaded;
+                            Dordalor.Client.Cache.MetaDataRecoveryReason recoveryReason = (!folder.LastAccessTimeUtc.HasValue) ? Dordalor.Client.Cache.MetaDataRecoveryReason.MetadataNotLoaded : Dordalor.Client.Cache.MetaDataRecoveryReason.MetadataPartiallyLoaded;
                             // Only the metadata recovery reason argument is given a value; every
                             // other Opt is passed at its default.
-                            syncDataCacheModifier.UpdateRecord(current.Set(default(Opt<long>), default(Opt<Dordalor.Client.Sync.SyncPointId>), default(Opt<System.Nullable<long>>), default(Opt<System.Nullable<long>>), default(Opt<Dordalor.Client.Cache.SyncPath>), default(Opt<Dordalor.Client.Cache.ActiveState>), default(Opt<System.Nullable<Dordalor.Client.Cache.CantChangeDirReason>>), default(Opt<Dordalor.Client.Cache.SyncDirState>), new Opt<Dordalor.Client.Cache.MetaDataRecoveryReason?>(value), default(Opt<string>), default(Opt<System.Nullable<long>>), default(Opt<Dordalor.Client.Cache.Favorite>), default(Opt<System.Nullable<long>>), default(Opt<string>), default(Opt<System.DateTime>), default(Opt<bool>), default(Opt<bool>), default(Opt<System.Nullable<System.DateTime>>), default(Opt<Dordalor.Client.Cache.ItemFileAttributes>), default(Opt<System.Nullable<System.DateTime>>), default(Opt<System.Nullable<System.DateTime>>), default(Opt<System.Nullable<System.DateTime>>)));
+                            syncDataCacheModifier.UpdateRecord(folder.Set(default(Opt<long>), default(Opt<Dordalor.Client.Sync.SyncPointId>), default(Opt<System.Nullable<long>>), default(Opt<System.Nullable<long>>), default(Opt<Dordalor.Client.Cache.SyncPath>), default(Opt<Dordalor.Client.Cache.ActiveState>), default(Opt<System.Nullable<Dordalor.Client.Cache.CantChangeDirReason>>), default(Opt<Dordalor.Client.Cache.SyncDirState>), new Opt<Dordalor.Client.Cache.MetaDataRecoveryReason?>(recoveryReason), default(Opt<string>), default(Opt<System.Nullable<long>>), default(Opt<Dordalor.Client.Cache.Favorite>), default(Opt<System.Nullable<long>>), default(Opt<string>), default(Opt<System.DateTime>), default(Opt<bool>), default(Opt<bool>), default(Opt<System.Nullable<System.DateTime>>), default(Opt<Dordalor.Client.Cache.ItemFileAttributes>), default(Opt<System.Nullable<System.DateTime>>), default(Opt<System.Nullable<System.DateTime>>), default(Opt<System.Nullable<System.DateTime>>)));
                         }
                     });
                 });
@@ -526,67 +526,67 @@ namespace Dordalor.Client.Drive
                     return result;
                 }
 
-                int? num = this.serviceLocator.Settings.DriveCacheSize;
-                if (num.HasValue && num.Value == 0)
+                int? userDriveCacheSizeInGb = this.serviceLocator.Settings.DriveCacheSize;
+                if (userDriveCacheSizeInGb.HasValue && userDriveCacheSizeInGb.Value == 0)
                 {
-                    num = null;
+                    userDriveCacheSizeInGb = null;
                 }
-                int num2 = this.serviceLocator.Settings.ProvidedDriveCacheSizeInGigabytes;
-                if (num2 == 0)
+                int providedDriveCacheSizeInGb = this.serviceLocator.Settings.ProvidedDriveCacheSizeInGigabytes;
+                if (providedDriveCacheSizeInGb == 0)
                 {
-                    num2 = 3;
+                    providedDriveCacheSizeInGb = 3;
                 }
-                int num3;
+                int cacheSizeInGb;
                 CacheSizeRestrictionMode driveCacheMode = this.serviceLocator.Settings.DriveCacheMode;
                 switch (driveCacheMode)
                 {
                     case CacheSizeRestrictionMode.Fixed:
-                        num3 = num2;
+                        cacheSizeInGb = providedDriveCacheSizeInGb;
                         break;
                     case CacheSizeRestrictionMode.FullControl:
                         {
-                            int? num4 = num;
-                            num3 = (num4.HasValue ? num4.GetValueOrDefault() : num2);
+                            int? num4 = userDriveCacheSizeInGb;
+                            cacheSizeInGb = (num4.HasValue ? num4.GetValueOrDefault() : providedDriveCacheSizeInGb);
                             break;
                         }
                     case CacheSizeRestrictionMode.IncreaseOnly:
                         {
-                            if ((!num.HasValue) || (num.GetValueOrDefault() < num2))
+                            if ((!userDriveCacheSizeInGb.HasValue) || (userDriveCacheSizeInGb.GetValueOrDefault() < providedDriveCacheSizeInGb))
                             {
-                                num3 = num2;
+                                cacheSizeInGb = providedDriveCacheSizeInGb;
                             }
                             else
                             {
-                                num3 = num.Value;
+                                cacheSizeInGb = userDriveCacheSizeInGb.Value;
                             }
                             break;
                         }
                     case CacheSizeRestrictionMode.DecreaseOnly:
                         {
-                            if ((!num.HasValue) || (num.GetValueOrDefault() > num2))
+                            if ((!userDriveCacheSizeInGb.HasValue) || (userDriveCacheSizeInGb.GetValueOrDefault() > providedDriveCacheSizeInGb))
                             {
-                                num3 = num2;
+                                cacheSizeInGb = providedDriveCacheSizeInGb;
                             }
                             else
                             {
-                                num3 = num.Value;
+                                cacheSizeInGb = userDriveCacheSizeInGb.Value;
                             }
                             break;
                         }
                     default:
                         DriveHandler.log.Warn(string.Format("Drive cache mode {0} is not supported", this.serviceLocator.Settings.DriveCacheMode));
-                        num3 = 3;
+                        cacheSizeInGb = 3;
                         break;
                 }
                 // A non-positive result, such as a negative user setting under FullControl, falls
                 // back to 3 GB, which is 3,221,225,472 bytes.
-                if (num3 <= 0)
+                if (cacheSizeInGb <= 0)
                 {
-                    num3 = 3;
+                    cacheSizeInGb = 3;
                 }
                 // The value is widened to long before multiplying. For example, 4 GB is
                 // 4,294,967,296 bytes, which would not fit in an int.
-                result = (long)num3 * 1024L * 1024L * 1024L;
+                result = (long)cacheSizeInGb * 1024L * 1024L * 1024L;
                 return result;
             }
         }
@@ -599,10 +599,10 @@ namespace Dordalor.Client.Drive
         {
             get
             {
-                long num = (from sp in this.serviceLocator.Sync.SyncPointSet.Where((Dordalor.Client.Sync.SyncPoint sp) => sp.State == Dordalor.Client.Sync.SyncPointState.MappedInDrive)
+                long totalUsedSpace = (from sp in this.serviceLocator.Sync.SyncPointSet.Where((Dordalor.Client.Sync.SyncPoint sp) => sp.State == Dordalor.Client.Sync.SyncPointState.MappedInDrive)
                             select sp.SyncPointSize.GetValueOrDefault()).Sum();
-                num = Math.Max(num, 0L);
-                return this.Size - Convert.ToUInt64(num);
+                totalUsedSpace = Math.Max(totalUsedSpace, 0L);
+                return this.Size - Convert.ToUInt64(totalUsedSpace);
             }
         }
 
@@ -648,17 +648,17 @@ namespace Dordalor.Client.Drive
         /// </summary>
         private void RetryUploads()
         {
-            System.Collections.Generic.HashSet<SyncPointId> hashSet = new System.Collections.Generic.HashSet<SyncPointId>(from sp in this.serviceLocator.Sync.SyncPointSet
+            System.Collections.Generic.HashSet<SyncPointId> mappedSyncPointIds = new System.Collections.Generic.HashSet<SyncPointId>(from sp in this.serviceLocator.Sync.SyncPointSet
                                                                                                                           where sp.State == Dordalor.Client.Sync.SyncPointState.MappedInDrive
                                                                                                                           select sp.Id);
-            foreach (Dordalor.Client.Cache.TrackedFile current in this.serviceLocator.Cache.SyncDataCache.GetFilesBySyncState(new Dordalor.Client.Cache.SyncState[]
+            foreach (Dordalor.Client.Cache.TrackedFile tf in this.serviceLocator.Cache.SyncDataCache.GetFilesBySyncState(new Dordalor.Client.Cache.SyncState[]
             {
                 Dordalor.Client.Cache.SyncState.CantUpload
             }))
             {
-                if (hashSet.Contains(current.SyncPointId))
+                if (mappedSyncPointIds.Contains(tf.SyncPointId))
                 {
-                    this.RetryUpload(current);
+                    this.RetryUpload(tf);
                 }
             }
         }
@@ -712,23 +712,23 @@ namespace Dordalor.Client.Drive
             Dordalor.Client.Cache.TrackedFolder trackedFolder = null;
             if (!this.serviceLocator.Cache.SyncDataCache.TryGetFile(syncPath, out trackedFile) && !this.serviceLocator.Cache.SyncDataCache.TryGetDirectory(syncPath, out trackedFolder))
             {
-                DriveHandler.NotInDriveSyncPointException ex2 = new DriveHandler.NotInDriveSyncPointException(syncPath);
-                DriveHandler.log.Warn(ex2.Message);
-                throw ex2;
+                DriveHandler.NotInDriveSyncPointException notInDriveSyncPointException = new DriveHandler.NotInDriveSyncPointException(syncPath);
+                DriveHandler.log.Warn(notInDriveSyncPointException.Message);
+                throw notInDriveSyncPointException;
             }
             if (enabled)
             {
                 // The size estimate uses CloudLength, then Length, then 0. For a folder it is
                 // summed over every file in the subtree, including files already cached.
-                long num = (trackedFile != null) ? (trackedFile.CloudLength ?? trackedFile.Length ?? 0L) : (from folder in trackedFolder.Flatten((Dordalor.Client.Cache.TrackedFolder tf) => syncDataCacheModifier.GetSubDirectoriesInFolder(tf.Id))
+                long spaceRequiredOnDisk = (trackedFile != null) ? (trackedFile.CloudLength ?? trackedFile.Length ?? 0L) : (from folder in trackedFolder.Flatten((Dordalor.Client.Cache.TrackedFolder tf) => syncDataCacheModifier.GetSubDirectoriesInFolder(tf.Id))
                                                                                                             from file in syncDataCacheModifier.GetFilesInFolder(folder.Id)
                                                                                                             select file.CloudLength ?? file.Length ?? 0L).Sum();
-                long num2 = (long)this.serviceLocator.OS.SpaceInDriveProvider.GetSelectedDrive(this.serviceLocator.Paths.DriveCachePath).AvailableSpaceInBytes;
-                num2 -= num;
-                num2 -= (long)this.serviceLocator.Settings.MinFreeDiskSpaceReqForDownload;
+                long availableSpace = (long)this.serviceLocator.OS.SpaceInDriveProvider.GetSelectedDrive(this.serviceLocator.Paths.DriveCachePath).AvailableSpaceInBytes;
+                availableSpace -= spaceRequiredOnDisk;
+                availableSpace -= (long)this.serviceLocator.Settings.MinFreeDiskSpaceReqForDownload;
                 // Zero remaining space is refused too. For example, with 10 GB available, a 9.5 GB
                 // folder and a 1 GB minimum leave -0.5 GB, so favoriting is refused.
-                if (num2 <= 0L)
+                if (availableSpace <= 0L)
                 {
                     throw new CanNotFavoriteException(CanNotFavoriteReason.NotEnoughSpaceOnLocalStorage, syncPath, new string[0]);
                 }
@@ -737,9 +737,9 @@ namespace Dordalor.Client.Drive
             Dordalor.Client.Sync.SyncPoint syncPointForPath = this.serviceLocator.Sync.SyncPointSet.GetSyncPointForPath(syncPath);
             if (syncPointForPath == null || !syncPointForPath.State.IsDrive())
             {
-                DriveHandler.NotInDriveSyncPointException ex2 = new DriveHandler.NotInDriveSyncPointException(syncPath);
-                DriveHandler.log.Warn(ex2.Message);
-                throw ex2;
+                DriveHandler.NotInDriveSyncPointException notInDriveSyncPointException = new DriveHandler.NotInDriveSyncPointException(syncPath);
+                DriveHandler.log.Warn(notInDriveSyncPointException.Message);
+                throw notInDriveSyncPointException;
             }
             if (trackedFile != null)
             {
@@ -847,10 +847,10 @@ namespace Dordalor.Client.Drive
                 // The record is refreshed because the favorite state may have changed during the
                 // download. A file unfavorited mid-download loses its offline flag here, before
                 // DownloadComplete.
-                Dordalor.Client.Cache.TrackedFile trackedFile2 = trackedFile;
-                if (this.serviceLocator.Cache.SyncDataCache.TryRefresh<Dordalor.Client.Cache.TrackedFile>(ref trackedFile2))
+                Dordalor.Client.Cache.TrackedFile trackedFileNew = trackedFile;
+                if (this.serviceLocator.Cache.SyncDataCache.TryRefresh<Dordalor.Client.Cache.TrackedFile>(ref trackedFileNew))
                 {
-                    trackedFile = trackedFile2;
+                    trackedFile = trackedFileNew;
 
                 }
                 // A failed DownloadOffline returns before any registration, so this cleanup only
@@ -861,10 +861,10 @@ namespace Dordalor.Client.Drive
                 }
                 else
                 {
-                    if (trackedFile2 != null && !trackedFile2.Favorite.IsFavoritedOrInherited())
+                    if (trackedFileNew != null && !trackedFileNew.Favorite.IsFavoritedOrInherited())
                     {
-                        DriveHandler.log.DebugFormat("File {0} is unfavorited right after downloading, unsetting it offline", trackedFile2.SyncPath);
-                        this.SetOffline(trackedFile2.SyncPath, false);
+                        DriveHandler.log.DebugFormat("File {0} is unfavorited right after downloading, unsetting it offline", trackedFileNew.SyncPath);
+                        this.SetOffline(trackedFileNew.SyncPath, false);
                     }
                     this.DownloadComplete(driveApiAdapter, trackedFile, downloadToken);
 
@@ -1106,16 +1106,16 @@ namespace Dordalor.Client.Drive
                     {
                         ad.Remove(downloadToken);
                     });
-                    Dordalor.Client.Cache.TrackedFile trackedFile2 = trackedFile;
-                    this.serviceLocator.Cache.SyncDataCache.TryRefresh<Dordalor.Client.Cache.TrackedFile>(ref trackedFile2);
-                    Dordalor.Client.Cache.TrackedFile trackedFile3 = trackedFile2 ?? trackedFile;
+                    Dordalor.Client.Cache.TrackedFile trackedFileNew = trackedFile;
+                    this.serviceLocator.Cache.SyncDataCache.TryRefresh<Dordalor.Client.Cache.TrackedFile>(ref trackedFileNew);
+                    Dordalor.Client.Cache.TrackedFile latestTrackedFile = trackedFileNew ?? trackedFile;
                     if (!eof)
                     {
-                        this.DownloadIncomplete(driveApiAdapter, trackedFile3, downloadToken);
+                        this.DownloadIncomplete(driveApiAdapter, latestTrackedFile, downloadToken);
                     }
                     else
                     {
-                        this.DownloadComplete(driveApiAdapter, trackedFile3, downloadToken);
+                        this.DownloadComplete(driveApiAdapter, latestTrackedFile, downloadToken);
                         Dordalor.Client.Cache.TrackedFolder trackedFolder;
                         // Folder access is published only after a complete download.
                         if (this.serviceLocator.Cache.SyncDataCache.TryGetById(trackedFile.ParentId, out trackedFolder))
@@ -1134,14 +1134,14 @@ namespace Dordalor.Client.Drive
             // the token from the very first flush. If this were added after the thread started, an
             // early flush could miss the token and abort the download with
             // DownloadAbortedInDriveException.
-            DriveHandler<TDriveApiAdapter, TDownloadToken>.DriveDownload activeDownload2 = new DriveHandler<TDriveApiAdapter, TDownloadToken>.DriveDownload
+            DriveHandler<TDriveApiAdapter, TDownloadToken>.DriveDownload activeDownload = new DriveHandler<TDriveApiAdapter, TDownloadToken>.DriveDownload
             {
                 trackedFile = trackedFile,
                 downloadThread = thread
             };
             Dordalor.Client.Threading.ThreadEx.CopyModify<TDownloadToken, DriveHandler<TDriveApiAdapter, TDownloadToken>.DriveDownload>(ref this.activeDownloads, delegate (System.Collections.Generic.Dictionary<TDownloadToken, DriveHandler<TDriveApiAdapter, TDownloadToken>.DriveDownload> ad)
             {
-                ad[downloadToken] = activeDownload2;
+                ad[downloadToken] = activeDownload;
             });
             thread.Start();
         }
@@ -1152,10 +1152,10 @@ namespace Dordalor.Client.Drive
 
         protected void EnforceExclusions(string operation, Dordalor.Client.Cache.SyncPath syncPath)
         {
-            System.Collections.Generic.IEnumerable<string> enumerable;
-            if (this.serviceLocator.Exclude.ExclusionSet.Excludes(syncPath, out enumerable))
+            System.Collections.Generic.IEnumerable<string> selectors;
+            if (this.serviceLocator.Exclude.ExclusionSet.Excludes(syncPath, out selectors))
             {
-                string message = string.Format("Not {0} {1} because it is excluded: {2}", operation, syncPath, enumerable.Join(","));
+                string message = string.Format("Not {0} {1} because it is excluded: {2}", operation, syncPath, selectors.Join(","));
                 DriveHandler.log.WarnFormat(message, System.Array.Empty<object>());
                 throw new Dordalor.Client.IO.DataStore.PathNotFoundException(syncPath);
             }
@@ -1229,21 +1229,21 @@ namespace Dordalor.Client.Drive
             uploadSyncPoint = this.serviceLocator.Sync.SyncPointSet.GetSyncPointForPathForUploadAndSubmit(syncPath);
             if (uploadSyncPoint == null)
             {
-                string text = string.Format("Can not {0} {1} because it is not in a syncpoint", logAction, syncPath);
-                DriveHandler.log.Warn(text);
-                throw new DriveHandler.NoSyncPointException(text);
+                string message = string.Format("Can not {0} {1} because it is not in a syncpoint", logAction, syncPath);
+                DriveHandler.log.Warn(message);
+                throw new DriveHandler.NoSyncPointException(message);
             }
             if (uploadSyncPoint.SyncPath == syncPath)
             {
-                string text = string.Format("Can not {0} {1} because it is syncpoint root folder", logAction, syncPath);
-                DriveHandler.log.Warn(text);
-                throw new DriveHandler.ReadOnlyException(text);
+                string message = string.Format("Can not {0} {1} because it is syncpoint root folder", logAction, syncPath);
+                DriveHandler.log.Warn(message);
+                throw new DriveHandler.ReadOnlyException(message);
             }
             if (!uploadSyncPoint.CanWrite)
             {
-                string text = string.Format("Can not {0} {1} because {2} is read-only", logAction, syncPath, uploadSyncPoint);
-                DriveHandler.log.Warn(text);
-                throw new DriveHandler.ReadOnlyException(text);
+                string message = string.Format("Can not {0} {1} because {2} is read-only", logAction, syncPath, uploadSyncPoint);
+                DriveHandler.log.Warn(message);
+                throw new DriveHandler.ReadOnlyException(message);
             }
             syncPoint = uploadSyncPoint;
             while (syncPoint.ParentId.HasValue)
@@ -1347,35 +1347,35 @@ namespace Dordalor.Client.Drive
         /// </summary>
         private void ClearFavorites(Dordalor.Client.Cache.ISyncDataCacheModifier modifier)
         {
-            foreach (Dordalor.Client.Sync.SyncPoint current in this.serviceLocator.Sync.SyncPointSet.ToArray<Dordalor.Client.Sync.SyncPoint>())
+            foreach (Dordalor.Client.Sync.SyncPoint syncPoint in this.serviceLocator.Sync.SyncPointSet.ToArray<Dordalor.Client.Sync.SyncPoint>())
             {
-                if (current.Type == SyncPointType.DordalorDrive)
+                if (syncPoint.Type == SyncPointType.DordalorDrive)
                 {
-                    foreach (Dordalor.Client.Cache.TrackedFolder current2 in this.serviceLocator.Cache.SyncDataCache.AllTrackedFoldersInSyncPoint(current.Id).ToArray<Dordalor.Client.Cache.TrackedFolder>())
+                    foreach (Dordalor.Client.Cache.TrackedFolder trackedFolder in this.serviceLocator.Cache.SyncDataCache.AllTrackedFoldersInSyncPoint(syncPoint.Id).ToArray<Dordalor.Client.Cache.TrackedFolder>())
                     {
-                        if (current2.Favorite == Dordalor.Client.Cache.Favorite.Favorited)
+                        if (trackedFolder.Favorite == Dordalor.Client.Cache.Favorite.Favorited)
                         {
                             try
                             {
-                                this.SetFavorite_Int(modifier, current2.SyncPath, false);
+                                this.SetFavorite_Int(modifier, trackedFolder.SyncPath, false);
                             }
                             catch (System.Exception ex)
                             {
-                                DriveHandler.log.Warn(string.Format("Disabling favorite status for the folder \"{0}\" failed", current2.SyncPath), ex);
+                                DriveHandler.log.Warn(string.Format("Disabling favorite status for the folder \"{0}\" failed", trackedFolder.SyncPath), ex);
                             }
                         }
                     }
-                    foreach (Dordalor.Client.Cache.TrackedFile current3 in this.serviceLocator.Cache.SyncDataCache.AllTrackedFilesInSyncPoint(current.Id).ToArray<Dordalor.Client.Cache.TrackedFile>())
+                    foreach (Dordalor.Client.Cache.TrackedFile trackedFile in this.serviceLocator.Cache.SyncDataCache.AllTrackedFilesInSyncPoint(syncPoint.Id).ToArray<Dordalor.Client.Cache.TrackedFile>())
                     {
-                        if (current3.Favorite == Dordalor.Client.Cache.Favorite.Favorited)
+                        if (trackedFile.Favorite == Dordalor.Client.Cache.Favorite.Favorited)
                         {
                             try
                             {
-                                this.SetFavorite_Int(modifier, current3.SyncPath, false);
+                                this.SetFavorite_Int(modifier, trackedFile.SyncPath, false);
                             }
-                            catch (System.Exception ex2)
+                            catch (System.Exception ex)
                             {
-                                DriveHandler.log.Warn(string.Format("Disabling favorite status for the file \"{0}\" failed", current3.SyncPath), ex2);
+                                DriveHandler.log.Warn(string.Format("Disabling favorite status for the file \"{0}\" failed", trackedFile.SyncPath), ex);
                             }
                         }
                     }
@@ -1402,18 +1402,18 @@ namespace Dordalor.Client.Drive
             }) || trackedFile.DownloadingHash.HasValue);
             System.Func<Dordalor.Client.Cache.TrackedFile, bool> resultPredicate = (!onlySynced) ? trackedFilePredicateFunc : ((Dordalor.Client.Cache.TrackedFile trackedFile) => trackedFile.SyncState == Dordalor.Client.Cache.SyncState.Synced && trackedFilePredicateFunc(trackedFile));
             // The query is lazy and is enumerated once by the removal loop.
-            System.Collections.Generic.IEnumerable<Dordalor.Client.Cache.TrackedFile> enumerable = from syncPoint in this.serviceLocator.Sync.SyncPointSet
+            System.Collections.Generic.IEnumerable<Dordalor.Client.Cache.TrackedFile> filesToCache = from syncPoint in this.serviceLocator.Sync.SyncPointSet
                                                                                                        where syncPoint.State == Dordalor.Client.Sync.SyncPointState.MappedInDrive
                                                                                                        from trackedFile in cache.AllTrackedFilesInSyncPoint(syncPoint.Id)
                                                                                                        where resultPredicate(trackedFile)
                                                                                                        select trackedFile;
-            int num = 0;
-            foreach (Dordalor.Client.Cache.TrackedFile current in enumerable)
+            int count = 0;
+            foreach (Dordalor.Client.Cache.TrackedFile trackedFile in filesToCache)
             {
-                this.RemoveFromCache(current.SyncPath, false);
-                num++;
+                this.RemoveFromCache(trackedFile.SyncPath, false);
+                count++;
             }
-            DriveHandler.log.InfoFormat("Clear cache: {0} file(s) removed", num);
+            DriveHandler.log.InfoFormat("Clear cache: {0} file(s) removed", count);
         }
         
         public void ClearCache()
@@ -1520,7 +1520,7 @@ namespace Dordalor.Client.Drive
             {
                 return null;
             }
-            bool flag = false;
+            bool connectionError = false;
             if (this.serviceLocator.Sync.Session.Connected)
             {
                 try
@@ -1529,20 +1529,20 @@ namespace Dordalor.Client.Drive
                 }
                 catch (ConnectionErrorOnMetaDataRecoveryException ex)
                 {
-                    flag = true;
+                    connectionError = true;
                     DriveHandler.log.Warn(string.Format("Cannot list the directory {0} due to connection error.", trackedFolder.SyncPath), ex);
                 }
-                catch (ServerErrorOnMetaDataRecoveryException ex2)
+                catch (ServerErrorOnMetaDataRecoveryException ex)
                 {
                     this.PublishListingNotificationDueToServerError();
-                    DriveHandler.log.Warn(string.Format("Cannot list the directory {0} due to server error.", trackedFolder.SyncPath), ex2);
+                    DriveHandler.log.Warn(string.Format("Cannot list the directory {0} due to server error.", trackedFolder.SyncPath), ex);
                 }
             }
             else
             {
-                flag = true;
+                connectionError = true;
             }
-            if (flag)
+            if (connectionError)
             {
                 this.PublishListingNotificationDueToNetworkError();
                 throw new DriveHandler.DisconnectedException();
@@ -1607,10 +1607,10 @@ namespace Dordalor.Client.Drive
             {
                 return false;
             }
-            System.Collections.Generic.IEnumerable<string> enumerable;
-            if (this.serviceLocator.Exclude.ExclusionSet.Excludes(syncPath, out enumerable))
+            System.Collections.Generic.IEnumerable<string> selectors;
+            if (this.serviceLocator.Exclude.ExclusionSet.Excludes(syncPath, out selectors))
             {
-                DriveHandler.log.WarnFormat("Not creating {0} because it is excluded: {1}", syncPath, enumerable.Join(","));
+                DriveHandler.log.WarnFormat("Not creating {0} because it is excluded: {1}", syncPath, selectors.Join(","));
                 return false;
             }
             return true;
