@@ -313,8 +313,7 @@ namespace Dordalor.Client.Drive
                     });
                     return;
                 }
-                int num = trackedFileCtr;
-                trackedFileCtr = num + 1;
+                trackedFileCtr++;
             }
             // This check uses the folder states collected at the start. The reset below re-reads
             // the tree under the cache modifier.
@@ -324,7 +323,7 @@ namespace Dordalor.Client.Drive
                 {
                     this.serviceLocator.Cache.SyncDataCache.ModifySyncData(delegate (Dordalor.Client.Cache.ISyncDataCacheModifier syncDataCacheModifier)
                     {
-                        if (!((Dordalor.Client.Cache.IReadableCache)syncDataCacheModifier).TryRefresh(ref trackedFolder))
+                        if (!syncDataCacheModifier.TryRefresh(ref trackedFolder))
                         {
                             return;
                         }
@@ -519,11 +518,9 @@ namespace Dordalor.Client.Drive
             get
             {
                 long? cacheSizeInBytes = this.serviceLocator.OS.VdiManager.CacheSizeOnVdiInBytes;
-                long result;
                 if (cacheSizeInBytes.HasValue)
                 {
-                    result = cacheSizeInBytes.Value;
-                    return result;
+                    return cacheSizeInBytes.Value;
                 }
 
                 int? userDriveCacheSizeInGb = this.serviceLocator.Settings.DriveCacheSize;
@@ -545,8 +542,7 @@ namespace Dordalor.Client.Drive
                         break;
                     case CacheSizeRestrictionMode.FullControl:
                         {
-                            int? num4 = userDriveCacheSizeInGb;
-                            cacheSizeInGb = (num4.HasValue ? num4.GetValueOrDefault() : providedDriveCacheSizeInGb);
+                            cacheSizeInGb = (userDriveCacheSizeInGb.HasValue ? userDriveCacheSizeInGb.GetValueOrDefault() : providedDriveCacheSizeInGb);
                             break;
                         }
                     case CacheSizeRestrictionMode.IncreaseOnly:
@@ -586,8 +582,7 @@ namespace Dordalor.Client.Drive
                 }
                 // The value is widened to long before multiplying. For example, 4 GB is
                 // 4,294,967,296 bytes, which would not fit in an int.
-                result = (long)cacheSizeInGb * 1024L * 1024L * 1024L;
-                return result;
+                return (long)cacheSizeInGb * 1024L * 1024L * 1024L;
             }
         }
 
@@ -723,9 +718,9 @@ namespace Dordalor.Client.Drive
                 long spaceRequiredOnDisk = (trackedFile != null) ? (trackedFile.CloudLength ?? trackedFile.Length ?? 0L) : (from folder in trackedFolder.Flatten((Dordalor.Client.Cache.TrackedFolder tf) => syncDataCacheModifier.GetSubDirectoriesInFolder(tf.Id))
                                                                                                             from file in syncDataCacheModifier.GetFilesInFolder(folder.Id)
                                                                                                             select file.CloudLength ?? file.Length ?? 0L).Sum();
-                long availableSpace = (long)this.serviceLocator.OS.SpaceInDriveProvider.GetSelectedDrive(this.serviceLocator.Paths.DriveCachePath).AvailableSpaceInBytes;
+                long availableSpace = this.serviceLocator.OS.SpaceInDriveProvider.GetSelectedDrive(this.serviceLocator.Paths.DriveCachePath).AvailableSpaceInBytes;
                 availableSpace -= spaceRequiredOnDisk;
-                availableSpace -= (long)this.serviceLocator.Settings.MinFreeDiskSpaceReqForDownload;
+                availableSpace -= this.serviceLocator.Settings.MinFreeDiskSpaceReqForDownload;
                 // Zero remaining space is refused too. For example, with 10 GB available, a 9.5 GB
                 // folder and a 1 GB minimum leave -0.5 GB, so favoriting is refused.
                 if (availableSpace <= 0L)
@@ -782,12 +777,7 @@ namespace Dordalor.Client.Drive
             DriveHandler<TDriveApiAdapter, TDownloadToken>.RunningDownload runningDownload = new DriveHandler<TDriveApiAdapter, TDownloadToken>.RunningDownload();
             runningDownload.isForegroundDownload = false;
             runningDownload.trackedFile = trackedFile;
-            DriveHandler<TDriveApiAdapter, TDownloadToken>.RunningDownload runningDownload2 = runningDownload;
-            DriveHandler<TDriveApiAdapter, TDownloadToken> driveHandler = this;
-            Dordalor.Client.Cache.SyncPath syncPath = trackedFile.SyncPath;
-            long streamStartPosition = startOffset;
-            long? cloudLength = trackedFile.CloudLength;
-            DownloadStream writeStream = driveHandler.CreateDownloadStream(syncPath, streamStartPosition, cloudLength ?? 0L);
+            DownloadStream writeStream = this.CreateDownloadStream(trackedFile.SyncPath, startOffset, trackedFile.CloudLength ?? 0L);
             // A background download continues only while its token is in favoriteDownloads or
             // while it has been marked foreground. Removing the token through EndDownload makes
             // the next flush throw. Unmounting aborts it as well.
@@ -797,7 +787,7 @@ namespace Dordalor.Client.Drive
                 {
                     return;
                 }
-                if (this.favoriteDownloads.ContainsKey(downloadToken) || runningDownload2.isForegroundDownload)
+                if (this.favoriteDownloads.ContainsKey(downloadToken) || runningDownload.isForegroundDownload)
                 {
                     if (this.State.IsAny(new DriveState[]
                     {
@@ -807,12 +797,10 @@ namespace Dordalor.Client.Drive
                     {
                         throw new DriveHandler.DownloadAbortedDueToDriveUnmountException(trackedFile);
                     }
-                    long value = writeStream.Position;
-                    long? cloudLength2 = trackedFile.CloudLength;
                     // eof is reached once the stream position reaches a known CloudLength. A null
                     // CloudLength never counts as eof.
-                    eof = (value >= cloudLength2.GetValueOrDefault() && cloudLength2 != null);
-                    this.DownloadDataReady(driveApiAdapter, downloadToken, eof, writeStream.Position - (long)count, buffer, offset, count);
+                    eof = writeStream.Position >= trackedFile.CloudLength;
+                    this.DownloadDataReady(driveApiAdapter, downloadToken, eof, writeStream.Position - count, buffer, offset, count);
                     return;
                 }
                 else
@@ -826,7 +814,7 @@ namespace Dordalor.Client.Drive
                 // SetItem on the ImmutableDictionary yields a new dictionary, so readers of
                 // currentDownloads, such as IsInForegroundDownloads, always enumerate a complete
                 // snapshot.
-                Dordalor.Client.Threading.ThreadEx.CopyModify<TDownloadToken, DriveHandler<TDriveApiAdapter, TDownloadToken>.RunningDownload>(ref this.currentDownloads, (ImmutableDictionary<TDownloadToken, DriveHandler<TDriveApiAdapter, TDownloadToken>.RunningDownload> ad) => ad.SetItem(downloadToken, runningDownload2));
+                Dordalor.Client.Threading.ThreadEx.CopyModify<TDownloadToken, DriveHandler<TDriveApiAdapter, TDownloadToken>.RunningDownload>(ref this.currentDownloads, (ImmutableDictionary<TDownloadToken, DriveHandler<TDriveApiAdapter, TDownloadToken>.RunningDownload> ad) => ad.SetItem(downloadToken, runningDownload));
                 
                 Dordalor.Client.Threading.ThreadEx.CopyModify<TDownloadToken, Dordalor.Client.Cache.TrackedFile>(ref this.favoriteDownloads, delegate (System.Collections.Generic.Dictionary<TDownloadToken, Dordalor.Client.Cache.TrackedFile> ad)
                 {
@@ -835,7 +823,7 @@ namespace Dordalor.Client.Drive
                 DriveHandler.log.InfoFormat("Downloading {0} in background", trackedFile.SyncPath);
                 // The downloader gets a delegate rather than a value, so it sees
                 // isForegroundDownload change while the download runs.
-                this.serviceLocator.Download.Downloader.Download(trackedFile, () => runningDownload2.isForegroundDownload, () => writeStream);
+                this.serviceLocator.Download.Downloader.Download(trackedFile, () => runningDownload.isForegroundDownload, () => writeStream);
             }
             finally
             {
@@ -990,7 +978,6 @@ namespace Dordalor.Client.Drive
             {
                 throw new System.InvalidOperationException(string.Format("Can not download {0} while it has changes, in state: {1}", trackedFile.SyncPath, trackedFile.SyncState));
             }
-            long? cloudLength;
             // A known zero length completes at once with an empty final chunk, and no download
             // thread is started. A null CloudLength does not match here.
             if (trackedFile.CloudLength == 0L)
@@ -1033,11 +1020,7 @@ namespace Dordalor.Client.Drive
                 }
             }
             bool eof = false;
-            DriveHandler<TDriveApiAdapter, TDownloadToken> driveHandler = this;
-            Dordalor.Client.Cache.SyncPath syncPath2 = trackedFile.SyncPath;
-            long streamStartPosition = startOffset;
-            cloudLength = trackedFile.CloudLength;
-            DownloadStream writeStream = driveHandler.CreateDownloadStream(syncPath2, streamStartPosition, cloudLength ?? 0L);
+            DownloadStream writeStream = this.CreateDownloadStream(trackedFile.SyncPath, startOffset, trackedFile.CloudLength ?? 0L);
             // The flush handler runs for each chunk written to the cache stream. Once eof is set,
             // later flushes are ignored. A missing token means EndDownload cancelled the download,
             // and the throw stops the downloader. Unmounting also aborts the download.
@@ -1057,14 +1040,12 @@ namespace Dordalor.Client.Drive
                     {
                         throw new DriveHandler.DownloadAbortedDueToDriveUnmountException(trackedFile);
                     }
-                    long value = writeStream.Position;
-                    long? cloudLength2 = trackedFile.CloudLength;
                     // eof needs a known CloudLength; when CloudLength is null, no flush ever
                     // reports the end. The chunk's start is Position minus count. For example,
                     // with Position at 4096 after a 1024-byte flush, the data is reported at
                     // offset 3072.
-                    eof = (value >= cloudLength2.GetValueOrDefault() && cloudLength2 != null);
-                    this.DownloadDataReady(driveApiAdapter, downloadToken, eof, writeStream.Position - (long)count, buffer, offset, count);
+                    eof = writeStream.Position >= trackedFile.CloudLength;
+                    this.DownloadDataReady(driveApiAdapter, downloadToken, eof, writeStream.Position - count, buffer, offset, count);
                     return;
                 }
                 else
