@@ -524,7 +524,7 @@ namespace Dordalor.Client.Drive
                 var providedDriveCacheSizeInGb = serviceLocator.Settings.RegistrySettings.ProvidedDriveCacheSizeInGigabytes;
                 // A policy size of 0 falls back to 10 GB.
                 if (providedDriveCacheSizeInGb == 0)
-                    providedDriveCacheSizeInGb = 10;
+                    providedDriveCacheSizeInGb = DRIVE_CACHE_SIZE_DEFAULT_IN_GIGABYTES;
 
                 int cacheSizeInGb;
                 switch (serviceLocator.Settings.RegistrySettings.DriveCacheMode)
@@ -549,14 +549,14 @@ namespace Dordalor.Client.Drive
                         break;
                     default:
                         log.Warn(string.Format(Language.UnknownDriveCacheMode, serviceLocator.Settings.RegistrySettings.DriveCacheMode));
-                        cacheSizeInGb = 10;
+                        cacheSizeInGb = DRIVE_CACHE_SIZE_DEFAULT_IN_GIGABYTES;
                         break;
                 }
 
                 // Negative results, for example a negative registry value, fall back to 10 GB.
                 if (cacheSizeInGb <= 0)
                 {
-                    cacheSizeInGb = 10;
+                    cacheSizeInGb = DRIVE_CACHE_SIZE_DEFAULT_IN_GIGABYTES;
                 }
                 return (long)SizeUtil.GigabytesToBytes(cacheSizeInGb);
             }
