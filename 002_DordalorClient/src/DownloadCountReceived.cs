@@ -31,9 +31,8 @@ namespace Dordalor.Client
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			DownloadCountReceived countReceived = obj as DownloadCountReceived;
-			DownloadCountReceived downloadCountReceived = countReceived;
-			if (countReceived != null)
+			DownloadCountReceived downloadCountReceived = obj as DownloadCountReceived;
+			if (downloadCountReceived != null)
 				return downloadCountReceived.NumBytesToDownload == this.NumBytesToDownload && downloadCountReceived.FileCount == this.FileCount;
 			return false;
 		}

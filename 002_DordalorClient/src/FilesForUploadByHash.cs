@@ -80,9 +80,8 @@ namespace Dordalor.Client
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			FilesForUploadByHash upload = obj as FilesForUploadByHash;
-			FilesForUploadByHash filesForUploadByHash = upload;
-			if (upload != null && this.storageEndpointId == filesForUploadByHash.storageEndpointId && this.hashAndLength == filesForUploadByHash.hashAndLength)
+			FilesForUploadByHash filesForUploadByHash = obj as FilesForUploadByHash;
+			if (filesForUploadByHash != null && this.storageEndpointId == filesForUploadByHash.storageEndpointId && this.hashAndLength == filesForUploadByHash.hashAndLength)
 				return this.trackedFiles.OrderBy<TrackedFile, long>((Func<TrackedFile, long>)(cf => cf.Id)).SequenceEqual<TrackedFile>((IEnumerable<TrackedFile>)filesForUploadByHash.trackedFiles.OrderBy<TrackedFile, long>((Func<TrackedFile, long>)(cf => cf.Id)));
 			return false;
 		}

@@ -45,9 +45,8 @@ namespace Dordalor.Client
 		public override bool Equals(object obj)
 		{
 			FolderNoticed folderNoticed = obj as FolderNoticed;
-			FolderNoticed folderNoticed1 = folderNoticed;
 			if (folderNoticed != null)
-				return this.syncPath == folderNoticed1.syncPath && this.Recurse == folderNoticed1.Recurse;
+				return this.syncPath == folderNoticed.syncPath && this.Recurse == folderNoticed.Recurse;
 			return false;
 		}
 

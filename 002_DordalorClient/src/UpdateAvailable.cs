@@ -86,10 +86,9 @@ namespace Dordalor.Client
 		public override bool Equals(object obj)
 		{
 			UpdateAvailable updateAvailable = obj as UpdateAvailable;
-			UpdateAvailable updateAvailable1 = updateAvailable;
-			if (updateAvailable != null && updateAvailable1.LastSupported == this.LastSupported &&
-				(updateAvailable1.LastSupportedUrl == this.LastSupportedUrl && updateAvailable1.NewestVersion == this.NewestVersion) &&
-				(updateAvailable1.NewestVersionUrl == this.NewestVersionUrl && updateAvailable1.ForceClientUpgrade == this.ForceClientUpgrade))
+			if (updateAvailable != null && updateAvailable.LastSupported == this.LastSupported &&
+				(updateAvailable.LastSupportedUrl == this.LastSupportedUrl && updateAvailable.NewestVersion == this.NewestVersion) &&
+				(updateAvailable.NewestVersionUrl == this.NewestVersionUrl && updateAvailable.ForceClientUpgrade == this.ForceClientUpgrade))
 				return true;
 			return false;
 		}
