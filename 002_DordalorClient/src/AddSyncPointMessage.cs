@@ -19,7 +19,7 @@ namespace Dordalor.Client
 		/// </summary>
 		public override string ToString()
 		{
-			return string.Format(Properties.Resources.AddSyncPointMessage_ToString, (object)this.SyncPoint.Id, (object)this.SyncPoint.Name);
+			return string.Format(Properties.Resources.AddSyncPointMessage_ToString, this.SyncPoint.Id, this.SyncPoint.Name);
 		}
 	}
 }

@@ -22,7 +22,7 @@ namespace Dordalor.Client
 
 		public override string ToString()
 		{
-			return string.Format(Properties.Resources.DownloadCountReceived_ToString, (object) this.FileCount, (object) this.NumBytesToDownload);
+			return string.Format(Properties.Resources.DownloadCountReceived_ToString, this.FileCount, this.NumBytesToDownload);
 		}
 
 		/// <summary>

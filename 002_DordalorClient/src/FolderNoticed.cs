@@ -52,7 +52,7 @@ namespace Dordalor.Client
 
 		public override string ToString()
 		{
-			return string.Format(Properties.Resources.FolderNoticed_to_String, (object)this.SyncPath, (object)this.Recurse);
+			return string.Format(Properties.Resources.FolderNoticed_to_String, this.SyncPath, this.Recurse);
 		}
 	}
 }

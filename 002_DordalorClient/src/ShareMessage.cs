@@ -18,7 +18,7 @@ namespace Dordalor.Client
 			// Path and cookie are escaped so '/', '&', '#' or spaces in them cannot break the
 			// query or the fragment.
 			this.UrlPath = string.Format("/Files/ShareFolder.aspx?MachineId={0}&FolderPath={1}#cookie={2}",
-				(object)machineId, (object)Uri.EscapeDataString(path), (object)Uri.EscapeDataString(storageEndpointCookie));
+				machineId, Uri.EscapeDataString(path), Uri.EscapeDataString(storageEndpointCookie));
 		}
 
 		/// <summary>
@@ -28,8 +28,8 @@ namespace Dordalor.Client
 		/// </summary>
 		public ShareMessage(int syncPointId, string storageEndpointCookie, bool isShared = false)
 		{
-			this.UrlPath = string.Format("/Files/ShareFolder.aspx?VirtualFolderId={0}#cookie={1}{2}", (object)syncPointId,
-				(object)Uri.EscapeDataString(storageEndpointCookie), (object)(isShared ? "&manage" : string.Empty));
+			this.UrlPath = string.Format("/Files/ShareFolder.aspx?VirtualFolderId={0}#cookie={1}{2}", syncPointId,
+				Uri.EscapeDataString(storageEndpointCookie), isShared ? "&manage" : string.Empty);
 		}
 
 		public override string ToString()
