@@ -36,8 +36,8 @@ namespace Dordalor.Client
 			AdminExclusionsUpdatedMessage exclusionsUpdatedMessage;
 			if ((exclusionsUpdatedMessage = obj as AdminExclusionsUpdatedMessage) != null)
 			{
-                if (this.NewExclusions.SortedSequenceEqual<Exclusion, int>(exclusionsUpdatedMessage.NewExclusions, (Func<Exclusion, int>)(m => m.Id)))
-                    return this.RemovedExclusions.SortedSequenceEqual<Exclusion, int>(exclusionsUpdatedMessage.RemovedExclusions, (Func<Exclusion, int>)(m => m.Id));
+                if (this.NewExclusions.SortedSequenceEqual<Exclusion, int>(exclusionsUpdatedMessage.NewExclusions, m => m.Id))
+                    return this.RemovedExclusions.SortedSequenceEqual<Exclusion, int>(exclusionsUpdatedMessage.RemovedExclusions, m => m.Id);
             }
 			return false;
 		}

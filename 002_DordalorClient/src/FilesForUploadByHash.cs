@@ -30,14 +30,14 @@ namespace Dordalor.Client
 			this.hashAndLength = new HashAndLength(trackedFile.Hash.Value, trackedFile.Length.Value);
 			// Rejects any file whose hash is missing or differs, or whose length differs, from the
 			// first file.
-			if (this.trackedFiles.Any<TrackedFile>((Func<TrackedFile, bool>)(cf =>
+			if (this.trackedFiles.Any<TrackedFile>(cf =>
 				{
 					Sha256Hash? hash = cf.Hash;
 					Sha256Hash hash2 = this.hashAndLength.Hash;
-					if (((hash.HasValue ? (hash.HasValue ? (hash.GetValueOrDefault() != hash2 ? 1 : 0) : 0) : 1) | ((long?)cf.Length != this.hashAndLength.Length ? 1 : 0)) == 0)
-						return (long?)cf.Length != this.hashAndLength.Length;
+					if (((hash.HasValue ? (hash.HasValue ? (hash.GetValueOrDefault() != hash2 ? 1 : 0) : 0) : 1) | (cf.Length != this.hashAndLength.Length ? 1 : 0)) == 0)
+						return cf.Length != this.hashAndLength.Length;
 					return true;
-				})))
+				}))
 				throw new ArgumentException(Properties.Resources.FilesForUploadByHash_TrackedFiles_passed_in_to_this_method_must_have_the_same_hash_and_length_);
 		}
 
@@ -82,7 +82,7 @@ namespace Dordalor.Client
 		{
 			FilesForUploadByHash filesForUploadByHash = obj as FilesForUploadByHash;
 			if (filesForUploadByHash != null && this.storageEndpointId == filesForUploadByHash.storageEndpointId && this.hashAndLength == filesForUploadByHash.hashAndLength)
-				return this.trackedFiles.OrderBy<TrackedFile, long>((Func<TrackedFile, long>)(cf => cf.Id)).SequenceEqual<TrackedFile>((IEnumerable<TrackedFile>)filesForUploadByHash.trackedFiles.OrderBy<TrackedFile, long>((Func<TrackedFile, long>)(cf => cf.Id)));
+				return this.trackedFiles.OrderBy<TrackedFile, long>(cf => cf.Id).SequenceEqual<TrackedFile>(filesForUploadByHash.trackedFiles.OrderBy<TrackedFile, long>(cf => cf.Id));
 			return false;
 		}
 

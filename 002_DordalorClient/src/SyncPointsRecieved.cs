@@ -27,7 +27,7 @@ namespace Dordalor.Client
 
 		public override string ToString()
 		{
-			return string.Join(Properties.Resources.SyncPointsRecieved_ToString_Comma, this.syncPoints.Select<Sync.SyncPoint, string>((System.Func<Sync.SyncPoint, string>)(s => s.ToString())).ToArray<string>());
+			return string.Join(Properties.Resources.SyncPointsRecieved_ToString_Comma, this.syncPoints.Select<Sync.SyncPoint, string>(s => s.ToString()).ToArray<string>());
 		}
 	}
 }
