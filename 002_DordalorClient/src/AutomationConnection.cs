@@ -664,7 +664,7 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             var syncPath = new SyncPath(path);
             // Only the immediate parent's Favorite flag is checked, not further ancestors; a root
             // path with no parent always gets failure.
-            if (syncPath.ParentSyncPath != (SyncPath)null &&
+            if (syncPath.ParentSyncPath != null &&
                 (syncService.GetStatus(syncPath.ParentSyncPath.CalculateOriginalPath(), false) & FileSystemItemState.Favorite) == FileSystemItemState.Favorite)
             {
                 SendSuccessResponse();

@@ -118,7 +118,7 @@ namespace Dordalor.Client
                     socket.SendTimeout = (int)TimeSpan.FromMilliseconds(250).TotalMilliseconds;
                     // Lingering is disabled, so Close returns at once instead of waiting for
                     // unsent data.
-                    socket.LingerState = new LingerOption(false, (int)1);
+                    socket.LingerState = new LingerOption(false, 1);
 
                     var connection = new AutomationConnection(syncService, serviceLocator, socket, uiFiber, copyCallbackHandler);
                     connection.ProcessAccept();

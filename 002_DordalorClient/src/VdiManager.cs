@@ -90,7 +90,7 @@ namespace Dordalor.Client
             {
                 // A missing key or value yields 0, meaning not active. Only the value 1 counts as
                 // active, and a value that is not a DWORD makes the cast throw.
-                return 1 == (int)(Microsoft.Win32.Registry.GetValue(CITRIX_UPM_PATH, CITRIX_UPM_KEY, 0) ?? (int)0);
+                return 1 == (int)(Microsoft.Win32.Registry.GetValue(CITRIX_UPM_PATH, CITRIX_UPM_KEY, 0) ?? 0);
             }
         }
 

@@ -24,7 +24,7 @@ namespace Dordalor.Client
         {
             // The lookup can find nothing on runtimes without this internal method, and then every
             // call throws instead of adding the header.
-            if( ( MethodInfo ) null != AddWithoutValidate )
+            if( null != AddWithoutValidate )
             {
                 try
                 {

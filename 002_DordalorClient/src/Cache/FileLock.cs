@@ -225,7 +225,7 @@ namespace Dordalor.Client.Cache
             // If the lock belongs to an user, make sure that it is not from *this* machine.
             if (this.OwnerUserId != null)
             {
-                var myUserId = (Guid)serviceLocator.Settings.RegistrySettings.UserId;
+                var myUserId = serviceLocator.Settings.RegistrySettings.UserId;
                 if ((Guid)OwnerUserId == myUserId)
                 {
                     // Lock that comes from a different machine owned by this user.

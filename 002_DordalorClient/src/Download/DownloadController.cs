@@ -1720,7 +1720,7 @@ namespace Dordalor.Client.Download
             {
                 // oldTrackedFile is the queued version, so the log shows what was actually queued.
                 // Files that finished downloading are not logged.
-                if ((TrackedFile) null != oldTrackedFile && trackedFile.SyncState != SyncState.Downloaded)
+                if (null != oldTrackedFile && trackedFile.SyncState != SyncState.Downloaded)
                 {
                     log.InfoFormat(Strings.REMOVING_FILE_FROM_DOWNLOADS__PLACEHOLDER, GetLoggingString(oldTrackedFile));
                 }
