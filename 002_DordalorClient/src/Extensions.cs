@@ -84,9 +84,9 @@ namespace Dordalor.Client
             if (o != null)
             {
                 yield return o;
-                foreach (var n1 in descend(o))
+                foreach (var child in descend(o))
                 {
-                    foreach (var n in n1.Flatten(descend))
+                    foreach (var n in child.Flatten(descend))
                     {
                         yield return n;
                     }

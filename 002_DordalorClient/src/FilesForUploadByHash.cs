@@ -33,8 +33,8 @@ namespace Dordalor.Client
 			if (this.trackedFiles.Any<TrackedFile>(cf =>
 				{
 					Sha256Hash? hash = cf.Hash;
-					Sha256Hash hash2 = this.hashAndLength.Hash;
-					if (((hash.HasValue ? (hash.HasValue ? (hash.GetValueOrDefault() != hash2 ? 1 : 0) : 0) : 1) | (cf.Length != this.hashAndLength.Length ? 1 : 0)) == 0)
+					Sha256Hash expectedHash = this.hashAndLength.Hash;
+					if (((hash.HasValue ? (hash.HasValue ? (hash.GetValueOrDefault() != expectedHash ? 1 : 0) : 0) : 1) | (cf.Length != this.hashAndLength.Length ? 1 : 0)) == 0)
 						return cf.Length != this.hashAndLength.Length;
 					return true;
 				}))
