@@ -23,7 +23,7 @@ namespace Dordalor.Client
         private static extern int RmRegisterResources(uint sessionHandle, 
             uint nFiles,
             string[] fileNames, 
-            uint uint0,
+            uint applicationsCount,
             [In] RM_UNIQUE_PROCESS[] rgApplications,
             uint servicesCount, string[] services);
 
