@@ -30,8 +30,7 @@ namespace Dordalor.Client
             {
                 if (syncPoint.CanWrite)
                 {
-                    var driveCopyCallbackResult = HandleDriveDelete(syncPoint, hwnd, fileOperation, flags, sourceSyncPath, sourceAttributes, destinationSyncPath, destinationAttributes);
-                    return driveCopyCallbackResult;
+                    return HandleDriveDelete(syncPoint, hwnd, fileOperation, flags, sourceSyncPath, sourceAttributes, destinationSyncPath, destinationAttributes);
                 }
             }
 
