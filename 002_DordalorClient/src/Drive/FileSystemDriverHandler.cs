@@ -257,11 +257,11 @@ namespace Dordalor.Client.Drive
             // Converts the letter to a zero-based index, so 'A' gives 0 and 'D' gives 3. Only the
             // first character of driveName is used, and ToUpper undoes the lower-casing done in
             // the constructor.
-            int tmp = (Convert.ToInt32(Char.ToUpper(driveName[0])) - Convert.ToInt32('A'));
+            int driveIndex = (Convert.ToInt32(Char.ToUpper(driveName[0])) - Convert.ToInt32('A'));
             // The mask has every bit set except the one for this drive. For 'D' the index is 3, 1
             // << 3 is 8, and ~8 clears only bit 3. The call runs only after Mount_Int returns
             // without throwing.
-            SetDriveLetter(~(1 << tmp));
+            SetDriveLetter(~(1 << driveIndex));
         }
 
         private void Mount_Int()
