@@ -6,8 +6,8 @@ namespace Dordalor.Client.Drive.Interop
         {
             // Casting to int exposes the top bit; success covers both success and informational
             // codes, e.g. 0x40000000 counts as success.
-            uint num = (uint)status;
-            return (int)num >= 0;
+            uint code = (uint)status;
+            return (int)code >= 0;
         }
 
         /// <summary>
@@ -16,8 +16,8 @@ namespace Dordalor.Client.Drive.Interop
         /// </summary>
         public static bool IsError(this NTSTATUS status)
         {
-            uint num = (uint)status;
-            return (num >> 30) == 3;
+            uint code = (uint)status;
+            return (code >> 30) == 3;
         }
     }
 }
