@@ -48,10 +48,9 @@ namespace Dordalor.Client.Drive
         public PatternMatcher(string expression, bool caseInsensitive)
         {
             var transformedExpressionBuilder = new StringBuilder(expression.Length);
-            string str = expression;
-            for (int i = 0; i < str.Length; i++)
+            for (int i = 0; i < expression.Length; i++)
             {
-                char c = str[i];
+                char c = expression[i];
                 switch (c)
                 {
                     // '<' and '>' are swapped before the expression is handed to the matcher; this
