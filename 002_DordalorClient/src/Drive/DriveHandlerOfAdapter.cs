@@ -558,7 +558,7 @@ namespace Dordalor.Client.Drive
                 {
                     cacheSizeInGb = DRIVE_CACHE_SIZE_DEFAULT_IN_GIGABYTES;
                 }
-                return (long)SizeUtil.GigabytesToBytes(cacheSizeInGb);
+                return SizeUtil.GigabytesToBytes(cacheSizeInGb);
             }
         }
 

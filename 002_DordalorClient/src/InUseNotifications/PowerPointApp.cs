@@ -245,7 +245,7 @@ namespace Dordalor.Client.InUseNotifications
 		/// <param name="presentation"></param>
 		private void PowerPointAppPresentationCloseFinal2010Up(Presentation presentation)
 		{
-			var fileName = (string) null;
+			string fileName = null;
 			try
 			{
 				fileName = presentation.FullName;
@@ -292,7 +292,7 @@ namespace Dordalor.Client.InUseNotifications
 		/// <param name="presentation"></param>
 		private void PowerPointAppPresentationSave(Presentation presentation)
 		{
-			var filename = (string) null;
+			string filename = null;
 			try
 			{
 				filename = presentation.FullName;

@@ -111,7 +111,7 @@ namespace Dordalor.Client.InUseNotifications
                     app.Visible = true;
                 }
                 documents = app.Documents;
-                object oFilename = (object)fileName;
+                object oFilename = fileName;
                 object confirmConversions = Type.Missing;
                 object readOnly = Type.Missing;
                 object addToRecentFiles = Type.Missing;
