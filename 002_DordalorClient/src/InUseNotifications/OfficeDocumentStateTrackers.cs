@@ -122,7 +122,7 @@ namespace Dordalor.Client.InUseNotifications {
                             // Word documents use the parent window of the document window as the
                             // main window handle.
                             IntPtr mainWindowHandle = NativeMethods.GetAncestor(documentWindow.Handle, NativeMethods.AncestorFlags.Parent);
-                            // Bug #62554: Due to too early COM binding (earlier than Sharepoint buttons are displayed) we have to postpone binding to the point where we're sure the buttons are visible, therefore we cannot include the button windows they create in trackers created at this point.
+                            // Due to too early COM binding (earlier than Sharepoint buttons are displayed) we have to postpone binding to the point where we're sure the buttons are visible, therefore we cannot include the button windows they create in trackers created at this point.
                             documentStateTracker = new WordDocumentStateTracker(documentWindow, mainWindowHandle, document);
                         }
                         break;
