@@ -1244,11 +1244,11 @@ namespace Dordalor.Client.InUseNotifications
         /// window. For example, Word, Excel and Excel arriving within a second give one call, and
         /// Distinct reduces them to [Word, Excel].
         /// </summary>
-        private void PollFilesInUseImplementation(IList<OfficeAppType> messages)
+        private void PollFilesInUseImplementation(IList<OfficeAppType> publishedAppTypes)
         {
             var oldFilesInUse = this.currentFilesInUse.Values.ToArray();
 
-            var appTypes = new List<OfficeAppType>(messages.Distinct());
+            var appTypes = new List<OfficeAppType>(publishedAppTypes.Distinct());
             ICollection<FileInUse> newFilesInUse = null;
             // An out argument is written directly into newFilesInUse, so after an InUseException
             // it still holds the files from the apps that did answer.
@@ -1276,19 +1276,18 @@ namespace Dordalor.Client.InUseNotifications
                 throw new InvalidOperationException("Some excepction happened before finding new files in use.");
             }
 
-            // Despite the name, this holds local and remote entries of the polled types. Both are
-            // split apart below.
-            var oldLocalFilesInUse = oldFilesInUse.Where(fileInUse => appTypes.Contains(fileInUse.AppType)).ToArray();
+            // This holds local and remote entries of the polled types. Both are split apart below.
+            var oldPolledFilesInUse = oldFilesInUse.Where(fileInUse => appTypes.Contains(fileInUse.AppType)).ToArray();
             // Nothing was open before and nothing is open now, so the map is left as it is.
-            if (newFilesInUse.Count == 0 && oldLocalFilesInUse.Length == 0)
+            if (newFilesInUse.Count == 0 && oldPolledFilesInUse.Length == 0)
             {
                 return;
             }
 
             var polledFilesPaths = newFilesInUse.Select(fileInUse => fileInUse.SyncPath).ToList();
 
-            var remoteFiles = oldLocalFilesInUse.Where(fileInUse => !fileInUse.CurrentMachine).ToList();
-            var oldLocalFiles = oldLocalFilesInUse.Where(fileInUse => fileInUse.CurrentMachine).ToArray();
+            var remoteFiles = oldPolledFilesInUse.Where(fileInUse => !fileInUse.CurrentMachine).ToList();
+            var oldLocalFiles = oldPolledFilesInUse.Where(fileInUse => fileInUse.CurrentMachine).ToArray();
             var oldLocalFilesPaths = oldLocalFiles.Select(fileInUse => fileInUse.SyncPath).ToList();
 
             // Opened at the last poll and still Opened. These are kept without publishing
