@@ -300,8 +300,8 @@ namespace Dordalor.Client.Drive
                 // ProviderOrder is a comma-separated list. Blank entries are removed and
                 // duplicates are collapsed by the set. The set is used only to choose which
                 // registry format the error message names.
-                string s = Registry.GetValue(@"HKEY_Local_Machine\System\CurrentControlSet\Control\NetworkProvider\Order", "ProviderOrder", string.Empty).ToString();
-                var providers = new HashSet<string>(from p in s.Split(',') select p.Trim() into p where p != string.Empty select p);
+                string providerOrder = Registry.GetValue(@"HKEY_Local_Machine\System\CurrentControlSet\Control\NetworkProvider\Order", "ProviderOrder", string.Empty).ToString();
+                var providers = new HashSet<string>(from p in providerOrder.Split(',') select p.Trim() into p where p != string.Empty select p);
                 string requiredProviderRegistryKey = Messages.SOFTWARE_Microsoft_Windows_CurrentVersion_NetworkProvider_Order;
                 string oldOrNew = providers.Contains(Messages.DordalorCloudFS) ? Messages.new_format_keys : Messages.old_format_keys;
                 throw new Win32Exception
@@ -320,7 +320,7 @@ namespace Dordalor.Client.Drive
                     + Messages.Finally_uninstall_and_reinstall_endpoint_which_will_re_register_the_Dordalor_driver_to_repair_the_registration_
                     + Messages.The_registration_was_properly_formatted_if_1_was_already_in_the_2_but_the_Dordalor_driver_itself_might_have_been_overwritten_and_should_be_uninstalled_and_reinstalled_
                     + Messages.Problematic_duplicate_original_entries_detected_in_the_3_are_0_,
-                    remoteName, drivePathPrefix, result, requiredProviderRegistryKey, oldOrNew, Messages.DordalorCloudFS, s));
+                    remoteName, drivePathPrefix, result, requiredProviderRegistryKey, oldOrNew, Messages.DordalorCloudFS, providerOrder));
             }
             else
             {
