@@ -568,7 +568,7 @@ namespace Dordalor.Client.Drive
                             new UserModeResult(
                                 driverRequest, (NTSTATUS)status, (uint)createStatus,
                                 Convert.ToUInt64(readableFileSystemItem?.LengthOrLengthFromOpenFile(sharedOpenItemsByFileId) ?? 0),
-                                (FileAttributes)(int)(readableFileSystemItem?.FileAttributes ?? 0)),
+                                readableFileSystemItem?.FileAttributes ?? 0),
                             fileSystemOpenFileHandle);
                     }
                     finally
