@@ -14,9 +14,9 @@ namespace Dordalor.Client.Scan {
         public virtual CanAddDirectory CanAddDirectory(Dordalor.Client.Sync.SyncPoint syncPoint, Dordalor.Client.IO.IDirectoryAdapter directoryAdapter, out System.Nullable<Dordalor.Client.Cache.CantChangeDirReason> cantChangeDirReason, out string cantSyncWithCloudReason) {
             // Path-only rules run before any file-system access, so a rejected path never touches
             // the disk.
-            CanAddDirectory a = CanAddDirectory_Int(syncPoint, directoryAdapter.SyncPath, out cantChangeDirReason, out cantSyncWithCloudReason);
-            if (a != Dordalor.Client.Scan.CanAddDirectory.True) {
-                return a;
+            CanAddDirectory result = CanAddDirectory_Int(syncPoint, directoryAdapter.SyncPath, out cantChangeDirReason, out cantSyncWithCloudReason);
+            if (result != Dordalor.Client.Scan.CanAddDirectory.True) {
+                return result;
             }
             // The order is existence, then reparse point, then attributes. A missing directory is
             // reported as DoesNotExist before its attributes are read.
@@ -28,37 +28,37 @@ namespace Dordalor.Client.Scan {
                 cantSyncWithCloudReason = Strings.DirectoryIsReparsePoint;
                 return Dordalor.Client.Scan.CanAddDirectory.ReparsePoint;
             }
-            a = CheckNotFileByAttributes(directoryAdapter.FileAttributes, out cantChangeDirReason, out cantSyncWithCloudReason);
-            if (a != Dordalor.Client.Scan.CanAddDirectory.True) {
-                return a;
+            result = CheckNotFileByAttributes(directoryAdapter.FileAttributes, out cantChangeDirReason, out cantSyncWithCloudReason);
+            if (result != Dordalor.Client.Scan.CanAddDirectory.True) {
+                return result;
             }
             cantSyncWithCloudReason = string.Empty;
-            return a;
+            return result;
         }
         /// <summary>
         /// This overload trusts the caller's attributes and skips the existence and reparse-point
         /// checks.
         /// </summary>
         public CanAddDirectory CanAddDirectory(Dordalor.Client.Sync.SyncPoint syncPoint, Dordalor.Client.Cache.SyncPath syncPath, System.IO.FileAttributes fileAttributes, out System.Nullable<Dordalor.Client.Cache.CantChangeDirReason> cantChangeDirReason, out string cantSyncWithCloudReason) {
-            CanAddDirectory a = CanAddDirectory_Int(syncPoint, syncPath, out cantChangeDirReason, out cantSyncWithCloudReason);
-            if (a != Dordalor.Client.Scan.CanAddDirectory.True) {
-                return a;
+            CanAddDirectory result = CanAddDirectory_Int(syncPoint, syncPath, out cantChangeDirReason, out cantSyncWithCloudReason);
+            if (result != Dordalor.Client.Scan.CanAddDirectory.True) {
+                return result;
             }
-            a = CheckNotFileByAttributes(fileAttributes, out cantChangeDirReason, out cantSyncWithCloudReason);
-            if (a != Dordalor.Client.Scan.CanAddDirectory.True) {
-                return a;
+            result = CheckNotFileByAttributes(fileAttributes, out cantChangeDirReason, out cantSyncWithCloudReason);
+            if (result != Dordalor.Client.Scan.CanAddDirectory.True) {
+                return result;
             }
             cantSyncWithCloudReason = string.Empty;
-            return a;
+            return result;
         }
         private CanAddDirectory CanAddDirectory_Int(Dordalor.Client.Sync.SyncPoint syncPoint, Dordalor.Client.Cache.SyncPath syncPath, out System.Nullable<Dordalor.Client.Cache.CantChangeDirReason> cantChangeDirReason, out string cantSyncWithCloudReason) {
             cantChangeDirReason = default(System.Nullable<Dordalor.Client.Cache.CantChangeDirReason>);
-            System.Collections.Generic.IEnumerable<string> b;
+            System.Collections.Generic.IEnumerable<string> rules;
             // Exclusion is checked first, so an excluded path is CanAddButCantUpload even if it is
             // also special, the default location or a sync point. The true argument marks a
             // directory; the file checks pass false.
-            if (exclusionSet.Excludes(syncPath, true, out b)) {
-                cantSyncWithCloudReason = string.Format(Strings.DirectoryExcludedFormat, (object)string.Join(Strings.ExclusionSeparator, System.Linq.Enumerable.ToArray<string>(b)));
+            if (exclusionSet.Excludes(syncPath, true, out rules)) {
+                cantSyncWithCloudReason = string.Format(Strings.DirectoryExcludedFormat, (object)string.Join(Strings.ExclusionSeparator, System.Linq.Enumerable.ToArray<string>(rules)));
                 cantChangeDirReason = new System.Nullable<Dordalor.Client.Cache.CantChangeDirReason>(Dordalor.Client.Cache.CantChangeDirReason.Excluded);
                 return Dordalor.Client.Scan.CanAddDirectory.CanAddButCantUpload;
             }
@@ -96,8 +96,8 @@ namespace Dordalor.Client.Scan {
             return Dordalor.Client.Scan.CanAddDirectory.True;
         }
         public virtual CanAddFile CanAddFile(Dordalor.Client.Sync.SyncPoint syncPoint, Dordalor.Client.IO.IFileAdapter fileAdapter, out System.Nullable<Dordalor.Client.Cache.CantChangeReason> cantChangeReason, out string cantSyncWithCloudReason) {
-            CanAddFile a = CanAddFile_Int(syncPoint, fileAdapter, out cantChangeReason, out cantSyncWithCloudReason);
-            if (a == Dordalor.Client.Scan.CanAddFile.DoesNotExist) {
+            CanAddFile result = CanAddFile_Int(syncPoint, fileAdapter, out cantChangeReason, out cantSyncWithCloudReason);
+            if (result == Dordalor.Client.Scan.CanAddFile.DoesNotExist) {
                 // A DoesNotExist result is turned into a path-too-long result when the parent path
                 // exceeds 248 characters or the full path exceeds 260. For example, a parent of
                 // 249 characters gives CanAddButCantUpload with PathTooLong. Paths of exactly 248
@@ -108,29 +108,29 @@ namespace Dordalor.Client.Scan {
                     return Dordalor.Client.Scan.CanAddFile.CanAddButCantUpload;
                 }
             }
-            return a;
+            return result;
         }
         private CanAddFile CanAddFile_Int(Dordalor.Client.Sync.SyncPoint syncPoint, Dordalor.Client.IO.IFileAdapter fileAdapter, out System.Nullable<Dordalor.Client.Cache.CantChangeReason> cantChangeReason, out string cantSyncWithCloudReason) {
             cantChangeReason = default(System.Nullable<Dordalor.Client.Cache.CantChangeReason>);
-            System.Collections.Generic.IEnumerable<string> a;
-            if (exclusionSet.Excludes(fileAdapter.SyncPath, false, out a)) {
+            System.Collections.Generic.IEnumerable<string> rules;
+            if (exclusionSet.Excludes(fileAdapter.SyncPath, false, out rules)) {
                 // File exclusion reasons are built by concatenation, while directory reasons go
                 // through a format string.
-                cantSyncWithCloudReason = Strings.FileExcluded + Extensions.Join(a, Strings.ExclusionSeparator);
+                cantSyncWithCloudReason = Strings.FileExcluded + Extensions.Join(rules, Strings.ExclusionSeparator);
                 cantChangeReason = new System.Nullable<Dordalor.Client.Cache.CantChangeReason>(Dordalor.Client.Cache.CantChangeReason.Excluded);
                 return Dordalor.Client.Scan.CanAddFile.CanAddButCantUpload;
             }
-            bool b = false;
+            bool exists = false;
             // If the existence check throws PathTooLongException, the file is reported as
             // CanAddButCantUpload with PathTooLong instead of letting the exception escape.
             try {
-                b = fileAdapter.Exists;
+                exists = fileAdapter.Exists;
             } catch (System.IO.PathTooLongException) {
                 cantSyncWithCloudReason = Strings.PathTooLong;
                 cantChangeReason = new System.Nullable<Dordalor.Client.Cache.CantChangeReason>(Dordalor.Client.Cache.CantChangeReason.PathTooLong);
                 return Dordalor.Client.Scan.CanAddFile.CanAddButCantUpload;
             }
-            if (!b) {
+            if (!exists) {
                 cantSyncWithCloudReason = Strings.FileDoesNotExist;
                 return Dordalor.Client.Scan.CanAddFile.DoesNotExist;
             }
@@ -146,9 +146,9 @@ namespace Dordalor.Client.Scan {
         /// </summary>
         public CanAddFile CanAddFile(Dordalor.Client.Sync.SyncPoint syncPoint, Dordalor.Client.Cache.SyncPath syncPath, System.IO.FileAttributes fileAttributes, out System.Nullable<Dordalor.Client.Cache.CantChangeReason> cantChangeReason, out string cantSyncWithCloudReason) {
             cantChangeReason = default(System.Nullable<Dordalor.Client.Cache.CantChangeReason>);
-            System.Collections.Generic.IEnumerable<string> a;
-            if (exclusionSet.Excludes(syncPath, false, out a)) {
-                cantSyncWithCloudReason = Strings.FileExcluded + Extensions.Join(a, Strings.ExclusionSeparator);
+            System.Collections.Generic.IEnumerable<string> rules;
+            if (exclusionSet.Excludes(syncPath, false, out rules)) {
+                cantSyncWithCloudReason = Strings.FileExcluded + Extensions.Join(rules, Strings.ExclusionSeparator);
                 cantChangeReason = new System.Nullable<Dordalor.Client.Cache.CantChangeReason>(Dordalor.Client.Cache.CantChangeReason.Excluded);
                 return Dordalor.Client.Scan.CanAddFile.CanAddButCantUpload;
             }
@@ -170,8 +170,8 @@ namespace Dordalor.Client.Scan {
         /// sync point must allow writing.
         /// </summary>
         public virtual bool CanSubmitFile(Dordalor.Client.Cache.TrackedFile trackedFile) {
-            Dordalor.Client.Sync.SyncPoint a = serviceLocator.Sync.SyncPointSet.GetSyncPointForPathForUploadAndSubmit(trackedFile.SyncPath);
-            return a == null || a.CanWrite;
+            Dordalor.Client.Sync.SyncPoint syncPoint = serviceLocator.Sync.SyncPointSet.GetSyncPointForPathForUploadAndSubmit(trackedFile.SyncPath);
+            return syncPoint == null || syncPoint.CanWrite;
         }
         public ScanStrategy() {
         }
