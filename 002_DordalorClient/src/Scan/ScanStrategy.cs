@@ -58,7 +58,7 @@ namespace Dordalor.Client.Scan {
             // also special, the default location or a sync point. The true argument marks a
             // directory; the file checks pass false.
             if (exclusionSet.Excludes(syncPath, true, out rules)) {
-                cantSyncWithCloudReason = string.Format(Strings.DirectoryExcludedFormat, (object)string.Join(Strings.ExclusionSeparator, System.Linq.Enumerable.ToArray<string>(rules)));
+                cantSyncWithCloudReason = string.Format(Strings.DirectoryExcludedFormat, string.Join(Strings.ExclusionSeparator, System.Linq.Enumerable.ToArray<string>(rules)));
                 cantChangeDirReason = new System.Nullable<Dordalor.Client.Cache.CantChangeDirReason>(Dordalor.Client.Cache.CantChangeDirReason.Excluded);
                 return Dordalor.Client.Scan.CanAddDirectory.CanAddButCantUpload;
             }
@@ -73,7 +73,7 @@ namespace Dordalor.Client.Scan {
             }
             // Only sync points in a mapped state count here. An unmapped sync point at the same
             // path does not block the add.
-            if (System.Linq.Enumerable.Any<Dordalor.Client.Sync.SyncPoint>((System.Collections.Generic.IEnumerable<Dordalor.Client.Sync.SyncPoint>)serviceLocator.Sync.SyncPointSet, new System.Func<Dordalor.Client.Sync.SyncPoint, bool>((Dordalor.Client.Sync.SyncPoint sp) => {
+            if (System.Linq.Enumerable.Any<Dordalor.Client.Sync.SyncPoint>(serviceLocator.Sync.SyncPointSet, new System.Func<Dordalor.Client.Sync.SyncPoint, bool>((Dordalor.Client.Sync.SyncPoint sp) => {
                 return Dordalor.Client.Sync.SyncPointStateEx.IsMapped(sp.State) && sp.SyncPath == syncPath;
             } ))) {
                 cantSyncWithCloudReason = Strings.DirectoryIsSyncPoint;
