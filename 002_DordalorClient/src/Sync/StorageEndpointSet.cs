@@ -148,24 +148,24 @@ namespace Dordalor.Client.Sync
             {
                 // Restore the endpoint getters from the serialized endpoints
 
-                var x = storageEndpointsSerializer.Deserialize(stream)
+                var endpointsByLayer = storageEndpointsSerializer.Deserialize(stream)
                     .Select(se => new Sync.StorageEndpoint(se))
-                    .GroupBy(x2 => x2.RegionalOrchestrationLayerId);
+                    .GroupBy(se => se.RegionalOrchestrationLayerId);
 
                 this.endpointGetters =
                     new ConcurrentDictionary<int, IStorageEndpointGetter>(
-                        x.ToDictionary(x2 => x2.Key, x2 => (IStorageEndpointGetter)new StorageEndpointGetter(serviceLocator, x2.Key, x2.ToList())));
+                        endpointsByLayer.ToDictionary(group => group.Key, group => (IStorageEndpointGetter)new StorageEndpointGetter(serviceLocator, group.Key, group.ToList())));
 
                 // Rebuild the general list
 
-                var e =
+                var endpoints =
                     this.endpointGetters
-                        .SelectMany(x2 => x2.Value.StorageEndpoints)
-                        .Select(x2 => x2.Value);
+                        .SelectMany(pair => pair.Value.StorageEndpoints)
+                        .Select(pair => pair.Value);
 
                 lock (tokenSyncObject)
                 {
-                    storageEndpoints = CreateStorageEndPointsDictionary(e);
+                    storageEndpoints = CreateStorageEndPointsDictionary(endpoints);
 
                     Monitor.PulseAll(tokenSyncObject);
                 }
@@ -223,13 +223,13 @@ namespace Dordalor.Client.Sync
 
         private void UpdateStorageEndpoints(bool withCleanup)
         {
-            var e =
+            var endpoints =
                         this.endpointGetters
-                            .SelectMany(x2 => x2.Value.StorageEndpoints)
-                            .Select(x2 => x2.Value);
+                            .SelectMany(pair => pair.Value.StorageEndpoints)
+                            .Select(pair => pair.Value);
             lock (tokenSyncObject)
             {
-                storageEndpoints = CreateStorageEndPointsDictionary(e);
+                storageEndpoints = CreateStorageEndPointsDictionary(endpoints);
 
                 Monitor.PulseAll(tokenSyncObject);
             }
