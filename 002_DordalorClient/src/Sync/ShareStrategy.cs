@@ -570,12 +570,12 @@ namespace Dordalor.Client.Sync
                 var c = INVALID_URL_CHARACTERS[i];
                 if (result.Contains(c))
                 {
-                    var c1 = new string(c, 1);
-                    var utf8Value = Encoding.ASCII.GetBytes(c1)[0];
+                    var characterText = new string(c, 1);
+                    var utf8Value = Encoding.ASCII.GetBytes(characterText)[0];
                     var replacement = string.Format("%{0:X}", utf8Value);
 
                     log.ErrorFormat(@"Found UTF8-invalid character '{0}' in the returned landing page URL. Converting it to '{1}'", c, replacement);
-                    result = result.Replace(c1, replacement);
+                    result = result.Replace(characterText, replacement);
                 }
             }
             return result;

@@ -366,19 +366,19 @@ namespace Dordalor.Client.WOPI
                 xmlDoc.LoadXml(responseString);
 
                 // Matches every "action" element anywhere in the document, whatever its parent.
-                var list = xmlDoc.GetElementsByTagName(@"action");
+                var actionNodes = xmlDoc.GetElementsByTagName(@"action");
 
                 var editableFileTypes = new List<string>();
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < actionNodes.Count; i++)
                 {
                     // Only "edit" actions that have an ext attribute count. The ext value has no
                     // dot, so one is added. An extension listed by several apps is added more than
                     // once.
-                    if (list[i].Attributes.GetNamedItem(@"name").Value == @"edit")
+                    if (actionNodes[i].Attributes.GetNamedItem(@"name").Value == @"edit")
                     {
-                        if (list[i].Attributes.GetNamedItem(@"ext") != null)
+                        if (actionNodes[i].Attributes.GetNamedItem(@"ext") != null)
                         {
-                            editableFileTypes.Add(Constants.DOT + list[i].Attributes.GetNamedItem(@"ext").Value);
+                            editableFileTypes.Add(Constants.DOT + actionNodes[i].Attributes.GetNamedItem(@"ext").Value);
                         }
                     }
                 }
