@@ -13,7 +13,7 @@ namespace Dordalor.Client.Upgrade
     void DoUpgrade(bool secondAttempt);
 
     /// <summary>
-    /// SPQ-40539 - distinguish from populated *set-up.log* file
+    /// Distinguish from populated *set-up.log* file
     /// true if an upgrade was successfully performed by running the full installer at User level
     /// </summary>
     bool UserPerformedUpgrade { get; }
