@@ -62,10 +62,10 @@ namespace Dordalor.Client.Shell
                     string folderPath = folderSyncPath.CalculateOriginalPath();
 
                     ShellIconUtility.ShFileInfo fileInfo = default(ShellIconUtility.ShFileInfo);
-                    ShellIconUtility.SHGetFileInfo(folderPath, 128U, ref fileInfo, (uint)Marshal.SizeOf(fileInfo), 0x1000);
+                    ShellIconUtility.SHGetFileInfo(folderPath, ShellIconUtility.FILE_ATTRIBUTE_NORMAL, ref fileInfo, (uint)Marshal.SizeOf(fileInfo), ShellIconUtility.FILE_PATH_FLAG);
                     // Leaves the folder unchanged unless the shell reports this product's icon
                     // path or icon index 4, so a custom icon chosen by the user is kept.
-                    if ((fileInfo.szDisplayName != serviceLocator.Platform.SharedFolderIconPath) && (fileInfo.iIcon != 4))
+                    if ((fileInfo.szDisplayName != serviceLocator.Platform.SharedFolderIconPath) && (fileInfo.iIcon != ShellIconUtility.DEFEAULT_WINDOWS_FOLDER_ICON_INDEX))
                     {
                         return;
                     }
