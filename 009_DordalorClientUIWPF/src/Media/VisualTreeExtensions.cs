@@ -16,7 +16,7 @@ namespace Dordalor.Client.UI.WPF.Media
             if (reference == null)
             {
                 // A null start gives null instead of throwing.
-                return null as T;
+                return null;
             }
 
             var count = VisualTreeHelper.GetChildrenCount(reference);

@@ -58,7 +58,7 @@ namespace Dordalor.Client.UI.WPF.View.Setup
         {
             // Activated before starting so the first page appears in front.
             Activate();
-            ((IRegisterViewModel)this.setupViewModel).Start(this.setupViewModel.InitialStep);
+            this.setupViewModel.Start(this.setupViewModel.InitialStep);
         }
 
         private void PlaceWindowAtCenterOfScreen()

@@ -35,7 +35,7 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.UserControls
 
         public static readonly DependencyProperty TextProperty =
         DependencyProperty.Register("Text", typeof(string), typeof(FolderTextBlockControl),
-            new UIPropertyMetadata((string) string.Empty, OnTextChanged));
+            new UIPropertyMetadata(string.Empty, OnTextChanged));
 
          public string Text
          {
