@@ -67,7 +67,7 @@ namespace Dordalor.Client.UI.WPF.Media.Animations
             // the destination value as the target.
             double position = defaultDestinationValue;
 
-            double num = position;
+            double currentValue = position;
             if (cursorPosition != default(Point))
             {
                 switch (this.axis)
@@ -87,10 +87,10 @@ namespace Dordalor.Client.UI.WPF.Media.Animations
             {
                 // Linear move from origin to cursor plus offset. Example: origin 100, cursor 300,
                 // offset 10, progress 0.5 gives 100 + 210 × 0.5 = 205.
-                num = this.origin + ((position + this.offset - this.origin) * animationProgress.Value);
+                currentValue = this.origin + ((position + this.offset - this.origin) * animationProgress.Value);
             }
 
-            return num;
+            return currentValue;
         }
     }
 }
