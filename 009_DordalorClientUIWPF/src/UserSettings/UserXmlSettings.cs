@@ -32,10 +32,10 @@ namespace Dordalor.Client.UI.WPF.UserSettings
                 userConfigPath = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.PerUserRoamingAndLocal).FilePath;
                 // Reading these properties makes the settings provider load user.config now, so a
                 // corrupted file throws ConfigurationException here rather than later in the app.
-                var tmp1 = WasSyncDriveEnabledOnPreviousRun;
-                var tmp2 = TutorialShown;
-                var tmp3 = ApplicationVersion;
-                var tmp4 = OverridenRegistryItemSyncIssues;
+                _ = WasSyncDriveEnabledOnPreviousRun;
+                _ = TutorialShown;
+                _ = ApplicationVersion;
+                _ = OverridenRegistryItemSyncIssues;
                 
                 // Subscribed only after the reads succeed; if loading throws, the handler is never
                 // attached and changes are not logged.
