@@ -39,33 +39,33 @@ namespace Dordalor.Client.UI.WPF.Controls
         protected override void PrepareContainerForItemOverride(DependencyObject d, object item)
         {
             base.PrepareContainerForItemOverride(d, item);
-            if (d is RolePickerItem item1)
+            if (d is RolePickerItem container)
             {
                 // Containers created after the selection was set would otherwise show as
                 // unselected.
                 if (Equals(item, this.SelectedItem))
                 {
-                    item1.IsSelected = true;
+                    container.IsSelected = true;
                 }
 
                 // The preview events run before the item's own handling, so a click or Enter
                 // commits the choice first. These handlers are removed again in
                 // ClearContainerForItemOverride so recycled containers do not pile up
                 // subscriptions.
-                item1.PreviewMouseLeftButtonDown += this.OnRolePickerItemMouseLeftButtonDown;
-                item1.PreviewKeyDown += this.OnRolePickerItemKeyDown;
+                container.PreviewMouseLeftButtonDown += this.OnRolePickerItemMouseLeftButtonDown;
+                container.PreviewKeyDown += this.OnRolePickerItemKeyDown;
             }
         }
 
         protected override void ClearContainerForItemOverride(DependencyObject d, object item)
         {
             base.ClearContainerForItemOverride(d, item);
-            if (d is RolePickerItem item1)
+            if (d is RolePickerItem container)
             {
-                item1.PreviewMouseLeftButtonDown -= this.OnRolePickerItemMouseLeftButtonDown;
-                item1.PreviewKeyDown -= this.OnRolePickerItemKeyDown;
+                container.PreviewMouseLeftButtonDown -= this.OnRolePickerItemMouseLeftButtonDown;
+                container.PreviewKeyDown -= this.OnRolePickerItemKeyDown;
                 // Reset so a reused container does not carry the old selection mark.
-                item1.IsSelected = false;
+                container.IsSelected = false;
             }
         }
 
