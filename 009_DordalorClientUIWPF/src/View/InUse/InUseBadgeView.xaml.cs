@@ -188,20 +188,20 @@ namespace Dordalor.Client.UI.WPF.View.InUse
 
             if (SystemParameters.ClientAreaAnimation)
             {
-                DoubleAnimationUsingKeyFrames da1 = new DoubleAnimationUsingKeyFrames {
+                DoubleAnimationUsingKeyFrames leftAnimation = new DoubleAnimationUsingKeyFrames {
                     Duration = ANIMATION_DURATION
                 };
-                da1.KeyFrames.Add(new LinearDoubleKeyFrame(x));
+                leftAnimation.KeyFrames.Add(new LinearDoubleKeyFrame(x));
 
-                DoubleAnimationUsingKeyFrames da2 = new DoubleAnimationUsingKeyFrames {
+                DoubleAnimationUsingKeyFrames topAnimation = new DoubleAnimationUsingKeyFrames {
                     Duration = ANIMATION_DURATION
                 };
-                da2.KeyFrames.Add(new LinearDoubleKeyFrame(y));
+                topAnimation.KeyFrames.Add(new LinearDoubleKeyFrame(y));
 
                 // These clocks get no Completed handler. The animated value holds until
                 // AnimationStop clears it on the next show or mouse down.
-                this.ApplyAnimationClock(Window.LeftProperty, da1.CreateClock());
-                this.ApplyAnimationClock(Window.TopProperty, da2.CreateClock());
+                this.ApplyAnimationClock(Window.LeftProperty, leftAnimation.CreateClock());
+                this.ApplyAnimationClock(Window.TopProperty, topAnimation.CreateClock());
             }
             else
             {
@@ -477,23 +477,23 @@ namespace Dordalor.Client.UI.WPF.View.InUse
         /// </summary>
         private void AnimationSnapCursorStart()
         {
-            CursorSnapAnimation da1 = new CursorSnapAnimation(CursorSnapAnimationAxis.Horizontal, this.Left,
+            CursorSnapAnimation leftAnimation = new CursorSnapAnimation(CursorSnapAnimationAxis.Horizontal, this.Left,
                 this.hostWindowHandle,
                 -this.mouseDownPositionLocal.X) { Duration = ANIMATION_DURATION };
-            CursorSnapAnimation da2 = new CursorSnapAnimation(CursorSnapAnimationAxis.Vertical, this.Top,
+            CursorSnapAnimation topAnimation = new CursorSnapAnimation(CursorSnapAnimationAxis.Vertical, this.Top,
                 this.hostWindowHandle,
                 -this.mouseDownPositionLocal.Y) { Duration = ANIMATION_DURATION };
 
             // The group clock is used only for its Completed event. Left and Top are driven by
             // separate clocks created from the same timelines.
             ClockGroup cg = new ParallelTimeline {
-                Children = { da1, da2 }
+                Children = { leftAnimation, topAnimation }
             }.CreateClock();
             cg.Completed += new EventHandler(OnAnimationSnapCursorCompleted);
             this.animationSnapCursorClock = cg;
 
-            this.ApplyAnimationClock(Window.LeftProperty, da1.CreateClock());
-            this.ApplyAnimationClock(Window.TopProperty, da2.CreateClock());
+            this.ApplyAnimationClock(Window.LeftProperty, leftAnimation.CreateClock());
+            this.ApplyAnimationClock(Window.TopProperty, topAnimation.CreateClock());
         }
 
         private void AnimationSnapOwnerStart(InUseBadgeSnapSide side)
