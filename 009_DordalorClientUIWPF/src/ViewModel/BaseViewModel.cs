@@ -25,15 +25,14 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 		/// </summary>
 		protected string GetPropertyName<T>(Expression<Func<T, object>> prop)
 		{
-			var lambda = prop.Body as System.Linq.Expressions.MemberExpression;
+			var memberExpression = prop.Body as System.Linq.Expressions.MemberExpression;
 
-			if (lambda == null)
+			if (memberExpression == null)
 			{
-				lambda = (System.Linq.Expressions.MemberExpression)((System.Linq.Expressions.UnaryExpression)prop.Body).Operand;
+				memberExpression = (System.Linq.Expressions.MemberExpression)((System.Linq.Expressions.UnaryExpression)prop.Body).Operand;
 			}
 
-			var propertyName = lambda.Member.Name;
-			return propertyName;
+			return memberExpression.Member.Name;
 		}
 
 		public event PropertyChangedEventHandler PropertyChanged;
