@@ -736,8 +736,7 @@ namespace Dordalor.Client.UI.WPF.View
                 }
                 else
                 {
-                    var resolvedToken = ResolveTokenBySearchMemberPath(searchText);
-                    return resolvedToken;
+                    return ResolveTokenBySearchMemberPath(searchText);
                 }
             }
 

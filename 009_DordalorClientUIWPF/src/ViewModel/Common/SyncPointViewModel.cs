@@ -335,8 +335,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
                 {
                     return Messages.Unknown_SyncpointSize;
                 }
-                string size = String.Format("{0} {1}", this.syncpointSize, SizeUtil.SizeUnitToString(outputSizeUnit));
-                return size;
+                return String.Format("{0} {1}", this.syncpointSize, SizeUtil.SizeUnitToString(outputSizeUnit));
             }
         }
 

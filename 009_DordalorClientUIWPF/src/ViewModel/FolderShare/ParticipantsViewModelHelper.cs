@@ -155,8 +155,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 
             // The owner entry is always marked editable and read-only, whatever the current user's
             // rights are.
-            var viewModel = new ParticipantViewModel(participant, syncPoint, forceReadOnly: true, isPermissionReadOnly: true);
-            return viewModel;
+            return new ParticipantViewModel(participant, syncPoint, forceReadOnly: true, isPermissionReadOnly: true);
         }
     }
 }
