@@ -145,10 +145,10 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FolderShare
 ,
                                 originalRolId: null);
             var effectivePermission = SharingPermission.ReadWrite;
-            string inviteLink = string.Empty;
+            string inviteNote = string.Empty;
             var canResharePermission = true;
             var participant = new Participant(syncPointId, owner, group: null, inviter: null, effectivePermission,
-                mapped: syncPoint.State.IsMapped(), sharingInviteNote: inviteLink, isOwner: true,
+                mapped: syncPoint.State.IsMapped(), sharingInviteNote: inviteNote, isOwner: true,
                 resharingAllowed: canResharePermission, participantResharingPolicy: SyncPointParticipantResharingPolicy.Allow,
                 originalPermissions: null,
                 isExplicit: true);
