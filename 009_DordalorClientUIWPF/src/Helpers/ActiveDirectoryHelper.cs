@@ -45,8 +45,8 @@ namespace Dordalor.Client.UI.WPF.Helpers
             var result = new StringBuilder();
             foreach (var c in stringToFormat)
             {
-                if (escapeSymbols.TryGetValue(c, out var str))
-                    result.Append(str);
+                if (escapeSymbols.TryGetValue(c, out var escapeSequence))
+                    result.Append(escapeSequence);
                 else
                     result.Append(c);
             }
@@ -59,15 +59,15 @@ namespace Dordalor.Client.UI.WPF.Helpers
             // filter.
             username = FormatLDAPStringWithEscapeCharacters(username);
             var emailAddress = String.Empty;
-            string quotRtConected;
+            string domainRootPath;
             // RootDSE is read first to find the default naming context, so the search starts at
             // the domain root.
             using (var entry = new DirectoryEntry("LDAP://RootDSE"))
             {
-                quotRtConected = ("LDAP://" + entry.Properties["defaultNamingContext"][0]);
+                domainRootPath = ("LDAP://" + entry.Properties["defaultNamingContext"][0]);
             }
 
-            using (var entry = new DirectoryEntry(quotRtConected))
+            using (var entry = new DirectoryEntry(domainRootPath))
             {
                 using (var searcher = new DirectorySearcher(entry))
                 {
@@ -78,13 +78,13 @@ namespace Dordalor.Client.UI.WPF.Helpers
                     {
                         // Only the first "mail" value is taken. The result is an empty string when
                         // the user is not found or has no mail value.
-                        foreach (DictionaryEntry entries_value_loopVariable in result.Properties)
+                        foreach (DictionaryEntry property in result.Properties)
                         {
-                            if (("mail" == ((string)(entries_value_loopVariable.Key))))
+                            if (("mail" == ((string)(property.Key))))
                             {
-                                if (entries_value_loopVariable.Value is ResultPropertyValueCollection)
+                                if (property.Value is ResultPropertyValueCollection)
                                 {
-                                    emailAddress = ((ResultPropertyValueCollection)(entries_value_loopVariable.Value))[0].ToString();
+                                    emailAddress = ((ResultPropertyValueCollection)(property.Value))[0].ToString();
                                 }
                             }
                         }
