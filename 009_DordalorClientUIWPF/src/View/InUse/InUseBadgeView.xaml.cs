@@ -369,10 +369,10 @@ namespace Dordalor.Client.UI.WPF.View.InUse
                             }
 
                             this.CaptureMouse();
-                            (this.locator).InUsePopupPresenter.HidePopup();
+                            this.locator.InUsePopupPresenter.HidePopup();
                             VisualStateManager.GoToElementState(this, "Flying", false);
                         }
-                        else if ((double)Math.Abs(point.Y - this.mouseDownPosition.Y) >
+                        else if (Math.Abs(point.Y - this.mouseDownPosition.Y) >
                                  SystemParameters.MinimumVerticalDragDistance)
                         {
                             this.moveType = MoveType.DragVertical;
