@@ -311,11 +311,11 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
             };
             // The whole run around the caret, both sides joined. This is the typed text that the
             // new token should replace.
-            var sb = rtb.CaretPosition.GetTextInRun(LogicalDirection.Backward) + rtb.CaretPosition.GetTextInRun(LogicalDirection.Forward);
+            var completeTextInRun = rtb.CaretPosition.GetTextInRun(LogicalDirection.Backward) + rtb.CaretPosition.GetTextInRun(LogicalDirection.Forward);
             bool isItemReplacedSuccessfully = true;
-            if (!string.IsNullOrEmpty(sb))
+            if (!string.IsNullOrEmpty(completeTextInRun))
             {
-                isItemReplacedSuccessfully = ReplaceTextWithToken(sb, token);
+                isItemReplacedSuccessfully = ReplaceTextWithToken(completeTextInRun, token);
             }
             else if (rtb.CaretPosition.Paragraph != null)
             {
