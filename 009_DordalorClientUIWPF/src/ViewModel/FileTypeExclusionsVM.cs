@@ -87,14 +87,14 @@ namespace Dordalor.Client.UI.WPF.ViewModel
             }
 
             // add or insert new exclusion
-            var temp = new FileTypeExclusionModel(fileTypeExclusion);
+            var newFileTypeExclusion = new FileTypeExclusionModel(fileTypeExclusion);
             if (indexOf >= this.exclusions.Count)
             {
-                this.exclusions.Add(temp);
+                this.exclusions.Add(newFileTypeExclusion);
             }
             else
             {
-                this.exclusions.Insert(indexOf, temp);
+                this.exclusions.Insert(indexOf, newFileTypeExclusion);
             }
 
             // A change pushed from the sync service resets the retry budget for later failed
@@ -110,8 +110,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel
 
             // have to do this because of the memory synchronization lock
             // exclusions will be iterated over, yet writing to elements within iteration will cause a lock
-            FileTypeExclusionModel[] list = this.exclusions.Where(em => removedIds.Contains(em.Id)).ToArray();
-            foreach (var fileTypeExclusionModel in list)
+            FileTypeExclusionModel[] removedModels = this.exclusions.Where(em => removedIds.Contains(em.Id)).ToArray();
+            foreach (var fileTypeExclusionModel in removedModels)
             {
                 this.exclusions.Remove(fileTypeExclusionModel);
             }
