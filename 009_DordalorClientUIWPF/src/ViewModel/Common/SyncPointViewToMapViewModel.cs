@@ -90,12 +90,12 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
                 var result = uiLocator.ShowFolderBrowserDialog(LocationForFolderBrowserDialog, Messages.BrowseDialog_Description);
                 if (result.IsSuccessful)
                 {
-                    var ss = uiLocator.SyncService;
+                    var syncService = uiLocator.SyncService;
                     IEnumerable<SyncPoint> syncPoints;
                     // The candidate path is checked before being accepted. A rejected path leaves
                     // Location unchanged and shows the reason.
-                    var pathToMap = ss.GetSyncPointPath(OriginalSyncPoint.Id, result.SelectedPath, "");
-                    var reasonForCanNotMap = ss.CanMap(Id, pathToMap, out syncPoints);
+                    var pathToMap = syncService.GetSyncPointPath(OriginalSyncPoint.Id, result.SelectedPath, "");
+                    var reasonForCanNotMap = syncService.CanMap(Id, pathToMap, out syncPoints);
                     if (CanMapAtPathStatus.True == reasonForCanNotMap)
                     {
                         Location = result.SelectedPath;
