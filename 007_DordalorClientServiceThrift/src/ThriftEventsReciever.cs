@@ -119,7 +119,7 @@ namespace Dordalor.Client.Service.Thrift
             transport = null;
             // Holds the text of the last logged failure, so a repeated identical exception is
             // logged only once per reconnect attempt run.
-            var ex = (string)null;
+            var lastLoggedText = (string)null;
             while (running)
             {
                 log.WarnFormat("Attempting to reconnect");
@@ -129,13 +129,13 @@ namespace Dordalor.Client.Service.Thrift
                 }
                 catch (Exception exception)
                 {
-                    var e = exception.ToString();
+                    var exceptionText = exception.ToString();
                     // Only a failure whose full text differs from the previous one is logged,
                     // keeping a long outage from flooding the log.
-                    if (e != ex)
+                    if (exceptionText != lastLoggedText)
                     {
                         log.Warn("Exception reconnecting", exception);
-                        ex = e;
+                        lastLoggedText = exceptionText;
                     }
 
                     continue;
