@@ -532,7 +532,7 @@ namespace Dordalor.Client.App
                     // provider's CLSID. Otherwise it is opened as a plain path.
                     if (uiLocator?.SyncService?.GetDordalorDriveState() == Drive.DriveState.SyncDriveWeb)
                     {
-                        uiLocator.Launcher.LaunchFolder(((ShellIntegration) (object) serviceLocator.OS.ShellIntegration).DordalorStorageProvider.CLSID,
+                        uiLocator.Launcher.LaunchFolder(((ShellIntegration)serviceLocator.OS.ShellIntegration).DordalorStorageProvider.CLSID,
                             uiLocator.SyncService.GetDordalorEntryFolderPath());
                     }
                     else
@@ -562,7 +562,7 @@ namespace Dordalor.Client.App
             // asks for permission and runs the fix app.
             uiLocator.ShowShellIconsFix = () =>
             {
-                ShellIconFixRequiredResult isShellIconFixNeeded = ((ShellIntegration) (object) serviceLocator.OS.ShellIntegration).ShellIconOverlay.IsShellIconsFixRequired(out string isShellIconsFixNeededMessage);
+                ShellIconFixRequiredResult isShellIconFixNeeded = ((ShellIntegration)serviceLocator.OS.ShellIntegration).ShellIconOverlay.IsShellIconsFixRequired(out string isShellIconsFixNeededMessage);
                 switch (isShellIconFixNeeded)
                 {
                     case ShellIconFixRequiredResult.False:
