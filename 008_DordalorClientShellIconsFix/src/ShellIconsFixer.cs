@@ -23,7 +23,7 @@ namespace Dordalor.Client.ShellIconsFix
         }
         public bool FixShellIcons()
         {
-            var fixRequired = shellIconOverlay.IsShellIconsFixRequired(out string whyFixIsNotRequired);
+            var fixRequired = shellIconOverlay.IsShellIconsFixRequired(out string error);
 
             switch (fixRequired)
             {
@@ -32,7 +32,7 @@ namespace Dordalor.Client.ShellIconsFix
                     return true;
 
                 case ShellIconFixRequiredResult.Error:
-                    log.Warn(whyFixIsNotRequired);
+                    log.Warn(error);
                     return false;
 
                 default:
