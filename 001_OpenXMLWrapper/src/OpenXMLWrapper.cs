@@ -39,7 +39,7 @@ namespace OpenXMLWrapper
         /// </summary>
         private int injectImp(CustomFilePropertiesPart customProps, string propName, string propValue)
         {
-            int ret = 2;
+            int nextPropertyId = 2;
 
             Properties properties = customProps.Properties;
 
@@ -69,13 +69,13 @@ namespace OpenXMLWrapper
 
                 properties.AppendChild(customProp);
 
-                ret = 2;
+                nextPropertyId = 2;
                 // Property ids are reassigned from 2 upward in document order, so three entries
                 // get ids 2, 3 and 4. This closes the gap left by the removed entry and gives the
                 // appended one an id.
                 foreach (CustomDocumentProperty prop in properties)
                 {
-                    prop.PropertyId = new Int32Value(ret++);
+                    prop.PropertyId = new Int32Value(nextPropertyId++);
                 }
                 properties.Save();
             }
