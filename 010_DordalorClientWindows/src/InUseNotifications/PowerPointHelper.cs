@@ -58,8 +58,7 @@ namespace Dordalor.Client.Windows.InUseNotifications
             {
                 // Attaches to the instance registered in the Running Object Table and never starts
                 // a new one.
-                var application = (Microsoft.Office.Interop.PowerPoint.Application)Marshal.GetActiveObject(APPLICATION_PROG_ID);
-                return application;
+                return (Microsoft.Office.Interop.PowerPoint.Application)Marshal.GetActiveObject(APPLICATION_PROG_ID);
             }
             catch (COMException e)
             {
@@ -83,8 +82,7 @@ namespace Dordalor.Client.Windows.InUseNotifications
 
         public static Microsoft.Office.Interop.PowerPoint.Application CreateApplication()
         {
-            Microsoft.Office.Interop.PowerPoint.Application application = (Microsoft.Office.Interop.PowerPoint.Application)Activator.CreateInstance(Type.GetTypeFromProgID(APPLICATION_PROG_ID));
-            return application;
+            return (Microsoft.Office.Interop.PowerPoint.Application)Activator.CreateInstance(Type.GetTypeFromProgID(APPLICATION_PROG_ID));
         }
 
         public static IEnumerable<WindowInUse> GetApplicationWindows()
