@@ -157,13 +157,12 @@ namespace Dordalor.Client.Windows.InUseNotifications
                     try
                     {
                         log.Debug(string.Format("Request {0} to quit as it has no open files.", this.DocumentWindow.AppType));
-                        _Application target = (_Application)app;
-                        object saveChanges2 = Type.Missing;
+                        saveChanges = Type.Missing;
                         originalFormat = Type.Missing;
                         routeDocument = Type.Missing;
                         // Passing Missing for saveChanges leaves any prompt for other unsaved
                         // changes to Word. A failure is only logged.
-                        target.Quit(ref saveChanges2, ref originalFormat, ref routeDocument);
+                        app.Quit(ref saveChanges, ref originalFormat, ref routeDocument);
                     }
                     catch (Exception x)
                     {
