@@ -255,28 +255,27 @@ namespace Dordalor.Client.Windows
             // value of the same name; with the reversed list the user value wins.
             foreach (var path in baseRegistryPaths)
             {
-                var v = Registry_GetValue(path, name, null);
-                if (v != null)
+                var itemValue = Registry_GetValue(path, name, null);
+                if (itemValue != null)
                 {
                     // The conversion runs before caching, so the cache holds the converted value
                     // and later hits skip the conversion. Callers that cast the result must expect
                     // the converted type on both paths.
                     if (convert != null)
-                        v = convert(v);
-                    value = v;
+                        itemValue = convert(itemValue);
+                    value = itemValue;
                     // Without a service locator there is no clock, so nothing is cached and every
                     // read goes to the registry.
                     if (serviceLocator != null)
                     {
                         cacheEntry = new CacheEntry
                         {
-                            value = v,
+                            value = itemValue,
                             expires =
                                 serviceLocator.GetUtcNow() +
                                 CACHE_MAXIMUM_AGE
                         };
-                        var key = name;
-                        SetCacheEntry(path, key, cacheEntry);
+                        SetCacheEntry(path, name, cacheEntry);
                     }
                 }
             }
