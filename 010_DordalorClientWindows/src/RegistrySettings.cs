@@ -416,8 +416,7 @@ namespace Dordalor.Client.Windows
             get
             {
                 //don't use user profile because in win 8 it doesn't take into considiration machine level settings and does not only take into consideration manual user settings
-                var strValue = GetRegistryValue(EMAIL_REGISTRY_NAME) as string;
-                return strValue;
+                return GetRegistryValue(EMAIL_REGISTRY_NAME) as string;
             }
             set
             {
@@ -996,8 +995,7 @@ namespace Dordalor.Client.Windows
         {
             get
             {
-                var val = GetRegistryValue(PLUGIN_HASH_NAME);
-                return val as string;
+                return GetRegistryValue(PLUGIN_HASH_NAME) as string;
             }
             set
             {
