@@ -743,11 +743,11 @@ namespace Dordalor.Client.Windows.App
                                                  return;
                                                }
 
-                                               foreach(Window windowsThatWereVisible2 in windowsThatWereVisible)
+                                               foreach(Window window in windowsThatWereVisible)
                                                {
-                                                 if(windowsThatWereVisible2.WindowState == WindowState.Minimized)
-                                                   windowsThatWereVisible2.WindowState = WindowState.Normal;
-                                                 windowsThatWereVisible2.Activate();
+                                                 if(window.WindowState == WindowState.Minimized)
+                                                   window.WindowState = WindowState.Normal;
+                                                 window.Activate();
                                                }
                                              });
 
