@@ -255,28 +255,27 @@ namespace Dordalor.Client.Windows
             // value of the same name; with the reversed list the user value wins.
             foreach (var path in baseRegistryPaths)
             {
-                var v = Registry_GetValue(path, name, null);
-                if (v != null)
+                var itemValue = Registry_GetValue(path, name, null);
+                if (itemValue != null)
                 {
                     // The conversion runs before caching, so the cache holds the converted value
                     // and later hits skip the conversion. Callers that cast the result must expect
                     // the converted type on both paths.
                     if (convert != null)
-                        v = convert(v);
-                    value = v;
+                        itemValue = convert(itemValue);
+                    value = itemValue;
                     // Without a service locator there is no clock, so nothing is cached and every
                     // read goes to the registry.
                     if (serviceLocator != null)
                     {
                         cacheEntry = new CacheEntry
                         {
-                            value = v,
+                            value = itemValue,
                             expires =
                                 serviceLocator.GetUtcNow() +
                                 CACHE_MAXIMUM_AGE
                         };
-                        var key = name;
-                        SetCacheEntry(path, key, cacheEntry);
+                        SetCacheEntry(path, name, cacheEntry);
                     }
                 }
             }
@@ -417,8 +416,7 @@ namespace Dordalor.Client.Windows
             get
             {
                 //don't use user profile because in win 8 it doesn't take into considiration machine level settings and does not only take into consideration manual user settings
-                var strValue = GetRegistryValue(EMAIL_REGISTRY_NAME) as string;
-                return strValue;
+                return GetRegistryValue(EMAIL_REGISTRY_NAME) as string;
             }
             set
             {
@@ -997,8 +995,7 @@ namespace Dordalor.Client.Windows
         {
             get
             {
-                var val = GetRegistryValue(PLUGIN_HASH_NAME);
-                return val as string;
+                return GetRegistryValue(PLUGIN_HASH_NAME) as string;
             }
             set
             {
