@@ -639,9 +639,9 @@ namespace Dordalor.Client.UI.WPF.ViewModel.Common
             var shinfo = new ShellIconUtility.ShFileInfo();
 
             if (IntPtr.Zero !=
-                ShellIconUtility.SHGetFileInfo(Environment.GetFolderPath(specialFolder), 0x80, ref shinfo,
+                ShellIconUtility.SHGetFileInfo(Environment.GetFolderPath(specialFolder), ShellIconUtility.FILE_ATTRIBUTE_NORMAL, ref shinfo,
                     (uint) Marshal.SizeOf(shinfo)
-                    , 0x200))
+                    , ShellIconUtility.SHGFI_DISPLAYNAME))
             {
                 return shinfo.szDisplayName;
             }
