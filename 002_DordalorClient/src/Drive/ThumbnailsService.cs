@@ -52,12 +52,9 @@ namespace Dordalor.Client.Drive
             }
             else
             {
-                Task<Task<Stream>> outerTask = new Task<Task<Stream>>(() => GetAsync_Int(trackedFile));
-                callerTask = outerTask.Unwrap();
-                // The check above and this add are separate steps, so two callers can both start a
-                // task; only the first one is stored here.
-                filesInProgress.TryAdd(trackedFile.Id, callerTask);
-                outerTask.Start(TaskScheduler.Default);
+                // The check above and the add are separate steps, so two callers can both start a
+                // task; only the first one is stored.
+                callerTask = StartInProgress(trackedFile);
             }
 
             // Create up to MAX_TASKS_IN_PARRALEL-FilesInProgress().Count()
@@ -69,16 +66,24 @@ namespace Dordalor.Client.Drive
                           .Where(tf => !this.ExistsInCache(tf))
                           .Take(MAX_TASKS_IN_PARRALEL - filesInProgress.Count)
                           .ToList()
-                          .ForEach(tf =>
-                          {
-                              var siblingTask = new Task<Task<Stream>>(() => GetAsync_Int(tf));
-                              filesInProgress.TryAdd(tf.Id, siblingTask.Unwrap());
-                              siblingTask.Start(TaskScheduler.Default);
-                          });
+                          .ForEach(tf => StartInProgress(tf));
 
             // The sibling prefetch tasks are not awaited; only the requested file's task decides
             // the result.
             return await callerTask;
+        }
+
+        /// <summary>
+        /// The file's task is added to filesInProgress before it starts, so a task that ends at once
+        /// still finds the entry it removes.
+        /// </summary>
+        private Task<Stream> StartInProgress(TrackedFile trackedFile)
+        {
+            var outerTask = new Task<Task<Stream>>(() => GetAsync_Int(trackedFile));
+            var task = outerTask.Unwrap();
+            filesInProgress.TryAdd(trackedFile.Id, task);
+            outerTask.Start(TaskScheduler.Default);
+            return task;
         }
 
         /// <summary>
