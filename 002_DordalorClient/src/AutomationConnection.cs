@@ -302,7 +302,8 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         /// </summary>
         private void ProcessPathStatusQuery(bool isDirectory)
         {
-            do { } while (querySocket.Receive(overlayTypeBuffer) == 0);
+            if (querySocket.Receive(overlayTypeBuffer) == 0)
+                throw new EndOfStreamException("Connection closed before the request was read");
             var overlayType = (OverlayType)overlayTypeBuffer[0];
 
             var path = ReadString();
@@ -938,7 +939,8 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         }
 
         /// <summary>
-        /// Loops until all four bytes arrive, since Receive may return fewer; the value is host
+        /// Loops until all four bytes arrive, since Receive may return fewer; a peer that closes
+        /// first makes Receive return zero, which throws and ends the connection. The value is host
         /// order, and ReadNetworkInt converts from network order.
         /// </summary>
         private int ReadInt()
@@ -946,7 +948,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             int result = 0;
             do
             {
-                result += querySocket.Receive(readBuffer, result, 4 - result, SocketFlags.None);
+                var received = querySocket.Receive(readBuffer, result, 4 - result, SocketFlags.None);
+                if (received == 0)
+                    throw new EndOfStreamException("Connection closed before the request was read");
+                result += received;
             } while (result < 4);
             return BitConverter.ToInt32(readBuffer, 0);
         }
@@ -963,7 +968,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             int result = 0;
             do
             {
-                result += querySocket.Receive(readBuffer, result, len - result, SocketFlags.None);
+                var received = querySocket.Receive(readBuffer, result, len - result, SocketFlags.None);
+                if (received == 0)
+                    throw new EndOfStreamException("Connection closed before the request was read");
+                result += received;
             } while (result < len);
             // The string stays valid only until the next read reuses readBuffer, so it is copied
             // out here by GetString.
@@ -982,7 +990,10 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             var result = 0;
             do
             {
-                result += querySocket.Receive(buffer, result, bufferLength - result, SocketFlags.None);
+                var received = querySocket.Receive(buffer, result, bufferLength - result, SocketFlags.None);
+                if (received == 0)
+                    throw new EndOfStreamException("Connection closed before the request was read");
+                result += received;
             } while (result < bufferLength);
             return buffer;
         }
@@ -1044,9 +1055,8 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             // One byte follows the close operation and says whether to unlink the computer; any
             // value other than Yes is treated as No.
             var singleByte = new byte[1];
-            do
-            {
-            } while (querySocket.Receive(singleByte) == 0);
+            if (querySocket.Receive(singleByte) == 0)
+                throw new EndOfStreamException("Connection closed before the request was read");
             var unlink = (UnlinkComputer)singleByte[0];
             if (UnlinkComputer.Yes == unlink)
             {

@@ -53,6 +53,39 @@ namespace Dordalor.Tests.Shell
             }
         }
 
+        [Theory]
+        [InlineData(new byte[] { (byte)AutomationConnection.Operation.PathStatusQuery })]
+        [InlineData(new byte[] { (byte)AutomationConnection.Operation.ManageParticipants, 0, 0 })]
+        [InlineData(new byte[] { (byte)AutomationConnection.Operation.ManageParticipants, 0, 0, 0, 1, 0, 0, 0, 4, 0x61 })]
+        [InlineData(new byte[] { (byte)AutomationConnection.Operation.CopyCallback, 4, 0, 0, 0, 1 })]
+        [InlineData(new byte[] { (byte)AutomationConnection.Operation.Close })]
+        public void A_shell_that_closes_partway_through_a_request_has_its_connection_closed(byte[] request)
+        {
+            var serviceLocator = new ServiceLocator();
+            serviceLocator.Threading.CreateNewFiber = owner => new StubFiber();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                using (var shell = new TcpClient())
+                {
+                    shell.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
+                    new AutomationConnection((ISyncService)new SyncServiceCalls().GetTransparentProxy(), serviceLocator, listener.AcceptSocket(), null, null).ProcessAccept();
+                    shell.ReceiveTimeout = 5000;
+
+                    shell.GetStream().Write(request, 0, request.Length);
+                    shell.Client.Shutdown(SocketShutdown.Send);
+
+                    // The connection's own close reaches the shell as the end of its stream.
+                    Assert.Equal(0, shell.GetStream().Read(new byte[1], 0, 1));
+                }
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
         private sealed class SyncServiceCalls : RealProxy
         {
             public SyncServiceCalls() : base(typeof(ISyncService))
