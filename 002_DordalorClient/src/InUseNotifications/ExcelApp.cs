@@ -48,11 +48,17 @@ namespace Dordalor.Client.InUseNotifications
                     continue;
                 }
 
-                // Saved maps to Opened and anything else maps to Edited; this reads the COM
-                // property directly, not through IsDocumentSaved.
+                // Saved maps to Opened and unsaved maps to Edited; a workbook released or gone
+                // with Excel gives null from IsDocumentSaved and is skipped.
+                var saved = docStateTracker.IsDocumentSaved;
+                if (saved == null)
+                {
+                    continue;
+                }
+
                 var officeFileInUse = CreateOfficeFileInUse(
                     docStateTracker.Filename,
-                    docStateTracker.Workbook.Saved ? FileInUseStatus.Opened : FileInUseStatus.Edited);
+                    saved.Value ? FileInUseStatus.Opened : FileInUseStatus.Edited);
 
                 yield return officeFileInUse;
             }

@@ -36,9 +36,14 @@ namespace Dordalor.Client.InUseNotifications
                     log.DebugFormat(CultureInfo.InvariantCulture, "PPT app {0} tracked window with no filename associated, not returning any file in use", this);
                     continue;
                 }
-                // Reads Saved directly on the COM document outside the dispatcher; a closed
-                // document would throw out of the enumeration.
-                var fileInUse = this.CreateOfficeFileInUse(stateTracker.Filename, stateTracker.Document.Saved ? FileInUseStatus.Opened : FileInUseStatus.Edited);
+                // Saved is read on the dispatcher; a document closed or released in the meantime
+                // gives null and produces no entry.
+                var saved = stateTracker.IsDocumentSaved;
+                if (saved == null)
+                {
+                    continue;
+                }
+                var fileInUse = this.CreateOfficeFileInUse(stateTracker.Filename, saved.Value ? FileInUseStatus.Opened : FileInUseStatus.Edited);
                 yield return fileInUse;
             }
         }

@@ -45,9 +45,14 @@ namespace Dordalor.Client.Windows.InUseNotifications
                     continue;
                 }
                 // A workbook with unsaved changes is reported as in use; a saved one is reported
-                // as idle.
+                // as idle. One whose saved state cannot be read is skipped.
+                bool? saved = documentStateTracker.IsDocumentSaved;
+                if (saved == null)
+                {
+                    continue;
+                }
                 var oFile = this.CreateOfficeFileInUse(documentStateTracker.Filename,
-                    documentStateTracker.Workbook.Saved
+                    saved.Value
                         ? FileInUseStatus.StatusIdle
                         : FileInUseStatus.StatusInUse);
                 yield return oFile;

@@ -25,7 +25,7 @@ namespace Dordalor.Client.Windows.InUseNotifications
         
         /// <summary>
         /// Iterated lazily, so each enumeration reads Filename and Saved when the entry is
-        /// produced. A COM exception from Saved is not caught here.
+        /// produced. A document whose saved state cannot be read produces no entry.
         /// </summary>
         protected override IEnumerable<OfficeFileInUse> EnumerateFilesOverride()
         {
@@ -37,9 +37,15 @@ namespace Dordalor.Client.Windows.InUseNotifications
                     continue;
                 }
 
+                bool? saved = documentStateTracker.IsDocumentSaved;
+                if (saved == null)
+                {
+                    continue;
+                }
+
                 var officeFileInUse = this.CreateOfficeFileInUse(
                     documentStateTracker.Filename,
-                    documentStateTracker.Document.Saved ? FileInUseStatus.Saved : FileInUseStatus.NotSaved);
+                    saved.Value ? FileInUseStatus.Saved : FileInUseStatus.NotSaved);
 
                 yield return officeFileInUse;
             }
