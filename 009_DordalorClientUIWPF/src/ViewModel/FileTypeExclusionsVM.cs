@@ -305,12 +305,16 @@ namespace Dordalor.Client.UI.WPF.ViewModel
                 {
                     log.Warn("Could not commit removed file type exclusions", exp);
                     // On failure Commit re-queues itself on the fiber until the budget runs out,
-                    // then gives up silently; additions are skipped for this attempt and sent by
-                    // the retry.
+                    // then gives up and tells the user; additions are skipped for this attempt and
+                    // sent by the retry.
                     if (commitRetries > 0)
                     {
                         commitRetries--;
                         this.uiLocator.Fiber.Enqueue(this.Commit);
+                    }
+                    else
+                    {
+                        this.uiLocator.ShowMessageWindow(Dordalor.Client.Resources.Messages.UsrMsg_OfflineNetworkConnection, TitleMessages.ExcludeFileType_Title);
                     }
                     // Returning here keeps additions from being sent before removals succeed.
                     return;

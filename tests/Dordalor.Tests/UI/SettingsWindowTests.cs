@@ -96,6 +96,24 @@ namespace Dordalor.Tests.UI
         }
 
         [Fact]
+        public void ASaveWhoseRemovalsTheServiceKeepsRefusingIsReportedToTheUser()
+        {
+            var shown = new List<string>();
+            rig.UILocator.ShowMessageWindow = (message, title, help, ok) => shown.Add(title);
+            rig.SyncService.On("GetExclusions", a => new Exclusion[] { new FileTypeExclusion(rig.ServiceLocator, 4, false, "tmp") })
+                .On("RemoveExclusions", a => { throw new WebException("offline"); });
+            var types = new FileTypeExclusionsViewModel(rig.UILocator);
+            types.Remove(types.Exclusions.Single());
+            types.Add("pdf");
+
+            types.Commit();
+
+            Assert.NotEmpty(rig.SyncService.CallsTo("RemoveExclusions"));
+            Assert.Empty(rig.SyncService.CallsTo("Exclude"));
+            Assert.Equal(new[] { Dordalor.Client.UI.WPF.Resources.TitleMessages.ExcludeFileType_Title }, shown);
+        }
+
+        [Fact]
         public void AFileTypeCorrectedAfterAnErrorIsAdded()
         {
             var types = new FileTypeExclusionsViewModel(rig.UILocator);
