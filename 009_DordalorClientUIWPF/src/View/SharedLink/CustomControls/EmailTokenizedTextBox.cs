@@ -367,8 +367,10 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
                 return;
             }
             // This always looks backward, whatever adjacentDirection is. When the caret sits right
-            // after a paragraph, every token in it is removed.
-            if (rtb.CaretPosition.GetAdjacentElement(LogicalDirection.Backward) is Paragraph paragraph)
+            // after a paragraph's end, every token in it is removed; at a paragraph's start, where
+            // the paragraph also borders the caret backward, no token is adjacent.
+            if (rtb.CaretPosition.GetPointerContext(LogicalDirection.Backward) == TextPointerContext.ElementEnd
+                && rtb.CaretPosition.GetAdjacentElement(LogicalDirection.Backward) is Paragraph paragraph)
             {
                 paragraph
                     .Inlines
