@@ -1011,6 +1011,9 @@ namespace Dordalor.Client.UI.WPF.View
         /// </summary>
         protected virtual void RemoveTextOrReplaceTextWithToken(string text, Token token)
         {
+            // ReplaceWithTokens calls this for each address while it holds the flag, so the
+            // flag is put back as it was found rather than cleared.
+            bool wasSuppressed = suppressTextChangedEvent;
             suppressTextChangedEvent = true;
 
             Paragraph paragraph = rtb.CaretPosition.Paragraph;
@@ -1088,7 +1091,7 @@ namespace Dordalor.Client.UI.WPF.View
                 SetTextInternal(sbText.ToString());
             }
 
-            suppressTextChangedEvent = false;
+            suppressTextChangedEvent = wasSuppressed;
         }
 
         protected virtual InlineUIContainer CreateTokenContainer(Token token)

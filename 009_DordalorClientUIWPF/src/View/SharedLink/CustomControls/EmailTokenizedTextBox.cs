@@ -558,6 +558,10 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
 
         protected virtual bool ReplaceTextWithToken(string inputText, Token token)
         {
+            // TryAddTokensFromText reaches this for each address (through AddTokenCommand and
+            // OnNewContact) while it holds the flag, so the flag is put back as it was found
+            // rather than cleared.
+            var wasSuppressed = suppressTextChangedEvent;
             suppressTextChangedEvent = true;
             var paragraph = rtb.CaretPosition.Paragraph;
             // This returns with suppressTextChangedEvent still true.
@@ -596,7 +600,7 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
                     AddTokenCommand.Execute(token);
                 }
             }
-            suppressTextChangedEvent = false;
+            suppressTextChangedEvent = wasSuppressed;
             return isItemReplacedSuccessfully;
         }
 
