@@ -367,8 +367,10 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
                 return;
             }
             // This always looks backward, whatever adjacentDirection is. When the caret sits right
-            // after a paragraph, every token in it is removed.
-            if (rtb.CaretPosition.GetAdjacentElement(LogicalDirection.Backward) is Paragraph paragraph)
+            // after a paragraph's end, every token in it is removed; at a paragraph's start, where
+            // the paragraph also borders the caret backward, no token is adjacent.
+            if (rtb.CaretPosition.GetPointerContext(LogicalDirection.Backward) == TextPointerContext.ElementEnd
+                && rtb.CaretPosition.GetAdjacentElement(LogicalDirection.Backward) is Paragraph paragraph)
             {
                 paragraph
                     .Inlines
@@ -556,6 +558,10 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
 
         protected virtual bool ReplaceTextWithToken(string inputText, Token token)
         {
+            // TryAddTokensFromText reaches this for each address (through AddTokenCommand and
+            // OnNewContact) while it holds the flag, so the flag is put back as it was found
+            // rather than cleared.
+            var wasSuppressed = suppressTextChangedEvent;
             suppressTextChangedEvent = true;
             var paragraph = rtb.CaretPosition.Paragraph;
             // This returns with suppressTextChangedEvent still true.
@@ -594,7 +600,7 @@ namespace Dordalor.Client.UI.WPF.View.SharedLink.CustomControls
                     AddTokenCommand.Execute(token);
                 }
             }
-            suppressTextChangedEvent = false;
+            suppressTextChangedEvent = wasSuppressed;
             return isItemReplacedSuccessfully;
         }
 
