@@ -123,8 +123,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                     // lookup runs.
                     UpdateMessages(string.Empty, string.Empty, lockedByUserText, Messages.LockFileDetails_LockInfoMsg);
 
-                    // Stays true when the owner id is null or the name cannot be resolved; it is
-                    // cleared only on a successful lookup.
+                    // Cleared once the lookup is over, whether or not a name was found.
                     AreUserDetailsBeingRetrieved = true;
                     if (fileLock.OwnerUserId != null)
                     {
@@ -148,6 +147,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                         log.Error($"FileLock.OwnerUserId cannot be null when lock origin is {FileLockOrigin.OtherUser}.");
                     }
 
+                    AreUserDetailsBeingRetrieved = false;
                     break;
                 default:
                     // In this case we just enable the default treatment, no matter what the lock is.

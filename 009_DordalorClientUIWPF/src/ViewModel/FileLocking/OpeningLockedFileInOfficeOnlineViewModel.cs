@@ -238,8 +238,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
 
                     if (fileLock.OwnerUserId.HasValue)
                     {
-                        // Set before the lookups and cleared only when a full name is found; when
-                        // no name comes back it stays true.
+                        // Set before the lookups and cleared once they are over, whether or not a
+                        // full name is found.
                         this.AreUserDetailsBeingRetrieved = true;
                         // The lookup runs off the UI thread; after the await the properties are
                         // set back on the captured context.
@@ -262,6 +262,8 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                                 lockOwnerFullName,
                                 lockExpirationTimeString);
                         }
+
+                        this.AreUserDetailsBeingRetrieved = false;
                     }
                     break;
             }
