@@ -33,7 +33,7 @@ namespace Dordalor.Tests.UI
                 .On("TryGetUserById", a => { a[2] = owner; return true; });
 
         [Fact]
-        public async Task TheLockDetailsOfAnOwnerNotFoundStopLoading()
+        public async Task TheLockDetailsOfAnOwnerNotFoundStopLoadingAndOfferNoEmail()
         {
             // The file lies in no sync point, so the owner cannot be looked up.
             var details = new NonOwnerFileLockDetailsViewModel(rig.UILocator, rig.ServiceLocator, FilePath, otherUsersLock);
@@ -41,6 +41,21 @@ namespace Dordalor.Tests.UI
             await details.UpdateLockedInformation();
 
             Assert.False(details.AreUserDetailsBeingRetrieved);
+            Assert.False(details.OpenDefaultEmailAppCommand.CanExecute(null));
+        }
+
+        [Fact]
+        public async Task TheLockDetailsOfferTheEmailOnceTheOwnerIsFound()
+        {
+            OwnerIs(new User { FirstName = "Ann", LastName = "Lee", EmailAddress = "ann@example.com" });
+            var details = new NonOwnerFileLockDetailsViewModel(rig.UILocator, rig.ServiceLocator, FilePath, otherUsersLock);
+            var changed = 0;
+            details.OpenDefaultEmailAppCommand.CanExecuteChanged += (s, e) => changed++;
+
+            await details.UpdateLockedInformation();
+
+            Assert.NotEqual(0, changed);
+            Assert.True(details.OpenDefaultEmailAppCommand.CanExecute(null));
         }
 
         [Fact]

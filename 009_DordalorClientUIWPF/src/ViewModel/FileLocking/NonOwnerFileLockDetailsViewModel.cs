@@ -44,7 +44,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
 
             // LockOwner is only set for another user's locks, so running this without a resolved owner
             // throws; CanExecuteSendEmailCommand is the guard for that.
-            OpenDefaultEmailAppCommand = new RelayCommand(_ => uiLocator.LaunchMail(LockOwner.EmailAddress));
+            OpenDefaultEmailAppCommand = new RelayCommand(_ => uiLocator.LaunchMail(LockOwner.EmailAddress), CanExecuteSendEmailCommand);
 
             OpenInOfficeOnlineCommand = new RelayCommand(_ =>
             {
@@ -163,7 +163,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
         public User LockOwner
         {
             get => lockOwner;
-            private set => SetValue(ref lockOwner, value);
+            private set => SetValue(ref lockOwner, value, () => (OpenDefaultEmailAppCommand as IRelayCommand)?.RaiseCanExecuteChanged());
         }
 
         public string WindowTitle { get; }
