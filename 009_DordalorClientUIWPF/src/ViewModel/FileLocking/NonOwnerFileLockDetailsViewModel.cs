@@ -44,7 +44,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
 
             // LockOwner is only set for another user's locks, so running this without a resolved owner
             // throws; CanExecuteSendEmailCommand is the guard for that.
-            OpenDefaultEmailAppCommand = new RelayCommand(_ => uiLocator.LaunchMail(LockOwner.EmailAddress));
+            OpenDefaultEmailAppCommand = new RelayCommand(_ => uiLocator.LaunchMail(LockOwner.EmailAddress), CanExecuteSendEmailCommand);
 
             OpenInOfficeOnlineCommand = new RelayCommand(_ =>
             {
@@ -123,8 +123,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                     // lookup runs.
                     UpdateMessages(string.Empty, string.Empty, lockedByUserText, Messages.LockFileDetails_LockInfoMsg);
 
-                    // Stays true when the owner id is null or the name cannot be resolved; it is
-                    // cleared only on a successful lookup.
+                    // Cleared once the lookup is over, whether or not a name was found.
                     AreUserDetailsBeingRetrieved = true;
                     if (fileLock.OwnerUserId != null)
                     {
@@ -148,6 +147,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                         log.Error($"FileLock.OwnerUserId cannot be null when lock origin is {FileLockOrigin.OtherUser}.");
                     }
 
+                    AreUserDetailsBeingRetrieved = false;
                     break;
                 default:
                     // In this case we just enable the default treatment, no matter what the lock is.
@@ -163,7 +163,7 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
         public User LockOwner
         {
             get => lockOwner;
-            private set => SetValue(ref lockOwner, value);
+            private set => SetValue(ref lockOwner, value, () => (OpenDefaultEmailAppCommand as IRelayCommand)?.RaiseCanExecuteChanged());
         }
 
         public string WindowTitle { get; }
