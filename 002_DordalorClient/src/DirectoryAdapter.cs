@@ -133,8 +133,8 @@ namespace Dordalor.Client
             using (SafeFileHandle eventHandle = CreateEvent(IntPtr.Zero, false, false, null))
             {
                 IO_STATUS_BLOCK statusBlock;
-                // The buffer is pinned only while the call is issued, so the native side writes
-                // into the fixed address.
+                // The buffer stays pinned until the call has completed, including a pending call,
+                // so the native side writes into the fixed address.
                 fixed (byte* directoryContentsPtr = state.buffer)
                 {
                     status = Nt.QueryDirectoryFile(state.fileHandle,
@@ -148,13 +148,13 @@ namespace Dordalor.Client
                                         false,
                                         null,
                                         false);
-                }
-                if (status == NTSTATUS.Pending)
-                {
-                    // Waits with no timeout (INFINITE). The status block is read only after the
-                    // event signals, because it is not filled in yet while the call is pending.
-                    WaitForSingleObject(eventHandle, unchecked((uint)-1));
-                    status = statusBlock.status;
+                    if (status == NTSTATUS.Pending)
+                    {
+                        // Waits with no timeout (INFINITE). The status block is read only after the
+                        // event signals, because it is not filled in yet while the call is pending.
+                        WaitForSingleObject(eventHandle, unchecked((uint)-1));
+                        status = statusBlock.status;
+                    }
                 }
             }
 
