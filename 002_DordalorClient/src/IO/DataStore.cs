@@ -194,6 +194,7 @@ namespace Dordalor.Client.IO
 				// IsCurrent = 1. DirectoryTrees is indexed by SyncPointId and
 				// RegionalOrchestrationId; a sync point holds many folder rows.
 				command.CommandText = string.Format(@"
+					PRAGMA auto_vacuum = INCREMENTAL;
 					CREATE TABLE Items (
 						Id INTEGER PRIMARY KEY,
 						FilerId INTEGER NOT NULL,
@@ -239,7 +240,6 @@ namespace Dordalor.Client.IO
 						LockOwnerApplicationName TEXT NULL
                         
 					);
-					PRAGMA auto_vacuum = INCREMENTAL;
                     CREATE TABLE DirectoryTrees (Id INTEGER PRIMARY KEY, ParentId INTEGER NULL, CloudFolderId INTEGER NULL, Name VARCHAR NULL COLLATE NOCASE, SyncPointId INTEGER NOT NULL, RegionalOrchestrationId INTEGER NOT NULL, Active TINYINT NOT NULL, SyncDirectoryState TINYINT NOT NULL, CantChangeDirReason TINYINT NULL, MetaDataRecoveryReason INTEGER NULL, OldName VARCHAR NULL COLLATE NOCASE, OldParentId INTEGER NULL, Favorite TINYINT NOT NULL, CloudMovedParentId INTEGER NULL, CloudMovedName VARCHAR NULL COLLATE NOCASE, CreationTimeUtc INTEGER NOT NULL, LastWriteTimeUtc INTEGER NULL, Attributes INTEGER NULL, LastSyncErrorTimeUtc INTEGER NULL, LastAccessUtc INTEGER NULL, ChangeTimeUtc INTEGER);
                     CREATE TABLE IF NOT EXISTS [States] (
                       [Id] INTEGER NOT NULL PRIMARY KEY AUTOINCREMENT,
@@ -411,7 +411,12 @@ namespace Dordalor.Client.IO
 				using (var command = connection.CreateCommand())
 				{
 					command.CommandText = "PRAGMA incremental_vacuum;";
-					command.ExecuteNonQuery();
+					using (var reader = command.ExecuteReader())
+					{
+						while (reader.Read())
+						{
+						}
+					}
 				}
 				this.changesTillVacuum = MAX_CHANGES_BEFORE_VACUUM;
 

@@ -120,5 +120,39 @@ namespace Dordalor.Tests.Core
 
             Assert.Empty(this.store.GetAllSyncDirs());
         }
+
+        [Fact]
+        public void The_vacuum_returns_the_pages_of_deleted_records_on_a_new_database()
+        {
+            var root = Root();
+            var ids = new long[200];
+            using (var modifier = Modifier())
+            {
+                root.id = modifier.CreateDirectory(root);
+                for (int i = 0; i < ids.Length; i++)
+                {
+                    var file = File(root.id);
+                    file.name = "report " + i + ".docx";
+                    ids[i] = modifier.CreateFile(file);
+                }
+                modifier.Commit();
+            }
+            using (var modifier = Modifier())
+            {
+                foreach (var id in ids)
+                {
+                    modifier.DeleteFile(id);
+                }
+                modifier.Commit();
+            }
+
+            this.store.PerformVacuumIfRequired();
+
+            using (var command = this.connection.CreateCommand())
+            {
+                command.CommandText = "PRAGMA freelist_count;";
+                Assert.Equal(0L, Convert.ToInt64(command.ExecuteScalar()));
+            }
+        }
     }
 }
