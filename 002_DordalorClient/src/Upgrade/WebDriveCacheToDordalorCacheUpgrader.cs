@@ -82,12 +82,14 @@ namespace Dordalor.Client.Upgrade
                             foreach (var trackedItem in trackedItems)
                             {
                                 this.AddItemToCache(syncDataCacheModifier, trackedItem);
-                                // Each item is removed from the WebDrive database right after it
-                                // is added to the sync data cache, inside the same modify
-                                // callback.
-                                cacheManager.DeleteItem(trackedItem.Id);
                             }
                         });
+                        // The items are removed from the WebDrive database only once the sync
+                        // data holding them has been committed.
+                        foreach (var trackedItem in trackedItems)
+                        {
+                            cacheManager.DeleteItem(trackedItem.Id);
+                        }
                     }
 
                     // Read while the cache manager is still open. The folder itself is renamed

@@ -180,6 +180,42 @@ namespace Dordalor.Tests.Engine
         }
 
         [Fact]
+        public void The_old_drive_cache_keeps_its_items_when_a_later_item_fails_and_nothing_is_committed()
+        {
+            var sl = this.serviceLocator;
+            Needed(UpgradeNeeded.UpgradeFromWebDriveCache);
+            sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
+            sl.IO.FileSystemAdapter = new Dordalor.Client.FileSystemAdapter();
+            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
+            sl.Cache.SyncDataCache.StartState();
+            // The drive's root, then a folder under it that cannot be placed: with no drive there is
+            // no drive path to put it under.
+            var oldCache = Path.Combine(sl.Paths.DriveCachePath, "MDSCT");
+            Directory.CreateDirectory(oldCache);
+            var dbPath = Path.Combine(oldCache, "ctinfo.db");
+            using (var db = new System.Data.SQLite.SQLiteConnection("URI=file:" + dbPath))
+            using (var cmd = new System.Data.SQLite.SQLiteCommand("CREATE TABLE cache_items (id INTEGER, name TEXT, creation_date INTEGER, last_modified INTEGER, last_access INTEGER, attributes INTEGER);" +
+                "INSERT INTO cache_items VALUES (1, @root, 0, 0, 0, 16); INSERT INTO cache_items VALUES (2, @folder, 0, 0, 0, 16)", db))
+            {
+                cmd.Parameters.AddWithValue("@root", Path.DirectorySeparatorChar.ToString());
+                cmd.Parameters.AddWithValue("@folder", Path.DirectorySeparatorChar + "Team");
+                db.Open();
+                cmd.ExecuteNonQuery();
+            }
+
+            new WebDriveCacheToDordalorCacheUpgrader(() => new WebDriveCacheManager(sl)).Initialize(sl);
+            Assert.ThrowsAny<Exception>(() => sl.Exclude.ExclusionsReady.Publish(null));
+
+            using (var db = new System.Data.SQLite.SQLiteConnection("URI=file:" + dbPath))
+            using (var cmd = new System.Data.SQLite.SQLiteCommand("SELECT COUNT(*) FROM cache_items", db))
+            {
+                db.Open();
+                Assert.Equal(2L, Convert.ToInt64(cmd.ExecuteScalar()));
+            }
+            Assert.True(sl.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.UpgradeFromWebDriveCache));
+        }
+
+        [Fact]
         public void A_bandwidth_limit_kept_from_before_is_switched_on_by_the_upgrader_Module_adds()
         {
             var loaded = new ServiceLocator();
