@@ -117,8 +117,8 @@ namespace Dordalor.Client.Drive
             catch (Exception ex)
             {
                 log.Warn($"Unable to read thumbnail from {this.trackedFile.SyncPath.CalculateOriginalPath()}. Error: {ex.Message}");
-                // All failures show up to the shell as zero bytes read.
-                return 0;
+                // Failures reach the caller, which answers the shell with an error status.
+                throw;
             }
         }
 

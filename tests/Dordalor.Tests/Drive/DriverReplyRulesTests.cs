@@ -1,6 +1,10 @@
+using System;
+using System.IO;
 using Dordalor.Client;
+using Dordalor.Client.Cache;
 using Dordalor.Client.Drive;
 using Dordalor.Client.Drive.Interop;
+using Dordalor.Client.Sync;
 using Xunit;
 
 namespace Dordalor.Tests.Drive
@@ -34,6 +38,24 @@ namespace Dordalor.Tests.Drive
             // Each entry holds a 12-byte header and a 10-byte name, so the second starts at 24.
             Assert.Equal(24u, System.BitConverter.ToUInt32(buffer, 0));
             Assert.Equal("b.txt", System.Text.Encoding.Unicode.GetString(buffer, 24 + 12, 10));
+        }
+
+        [Fact]
+        public void AnImageReadThatFailsReachesTheCallerInsteadOfReadingNothing()
+        {
+            var serviceLocator = new ServiceLocator();
+            serviceLocator.Settings.RegistrySettings = new RegistrySettings();
+            serviceLocator.OS.ProcessUtil = new ProcessUtil();
+            var pathInCache = new SyncPath(Path.Combine(Path.GetTempPath(), "photo.jpg"));
+            var trackedFile = TrackedFile.Construct(1, 1, new SyncPointId(1, 1), pathInCache, 5, null, 7, null,
+                10, null, null, null, DateTime.UtcNow, null, null, null, null, null, null, null, ActiveState.True, null,
+                SyncState.Synchronized, null, null, null, Favorite.None, null, null, null, ItemFileAttributes.None, null, null, null, null, null, null);
+            var reader = new ImageFileThumbnailReaderWriter(serviceLocator, pathInCache, trackedFile, 10);
+            reader.Dispose();
+
+            // The driver answers a failed read with an error status; zero bytes would read as the
+            // end of the file.
+            Assert.Throws<ObjectDisposedException>(() => reader.ReadOrBlock(new byte[4], 0, 0, 4, 0));
         }
 
         [Fact]
