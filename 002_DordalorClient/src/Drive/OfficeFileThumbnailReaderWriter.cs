@@ -124,7 +124,8 @@ namespace Dordalor.Client.Drive
             catch (Exception ex)
             {
                 log.Warn($"Unable to read thumbnail from {this.trackedFile.SyncPath.CalculateOriginalPath()}. Error: {ex.Message}");
-                return 0;
+                // Failures reach the caller, which answers the shell with an error status.
+                throw;
             }
         }
 
