@@ -180,10 +180,10 @@ namespace Dordalor.Client.Sync
 	    /// <returns>The download URL.</returns>
 	    public string GetDownloadUrl(SyncPointId syncPointId, long? cloudVersionId)
 	    {
-          // V3 and later use the query-string pattern under the versioned base. Anything lower
+          // V2 (v1_1) and later use the query-string pattern under the versioned base. Only V1
           // uses the legacy script path without a version segment. A null cloudVersionId is
           // formatted as an empty string, so the URL ends with an empty id value.
-          if (TransferHttpProtocolVersion >= TransferHttpProtocolVersion.v1_2)
+          if (TransferHttpProtocolVersion >= TransferHttpProtocolVersion.v1_1)
           {
             return string.Format(CultureInfo.InvariantCulture, DOWNLOAD_URL_V2_V3_PATTERN, 
                 GetRandomUrlWithApiVersion(), syncPointId.Id, cloudVersionId);

@@ -25,10 +25,10 @@ namespace Dordalor.Tests.Rest
         }
 
         [Fact]
-        public void DownloadsUseTheLegacyScriptBeforeV1_2AndTheVersionedApiFrom()
+        public void DownloadsUseTheLegacyScriptBeforeV1_1AndTheVersionedApiFrom()
         {
-            Assert.Equal(Host + "/retrieveFile.php?vToken=7-99", Endpoint(TransferHttpProtocolVersion.v1_1).GetDownloadUrl(SyncPoint, 99));
-            Assert.Equal(Host + "/v3/files?syncpoint_id=7&file_version_id=99", Endpoint(TransferHttpProtocolVersion.v1_2).GetDownloadUrl(SyncPoint, 99));
+            Assert.Equal(Host + "/retrieveFile.php?vToken=7-99", Endpoint(TransferHttpProtocolVersion.v1_0).GetDownloadUrl(SyncPoint, 99));
+            Assert.Equal(Host + "/v3/files?syncpoint_id=7&file_version_id=99", Endpoint(TransferHttpProtocolVersion.v1_1).GetDownloadUrl(SyncPoint, 99));
             Assert.Equal(Host + "/v3/files?syncpoint_id=7&file_version_id=99", Endpoint(TransferHttpProtocolVersion.v1_5).GetDownloadUrl(SyncPoint, 99));
             Assert.Equal(Host + "/v5/files?syncpoint_id=7&file_version_id=99", Endpoint(TransferHttpProtocolVersion.v1_6).GetDownloadUrl(SyncPoint, 99));
             Assert.Throws<InvalidOperationException>(() => new StorageEndpoint(Guid.NewGuid(), "none", 1, TransferHttpProtocolVersion.v1_6,
