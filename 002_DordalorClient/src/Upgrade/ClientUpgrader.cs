@@ -68,6 +68,7 @@ namespace Dordalor.Client.Upgrade
                 string strExtension = strFileName.Substring(strFileName.LastIndexOf('.') + 1);
 
                 string tempDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"Dordalor\Temp");
+                Directory.CreateDirectory(tempDir);
 
                 strFileName = Path.Combine(tempDir, strFileName);
                 while (File.Exists(strFileName))
