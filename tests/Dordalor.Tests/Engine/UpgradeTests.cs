@@ -132,23 +132,8 @@ namespace Dordalor.Tests.Engine
         public void The_old_drive_cache_is_read_once_exclusions_are_ready_and_moved_aside_for_the_cleaner()
         {
             var sl = this.serviceLocator;
-            Needed(UpgradeNeeded.UpgradeFromWebDriveCache);
-            sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
-            sl.IO.FileSystemAdapter = new Dordalor.Client.FileSystemAdapter();
-            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
-            sl.Cache.SyncDataCache.StartState();
-            // The old drive's cache as it left it: its item list, here the drive's root alone. With
-            // no drive the volume label is empty, so the folder read is MDSCT itself.
-            var oldCache = Path.Combine(sl.Paths.DriveCachePath, "MDSCT");
-            Directory.CreateDirectory(oldCache);
-            using (var db = new System.Data.SQLite.SQLiteConnection("URI=file:" + Path.Combine(oldCache, "ctinfo.db")))
-            using (var cmd = new System.Data.SQLite.SQLiteCommand("CREATE TABLE cache_items (id INTEGER, name TEXT, creation_date INTEGER, last_modified INTEGER, last_access INTEGER, attributes INTEGER);" +
-                "INSERT INTO cache_items VALUES (1, @name, 0, 0, 0, 16)", db))
-            {
-                cmd.Parameters.AddWithValue("@name", Path.DirectorySeparatorChar.ToString());
-                db.Open();
-                cmd.ExecuteNonQuery();
-            }
+            // The old drive's cache as it left it: its item list, here the drive's root alone.
+            var oldCache = Path.GetDirectoryName(OldDriveCache(Path.DirectorySeparatorChar.ToString()));
             try
             {
                 new WebDriveCacheToDordalorCacheUpgrader(() => new WebDriveCacheManager(sl)).Initialize(sl);
@@ -183,25 +168,9 @@ namespace Dordalor.Tests.Engine
         public void The_old_drive_cache_keeps_its_items_when_a_later_item_fails_and_nothing_is_committed()
         {
             var sl = this.serviceLocator;
-            Needed(UpgradeNeeded.UpgradeFromWebDriveCache);
-            sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
-            sl.IO.FileSystemAdapter = new Dordalor.Client.FileSystemAdapter();
-            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
-            sl.Cache.SyncDataCache.StartState();
             // The drive's root, then a folder under it that cannot be placed: with no drive there is
             // no drive path to put it under.
-            var oldCache = Path.Combine(sl.Paths.DriveCachePath, "MDSCT");
-            Directory.CreateDirectory(oldCache);
-            var dbPath = Path.Combine(oldCache, "ctinfo.db");
-            using (var db = new System.Data.SQLite.SQLiteConnection("URI=file:" + dbPath))
-            using (var cmd = new System.Data.SQLite.SQLiteCommand("CREATE TABLE cache_items (id INTEGER, name TEXT, creation_date INTEGER, last_modified INTEGER, last_access INTEGER, attributes INTEGER);" +
-                "INSERT INTO cache_items VALUES (1, @root, 0, 0, 0, 16); INSERT INTO cache_items VALUES (2, @folder, 0, 0, 0, 16)", db))
-            {
-                cmd.Parameters.AddWithValue("@root", Path.DirectorySeparatorChar.ToString());
-                cmd.Parameters.AddWithValue("@folder", Path.DirectorySeparatorChar + "Team");
-                db.Open();
-                cmd.ExecuteNonQuery();
-            }
+            var dbPath = OldDriveCache(Path.DirectorySeparatorChar.ToString(), Path.DirectorySeparatorChar + "Team");
 
             new WebDriveCacheToDordalorCacheUpgrader(() => new WebDriveCacheManager(sl)).Initialize(sl);
             Assert.ThrowsAny<Exception>(() => sl.Exclude.ExclusionsReady.Publish(null));
@@ -213,6 +182,39 @@ namespace Dordalor.Tests.Engine
                 Assert.Equal(2L, Convert.ToInt64(cmd.ExecuteScalar()));
             }
             Assert.True(sl.Upgrade.UpgradeTracker.IsUpgradeNeeded(UpgradeNeeded.UpgradeFromWebDriveCache));
+        }
+
+        /// <summary>
+        /// Readies the engine with no drive for the old drive cache's upgrade and writes the old
+        /// cache's item list with the given names. With no drive the volume label is empty, so the
+        /// folder read is MDSCT itself. Returns the list's database file.
+        /// </summary>
+        private string OldDriveCache(params string[] names)
+        {
+            var sl = this.serviceLocator;
+            Needed(UpgradeNeeded.UpgradeFromWebDriveCache);
+            sl.Drive.DriveHandler = new Dordalor.Client.Drive.DisabledDriveHandler();
+            sl.IO.FileSystemAdapter = new Dordalor.Client.FileSystemAdapter();
+            ((SyncDataCache)sl.Cache.SyncDataCache).Initialize(sl);
+            sl.Cache.SyncDataCache.StartState();
+            var oldCache = Path.Combine(sl.Paths.DriveCachePath, "MDSCT");
+            Directory.CreateDirectory(oldCache);
+            var dbPath = Path.Combine(oldCache, "ctinfo.db");
+            using (var db = new System.Data.SQLite.SQLiteConnection("URI=file:" + dbPath))
+            using (var cmd = new System.Data.SQLite.SQLiteCommand("CREATE TABLE cache_items (id INTEGER, name TEXT, creation_date INTEGER, last_modified INTEGER, last_access INTEGER, attributes INTEGER)", db))
+            {
+                db.Open();
+                cmd.ExecuteNonQuery();
+                cmd.CommandText = "INSERT INTO cache_items VALUES (@id, @name, 0, 0, 0, 16)";
+                for (var i = 0; i < names.Length; i++)
+                {
+                    cmd.Parameters.Clear();
+                    cmd.Parameters.AddWithValue("@id", i + 1);
+                    cmd.Parameters.AddWithValue("@name", names[i]);
+                    cmd.ExecuteNonQuery();
+                }
+            }
+            return dbPath;
         }
 
         [Fact]
