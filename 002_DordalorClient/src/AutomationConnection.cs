@@ -302,8 +302,7 @@ using FileLock = Dordalor.Client.Cache.FileLock;
         /// </summary>
         private void ProcessPathStatusQuery(bool isDirectory)
         {
-            if (querySocket.Receive(overlayTypeBuffer) == 0)
-                throw new EndOfStreamException("Connection closed before the request was read");
+            ReceiveSome(overlayTypeBuffer, 0, 1);
             var overlayType = (OverlayType)overlayTypeBuffer[0];
 
             var path = ReadString();
@@ -948,10 +947,7 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             int result = 0;
             do
             {
-                var received = querySocket.Receive(readBuffer, result, 4 - result, SocketFlags.None);
-                if (received == 0)
-                    throw new EndOfStreamException("Connection closed before the request was read");
-                result += received;
+                result += ReceiveSome(readBuffer, result, 4 - result);
             } while (result < 4);
             return BitConverter.ToInt32(readBuffer, 0);
         }
@@ -968,14 +964,23 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             int result = 0;
             do
             {
-                var received = querySocket.Receive(readBuffer, result, len - result, SocketFlags.None);
-                if (received == 0)
-                    throw new EndOfStreamException("Connection closed before the request was read");
-                result += received;
+                result += ReceiveSome(readBuffer, result, len - result);
             } while (result < len);
             // The string stays valid only until the next read reuses readBuffer, so it is copied
             // out here by GetString.
             return Encoding.Unicode.GetString(readBuffer, 0, len);
+        }
+
+        /// <summary>
+        /// Receives up to size bytes and returns how many came. Receive returns zero only once the
+        /// peer has closed, which throws and ends the connection.
+        /// </summary>
+        private int ReceiveSome(byte[] buffer, int offset, int size)
+        {
+            var received = querySocket.Receive(buffer, offset, size, SocketFlags.None);
+            if (received == 0)
+                throw new EndOfStreamException("Connection closed before the request was read");
+            return received;
         }
 
         /// <summary>
@@ -990,10 +995,7 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             var result = 0;
             do
             {
-                var received = querySocket.Receive(buffer, result, bufferLength - result, SocketFlags.None);
-                if (received == 0)
-                    throw new EndOfStreamException("Connection closed before the request was read");
-                result += received;
+                result += ReceiveSome(buffer, result, bufferLength - result);
             } while (result < bufferLength);
             return buffer;
         }
@@ -1055,8 +1057,7 @@ using FileLock = Dordalor.Client.Cache.FileLock;
             // One byte follows the close operation and says whether to unlink the computer; any
             // value other than Yes is treated as No.
             var singleByte = new byte[1];
-            if (querySocket.Receive(singleByte) == 0)
-                throw new EndOfStreamException("Connection closed before the request was read");
+            ReceiveSome(singleByte, 0, 1);
             var unlink = (UnlinkComputer)singleByte[0];
             if (UnlinkComputer.Yes == unlink)
             {
