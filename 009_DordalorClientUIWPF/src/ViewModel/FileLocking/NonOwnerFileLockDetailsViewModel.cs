@@ -138,7 +138,6 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                             // The email fallback never applies here, because the enclosing check
                             // already ensures the full name is not blank.
                             var fileLockedDetailsUserText = string.Format(Messages.FileLockingDetails_AdditionalInformation, LockOwner.ToFullUserNameString() ?? LockOwner.EmailAddress);
-                            AreUserDetailsBeingRetrieved = false;
                             UpdateMessages(userFullName, userEmail, lockedUntilByMessage, fileLockedDetailsUserText);
                         }
                     }

@@ -253,7 +253,6 @@ namespace Dordalor.Client.UI.WPF.ViewModel.FileLocking
                         // the dialog never shows an empty owner name.
                         if (!string.IsNullOrWhiteSpace(lockOwnerFullName))
                         {
-                            this.AreUserDetailsBeingRetrieved = false;
                             this.UserFullName = string.Format(
                                 Messages.LockFile_FileLockeOwner,
                                 lockOwnerFullName);
